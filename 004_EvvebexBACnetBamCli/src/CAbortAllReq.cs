@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using BACnetModel;
+using Evvebex.BACnet.Bam.Scan;
+
+namespace Evvebex.BACnet.BamCli
+{
+    /// <summary>
+    /// Request used to abort every outstanding request.
+    /// </summary>
+    public class CAbortAllReq : CRequest
+    {
+        public delegate void ScanCompletion(CScanNetReq req, List<CBacDev> list, E_STATUS status);    
+
+        /// <summary>
+        /// Always reports UNKNOWN_ERROR; the handler is never called.
+        /// </summary>
+        public override E_STATUS Abort(AbortCompletion UserHandler)
+        {
+            return E_STATUS.UNKNOWN_ERROR;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+namespace Evvebex.BACnet.BamCli
+{
+    public partial class CReinitDevReq : CBACnetReq
+    {
+        private BACnetModel.CStringBacVal pwd;
+        private E_STATE state;
+
+        /// <summary>
+        /// Always returns false, so no failure is recorded and no completion is reported.
+        /// </summary>
+        public override bool Send()
+        {
+            return false;
+        }
+
+        public BACnetModel.CStringBacVal Password { get { return pwd; } set { pwd = value; } }
+        public E_STATE State { get { return state; } set { state = value; } }
+
+        public enum E_STATE : uint
+        {
+            /// <summary>
+            /// Values 0 and 1 are the numbers carried for each start mode.
+            /// </summary>
+            COLDSTART = 0,
+            WARMSTART = 1
+        };
+    }
+}

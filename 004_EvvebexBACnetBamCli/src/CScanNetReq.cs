@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using BACnetModel;
+using Evvebex.BACnet.Bam.Scan;
+
+namespace Evvebex.BACnet.BamCli
+{
+    /// <summary>
+    /// Request that scans a network and reports the devices found.
+    /// </summary>
+    public class CScanNetReq : CRequest
+    {
+        public delegate void ScanCompletion(CScanNetReq req, List<CBacDev> list, E_STATUS status);
+        private ScanCompletion TellUserScanComplete;
+        private CScanCfg scanCfg;
+        public CScanCfg ScanCfg { get { return scanCfg; }}
+
+        /// <summary>
+        /// Called from the native layer when a network scan ends; the net pointer must stay valid
+        /// for the whole call.
+        /// </summary>
+        unsafe internal void OnScanCompletion(CNet* net, BACSTAC_STATUS rawStatus)
+        {
+            E_STATUS status = ConvertStatus(rawStatus);
+            List<CBacDev> devList = new List<CBacDev>();
+
+            // Devices are read only on success; on any other status the handler still receives an
+            // empty list rather than null.
+            if (status == E_STATUS.OK)
+            {
+                StlVectorRep<CDevice> rep = net->DevVecMarshaled;
+
+                // Each native device in the marshaled vector is converted to a managed CBacDev, in
+                // vector order.
+                for (uint i = 0; i < rep.Size; i++)
+                {
+                    CDevice* rawDev = &rep.pFirst[i];
+                    devList.Add(CScanner.ConvertRawDev(rawDev));
+                }
+            }
+
+            TellUserScanComplete(this, devList, status);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System.Windows.Forms;
+using DNP3Konfigurator.Data.DNP3.Basic;
+using DNP3Konfigurator.Data.DNP3.Communication.UDP;
+using DNP3Konfigurator.StringTable;
+
+namespace DNP3Konfigurator.Data.DNP3
+{
+	class CApplLayer :	CTreeBase
+	{
+		public CApplLayer()
+			: base()
+		{
+			CpropertyModel.CobjectDescription property = CpropertyModel.GetMyProperties(this.GetType());
+
+			// Properties must be assigned before the loop below, which subscribes to and checks
+			// each property of this shared description.
+			Properties = property.Properties;
+
+			NodeName = property.Description;
+			NodeDescription = property.Description;
+
+			ImageIndex = 4;
+
+			foreach(CProperty property_ in this.Properties)
+			{ 
+				// Every property gets the change handler, so a change to any of them reaches this
+				// node.
+				property_.PropertyChangedEvent += new CProperty.SenderHandler(Event_PropertyChanged);
+
+				CheckPropertyForInvisible(property_);
+			}
+		}
+	}
+}

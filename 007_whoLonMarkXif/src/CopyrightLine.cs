@@ -1,0 +1,5 @@
+namespace who.LonMark.Xif
+{
+    public class CopyrightLine : VerbatimLine
+    { }
+}
