@@ -4,7 +4,7 @@
  * Connects to the pipe \\.\pipe\<PipeName> (the Unix socket $TMPDIR/<PipeName> made by
  * stubs/win32), sends the command and its args joined by spaces as one message, as the IDE
  * does (status, gencode, open <dir>, importok, close), and prints each answer on a line until
- * the configurator drops the connection. Waits up to 5 s for the pipe and for each answer.
+ * the configurator drops the connection. Waits up to 10 s for the pipe and for each answer.
  * Exit code: 0 answered, 1 no answer, 2 no pipe.
  */
 #include <errno.h>
@@ -17,7 +17,7 @@
 #include <sys/un.h>
 #include <unistd.h>
 
-#define TIMEOUT_MS 5000
+#define TIMEOUT_MS 10000
 
 int main(int argc, char **argv)
 {
