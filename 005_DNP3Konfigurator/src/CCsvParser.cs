@@ -3,7 +3,6 @@ using DNP3Konfigurator.Data.DNP3;
 using DNP3Konfigurator.Data.DNP3.Basic;
 using DNP3Konfigurator.Data.DNP3.DataObject;
 using DNP3Konfigurator.Data.DNP3.Group;
-using DNP3Konfigurator.Tools;
 using DNP3Konfigurator.UserInterface;
 using System;
 using System.Collections.Generic;

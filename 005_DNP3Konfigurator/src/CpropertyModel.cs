@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.IO;
 using DNP3Konfigurator.Data.DNP3.Basic;
-using DNP3Konfigurator.Objects;
 using System.Drawing;
 using DNP3Konfigurator.Properties;
 using System.Windows.Forms;
 using System.Linq;
-using DNP3Konfigurator.Forms;
 using System.Text.RegularExpressions;
 
 namespace DNP3Konfigurator

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using DNP3Konfigurator.BaseConfig;
-using DNP3Konfigurator.GUI.Automation;
 
 namespace DNP3Konfigurator
 {

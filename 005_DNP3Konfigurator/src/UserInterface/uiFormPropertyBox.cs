@@ -7,7 +7,6 @@ using System.Globalization;
 using System.Collections.Generic;
 using DNP3Konfigurator.Data.DNP3;
 using DNP3Konfigurator.Data.DNP3.Basic;
-using DNP3Konfigurator.Data.DNP3.Object_Devices.DeviceObjects.General;
 using DNP3Konfigurator.GUI.Controls;
 
 namespace DNP3Konfigurator.UserInterface

@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 using DNP3Konfigurator.Data.DNP3.Basic;
-using DNP3Konfigurator.Data.DNP3.Communication.UDP;
-using DNP3Konfigurator.StringTable;
 
 namespace DNP3Konfigurator.Data.DNP3
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using DNP3Konfigurator.Data.DNP3.DataObject;
 using System.IO;
-using DNP3Konfigurator.Data.DNP3.Application;
 using DNP3Konfigurator.Data.DNP3;
 using DNP3Konfigurator.Data.DNP3.Basic;
 

@@ -8,13 +8,8 @@ using System.Globalization;
 using System.ComponentModel;
 using System.Drawing.Design;
 
-using DNP3Konfigurator.V1.Forms;
 using DNP3Konfigurator.Data.DNP3.Basic;
-using DNP3Konfigurator.Data.Language;
-using DNP3Konfigurator.Data.Properties;
-using DNP3Konfigurator.Data.DNP3.Model;
 
-using DNP3Konfigurator.Controls;
 
 namespace DNP3Konfigurator.Data.DNP3.DataObject
 {
