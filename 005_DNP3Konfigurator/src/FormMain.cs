@@ -161,7 +161,8 @@ namespace DNP3Konfigurator
             IBaseConfElement elem = e.Node.Tag as IBaseConfElement;
             if (elem != null)
             {
-                uiPropertyBox.ShowProperties(elem.Properties);
+                // Properties in a frame belong to the dialog of the button of that name.
+                uiPropertyBox.ShowProperties(elem.Properties.FindAll(x => string.IsNullOrEmpty(x.Position.Frame)));
             }
         }
 
@@ -326,7 +327,7 @@ namespace DNP3Konfigurator
             if (tvProject.SelectedNode != null)
             {
                 new CVariableAutoGenerator().Generate((IBaseConfElement)tvProject.SelectedNode.Tag);
-                uiPropertyBox.ShowProperties(((IBaseConfElement)tvProject.SelectedNode.Tag).Properties);
+                tvProject_AfterSelect(tvProject, new TreeViewEventArgs(tvProject.SelectedNode));
             }
         }
 
