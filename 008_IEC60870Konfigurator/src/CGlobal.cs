@@ -82,7 +82,8 @@ namespace IEC60870_Konfigurator
         public enum ENUM_TARGET_SYSTEM {
                                         ENUM_TARGET_8xx,
                                         ENUM_TARGET_IPC,
-                                        ENUM_TARGET_PFC200
+                                        ENUM_TARGET_PFC200,
+                                        ENUM_TARGET_GW300
                                         }
 
         public struct stcPipeDataExchange
@@ -378,7 +379,9 @@ namespace IEC60870_Konfigurator
             UNKNOWN = 0,
             ALREDOR_EVDEVEX = 1,
             OBLERIO = 2,
-            _3SSYSTEMS = 3
+            _3SSYSTEMS = 3,
+            STW_EVDEVEX = ALREDOR_EVDEVEX,
+            _TALBEDEX = 4
         }
 
         public class CVendor

@@ -15,6 +15,21 @@ namespace IEC60870_Konfigurator.IEC60870
 	{
 
         public event EventHandler XMLReadDoneEvent;
+
+        /// <summary>
+        /// IDs of the 103 objects (the ID attribute of the CObjectClient103 objects in IEC60870Properties.xml)
+        /// </summary>
+        public enum EID103
+        {
+            ID_SingleAPoint = 1,
+            ID_SingleAPointTime = 2,
+            ID_MeasuredValues = 3,
+            ID_FailureInfoPoint = 4,
+            ID_MeasuredValuesScaling = 9,
+            ID_CtlCommand = 20,
+            ID_CtlObject = 21,
+            ID_GenericM = 245
+        }
 		/// <summary>
 		/// Shared by every node; CheckPropertiesForGenerateVars only appends to it, so it grows
 		/// across nodes until cleared elsewhere.
