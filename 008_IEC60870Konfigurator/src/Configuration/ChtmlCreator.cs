@@ -855,7 +855,7 @@ namespace IEC60870_Konfigurator.Configuration
         {
             get
             {
-                string appRegistryPath = @"\http\shell\open\command";
+                string appRegistryPath = @"http\shell\open\command";
                 using( var key = Registry.ClassesRoot.OpenSubKey( appRegistryPath ) )
                 {
                     if( key != null )

@@ -129,7 +129,7 @@ namespace IEC60870_Konfigurator.IEC60870
             swCodeWriter.WriteLine(C_TAB + "aClientConnection\t\t: ARRAY[1..IEC870_MAX_CLIENTS] OF IEC870_104ClientConnection := ");
             for (int n = 1; n <= nClients; n++)
             {
-                swCodeWriter.WriteLine("\t\t\t\t\t\t\t\t\t(SendBuffer := (" + COTString + "byMaxTlgLen := 253, byInfoObjAdrLen := 3),");
+                swCodeWriter.WriteLine("\t\t\t\t\t\t\t\t\t(SendBuffer := (" + COTString + "byMaxTlgLen := " + GetPropertyValueByName("MaxMsgLen") + ", byInfoObjAdrLen := 3),");
                 swCodeWriter.WriteLine("\t\t\t\t\t\t\t\t\t tySrvPar := (byCntMode := " + CGlobal.GetCounterModeByID(GetPropertyValueByName("CounterMode")) + ", xSelBefExe := " + ((GetPropertyValueByName("SelectBeforeExecute") == "1") ? "TRUE" : "FALSE") + ", tSelBefExeTout := " + GetPropertyValueByName("ExeuteTimeout") + "),");
                 swCodeWriter.WriteLine("\t\t\t\t\t\t\t\t\t aClientIP := '" + GetPropertyValueByName("Client" + n + "IP1") + "', '" + GetPropertyValueByName("Client" + n + "IP2") + "', '" + GetPropertyValueByName("Client" + n + "IP3") + "',");
                 swCodeWriter.WriteLine("\t\t\t\t\t\t\t\t\t byHerkAdr := " + GetPropertyValueByName("HrkAdr") + ", wAsduAdr := " + nASDUAdr + ", xTestFrames := " + ((GetPropertyValueByName("TestframesServer104") == "1") ? "TRUE" : "FALSE") + ",");

@@ -1,0 +1,266 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using IEC60870_Konfigurator;
+using IEC60870_Konfigurator.IEC60870;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace IEC60870_Konfigurator.Tests
+{
+    /// <summary>
+    /// One test per job of the configurator, through the main window as the program joins it.
+    /// </summary>
+    public class JobTests : IDisposable
+    {
+        readonly string _sDir = Path.Combine(Path.GetTempPath(), "iec870test_" + Guid.NewGuid().ToString("N"));
+        readonly FormMain _fMain;
+
+        public JobTests()
+        {
+            Directory.CreateDirectory(_sDir);
+            CGlobal.sDLLTempPath = _sDir;
+            CGlobal.sCurrentLanguage = "en";
+            CGlobal.sCurrentProjectName = "";
+            CGlobal.qlMessageList.Clear();
+            _fMain = new FormMain();
+        }
+
+        public void Dispose()
+        {
+            _fMain.Dispose();
+            Directory.Delete(_sDir, true);
+        }
+
+        static object Field(object o, string sName)
+        {
+            return o.GetType().GetField(sName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
+        static void Click(Form f, string sHandler, string sButton)
+        {
+            f.GetType().GetMethod(sHandler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { Field(f, sButton), EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Answers the next modal FormMessageBox (add/replace/cancel) with the button given.
+        /// </summary>
+        static void AnswerMessageBox(DialogResult dr)
+        {
+            Timer t = new Timer { Interval = 50 };
+            t.Tick += (s, e) =>
+            {
+                Form f = Application.OpenForms.OfType<FormMessageBox>().FirstOrDefault();
+                if (f != null) { t.Stop(); f.DialogResult = dr; }
+            };
+            t.Start();
+        }
+
+        CServer104 ServerWithObjects(params string[] aObjects)
+        {
+            CServer104 cServer = (CServer104)_fMain.AddStation(CGlobal.C_NODENAME_Server104);
+            byte nAdr = 1;
+            foreach (string sObj in aObjects)
+                _fMain.AddObject(cServer, sObj).GetPropertyByName("InfoObjAdr1").gtyValue.sValue = (nAdr++).ToString();
+            return cServer;
+        }
+
+        [Fact]
+        public void Job1_StationsConnectionsObjects_AddOneAndManyAndDelete()
+        {
+            foreach (string s in new[] { CGlobal.C_NODENAME_Server101, CGlobal.C_NODENAME_Server104, CGlobal.C_NODENAME_Client101, CGlobal.C_NODENAME_Client103, CGlobal.C_NODENAME_Client104 })
+                Assert.NotNull(_fMain.AddStation(s));
+            TreeNode tnConfig = _fMain.tvKonfig.Nodes[0];
+            Assert.Equal(5, tnConfig.Nodes.Count);
+
+            _fMain.tvKonfig.SelectedNode = tnConfig.Nodes[4];
+            CTreeBase cConn104 = _fMain.AddConnection();
+            Assert.IsType<CClientConnection104>(cConn104);
+            _fMain.tvKonfig.SelectedNode = tnConfig.Nodes[3];
+            Assert.IsType<CClientConnection103>(_fMain.AddConnection());
+
+            CTreeBase cObj = _fMain.AddObject(tnConfig.Nodes[0], "IObj01M_SP_NA");
+            Assert.IsType<CObjectServer>(cObj);
+            Assert.IsType<CObjectClient>(_fMain.AddObject(cConn104, "IObj45C_SC_NA"));
+            Assert.IsType<CObjectClient103>(_fMain.AddObject(tnConfig.Nodes[3].Nodes[0], "ASDU01_TimeTagged"));
+
+            // many at once: FormMultiObject copies the selected object with the next addresses
+            _fMain.tvKonfig.SelectedNode = cObj;
+            FormMultiObject fMulti = new FormMultiObject(_fMain.tvKonfig);
+            ((NumericUpDown)Field(fMulti, "tbxCount")).Value = 3;
+            Click(fMulti, "Button_Click", "btnMain_Ok");
+            Assert.Equal(4, tnConfig.Nodes[0].Nodes.Count);
+            Assert.Equal("4", ((ITreeNode)tnConfig.Nodes[0].Nodes[3]).GetPropertyValueByName("InfoObjAdr1"));
+
+            _fMain.tvKonfig.SelectedNode = tnConfig.Nodes[0].Nodes[1];
+            _fMain.DeleteNode();
+            Assert.Equal(3, tnConfig.Nodes[0].Nodes.Count);
+        }
+        [Fact]
+        public void Job2_PropertyBox_TypeCheckRejectsOutOfRange_HelpFormsLoad()
+        {
+            CServer104 cServer = ServerWithObjects();
+            _fMain.pbProperties.ShowProperties(cServer.Properties);
+            CProperty cPort = cServer.GetPropertyByName("Port104");
+            TextBox tbx = (TextBox)cPort.gWindowsFormRef;
+            MethodInfo miLeave = typeof(PropertyBox).GetMethod("Event_TextboxLeave", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            tbx.Text = "70000";
+            miLeave.Invoke(_fMain.pbProperties, new object[] { tbx, EventArgs.Empty });
+            Assert.Equal("2404", cPort.gtyValue.sValue);
+            tbx.Text = "2500";
+            miLeave.Invoke(_fMain.pbProperties, new object[] { tbx, EventArgs.Empty });
+            Assert.Equal("2500", cPort.gtyValue.sValue);
+
+            // the help dialogs behind the help buttons load with their resources
+            foreach (Form f in new Form[] { new Help.FormHelp_DISignal(), new Help.FormHelp_Hysterese(), new Help.FormHelp_COTStruct(), new Help.FormHelp_GroupTrig(),
+                                            new Help.FormHelp_Object31(), new Help.FormHelp_Object46(), new Help.FormHelp_Archive(), new Help.FormHelp_103Feedback(), new Help.FormHelp_103MeasureValue() })
+            {
+                Assert.NotEqual("", f.Text);
+                f.Dispose();
+            }
+        }
+
+        [Fact]
+        public void Job3_SaveAndOpenProject_XmlAndExp()
+        {
+            CServer104 cServer = ServerWithObjects("IObj01M_SP_NA", "IObj45C_SC_NA");
+            cServer.GetPropertyByName("Port104").gtyValue.sValue = "2500";
+            string sXml = Path.Combine(_sDir, "project.xml");
+            _fMain.SaveProject(sXml);
+
+            _fMain.NewProject();
+            _fMain.OpenProject(sXml);
+            ITreeNode cLoaded = (ITreeNode)_fMain.tvKonfig.Nodes[0].Nodes[0];
+            Assert.IsType<CServer104>(cLoaded);
+            Assert.Equal("2500", cLoaded.GetPropertyValueByName("Port104"));
+            Assert.Equal(2, ((TreeNode)cLoaded).Nodes.Count);
+
+            string sExp = Path.Combine(_sDir, "project.exp");
+            Assert.True(_fMain.GenerateCode(sExp));
+            _fMain.NewProject();
+            _fMain.OpenProject(sExp);
+            Assert.Equal("IObj45C_SC_NA", ((ITreeNode)_fMain.tvKonfig.Nodes[0].Nodes[0].Nodes[1]).sNodeName);
+        }
+
+        [Fact]
+        public void Job4_ImportModuleXml()
+        {
+            string sPath = Path.Combine(_sDir, "modules.xml");
+            File.WriteAllText(sPath,
+                "<CFGDLL_ProcessCommand><module type-name=\"IEC60870_Konfig\"><module-list>" +
+                "<module type-name=\"IEC60870_Server104\"><common-properties><parameter-list>" +
+                "<parameter index-in-parent=\"4\"><value>7</value></parameter></parameter-list></common-properties>" +
+                "<module-list><module type-name=\"IEC60870ServerInfObj_01\"><common-properties><parameter-list>" +
+                "<parameter index-in-parent=\"1\"><value>12</value></parameter></parameter-list></common-properties>" +
+                "<module-list><channel index-in-parent=\"1\"><parameter-list><parameter a=\"x\" id=\"1\"><value>xAlarm</value></parameter>" +
+                "</parameter-list></channel></module-list></module></module-list></module>" +
+                "</module-list></module></CFGDLL_ProcessCommand>");
+            _fMain.ImportElreVia(sPath);
+            ITreeNode cServer = (ITreeNode)_fMain.tvKonfig.Nodes[0].Nodes[0];
+            Assert.IsType<CServer104>(cServer);
+            Assert.Equal("7", cServer.GetPropertyValueByName("ASDUAdr1"));
+            ITreeNode cObj = (ITreeNode)((TreeNode)cServer).Nodes[0];
+            Assert.Equal("12", cObj.GetPropertyValueByName("InfoObjAdr1"));
+            Assert.Equal("xAlarm", cObj.GetPropertyValueByName("SPI"));
+        }
+
+        [Fact]
+        public void Job5_CsvExportImport_V2AndV1()
+        {
+            CServer104 cServer = ServerWithObjects("IObj01M_SP_NA", "IObj13M_ME_NC");
+            cServer.Nodes[0].Text = cServer.Nodes[0].Text;
+            ((ITreeNode)cServer.Nodes[0]).GetPropertyByName("SPI").gtyValue.sValue = "xIn1";
+            ((ITreeNode)cServer.Nodes[1]).GetPropertyByName("RealFaktor").gtyValue.sValue = "2.5";
+            string sCsv = Path.Combine(_sDir, "objects.csv");
+            _fMain.tvKonfig.SelectedNode = cServer;
+            _fMain.CSVExport(sCsv);
+            Assert.StartsWith("Version;V2", File.ReadAllLines(sCsv)[0]);
+
+            CServer104 cServer2 = (CServer104)_fMain.AddStation(CGlobal.C_NODENAME_Server104);
+            AnswerMessageBox(DialogResult.Yes);
+            _fMain.CSVImport(sCsv);
+            Assert.Equal(2, cServer2.Nodes.Count);
+            Assert.Equal("xIn1", ((ITreeNode)cServer2.Nodes[0]).GetPropertyValueByName("SPI"));
+            Assert.Equal("2.5", ((ITreeNode)cServer2.Nodes[1]).GetPropertyValueByName("RealFaktor"));
+
+            // a V1 file: columns by position
+            string sCsv1 = Path.Combine(_sDir, "objects_v1.csv");
+            File.WriteAllLines(sCsv1, new[] { "Version;V1.0.3;CServer104;en-US", "Type;Adr1;Adr2;Adr3;RepeatTime;Hysterese;Val1;Val2;OV;BL;SB;NT;IV",
+                                              "1;9;0;0;t#0ms;;xV1In;;;;;;" });
+            AnswerMessageBox(DialogResult.No);
+            _fMain.CSVImport(sCsv1);
+            Assert.Single(cServer2.Nodes.Cast<TreeNode>());
+            Assert.Equal("9", ((ITreeNode)cServer2.Nodes[0]).GetPropertyValueByName("InfoObjAdr1"));
+            Assert.Equal("xV1In", ((ITreeNode)cServer2.Nodes[0]).GetPropertyValueByName("SPI"));
+        }
+
+        [Fact]
+        public void Job6_PlausibilityCheck_MessageSelectsItsNode()
+        {
+            CServer104 cServer = ServerWithObjects("IObj01M_SP_NA", "IObj01M_SP_NA");
+            ((ITreeNode)cServer.Nodes[1]).GetPropertyByName("InfoObjAdr1").gtyValue.sValue = "1";
+            Assert.True(_fMain.CheckProject() > 0);
+
+            CGlobal.stcMsgListEntry msg = CGlobal.qlMessageList.First(x => x.tnNode != null);
+            Assert.Contains(msg.tnNode, cServer.Nodes.Cast<TreeNode>());
+
+            // double click on the message in the status line selects the node
+            Type t = typeof(uiStatusLine);
+            t.GetMethod("Init", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_fMain.uiStatus, null);
+            t.GetMethod("UpdateDataGridview", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_fMain.uiStatus, null);
+            DataGridView dgv = (DataGridView)Field(_fMain.uiStatus, "dgvStatus");
+            DataGridViewRow row = dgv.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[2].Value == msg.sMessage);
+            dgv.CurrentCell = row.Cells[2];
+            t.GetMethod("dgvStatus_DoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_fMain.uiStatus, new object[] { dgv, EventArgs.Empty });
+            Assert.Same(msg.tnNode, _fMain.tvKonfig.SelectedNode);
+        }
+
+        [Fact]
+        public void Job7_GenerateCode_ExpWithServerComTaskAndTasks()
+        {
+            CServer104 cServer = ServerWithObjects("IObj01M_SP_NA");
+            cServer.GetPropertyByName("TaskComm").gtyValue.sValue = "2";
+            string sExp = Path.Combine(_sDir, "IEC60870.exp");
+            Assert.True(_fMain.GenerateCode(sExp));
+            string sCode = File.ReadAllText(sExp);
+            Assert.Contains("PROGRAM IEC60870_ServerPRG_1_104", sCode);
+            Assert.Contains("PROGRAM IEC60870_ComTaskPRG_1_104", sCode);
+            Assert.Contains("IEC60870_ComTaskPRG_1_104.ExitAction();", sCode);
+            Assert.Contains("TASK IEC60870Task2", sCode);
+            Assert.Contains("Beginn of CFG export", sCode);
+        }
+
+        [Fact]
+        public void Job8_HtmlReport()
+        {
+            ServerWithObjects("IObj09M_ME_NA");
+            string sHtml = Path.Combine(_sDir, "report.html");
+            _fMain.CreateHTML(sHtml);
+            string sReport = File.ReadAllText(sHtml);
+            Assert.Contains("IEC 60870-5-104 Server", sReport);
+            Assert.Contains("<td>09M_ME_NA</td>", sReport);
+        }
+
+        [Fact]
+        public void Job9_DisplayOptionsKeptInIni_AndInfo()
+        {
+            FormAnzeigeOptionen fOpt = new FormAnzeigeOptionen();
+            typeof(FormAnzeigeOptionen).GetMethod("FormAnzeigeOptionen_Load", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(fOpt, new object[] { fOpt, EventArgs.Empty });
+            ((CheckBox)Field(fOpt, "chkBoxAnzeigeOptionenKommentar")).Checked = !CIniFile.TreeViewComment;
+            bool xExpected = !CIniFile.TreeViewComment;
+            Click(fOpt, "btnFormAnzeigeOptionen_Ok_Click", "btnFormAnzeigeOptionen_Ok");
+            CIniFile.WriteIni();
+            CIniFile.TreeViewComment = !xExpected;
+            CIniFile.ReadIni();
+            Assert.Equal(xExpected, CIniFile.TreeViewComment);
+
+            FormInfo fInfo = new FormInfo();
+            typeof(FormInfo).GetMethod("FormInfo_Load", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(fInfo, new object[] { fInfo, EventArgs.Empty });
+            Assert.Equal(CGlobal.cLanguageModel.GetElementText("lblMain_Head"), ((Label)Field(fInfo, "lblFormInfo_PRGName")).Text);
+        }
+    }
+}
