@@ -101,12 +101,15 @@ namespace IEC60870_Konfigurator
 
             NewProject();
 
-            // ElreVia starts the tool with a project name and talks to it through the pipe
-            if (CGlobal.sCurrentProjectName != "")
+            // ElreVia starts the tool with a project name and talks to it through the pipe, once the window runs
+            Shown += (s, e) =>
             {
-                CGlobal.tyPipeDataExchange.eTxPipeState = CGlobal.ENUM_PIPE_TX_STATE.BUSY;
-                _cDataExchange = new CDataExchange();
-            }
+                if (CGlobal.sCurrentProjectName != "")
+                {
+                    CGlobal.tyPipeDataExchange.eTxPipeState = CGlobal.ENUM_PIPE_TX_STATE.BUSY;
+                    _cDataExchange = new CDataExchange();
+                }
+            };
             tPipeTimer.Interval = 100;
             tPipeTimer.Tick += Event_PipeTimer;
             tPipeTimer.Start();

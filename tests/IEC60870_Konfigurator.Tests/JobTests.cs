@@ -1,8 +1,11 @@
 using System;
 using System.IO;
+using System.Diagnostics;
 using System.Linq;
+using System.Threading;
 using System.Reflection;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using IEC60870_Konfigurator;
 using IEC60870_Konfigurator.IEC60870;
 using Xunit;
@@ -261,6 +264,64 @@ namespace IEC60870_Konfigurator.Tests
             FormInfo fInfo = new FormInfo();
             typeof(FormInfo).GetMethod("FormInfo_Load", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(fInfo, new object[] { fInfo, EventArgs.Empty });
             Assert.Equal(CGlobal.cLanguageModel.GetElementText("lblMain_Head"), ((Label)Field(fInfo, "lblFormInfo_PRGName")).Text);
+        }
+        /// <summary>
+        /// Runs the IDE's end of the pipe (stubs/ElreViaPipe) with TMPDIR as the program's.
+        /// </summary>
+        string Pipe(string sCommand)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ElreViaPipe"), "IEC60870Pipe " + sCommand)
+            { UseShellExecute = false, RedirectStandardOutput = true };
+            psi.EnvironmentVariables["TMPDIR"] = _sDir;
+            using (Process p = Process.Start(psi))
+            {
+                string sOut = p.StandardOutput.ReadToEnd().Trim('\0', '\n', '\r', ' ');
+                p.WaitForExit();
+                return sOut;
+            }
+        }
+
+        [Fact]
+        public void Job10_IdeLinkThroughPipe_OpenGencodeClose()
+        {
+            string sPrj = Path.Combine(_sDir, "prj");
+            Directory.CreateDirectory(sPrj);
+            ServerWithObjects("IObj01M_SP_NA");
+            Assert.True(_fMain.GenerateCode(Path.Combine(sPrj, "IEC60870.exp")));
+            File.WriteAllText(Path.Combine(sPrj, "IEC60870.exp"), File.ReadAllText(Path.Combine(sPrj, "IEC60870.exp")).Replace("PROGRAM IEC60870_ServerPRG_1_104", "old"));
+            File.WriteAllText(Path.Combine(sPrj, "TargetSettings.xml"), "<target-settings><configuration-id>11960</configuration-id></target-settings>");
+
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "IEC60870_Konfigurator.exe en " + sPrj + " Project1")
+            { UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
+            psi.EnvironmentVariables["TMPDIR"] = _sDir;
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process pConfigurator = Process.Start(psi))
+            {
+                try
+                {
+                    Assert.Equal("ok", Pipe("open " + sPrj));
+                    Assert.Equal("ack", Pipe("gencode"));
+                    string sStatus = "";
+                    for (int i = 0; i < 50 && sStatus != "code"; i++)
+                    {
+                        Thread.Sleep(200);
+                        sStatus = Pipe("status");
+                    }
+                    Assert.Equal("code", sStatus);
+                    // the project read from the .exp was generated again, for the target of TargetSettings.xml
+                    string sCode = File.ReadAllText(Path.Combine(sPrj, "IEC60870.exp"));
+                    Assert.Contains("PROGRAM IEC60870_ServerPRG_1_104", sCode);
+                    Assert.Contains("ENUM870_TARGET_PFC200", sCode);
+                    Assert.False(File.Exists(Path.Combine(sPrj, "TargetSettings.xml")));
+                    Assert.Equal("ok", Pipe("close"));
+                    Assert.True(pConfigurator.WaitForExit(20000));
+                }
+                finally
+                {
+                    if (!pConfigurator.HasExited)
+                        pConfigurator.Kill();
+                }
+            }
         }
     }
 }
