@@ -45,7 +45,14 @@ namespace IEC61850Konfigurator
             ENUM_TARGET_872 = 0,
             ENUM_TARGET_880 = 1,
             ENUM_TARGET_IPC = 2,
-            ENUM_TARGET_PFC200 = 3
+            ENUM_TARGET_PFC200 = 3,
+            ENUM_TARGET_EMB20 = 4
+        }
+
+        // image index of the tree nodes
+        public enum ImageNumber
+        {
+            ImageServer = 0
         }
 
         // valid access flags

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml;
 using System.IO;
-using CgooseBlock;
+using static IEC61850Konfigurator.CgooseBlock;
 
 
 namespace IEC61850Konfigurator

@@ -238,8 +238,8 @@ namespace IEC61850Konfigurator
                     // The property's own handler runs before the external listener, so the
                     // listener sees the updated value.
                     _slPropertyListRef[tbxSender.Name].Event_PropertyChanged(sender, e);
-                    if (bo != null)
-                        bo(sender, e, this._slPropertyListRef[tbxSender.Name]); //event weitergeben
+                    if (PropertyChangedEvent != null)
+                        PropertyChangedEvent(sender, e, this._slPropertyListRef[tbxSender.Name]); //event weitergeben
                     #endregion
                     // ShowProperties is called only when the count changed, so ordinary edits keep
                     // the current controls and focus.

@@ -1,5 +1,4 @@
 using System;
-using TMBsCSourceML.MicrocomputerDesignModel;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing.Design;

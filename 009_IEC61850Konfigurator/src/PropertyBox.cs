@@ -25,7 +25,6 @@ namespace IEC61850Konfigurator
         private List<stcControl> _lUsedControls = new List<stcControl>();
         private PropertyChangedEventHandler PropertyChangedEvent;
 
-        private System.ComponentModel.IContainer components;
         private TextBox tbxPB_Property_H1_V4;
         private TextBox tbxPB_Property_H1_V3;
         private TextBox tbxPB_Property_H1_V2;

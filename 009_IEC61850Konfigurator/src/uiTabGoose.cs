@@ -1299,7 +1299,7 @@ namespace IEC61850Konfigurator
 			{
 				// Gültig?
 				if (CGlobal.glGooseBlock.Count > 0)
-					CGlobal.CheckNewTextboxValue((TextBox)sender, 0, 0x3FFF);
+					CGlobal.CheckNewTextboxValue((TextBox)sender, 0, 0x3FFFu);
 				CGlobal.ProjectChanged = true;
 			}
 
@@ -1307,7 +1307,7 @@ namespace IEC61850Konfigurator
 			{
 				// Gültig?
 				if (CGlobal.glGooseBlock.Count > 0)
-					CGlobal.CheckNewTextboxValue((TextBox)sender, 0, 0xFFF);
+					CGlobal.CheckNewTextboxValue((TextBox)sender, 0, 0xFFFu);
 				CGlobal.ProjectChanged = true;
 			}
 
@@ -1324,7 +1324,7 @@ namespace IEC61850Konfigurator
 			{
 				// Gültig?
 				if (CGlobal.glGooseBlock.Count > 0)
-					CGlobal.CheckNewTextboxValue((TextBox)sender, 0, 7);
+					CGlobal.CheckNewTextboxValue((TextBox)sender, 0, 7u);
 				CGlobal.ProjectChanged = true;
 			}
 

@@ -431,7 +431,7 @@ namespace IEC61850Konfigurator.Forms
         private void tbxDataSet_DynamicCount_Leave(object sender, EventArgs e)
         {
             // Sender is this text box for both Leave and the forwarded KeyDown, so the cast holds.
-            CGlobal.CheckNewTextboxValue((TextBox)sender, 0, 50);
+            CGlobal.CheckNewTextboxValue((TextBox)sender, 0, 50u);
         }
 
         /// <summary>

@@ -7,9 +7,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using IEC61850Konfigurator;
-using IecClassesLib.clsDebugClasses;
-using CommonLib;
-using CommonLib.Serialisable;
 
 
 namespace IEC61850Konfigurator.Forms
