@@ -817,6 +817,16 @@ namespace _61850ConfiguratorV3
 
                 internal class CISOManager
                 {
+                    /// <summary>
+                    /// TPDU codes of ISO 8073 (upper nibble of the code byte).
+                    /// </summary>
+                    public enum ENUM_ISO8073
+                    {
+                        ED_EXPEDITED_DATA = 0x10, EA_EXPEDITED_DATA_ACK = 0x20, RJ_REJECT = 0x50, AK_DATA_ACK = 0x60,
+                        ER_TPDU_ERROR = 0x70, DR_DISCONNECT_REQUEST = 0x80,
+                        CC_CONNECT_CONFIRMATION = 0xd0, DT_DATA_TRANSMISSION = 0xf0
+                    }
+
                     public enum ENUM_STATE
                     {
                         None,

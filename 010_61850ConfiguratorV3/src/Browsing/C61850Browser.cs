@@ -106,7 +106,7 @@ namespace _61850ConfiguratorV3.Browsing
 		{
 			// Both timeout kinds drop the partial project and the pending jobs. JobDone(true) then
 			// tells the caller that browsing has ended.
-			if (Status == CMMS.ENUM_Status.Timeout)
+			if (Status == CMMS.ENUM_Status.Timeout_Connect || Status == CMMS.ENUM_Status.Timeout_Job)
 			{
 				uiStatusBox.SetNewStatusMsg(Guid.Empty, uiStatusBox.ENUM_MSG_TYPE.ENUM_MSG_ERROR, CLanguageModel.GetText("sBrowse_ServerTimeout"), "", "", "");
                 cProject.Clear();

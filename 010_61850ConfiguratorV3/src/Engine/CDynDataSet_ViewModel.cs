@@ -103,7 +103,7 @@ namespace _61850ConfiguratorV3.Engine
             if (oTarget.GetType() == typeof(CDataAttribute))
             {
                 CDataAttribute ca = oTarget as CDataAttribute;
-                if (ca.AttributeType != IEC61850.Common.FunctionalConstraint.ST || ca.ArrayIx != -1)
+                if (ca.AttributeType != CGlobal.ENUM_ATTRIBUTE_TYPE.Standard || ca.ArrayIx != -1)
                 {
                     MessageBox.Show(CLanguageModel.GetText("sMsg_Check_Server_ArrayToDataSet"), CLanguageModel.GetText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     error = true;

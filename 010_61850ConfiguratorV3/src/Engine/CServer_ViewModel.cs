@@ -543,7 +543,7 @@ namespace _61850ConfiguratorV3.Engine
                 cNewDA.SetFBName(CGlobal.cServerProject, CGlobal.ENUM_61850_TARGET.Server);
                 // Simple and array-element attributes get their sub-attributes. Whole arrays get
                 // their elements in the branch below.
-                if ((cNewDA.AttributeType == CGlobal.ENUM_ATTRIBUTE_TYPE.Simple) || (cNewDA.AttributeType == CGlobal.ENUM_ATTRIBUTE_TYPE.ArrayIx))
+                if ((cNewDA.AttributeType == CGlobal.ENUM_ATTRIBUTE_TYPE.Standard) || (cNewDA.AttributeType == CGlobal.ENUM_ATTRIBUTE_TYPE.ArrayIx))
                 {
                     foreach (CDataAttribute attribute3 in cNewDA.SubAttributesRef)
                     {
@@ -685,7 +685,7 @@ namespace _61850ConfiguratorV3.Engine
             {
                 CDataAttribute attribute = oTarget as CDataAttribute;
                 // Anything other than a simple, non-indexed attribute is rejected.
-                if (attribute.AttributeType != CGlobal.ENUM_ATTRIBUTE_TYPE.Simple || attribute.ArrayIx != -1)
+                if (attribute.AttributeType != CGlobal.ENUM_ATTRIBUTE_TYPE.Standard || attribute.ArrayIx != -1)
                 {
                     MessageBox.Show(CLanguageModel.GetText("sMsg_Check_Server_ArrayToDataSet"), CLanguageModel.GetText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     flag = true;

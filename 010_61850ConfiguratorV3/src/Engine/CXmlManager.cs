@@ -15,9 +15,7 @@ using System.Runtime.InteropServices;
 using _61850ConfiguratorV3;
 using _61850ConfiguratorV3.GUI;
 using _61850ConfiguratorV3.Engine;
-using _61850ConfiguratorV3.GUI.PropertyEditor;
 using _61850ConfiguratorV3.GUI.UserInterface;
-using _61850ConfiguratorV3.IEC61850.EditorWindows;
 using _61850ConfiguratorV3.IEC61850.SCL;
 #endregion using
 
@@ -1156,7 +1154,7 @@ namespace _61850ConfiguratorV3.Engine
                         }
                         else if (iParent.GetType() == typeof(CDataAttribute))
                         {
-                            if (DA.Access == CGlobal.ENUM_DA_ACCESS.DEFAULT)
+                            if (DA.Access == CGlobal.ENUM_61850_ATTR_ACCESS.None)
                             {
                                 DA.Access = ((CDataAttribute)iParent).Access; //Obsolete, when Array of Array
                             }
@@ -1373,9 +1371,9 @@ namespace _61850ConfiguratorV3.Engine
                 }
                 else if (tnNodeLevel1.Name == "DataSet")
                 {
-                    // Data set elements beyond iServerStaticDataSet are skipped, and one warning
+                    // Data set elements beyond C_SERVER_MAX_DATASETS are skipped, and one warning
                     // is shown at the end, whatever the number skipped.
-                    if (CGlobal.cServerProject.GetChildNodes(cFDS.ID).Count >= CGlobal.iServerStaticDataSet)
+                    if (CGlobal.cServerProject.GetChildNodes(cFDS.ID).Count >= CGlobal.C_SERVER_MAX_DATASETS)
                     {
                         //max 20 DS
                         bMaxDS = true;
@@ -1467,7 +1465,7 @@ namespace _61850ConfiguratorV3.Engine
             }
             if (bMaxDS)
             {
-                uiStatusBoxMain.SetNewStatusMsg(Guid.Empty, uiStatusBox.ENUM_MSG_TYPE.ENUM_MSG_WARNING, CLanguageModel.GetText("sMsg_XML_Import_MaxDS"), CGlobal.iServerStaticDataSet.ToString());
+                uiStatusBoxMain.SetNewStatusMsg(Guid.Empty, uiStatusBox.ENUM_MSG_TYPE.ENUM_MSG_WARNING, CLanguageModel.GetText("sMsg_XML_Import_MaxDS"), CGlobal.C_SERVER_MAX_DATASETS.ToString());
             }
             #endregion
         }

@@ -107,7 +107,7 @@ namespace _61850ConfiguratorV3.GUI
          foreach (IBaseElement iTmpElem in ltmpNodes)
          {
             // Normaler Server und nicht der DatenTemplate
-            if (iTmpElem.GetType() == typeof(CServer) && ((CServer)iTmpElem).ServerType == Enum_ServerType.Normal)
+            if (iTmpElem.GetType() == typeof(CServer) && ((CServer)iTmpElem).ServerType == IEC61850.SCL.ENUM_SERVER_TYPE.Default)
             {
                TreeNode treeNode;
                // Treebaum erweitern
@@ -362,16 +362,16 @@ namespace _61850ConfiguratorV3.GUI
             string sForceRefSAV = this.cSCLImportClass.ImportedProject.GetPath(iElem.ID, ".", false, typeof(CDataObject));
             // An element without children must be a CDataAttribute, or the casts throw
             // InvalidCastException.
-            CGlobal.cSubscriberProject.AddElement(guidParent, new CSubscriberEntry(iPos++, c61850DataATT: "e61850C_DATAPOINT_ATTRIBUTE", MMSType: CGlobal.GetMMSType(((CDataAttribute)iElem).BasicType),
-                                                                                    cType: ((CDataAttribute)iElem).BasicType, DomainName: sPath,
-                                                         Text: iElem.Name, cDSEntry: cDSEntry, cAP: cServer.Name, sForceRefSAV: sForceRefSAV, sStructType: ((CDataAttribute)iElem).StructType));
+            CGlobal.cSubscriberProject.AddElement(guidParent, new CSubscriberEntry(iPos++, sStructType: "e61850C_DATAPOINT_ATTRIBUTE", sDataTypeMMS: CGlobal.GetMMSType(((CDataAttribute)iElem).BasicType),
+                                                                                    sDataType: ((CDataAttribute)iElem).BasicType, sReferenceName: sPath,
+                                                         sName: iElem.Name, cDSEntry: cDSEntry, sIEDName: cServer.Name, sDAName: sForceRefSAV, sEnumType: ((CDataAttribute)iElem).StructType));
          }
          else
          {
             // Struktur
-            CGlobal.cSubscriberProject.AddElement(guidParent, new CSubscriberEntry(iPos++, c61850DataATT: "e61850C_DATAPOINT_STRUCT_START", MMSType: "IEC61850C_MMS_TYPE_STRUCTURE",
-                                                                                  cType: string.Empty, DomainName: sPath,
-                                                         Text: iElem.Name, cDSEntry: cDSEntry, cAP: cServer.Name, sForceRefSAV: string.Empty, sStructType: string.Empty));
+            CGlobal.cSubscriberProject.AddElement(guidParent, new CSubscriberEntry(iPos++, sStructType: "e61850C_DATAPOINT_STRUCT_START", sDataTypeMMS: "IEC61850C_MMS_TYPE_STRUCTURE",
+                                                                                  sDataType: string.Empty, sReferenceName: sPath,
+                                                         sName: iElem.Name, cDSEntry: cDSEntry, sIEDName: cServer.Name, sDAName: string.Empty, sEnumType: string.Empty));
 
             foreach (IBaseElement iTmpElem in ltmpNodes)
             {
@@ -381,9 +381,9 @@ namespace _61850ConfiguratorV3.GUI
             }
             // The stop entry carries the same path and name as its start entry, so the two can be
             // paired.
-            CGlobal.cSubscriberProject.AddElement(guidParent, new CSubscriberEntry(iPos++, c61850DataATT: "e61850C_DATAPOINT_STRUCT_STOP", MMSType: "IEC61850C_MMS_TYPE_STRUCTURE",
-                                                                                    cType: string.Empty, DomainName: sPath,
-                                                                        Text: iElem.Name, cDSEntry: cDSEntry, cAP: cServer.Name, sForceRefSAV: string.Empty, sStructType: string.Empty));
+            CGlobal.cSubscriberProject.AddElement(guidParent, new CSubscriberEntry(iPos++, sStructType: "e61850C_DATAPOINT_STRUCT_STOP", sDataTypeMMS: "IEC61850C_MMS_TYPE_STRUCTURE",
+                                                                                    sDataType: string.Empty, sReferenceName: sPath,
+                                                                        sName: iElem.Name, cDSEntry: cDSEntry, sIEDName: cServer.Name, sDAName: string.Empty, sEnumType: string.Empty));
          }
       }
 

@@ -67,7 +67,7 @@ namespace _61850ConfiguratorV3.GUI
 			int iCountServer = 0;
 			foreach (IBaseElement oServer in cServer)
 			{
-				if (oServer.GetType() == typeof(CServer) && ((CServer)oServer).ServerType == CServer.ENUM_ServerType.TVServer)
+				if (oServer.GetType() == typeof(CServer) && ((CServer)oServer).ServerType == IEC61850.SCL.ENUM_SERVER_TYPE.Default)
 				{
 					TreeNode tnServer = tvProject.Nodes.Add(oServer.Text);
 					tnServer.Tag = oServer;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using CGlobal;
 using _61850ConfiguratorV3.Engine;
 using _61850ConfiguratorV3.IEC61850.Class.Basic;
 
@@ -51,7 +50,7 @@ namespace _61850ConfiguratorV3.GUI
             // On the 872 target only the server settings stay editable. The disabled controls are
             // still filled below and written back on OK, so their stored values pass through
             // unchanged.
-            if (CGlobal.CGlobal.eCurrentTarget == CGlobal.CGlobal.ENUM_TARGET_SYSTEM.ENUM_TARGET_872)
+            if (CGlobal.eCurrentTarget == CGlobal.ENUM_TARGET_SYSTEM.ENUM_TARGET_872)
             {
                 numFormParameter_ClientPrio.Enabled =
                     numFormParameter_SubscriberPrio.Enabled =
@@ -81,35 +80,35 @@ namespace _61850ConfiguratorV3.GUI
             btnOk.Select();
 
             // Prios setzen
-            numFormParameter_ClientPrio.Minimum = CGlobal.CGlobal.GetDefaultTaskPrio("Client").Min;
-            numFormParameter_ServerPrio.Minimum = CGlobal.CGlobal.GetDefaultTaskPrio("Server").Min;
-            numFormParameter_SubscriberPrio.Minimum = CGlobal.CGlobal.GetDefaultTaskPrio("Subscriber").Min;
-            numFormParameter_ClientPrio.Maximum = CGlobal.CGlobal.GetDefaultTaskPrio("Client").Max;
-            numFormParameter_ServerPrio.Maximum = CGlobal.CGlobal.GetDefaultTaskPrio("Server").Max;
-            numFormParameter_SubscriberPrio.Maximum = CGlobal.CGlobal.GetDefaultTaskPrio("Subscriber").Max;
+            numFormParameter_ClientPrio.Minimum = CGlobal.GetDefaultTaskPrio("Client").Min;
+            numFormParameter_ServerPrio.Minimum = CGlobal.GetDefaultTaskPrio("Server").Min;
+            numFormParameter_SubscriberPrio.Minimum = CGlobal.GetDefaultTaskPrio("Subscriber").Min;
+            numFormParameter_ClientPrio.Maximum = CGlobal.GetDefaultTaskPrio("Client").Max;
+            numFormParameter_ServerPrio.Maximum = CGlobal.GetDefaultTaskPrio("Server").Max;
+            numFormParameter_SubscriberPrio.Maximum = CGlobal.GetDefaultTaskPrio("Subscriber").Max;
             // A stored priority above the current Maximum is first replaced by the task default.
             // Otherwise the Value assignment at 92 would throw.
-            if ((decimal)CGlobal.CGlobal.ListOfTasks.Find(x => x.Name == "Client").Priority > numFormParameter_ClientPrio.Maximum)
-                CGlobal.CGlobal.ListOfTasks.Find(x => x.Name == "Client").Priority = CGlobal.CGlobal.GetDefaultTaskPrio("Client").Priority;
-            if ((decimal)CGlobal.CGlobal.ListOfTasks.Find(x => x.Name == "Server").Priority > numFormParameter_ServerPrio.Maximum)
-                CGlobal.CGlobal.ListOfTasks.Find(x => x.Name == "Server").Priority = CGlobal.CGlobal.GetDefaultTaskPrio("Server").Priority;
-            if ((decimal)CGlobal.CGlobal.ListOfTasks.Find(x => x.Name == "Subscriber").Priority > numFormParameter_SubscriberPrio.Maximum)
-                CGlobal.CGlobal.ListOfTasks.Find(x => x.Name == "Subscriber").Priority = CGlobal.CGlobal.GetDefaultTaskPrio("Subscriber").Priority;
+            if ((decimal)CGlobal.ListOfTasks.Find(x => x.Name == "Client").Priority > numFormParameter_ClientPrio.Maximum)
+                CGlobal.ListOfTasks.Find(x => x.Name == "Client").Priority = CGlobal.GetDefaultTaskPrio("Client").Priority;
+            if ((decimal)CGlobal.ListOfTasks.Find(x => x.Name == "Server").Priority > numFormParameter_ServerPrio.Maximum)
+                CGlobal.ListOfTasks.Find(x => x.Name == "Server").Priority = CGlobal.GetDefaultTaskPrio("Server").Priority;
+            if ((decimal)CGlobal.ListOfTasks.Find(x => x.Name == "Subscriber").Priority > numFormParameter_SubscriberPrio.Maximum)
+                CGlobal.ListOfTasks.Find(x => x.Name == "Subscriber").Priority = CGlobal.GetDefaultTaskPrio("Subscriber").Priority;
             // Each Find assumes a task with this exact name exists in ListOfTasks.
-            numFormParameter_ClientPrio.Value = CGlobal.CGlobal.ListOfTasks.Find(x => x.Name == "Client").Priority;
-            numFormParameter_ServerPrio.Value = CGlobal.CGlobal.ListOfTasks.Find(x => x.Name == "Server").Priority;
-            numFormParameter_SubscriberPrio.Value = CGlobal.CGlobal.ListOfTasks.Find(x => x.Name == "Subscriber").Priority;
+            numFormParameter_ClientPrio.Value = CGlobal.ListOfTasks.Find(x => x.Name == "Client").Priority;
+            numFormParameter_ServerPrio.Value = CGlobal.ListOfTasks.Find(x => x.Name == "Server").Priority;
+            numFormParameter_SubscriberPrio.Value = CGlobal.ListOfTasks.Find(x => x.Name == "Subscriber").Priority;
 
             // Intervalle setzen
-            tbxFormParameter_ClientInterval.Text = CGlobal.CGlobal.ListOfTasks.Find(x => x.Name == "Client").Interval;
-            tbxFormParameter_ServerInterval.Text = CGlobal.CGlobal.ListOfTasks.Find(x => x.Name == "Server").Interval;
-            tbxFormParameter_SubscInterval.Text = CGlobal.CGlobal.ListOfTasks.Find(x => x.Name == "Subscriber").Interval;
+            tbxFormParameter_ClientInterval.Text = CGlobal.ListOfTasks.Find(x => x.Name == "Client").Interval;
+            tbxFormParameter_ServerInterval.Text = CGlobal.ListOfTasks.Find(x => x.Name == "Server").Interval;
+            tbxFormParameter_SubscInterval.Text = CGlobal.ListOfTasks.Find(x => x.Name == "Subscriber").Interval;
 
             // Polling Time setzen
-            tbxFormParameter_DefaultPollingTime.Text = CGlobal.CGlobal.sClientDefaultPollingTime;
+            tbxFormParameter_DefaultPollingTime.Text = CGlobal.sClientDefaultPollingTime;
 
             // Private SCL Tags setzen
-            chbxFormParameter_SCLPrivateTag.Checked = CGlobal.CGlobal.cServerProject.GetServer().SCLPrivateTagEnable;
+            chbxFormParameter_SCLPrivateTag.Checked = CGlobal.cServerProject.GetServer().SCLPrivateTagEnable;
         }
 
         /// <summary>
@@ -127,25 +126,25 @@ namespace _61850ConfiguratorV3.GUI
                     numFormParameter_ServerPrio.Value != numFormParameter_SubscriberPrio.Value)
                 {
                     // Private SCL Tags setzen
-                    CGlobal.CGlobal.cServerProject.GetServer().SCLPrivateTagEnable = chbxFormParameter_SCLPrivateTag.Checked;
+                    CGlobal.cServerProject.GetServer().SCLPrivateTagEnable = chbxFormParameter_SCLPrivateTag.Checked;
 
                     // Prios setzen
-                    CGlobal.CGlobal.ListOfTasks.Find(x => x.Name == "Client").Priority = (int)numFormParameter_ClientPrio.Value;
-                    CGlobal.CGlobal.ListOfTasks.Find(x => x.Name == "Server").Priority = (int)numFormParameter_ServerPrio.Value;
-                    CGlobal.CGlobal.ListOfTasks.Find(x => x.Name == "Subscriber").Priority = (int)numFormParameter_SubscriberPrio.Value;
+                    CGlobal.ListOfTasks.Find(x => x.Name == "Client").Priority = (int)numFormParameter_ClientPrio.Value;
+                    CGlobal.ListOfTasks.Find(x => x.Name == "Server").Priority = (int)numFormParameter_ServerPrio.Value;
+                    CGlobal.ListOfTasks.Find(x => x.Name == "Subscriber").Priority = (int)numFormParameter_SubscriberPrio.Value;
 
                     // Intervalle setzen
-                    CGlobal.CGlobal.ListOfTasks.Find(x => x.Name == "Client").Interval = tbxFormParameter_ClientInterval.Text;
-                    CGlobal.CGlobal.ListOfTasks.Find(x => x.Name == "Server").Interval = tbxFormParameter_ServerInterval.Text;
-                    CGlobal.CGlobal.ListOfTasks.Find(x => x.Name == "Subscriber").Interval = tbxFormParameter_SubscInterval.Text;
+                    CGlobal.ListOfTasks.Find(x => x.Name == "Client").Interval = tbxFormParameter_ClientInterval.Text;
+                    CGlobal.ListOfTasks.Find(x => x.Name == "Server").Interval = tbxFormParameter_ServerInterval.Text;
+                    CGlobal.ListOfTasks.Find(x => x.Name == "Subscriber").Interval = tbxFormParameter_SubscInterval.Text;
 
                     // Polling Time setzen
-                    if (CGlobal.CGlobal.sClientDefaultPollingTime != tbxFormParameter_DefaultPollingTime.Text)
+                    if (CGlobal.sClientDefaultPollingTime != tbxFormParameter_DefaultPollingTime.Text)
                     {
                         if (MessageBox.Show(CLanguageModel.GetText("sMsg_AssumeNewPollingTime"), CLanguageModel.GetText("sMsg_Info"),
                             MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                         {
-                            foreach (IBaseElement dInfo in CGlobal.CGlobal.cClientProject)
+                            foreach (IBaseElement dInfo in CGlobal.cClientProject)
                             {
                                 // Elements without a PollingTime property are skipped.
                                 if (dInfo.Properties.Exists(x => x.Name == "PollingTime"))
@@ -157,7 +156,7 @@ namespace _61850ConfiguratorV3.GUI
                     }
 					// The new default is stored even when the user answers No. In that case
 					// existing elements keep their old polling time.
-					CGlobal.CGlobal.sClientDefaultPollingTime = tbxFormParameter_DefaultPollingTime.Text;
+					CGlobal.sClientDefaultPollingTime = tbxFormParameter_DefaultPollingTime.Text;
                     Close();
                 }
                 else
@@ -170,9 +169,9 @@ namespace _61850ConfiguratorV3.GUI
             {
                 // This only resets the controls; OK must still be pressed to store them. Setting
                 // the priorities fires ValueChanged, which re-evaluates whether OK is enabled.
-                numFormParameter_ClientPrio.Value = CGlobal.CGlobal.GetDefaultTaskPrio("Client").Priority;
-                numFormParameter_ServerPrio.Value = CGlobal.CGlobal.GetDefaultTaskPrio("Server").Priority;
-                numFormParameter_SubscriberPrio.Value = CGlobal.CGlobal.GetDefaultTaskPrio("Subscriber").Priority;
+                numFormParameter_ClientPrio.Value = CGlobal.GetDefaultTaskPrio("Client").Priority;
+                numFormParameter_ServerPrio.Value = CGlobal.GetDefaultTaskPrio("Server").Priority;
+                numFormParameter_SubscriberPrio.Value = CGlobal.GetDefaultTaskPrio("Subscriber").Priority;
                 tbxFormParameter_ClientInterval.Text = "T#20ms";
                 tbxFormParameter_ServerInterval.Text = "T#20ms";
                 tbxFormParameter_SubscInterval.Text = "T#20ms";
@@ -194,8 +193,8 @@ namespace _61850ConfiguratorV3.GUI
 
             // Both bounds are parsed with the same out flag. Only the flag from parsing the
             // entered text at 208 is evaluated.
-            compMin = CGlobal.CGlobal.ElreViaTime_To_TimeSpan(sMin, out bOffset);
-            compMax = CGlobal.CGlobal.ElreViaTime_To_TimeSpan(sMax, out bOffset);
+            compMin = CGlobal.ElreViaTime_To_TimeSpan(sMin, out bOffset);
+            compMax = CGlobal.ElreViaTime_To_TimeSpan(sMax, out bOffset);
 
             int minDigit = 0;
             bool bCorrectSyntax = true;
@@ -229,7 +228,7 @@ namespace _61850ConfiguratorV3.GUI
 
             if (bCorrectSyntax)
             {
-                timeVal = CGlobal.CGlobal.ElreViaTime_To_TimeSpan(tbxSender.Text, out bOffset);
+                timeVal = CGlobal.ElreViaTime_To_TimeSpan(tbxSender.Text, out bOffset);
 
                 int iMinCheck = timeVal.CompareTo(compMin);
                 int iMaxCheck = timeVal.CompareTo(compMax);

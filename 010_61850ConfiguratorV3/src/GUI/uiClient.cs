@@ -61,8 +61,8 @@ namespace _61850ConfiguratorV3.GUI
         public void Init(_61850ConfiguratorV3.GUI.UserInterface.uiStatusBox uiStatusBox)
         {
             // Replaces the designer maximum with the client connection limit, cast to byte.
-            pbCapacity.Maximum = (byte)CGlobal.C_ACSIClientMaxConnection;
-            tvProject.ImageList = _61850ConfiguratorV3.Engine.CGlobal.ilMainImageList;
+            pbCapacity.Maximum = (byte)CGlobal.C_MAX_SERVER_CNT;
+            tvProject.ImageList = _61850ConfiguratorV3.CGlobal.ilMainImageList;
 
             uiStatusBox.tnTreeviewRef = tvProject;
 
@@ -413,7 +413,7 @@ namespace _61850ConfiguratorV3.GUI
         public void ShowConfiguration()
         {
             pbCapacity.Value = 0;
-            lblHeader_PollingCapacityVal.Text = "0/" + CGlobal.C_ACSIClientMaxConnection;
+            lblHeader_PollingCapacityVal.Text = "0/" + CGlobal.C_MAX_SERVER_CNT;
 
             tvProject.BeginUpdate();
 
@@ -431,7 +431,7 @@ namespace _61850ConfiguratorV3.GUI
             var lstServer = CGlobal.cClientProject.FindAll(x => x.IDParent == Guid.Empty);
             foreach (var cServer in lstServer)
             {
-                if (cServer.GetType() == typeof(CServer) && (cServer as CServer).ServerType == _61850ConfiguratorV3.IEC61850.Class.CServer._SERVER_TYPE.Client_Client)
+                if (cServer.GetType() == typeof(CServer) && (cServer as CServer).ServerType == _61850ConfiguratorV3.IEC61850.SCL.ENUM_SERVER_TYPE.Default)
                 {
                     // The node text is the server text followed by its ServerELREVIAName in
                     // brackets, e.g. "Srv1   [IED1]".
@@ -484,7 +484,7 @@ namespace _61850ConfiguratorV3.GUI
         public void Clear()
         {
             pbCapacity.Value = 0;
-            lblHeader_PollingCapacityVal.Text = "0/" + CGlobal.C_ACSIClientMaxConnection;
+            lblHeader_PollingCapacityVal.Text = "0/" + CGlobal.C_MAX_SERVER_CNT;
 
             tvProject.Nodes.Clear();
 
@@ -509,7 +509,7 @@ namespace _61850ConfiguratorV3.GUI
         #region Private Members
         private readonly Font _fTreeFontBold;
         private readonly Font _fTreeFontRegular;
-        private const Byte C_MAX_SELECT = CGlobal.C_ACSIClientMaxConnection;
+        private const Byte C_MAX_SELECT = CGlobal.C_MAX_SERVER_CNT;
         /// <summary>
         /// Set to true by property edits and check changes; this control never clears it.
         /// </summary>
@@ -791,9 +791,9 @@ namespace _61850ConfiguratorV3.GUI
                 }
 
                 // Aus der Enumeration rausfiltern...
-                if (iVal > CGlobal.C_ACSIClientMaxConnection)
+                if (iVal > CGlobal.C_MAX_SERVER_CNT)
                 {
-                    pbCapacity.Value = CGlobal.C_ACSIClientMaxConnection;
+                    pbCapacity.Value = CGlobal.C_MAX_SERVER_CNT;
                     pbCapacity._Brush = Brushes.Red;
 
                     iEle.Checked = false;
@@ -804,12 +804,12 @@ namespace _61850ConfiguratorV3.GUI
                 {
                     pbCapacity._Brush = Brushes.LimeGreen;
                     pbCapacity.Value = iVal;
-                    lblHeader_PollingCapacityVal.Text = iVal.ToString() + "/" + CGlobal.C_ACSIClientMaxConnection;
+                    lblHeader_PollingCapacityVal.Text = iVal.ToString() + "/" + CGlobal.C_MAX_SERVER_CNT;
                 }
 
                 // The bar turns red at the limit, not only above it, because BeforeCheck blocks
                 // any further check from that point.
-                pbCapacity._Brush = iVal >= CGlobal.C_ACSIClientMaxConnection ? Brushes.Red : Brushes.LimeGreen;
+                pbCapacity._Brush = iVal >= CGlobal.C_MAX_SERVER_CNT ? Brushes.Red : Brushes.LimeGreen;
             }
         }
 
@@ -832,7 +832,7 @@ namespace _61850ConfiguratorV3.GUI
             // Once the bar has reached the limit, only unchecking is allowed; any check is
             // cancelled. The bar shows the count last computed for the server of the last selected
             // or checked node.
-            if (pbCapacity.Value >= CGlobal.C_ACSIClientMaxConnection)
+            if (pbCapacity.Value >= CGlobal.C_MAX_SERVER_CNT)
             {
                 if (!e.Node.Checked)
                 {
@@ -946,9 +946,9 @@ namespace _61850ConfiguratorV3.GUI
                     }
 
                     // Aus der Enumeration rausfiltern...
-                    if (iVal > CGlobal.C_ACSIClientMaxConnection)
+                    if (iVal > CGlobal.C_MAX_SERVER_CNT)
                     {
-                        pbCapacity.Value = CGlobal.C_ACSIClientMaxConnection;
+                        pbCapacity.Value = CGlobal.C_MAX_SERVER_CNT;
 
                         iEle.Checked = false;
                         MouseEventHandler evMouseUp = new MouseEventHandler(TreeView_MouseUpAsync);
@@ -957,10 +957,10 @@ namespace _61850ConfiguratorV3.GUI
                     else
                     {
                         pbCapacity.Value = iVal;
-                        lblHeader_PollingCapacityVal.Text = iVal.ToString() + "/" + CGlobal.C_ACSIClientMaxConnection;
+                        lblHeader_PollingCapacityVal.Text = iVal.ToString() + "/" + CGlobal.C_MAX_SERVER_CNT;
                     }
 
-                    pbCapacity._Brush = iVal >= CGlobal.C_ACSIClientMaxConnection ? Brushes.Red : Brushes.LimeGreen;
+                    pbCapacity._Brush = iVal >= CGlobal.C_MAX_SERVER_CNT ? Brushes.Red : Brushes.LimeGreen;
                 }
 
                 #region Update Text...and Client Properties

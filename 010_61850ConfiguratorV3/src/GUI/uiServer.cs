@@ -78,7 +78,7 @@ namespace _61850ConfiguratorV3.GUI
 
         public void ExpandNode(Guid ID)
         {
-            CServer cProject = CGlobal.cServerProject;
+            C61850Project cProject = CGlobal.cServerProject;
             IBaseElement iElem = cProject.GetElementById(ID);
             TreeNode tnCurr = null;
             // The chain runs from the element up to the single root, whose IDParent is Guid.Empty.

@@ -66,6 +66,36 @@ namespace _61850ConfiguratorV3.Browsing.Engine
 
         }
 
+        /// <summary>
+        /// Tag numbers of the MMS PDU choice (ISO 9506-2).
+        /// </summary>
+        public enum ENUM_MMS_PDU
+        {
+            confirmedRequestPDU = 0, confirmedResponsePDU = 1, confirmedErrorPDU = 2, unconfirmedPDU = 3, rejectPDU = 4,
+            cancelRequestPDU = 5, cancelResponsePDU = 6, cancelErrorPDU = 7, initiateRequestPDU = 8, initiateResponsePDU = 9,
+            initiateErrorPDU = 10, concludeRequestPDU = 11, concludeResponsePDU = 12, concludeErrorPDU = 13
+        }
+
+        /// <summary>
+        /// Tag numbers of the ConfirmedServiceResponse choice that the browser handles.
+        /// </summary>
+        public enum ENUM_MMS_PDU_ConfirmedServiceResponse
+        {
+            getNameList = 1, read = 4, getVariableAccessAttributes = 6, getNamedVariableListAttributes = 12
+        }
+
+        /// <summary>
+        /// serviceError of the confirmedErrorPDU and the tags of its errorClass choice.
+        /// </summary>
+        public enum ENUM_MMS_PDU_ConfirmedError
+        {
+            serviceError = 2,
+            serviceError_vmd_state_Present = 0, serviceError_application_reference_Present = 1, serviceError_definition_Present = 2,
+            serviceError_resource_Present = 3, serviceError_service_Present = 4, serviceError_service_preempt_Present = 5,
+            serviceError_time_resolution_Present = 6, serviceError_access_Present = 7, serviceError_initiate_Present = 8,
+            serviceError_conclude_Present = 9, serviceError_cancel_Present = 10, serviceError_file_Present = 11
+        }
+
         public static uiStatusBox uiStatusBox { get; set; }
 
         #region Encoding

@@ -6,6 +6,7 @@ using _61850ConfiguratorV3.IEC61850.Class;
 using _61850ConfiguratorV3.IEC61850.SCL;
 using System.IO;
 using System.Xml;
+using _61850ConfiguratorV3.Engine.CodeGenerator.Server;
 
 namespace _61850ConfiguratorV3.Engine.CodeGenerator
 {

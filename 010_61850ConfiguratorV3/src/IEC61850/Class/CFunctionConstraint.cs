@@ -1,8 +1,7 @@
 using System;
 using System.Xml;
-using _61850ConfiguratorV3.Engine.CPropertyModel;
+using static _61850ConfiguratorV3.Engine.CPropertyModel;
 using _61850ConfiguratorV3.IEC61850.Class.Basic;
-using _61850ConfiguratorV3.IEC61850.TAL;
 using System.Windows.Forms;
 
 namespace _61850ConfiguratorV3.IEC61850.Class

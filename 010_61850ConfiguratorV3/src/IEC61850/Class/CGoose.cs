@@ -163,7 +163,7 @@ namespace _61850ConfiguratorV3.IEC61850.Class
             Class.Basic.CProperty cProp = GetPropertyByName("GooseSourcePort");
             if (cProp != null)
             {
-                if (CGlobal.eCurrentTarget == CGlobal.ENUM_TARGET_SYSTEM.ENUM_TARGET_872 || CGlobal.eCurrentTarget == CGlobal.ENUM_TARGET_SYSTEM.LocalTestingAndSimulation )
+                if (CGlobal.eCurrentTarget == CGlobal.ENUM_TARGET_SYSTEM.ENUM_TARGET_872 || CGlobal.eCurrentTarget == CGlobal.ENUM_TARGET_SYSTEM.ENUM_TARGET_880 )
                     cProp.Value.Type = "ENUM_EthernetPort880";
                 else if (CGlobal.eCurrentTarget == CGlobal.ENUM_TARGET_SYSTEM.ENUM_TARGET_PFC200)
                 {

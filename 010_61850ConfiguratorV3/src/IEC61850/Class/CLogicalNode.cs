@@ -26,7 +26,7 @@ namespace _61850ConfiguratorV3.IEC61850.Class
         /// <summary>
         /// Only properties carrying SaveAttribute are persisted, which here means only Option.
         /// </summary>
-        [Class.CGlobal.SaveAttribute()]
+        [CGlobal.SaveAttribute()]
         public string Option { get; set; }
         public string Edition { get; set; }
         public string Standard { get; set; }

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Xml;
 using System.Reflection;
 using _61850ConfiguratorV3.Engine;
-using _61850ConfiguratorV3.Engine.CPropertyModel;
+using static _61850ConfiguratorV3.Engine.CPropertyModel;
 using _61850ConfiguratorV3.IEC61850.Class.Basic;
 using _61850ConfiguratorV3.IEC61850.SCL;
 

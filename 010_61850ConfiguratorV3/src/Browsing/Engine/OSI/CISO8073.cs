@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using _61850ConfiguratorV3.Browsing.Engine.Service;
-using _61850ConfiguratorV3.IEC61850.Device;
 using _61850ConfiguratorV3.GUI.UserInterface;
 using _61850ConfiguratorV3.Engine;
 

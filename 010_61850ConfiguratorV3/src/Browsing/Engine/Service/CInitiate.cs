@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using _61850ConfiguratorV3.Browsing.Engine;
-using _61850ConfiguratorV3.Browsing.Model;
 using System.Linq;
 using System.Linq.Expressions;
 using _61850ConfiguratorV3.Browsing.Engine.OSI;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using _61850ConfiguratorV3.IEC61850.Class.Basic;
 using _61850ConfiguratorV3.IEC61850.Class;
-using _61850ConfiguratorV3.Engine.ConvertFunctions;
 
 namespace _61850ConfiguratorV3.Engine.CodeGenerator.Client
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using _61850ConfiguratorV3.IEC61850.Class;
 using _61850ConfiguratorV3.IEC61850.Class.Basic;
 using System.Windows.Forms;
-using _61850ConfiguratorV3.Forms.ValueEditor;
 
 namespace _61850ConfiguratorV3.Engine.CodeGenerator.Server
 {

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using _61850ConfiguratorV3.IEC61850.Class.Basic;
 using _61850ConfiguratorV3.IEC61850.Class;
-using _61850ConfiguratorV3.Forms.ValueEditor;
 
 namespace _61850ConfiguratorV3.Engine.CodeGenerator.Server
 {

@@ -4,15 +4,8 @@ using System.Linq;
 using System.Xml;
 using System.Windows.Forms;
 using _61850ConfiguratorV3.Engine;
-using _61850ConfiguratorV3.Class;
 using System.Reflection;
-using _61850ConfiguratorV3.IEC61850.Class.Other;
 using _61850ConfiguratorV3.IEC61850.Class.Basic;
-using _61850ConfiguratorV3.IEC61850.Class.Report;
-using _61850ConfiguratorV3.IEC61850.Class.GOOSE;
-using _61850ConfiguratorV3.IEC61850.Class.SampleValues;
-using _61850ConfiguratorV3.IEC61850.Class.Server.Setting;
-using _61850ConfiguratorV3.Subscriber.Class;
 
 namespace _61850ConfiguratorV3.IEC61850.Class.Basic
 {

@@ -1513,7 +1513,7 @@ namespace _61850ConfiguratorV3.IEC61850.SCL.Client
 
             // Only Normal servers are added to the project. Router and clock access points are
             // still read below, and their LDevices are attached to this server's ID.
-            if (cNewServer.ServerType == ENUM_SERVER_TYPE.Normal)
+            if (cNewServer.ServerType == ENUM_SERVER_TYPE.Default)
             {
                 ImportedProject.AddElement(Guid.Empty, cNewServer);
             }

@@ -1,6 +1,6 @@
 using _61850ConfiguratorV3.IEC61850.Class;
 using _61850ConfiguratorV3.IEC61850.Class.Basic;
-using _61850ConfiguratorV3.Engine.CPropertyModel;
+using static _61850ConfiguratorV3.Engine.CPropertyModel;
 
 namespace _61850ConfiguratorV3.IEC61850.SCL.Server
 {

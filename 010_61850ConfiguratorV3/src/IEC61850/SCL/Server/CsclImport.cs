@@ -4,14 +4,13 @@ using System.Linq;
 using System.Xml;
 using _61850ConfiguratorV3.IEC61850.Class;
 using _61850ConfiguratorV3.IEC61850.Class.Basic;
-using _61850ConfiguratorV3.GUI.UserInterface.uiStatusBox;
+using static _61850ConfiguratorV3.GUI.UserInterface.uiStatusBox;
 using _61850ConfiguratorV3.Engine;
 using System.IO;
 using System.Windows.Forms;
 using System.Globalization;
 using System.Threading;
 using System.Xml.Schema;
-using _61850ConfiguratorV3.GUI.Tools;
 using _61850ConfiguratorV3.IEC61850.SCL;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -835,7 +834,7 @@ namespace _61850ConfiguratorV3.IEC61850.SCL.Server
                                         // entry records the element's 61850 path. When several
                                         // ExtRefs match one entry, the last path wins.
                                         iGooseElement.SetProperty("Server_ObjectVariable", cSubsEntry.Varname);
-                                        cSubsEntry.BoundReferenceName = ImportedProject.Get61850Path(iGooseElement.ID);
+                                        cSubsEntry.BoundReferenceName = ImportedProject.Get61850Path(iGooseElement.ID, ".");
 
                                         if (iGooseElement is CDataAttribute)
                                         {
