@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 using who.LonMark.Xif;
 
@@ -6,6 +7,40 @@ namespace who.LonMark.Xif.Tests
 {
     public class XifFileTests
     {
+        [Fact]
+        public void WritesAndLoadsFile()
+        {
+            File file = new File();
+            HeaderSection header = file.Header;
+            header.FileLine.FileName = "node.xif";
+            header.FileLine.ToolName = "Test 1.0";
+            header.FileLine.Version = new System.Version(4, 401);
+            header.CopyrightLine.Value = "Copyright (c) test";
+            header.ProgIdLine.ProgramId = "9F:FF:FF:05:00:04:04:01";
+            header.FirstFieldLine.StaticNvDeclarations.RawValue = 1;
+            header.SelfDocumentationLine.Value = "&3.4@0nodeObject";
+            NvSection nv = new NvSection();
+            nv.NvTextStartLine.Type.StringValue = "VAR";
+            nv.NvTextStartLine.ProgrammaticName.StringValue = "nviRequest";
+            nv.NvTypeInformationLine.SnvtIndex.RawValue = 92;
+            nv.NvSelfDocumentationLine.Value = "@0|1";
+            nv.Lines.Add(new NvCharacteristicsLine());
+            file.Sections.Add(nv);
+            string path = Path.GetTempFileName();
+            file.Write(path);
+
+            File loaded = File.Load(path);
+            System.IO.File.Delete(path);
+            Assert.Equal("node.xif", loaded.FileName);
+            Assert.Equal("9F:FF:FF:05:00:04:04:01", loaded.Header.ProgIdLine.ProgramId);
+            Assert.Equal(1, loaded.Header.FirstFieldLine.StaticNvDeclarations.RawValue);
+            Assert.Equal("nodeObject", loaded.Header.SelfDocumentationLine.FunctionalBlocks.Single().Name);
+            NvSection read = loaded.NvSections.Single();
+            Assert.Equal("nviRequest", read.Name);
+            Assert.Equal(92, read.NvTypeInformationLine.SnvtIndex.RawValue);
+            Assert.Equal(5, read.Lines.Count);
+        }
+
         [Fact]
         public void RejectsFileLineWithoutCaption()
         {
