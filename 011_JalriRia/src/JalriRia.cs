@@ -668,7 +668,7 @@ namespace JalriRia {
         /// <summary>
         /// Index 0 returns a fixed marker text, not defaultValue.
         /// </summary>
-        public string GetString(int resourceIndex, int scope, string defaultValue) {
+        public string GetString(int scope, int resourceIndex, string defaultValue) {
             if (resourceIndex == 0) return "<Invalid string resource>";
 
             string result;

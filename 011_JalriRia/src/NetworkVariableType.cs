@@ -298,7 +298,7 @@ namespace JalriRia
 						Maximum = maximum;
 						// Enumeration.Tag is read at once, so a null from GetEnumeration throws
 						// here.
-						Enumeration = file.GetEnumeration(enumIndex, enumScope);
+						Enumeration = file.GetEnumeration(enumScope, enumIndex);
 						BaseType = "Enum " + Enumeration.Tag;
 						Signed = true;
 						break;
