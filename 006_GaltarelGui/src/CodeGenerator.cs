@@ -1250,7 +1250,7 @@ namespace Galtarel.Gui
                         var bctType = ci.ApplyingType ?? m_nvt;
                         if (bctType != null)
                         {
-                            if(bctType.NvtType == NvtType.Array)
+                            if(bctType.NvtType == NvtType.NVT_TYPE_ARRAY)
                             {
                                 bctType = bctType.Children[0];
                             }
@@ -1549,15 +1549,15 @@ namespace Galtarel.Gui
         {
             ConvertAction relevantAction = ConvertAction.None;
             arrayCount = null;
-            if (member.NvtType == NvtType.Float)
+            if (member.NvtType == NvtType.NVT_TYPE_FLOAT)
             {
                 relevantAction = ConvertAction.Real;
             }
-            else if (member.NvtType == NvtType.Union_Or_Struct)
+            else if (member.NvtType == NvtType.NVT_TYPE_STRUCT)
             {
                 relevantAction = ConvertAction.Defer;
             }
-            else if (member.NvtType == NvtType.UnionMember)
+            else if (member.NvtType == NvtType.NVT_TYPE_UNION)
             {
                 relevantAction = ConvertAction.None;
             }
@@ -1565,7 +1565,7 @@ namespace Galtarel.Gui
             {
                 if (member.Size > 1)
                 {
-                    if (member.NvtType == NvtType.Array)
+                    if (member.NvtType == NvtType.NVT_TYPE_ARRAY)
                     {
                         if (member.Children[0].Size == 1)
                         {
@@ -1606,7 +1606,7 @@ namespace Galtarel.Gui
             sb.AppendLine("STRUCT");
             if (nvt.Children.Count > 0)
             {
-                if(nvt.NvtType == NvtType.UnionMember) // We need to treat union as a upper block
+                if(nvt.NvtType == NvtType.NVT_TYPE_UNION) // We need to treat union as a upper block
                 {
                     sb.AppendLine("\t{0} : {1};", GetGeneratedMemberName(nvt), GetNvtTypeDeclaration(nvt, null));
                     AddConversionInfo(nvt, new ConvertInfo { 
@@ -1618,7 +1618,7 @@ namespace Galtarel.Gui
                 {
                     foreach (NetworkVariableType member in nvt.Children)
                     {
-                        if(member.NvtType != NvtType.BitField)
+                        if(member.NvtType != NvtType.NVT_TYPE_BITF)
                         {
                             sb.AppendLine("\t{0} : {1};", 
                                  GetGeneratedMemberName(member),
@@ -1664,7 +1664,7 @@ namespace Galtarel.Gui
             else
             {
                 sb.AppendLine("\t{0} : {1};", GetGeneratedMemberName(nvt), GetNvtTypeDeclaration(nvt, null));
-                AddConversionInfo(nvt, new ConvertInfo { Offset = nvt.Offset, Size = nvt.Size, Action = nvt.Size > 1 ? (nvt.NvtType == NvtType.Float ? ConvertAction.Real : ConvertAction.Swap) : ConvertAction.None, Member = GetGeneratedMemberName(nvt) });
+                AddConversionInfo(nvt, new ConvertInfo { Offset = nvt.Offset, Size = nvt.Size, Action = nvt.Size > 1 ? (nvt.NvtType == NvtType.NVT_TYPE_FLOAT ? ConvertAction.Real : ConvertAction.Swap) : ConvertAction.None, Member = GetGeneratedMemberName(nvt) });
             }
             if(generateStatusByte)
             {
@@ -1696,19 +1696,19 @@ namespace Galtarel.Gui
         {
             switch (nvt.NvtType)
             {
-                case NvtType.SnvtEnum:
+                case NvtType.NVT_TYPE_ENUM:
                     return string.Format("{0} (* enum type {1} *)", 
                         GetNvtTypeDeclarationInternal(nvt, parent, true), 
                         (nvt.Enumeration ?? nvt.ReferenceType.Enumeration).Tag);
-                case NvtType.Union_Or_Struct:
+                case NvtType.NVT_TYPE_STRUCT:
                     GenerateSubThings(nvt);
                     return nvt.GetGeneratedNameChain();
-                case NvtType.UnionMember:
+                case NvtType.NVT_TYPE_UNION:
                     return string.Format("{0} (* union declaration *)", 
                         GetNvtTypeDeclarationInternal(nvt, parent, true));
                 default:
                     return GetNvtTypeDeclarationInternal(nvt, parent, false);
-                case NvtType.BitField:
+                case NvtType.NVT_TYPE_BITF:
                     return "MISSING_TYPE";
             }
         }
@@ -1748,17 +1748,17 @@ namespace Galtarel.Gui
 
             switch(nvt.NvtType)
             {
-                case NvtType.Array:
+                case NvtType.NVT_TYPE_ARRAY:
                     return string.Format("ARRAY[0..{0}] OF {1}", nvt.Count - 1, GetNvtTypeDeclarationInternal(nvt.Children[0], nvt, nameOnly));
-                case NvtType.SnvtEnum:
+                case NvtType.NVT_TYPE_ENUM:
                     return "BYTE";
-                case NvtType.Union_Or_Struct:
+                case NvtType.NVT_TYPE_STRUCT:
                     if(!nameOnly)
                     {
                         GenerateSubThings(nvt);
                     }
                     return nvt.GetGeneratedNameChain();
-                case NvtType.UnionMember:
+                case NvtType.NVT_TYPE_UNION:
                     return string.Format("ARRAY[0..{0}] OF BYTE", nvt.Size - 1);
                 default:
                     return "MISSING_BUNNY";
@@ -1782,16 +1782,16 @@ namespace Galtarel.Gui
         }
 
         private static readonly Dictionary<NvtType, string> PrimitiveTypesByNvtTypes = new Dictionary<NvtType, string> {
-            { NvtType.Ascii6, "ARRAY[0..7] OF BYTE" },
-            { NvtType.Float, "REAL" },
-            { NvtType.UnsignedLong, "BYTE" },
-            { NvtType.Unsigned2ByteInteger, "SINT" },
-            { NvtType.Slot, "WORD" },
-            { NvtType.Signed2ByteInteger, "INT" },
-            { NvtType.UnsignedInteger, "UDINT" },
-            { NvtType.SignedInteger, "DINT" },
-            { NvtType.Unsigned1ByteInteger, "BYTE" },
-            { NvtType.Signed1ByteInteger, "SINT" },
+            { NvtType.NVT_TYPE_DOUBLE_FLOAT, "ARRAY[0..7] OF BYTE" },
+            { NvtType.NVT_TYPE_FLOAT, "REAL" },
+            { NvtType.NVT_TYPE_UNSIGNED_SHORT, "BYTE" },
+            { NvtType.NVT_TYPE_SIGNED_SHORT, "SINT" },
+            { NvtType.NVT_TYPE_UNSIGNED_LONG, "WORD" },
+            { NvtType.NVT_TYPE_SIGNED_LONG, "INT" },
+            { NvtType.NVT_TYPE_UNSIGNED_QUAD, "UDINT" },
+            { NvtType.NVT_TYPE_SIGNED_QUAD, "DINT" },
+            { NvtType.NVT_TYPE_UNSIGNED_CHAR, "BYTE" },
+            { NvtType.NVT_TYPE_SIGNED_CHAR, "SINT" },
         };
         static Dictionary<string, string> HungarianPrefixesByType = new Dictionary<string, string> {
             { "BOOL", "x" },

@@ -8,10 +8,10 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Catalog = Galtarel.Gui.ResourceData.Catalog;
-using ConfigurableObject = JalriRia.ConfigurableObject;
-using ConfigurationProperty = JalriRia.ConfigurationProperty;
+using ConfigurableObject = Galtarel.Gui.ConfigurableObject;
+using ConfigurationProperty = Galtarel.Gui.ConfigurationProperty;
 using Enumeration = Galtarel.Gui.ResourceData.Enumeration;
-using NetworkVariable = JalriRia.NetworkVariable;
+using NetworkVariable = Galtarel.Gui.NetworkVariable;
 using NetworkVariableType = Galtarel.Gui.ResourceData.NetworkVariableType;
 
 namespace Galtarel.Gui
@@ -143,7 +143,7 @@ namespace Galtarel.Gui
             foreach (NetworkVariableType nvt in sequence)
             {
                 yield return nvt;
-                foreach (NetworkVariableType child in nvt.Children.Where(c => c.NvtType == NvtType.Struct).AddSubStructs())
+                foreach (NetworkVariableType child in nvt.Children.Where(c => c.NvtType == NvtType.NVT_TYPE_STRUCT).AddSubStructs())
                 {
                     yield return child;
                 }

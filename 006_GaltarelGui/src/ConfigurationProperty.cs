@@ -87,8 +87,25 @@ namespace Galtarel.Gui
     /// Also represents a Network Variable.
     /// This object aggregates a SNVT with its default values.
     /// </summary>
-    public class ConfigurationProperty : ConfigurableObject
+    public class ConfigurationProperty : ConfigurableObject, Validation.IValidatable
 	{
+        /// <summary>
+        /// A property implemented as a network variable has the NV limits (31 bytes, 16 characters);
+        /// other properties may hold up to 248 bytes.
+        /// </summary>
+        public IEnumerable<Warning> Validate()
+        {
+            if (ImplementAsNv)
+            {
+                if (ByteSize > 31)
+                    yield return new TooLargeWarning(this);
+                if (Name != null && Name.Length > 16)
+                    yield return new NameTooLongWarning(this);
+            }
+            else if (ByteSize > 248)
+                yield return new TooLargeWarning(this, 248);
+        }
+
         private List<DefaultValueLineContainer> _defaultValue = new List<DefaultValueLineContainer>();
         private List<DefaultValueLine> _legacyDefaultValue = new List<DefaultValueLine>();
 
@@ -280,28 +297,28 @@ namespace Galtarel.Gui
 				{
 					switch (item.Type.NvtType)
 					{
-						case NvtType.ty_unsigned_char:
-						case NvtType.ty_unsigned_short:
+						case NvtType.NVT_TYPE_UNSIGNED_CHAR:
+						case NvtType.NVT_TYPE_UNSIGNED_SHORT:
 							// Only one byte is written even for the short types, and
 							// Convert.ToByte throws outside 0..255.
 							defaultValues[offset.ByteOffset] = Convert.ToByte(item.Value);
 							break;
-						case NvtType.ty_signed_char:
-						case NvtType.ty_signed_short:
+						case NvtType.NVT_TYPE_SIGNED_CHAR:
+						case NvtType.NVT_TYPE_SIGNED_SHORT:
                             defaultValues[offset.ByteOffset] = unchecked((byte) (Convert.ToSByte(item.Value)));
 							break;
-						case NvtType.ty_unsigned_long:
-						case NvtType.ty_signed_long:
+						case NvtType.NVT_TYPE_UNSIGNED_LONG:
+						case NvtType.NVT_TYPE_SIGNED_LONG:
                             // Long types are written as 2 bytes and long-long types as 4 bytes;
                             // Convert throws when the value does not fit.
-                            byte[] bytes = item.Type.NvtType == NvtType.ty_unsigned_long
+                            byte[] bytes = item.Type.NvtType == NvtType.NVT_TYPE_UNSIGNED_LONG
 							             ? BitConverter.GetBytes(Convert.ToUInt16(item.Value))
 							             : BitConverter.GetBytes(Convert.ToInt16(item.Value));
 							defaultValues.Fill(offset.ByteOffset, bytes);
 							break;
-						case NvtType.ty_unsigned_long_long:
-						case NvtType.ty_signed_long_long:
-							byte[] longBytes = item.Type.NvtType == NvtType.ty_unsigned_long_long
+						case NvtType.NVT_TYPE_UNSIGNED_QUAD:
+						case NvtType.NVT_TYPE_SIGNED_QUAD:
+							byte[] longBytes = item.Type.NvtType == NvtType.NVT_TYPE_UNSIGNED_QUAD
 							                 ? BitConverter.GetBytes(Convert.ToUInt32(item.Value))
 							                 : BitConverter.GetBytes(Convert.ToInt32(item.Value));
                             defaultValues.Fill(offset.ByteOffset, longBytes);
@@ -316,7 +333,7 @@ namespace Galtarel.Gui
                    // bytes.
                    if (item.Value.GetType() == typeof(double))
 					{
-						if (item.Type.NvtType == NvtType.ty_IEEE_Double)
+						if (item.Type.NvtType == NvtType.NVT_TYPE_DOUBLE_FLOAT)
 						{
 							byte[] doubleBytes = BitConverter.GetBytes((double) item.Value);
                             defaultValues.Fill(offset.ByteOffset, doubleBytes);
@@ -328,7 +345,7 @@ namespace Galtarel.Gui
 						}
 					}
 				}
-				else if (item.Type.NvtType == NvtType.ty_bit_field)
+				else if (item.Type.NvtType == NvtType.NVT_TYPE_BITF)
 				{
 				    unchecked
 				    {

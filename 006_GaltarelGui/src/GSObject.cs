@@ -103,7 +103,7 @@ namespace Galtarel.Gui
             if (!TypesByRootElement.TryGetValue(document.Document.Root.Name.LocalName, out gsObjectType))
                 return null;
 
-            var obj = gsObjectType.GetConstructor(Type.EmptyTypes).Invoke(null) as GsObject;
+            var obj = gsObjectType.GetConstructor(System.Type.EmptyTypes).Invoke(null) as GsObject;
 
             var root = document.Document.Root;
 

@@ -232,6 +232,24 @@ namespace Galtarel.Gui
 					  .Cast<ConfigurableObject>();
 		}
 
+		/// <summary>
+		/// Every network variable of every object, once each.
+		/// </summary>
+		[XmlIgnore]
+		public IEnumerable<NetworkVariable> NetworkVariables
+		{
+			get { return LonMarkObjects.SelectMany(lmo => lmo.NetworkVariables); }
+		}
+
+		/// <summary>
+		/// Every configuration property, of the objects and of their network variables, once each.
+		/// </summary>
+		[XmlIgnore]
+		public IEnumerable<ConfigurationProperty> ConfigurationProperties
+		{
+			get { return LonMarkObjects.SelectMany(lmo => lmo.ConfigurationProperties.Concat(lmo.NetworkVariables.SelectMany(nv => nv.ConfigurationProperties))); }
+		}
+
 		public IEnumerable<ConfigurableObject> GetCpsAsNvsList()
 		{
 			return GetCps(true);

@@ -10,8 +10,17 @@ namespace Galtarel.Gui
     /// Functional block built from a LonMark profile, holding its network variables and the
     /// configuration properties that apply to the block as a whole.
     /// </summary>
-    public class LonMarkObject : ConfigurableObject
+    public class LonMarkObject : ConfigurableObject, Validation.IValidatable
     {
+        /// <summary>
+        /// Objects from a profile (Key not -1) keep their names within 16 characters.
+        /// </summary>
+        public IEnumerable<Warning> Validate()
+        {
+            if (Key != -1 && Name != null && Name.Length > 16)
+                yield return new NameTooLongWarning(this);
+        }
+
         #region Fields
 
 

@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using Galtarel.Gui.Properties;
 using Galtarel.Gui.ResourceData;
-using JalriRia;
 using FileType = JalriRia.FileType;
 using Catalog = Galtarel.Gui.ResourceData.Catalog;
 using File = Galtarel.Gui.ResourceData.File;
@@ -191,8 +190,8 @@ namespace Galtarel.Gui
                     LonInterface.Catalog = catalog;
                 }
                 var fileGroups = catalog.Files
-                    .Where(file => file.FileType == FileType.FunctionalBlocks ||
-                                   file.FileType == FileType.NetworkVariableTypes)
+                    .Where(file => file.FileType == FileType.Fpt ||
+                                   file.FileType == FileType.Type)
                     .GroupBy(x => System.IO.Path.GetFileNameWithoutExtension(x.Path));
                 // StandardLmrfFiles and LmrfFiles are appended to and never cleared here, so each
                 // further load adds the same files again. FindResource still returns the first
@@ -404,7 +403,7 @@ namespace Galtarel.Gui
             {
                 // create node device object (dev.mgmt.38B8)
                 var nodeObjTemplate =
-                    StandardLmrfFiles.Where(f => f.FileType == FileType.FunctionalBlocks)
+                    StandardLmrfFiles.Where(f => f.FileType == FileType.Fpt)
                         .First()
                         .FunctionalProfiles
                         .Where(fpt => fpt.ProgrammaticName == "SFPTnodeObject")

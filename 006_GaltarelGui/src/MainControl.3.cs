@@ -6,15 +6,13 @@ using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
 using Galtarel.Gui.ResourceData;
-using Galtarel.Gui.Restrictions;
-using Galtarel.Gui.Services;
 using who.LonMark.Xif;
-using ConfigurationProperty = Galtarel.Gui.Restrictions.ConfigurationProperty;
+using ConfigurationProperty = Galtarel.Gui.ConfigurationProperty;
 using DialogResult = System.Windows.Forms.DialogResult;
 using FunctionalProfile = Galtarel.Gui.ResourceData.FunctionalProfile;
-using LonMarkObject = Galtarel.Gui.Restrictions.LonMarkObject;
-using Modificator = who.LonMark.Xif.Modificator;
-using NetworkVariable = Galtarel.Gui.Restrictions.NetworkVariable;
+using LonMarkObject = Galtarel.Gui.LonMarkObject;
+using Modificator = Galtarel.Gui.Modificator;
+using NetworkVariable = Galtarel.Gui.NetworkVariable;
 using NetworkVariableType = Galtarel.Gui.ResourceData.NetworkVariableType;
 
 namespace Galtarel.Gui
@@ -335,7 +333,7 @@ namespace Galtarel.Gui
 
             // The first flag assignment replaces any previous flags, so unchecked boxes clear
             // their bits.
-            cp.Restrictions = cpFlagConstantCheckBox.Checked ? CpRestrictionFlags.Constant : CpRestrictionFlags.None;
+            cp.Restrictions = cpFlagConstantCheckBox.Checked ? CpRestrictionFlags.Constant : CpRestrictionFlags.NoRestrictions;
             cp.Restrictions = cp.Restrictions |
                               (cpFlagDeviceOfflineCheckBox.Checked ? CpRestrictionFlags.DeviceOffline : 0);
             cp.Restrictions = cp.Restrictions |

@@ -8,9 +8,9 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Galtarel.Gui.Properties;
-using JalriRia;
 using who.LonMark.Xif;
 using Galtarel.Gui.ResourceData;
+using NvtType = JalriRia.NvtType;
 
 namespace Galtarel.Gui
 {
@@ -223,7 +223,7 @@ namespace Galtarel.Gui
                 {
                     switch (line.BaseType)
                     {
-                        case NvtType.id:
+                        case NvtType.NVT_TYPE_DOUBLE_FLOAT:
                             try
                             {
                                 sb.Append(line.Value);
@@ -231,7 +231,7 @@ namespace Galtarel.Gui
                             }
                             catch { }
                             break;
-                        case NvtType.scaled:
+                        case NvtType.NVT_TYPE_REFERENCE:
                             try
                             {
                                 // A raw value of zero appends nothing for scaled lines. Unlike the
@@ -244,16 +244,16 @@ namespace Galtarel.Gui
                             }
                             catch { }
                             break;
-                        case NvtType.Boolean: //fall through
-                        case NvtType.s8:
-                        case NvtType.s16:
-                        case NvtType.s32:
-                        case NvtType.u8:
-                        case NvtType.u16:
-                        case NvtType.u32:
-                        case NvtType.integer:
-                        case NvtType.unsigned:
-                        case NvtType.float_IEEE_754:
+                        case NvtType.NVT_TYPE_BITF: //fall through
+                        case NvtType.NVT_TYPE_SIGNED_SHORT:
+                        case NvtType.NVT_TYPE_SIGNED_LONG:
+                        case NvtType.NVT_TYPE_SIGNED_QUAD:
+                        case NvtType.NVT_TYPE_UNSIGNED_SHORT:
+                        case NvtType.NVT_TYPE_UNSIGNED_LONG:
+                        case NvtType.NVT_TYPE_UNSIGNED_QUAD:
+                        case NvtType.NVT_TYPE_SIGNED_CHAR:
+                        case NvtType.NVT_TYPE_UNSIGNED_CHAR:
+                        case NvtType.NVT_TYPE_FLOAT:
                             try
                             {
                                 sb.Append(line.ScaledValue);
@@ -261,9 +261,9 @@ namespace Galtarel.Gui
                             }
                             catch { }
                             break;
-                        case NvtType.@string:
+                        case NvtType.NVT_TYPE_ARRAY:
                             //fall through
-                        case NvtType.@enum:
+                        case NvtType.NVT_TYPE_ENUM:
                         default:
                             break;
                     }

@@ -16,7 +16,6 @@ using Galtarel.Gui.Configuration.Lca;
 
 using FunctionalProfile = Galtarel.Gui.ResourceData.FunctionalProfile;
 using NetworkVariableType = Galtarel.Gui.ResourceData.NetworkVariableType;
-using Galtarel.Gui.SpecificationReader;
 
 namespace Galtarel.Gui
 {
@@ -323,7 +322,7 @@ namespace Galtarel.Gui
             }
             // The value is started as a file name, so a value with quotes or arguments fails this
             // check.
-            if (!File.Exists(plugInCommand))
+            if (!System.IO.File.Exists(plugInCommand))
             {
                 MessageBox.Show(string.Format(Resources.MainControl_MsgBoxFileNotFound, plugInCommand), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
@@ -528,17 +527,17 @@ namespace Galtarel.Gui
 
         public event EventHandler<GsMessageEventArgs> GsMessageReceived
         {
-            // Subscriptions are stored in ey, which OnGsMessageReceived raises.
-            add { ey += value; }
-            remove { ey -= value; }
+            // Subscriptions are stored in gsMessageHandler, which OnGsMessageReceived raises.
+            add { gsMessageHandler += value; }
+            remove { gsMessageHandler -= value; }
         }
 
         protected void OnGsMessageReceived(GsMessage msg)
         {
-            // ey is null while nobody is subscribed.
-            if (ey != null)
+            // gsMessageHandler is null while nobody is subscribed.
+            if (gsMessageHandler != null)
             {
-                ey(this, new GsMessageEventArgs { Message = msg });
+                gsMessageHandler(this, new GsMessageEventArgs { Message = msg });
             }
         }
 

@@ -10,7 +10,6 @@ using System.Text;
 using System.Windows.Forms;
 using Galtarel.Gui.Properties;
 using Galtarel.Gui.ResourceData;
-using LonMarkProductCatalogue;
 
 namespace Galtarel.Gui
 {
@@ -363,6 +362,21 @@ namespace Galtarel.Gui
 
     internal static class MainControlExtensions
     {
+        /// <summary>
+        /// Puts the separator between groups of groupLength characters: "9000" with 2 and ':' gives "90:00".
+        /// </summary>
+        public static string SeparateGroups(this string s, int groupLength, char separator)
+        {
+            var sb = new StringBuilder();
+            for (var i = 0; i < s.Length; i += groupLength)
+            {
+                if (i > 0)
+                    sb.Append(separator);
+                sb.Append(s.Substring(i, Math.Min(groupLength, s.Length - i)));
+            }
+            return sb.ToString();
+        }
+
         public static string ToHexString(this byte[] bytes)
         {
             var sb = new StringBuilder();

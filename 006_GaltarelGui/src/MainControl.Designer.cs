@@ -7,25 +7,6 @@ namespace Galtarel.Gui
 		/// </summary>
 		private System.ComponentModel.IContainer components = null;
 
-		/// <summary> 
-		/// Clean up any resources being used.
-		/// </summary>
-		/// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing)
-			{
-				if (images != null)
-					images.Dispose();
-
-				if (components != null)
-					components.Dispose();
-
-				if (windowsNotice != null)
-					windowsNotice.Close();
-			}
-			base.Dispose(disposing);
-		}
 
 		#region Component Designer generated code
 

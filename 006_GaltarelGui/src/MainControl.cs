@@ -43,7 +43,6 @@ namespace Galtarel.Gui
         private GsCommunicator gscom;
         private EventHandler<GsMessageEventArgs> gsMessageHandler;
 
-        private IContainer components;
         private TableLayoutPanel deviceConfigurationLayoutPanel;
         private TableLayoutPanel deviceTemplateLayoutPanel;
         private Button xifLocationButton;
@@ -231,7 +230,7 @@ namespace Galtarel.Gui
                 // Modificator value.
                 nvServiceComboBox.Items.AddRange(Enum.GetValues(typeof(ServiceType)).OfType<ServiceType>().Select(x => new TranslatedEnumValue<ServiceType>(x)).ToArray());
                 nvDirectionComboBox.Items.AddRange(Enum.GetValues(typeof(Direction)).OfType<Direction>().Select(x => new TranslatedEnumValue<Direction>(x)).ToArray());
-                nvModificatorComboBox.Items.AddRange(new[] { Modificator.Synchronous, Modificator.Polled }.Select(x => new TranslatedEnumValue<Modificator>(x)).ToArray());
+                nvModificatorComboBox.Items.AddRange(new[] { Modificator.Synchronized, Modificator.Polled }.Select(x => new TranslatedEnumValue<Modificator>(x)).ToArray());
 
                 treeImageList = new ImageList() { ColorDepth = ColorDepth.Depth32Bit };
 

@@ -3,13 +3,25 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using System.Xml.Serialization;
-using LonMarkProductCatalogue;
 using Galtarel.Gui.ResourceData;
 
 namespace Galtarel.Gui
 {
-    public class NetworkVariable : ConfigurableObject
+    public class NetworkVariable : ConfigurableObject, Validation.IValidatable
     {
+        /// <summary>
+        /// At most 31 bytes, a type (template or inherited) and a name of at most 16 characters.
+        /// </summary>
+        public IEnumerable<Warning> Validate()
+        {
+            if (ByteSize > 31)
+                yield return new TooLargeWarning(this);
+            if (TemplateIdentifier == null && Inherits == null)
+                yield return new NoTypeAssignedWarning(this);
+            if (Name != null && Name.Length > 16)
+                yield return new NameTooLongWarning(this);
+        }
+
         #region Constructors
 
         public NetworkVariable()
@@ -17,7 +29,7 @@ namespace Galtarel.Gui
         }
 
         public NetworkVariable(ResourceData.NetworkVariable nv)
-            : this(nv.Type, nv.ProgrammaticName.StartsWith("nvi") ? Direction.In : Direction.Out)
+            : this(nv.Type, nv.ProgrammaticName.StartsWith("nvi") ? Direction.Input : Direction.Output)
         {
             OriginalName = Name = nv.ProgrammaticName;
             IsMandatory = nv.IsMandatory;
@@ -26,7 +38,7 @@ namespace Galtarel.Gui
             // Mandatory NVs from the profile are locked and cannot be optional; their direction is
             // always fixed.
             IsLocked = nv.IsMandatory;
-            Direction = nv.ProgrammaticName.StartsWith("nvi") ? Direction.In : Direction.Out;
+            Direction = nv.ProgrammaticName.StartsWith("nvi") ? Direction.Input : Direction.Output;
 
             MemberNumber = nv.MemberNumber;
         }

@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using System.Windows.Forms;
-using Galtarel.Gui.Configuration.Controls;
 using Galtarel.Gui.Configuration.Lca;
-using Galtarel.Gui.Configuration.Lca.Type;
-using Galtarel.Gui.Configuration.Lca.Type.Primitive;
-using Galtarel.Gui.Configuration.Lca.Type.Struct;
 
 
 
@@ -160,8 +156,8 @@ namespace Galtarel.Gui
                 {
                     // For ASCII types, the raw integer is a character code, so no scaling is
                     // applied.
-                    if ((Type.NvtType == JalriRia.NvtType.SNVT_char_ascii)
-                        || (Type.NvtType == JalriRia.NvtType.SNVT_str_ascii))
+                    if ((Type.NvtType == JalriRia.NvtType.NVT_TYPE_UNSIGNED_CHAR)
+                        || (Type.NvtType == JalriRia.NvtType.NVT_TYPE_SIGNED_CHAR))
                     {
                         //Convert to ASCII
                         return (char)(Convert.ToInt64(Value));
@@ -191,8 +187,8 @@ namespace Galtarel.Gui
                 // Each branch stores the same boxed type the getter reads back.
                 if (Type.IsInteger)
                 {
-                    if ((Type.NvtType == JalriRia.NvtType.SNVT_char_ascii)
-                        || (Type.NvtType == JalriRia.NvtType.SNVT_str_ascii))
+                    if ((Type.NvtType == JalriRia.NvtType.NVT_TYPE_UNSIGNED_CHAR)
+                        || (Type.NvtType == JalriRia.NvtType.NVT_TYPE_SIGNED_CHAR))
                     {
                         //Convert to ASCII
                         string sv = value.ToString();

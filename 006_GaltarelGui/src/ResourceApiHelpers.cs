@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Galtarel.Gui.ResourceData;
-using JalriRia;
+using NvtType = JalriRia.NvtType;
 
 namespace Galtarel.Gui {
 	internal static class ResourceApiHelpers {
@@ -13,11 +13,11 @@ namespace Galtarel.Gui {
 		public static IEnumerable<NetworkVariableType> GetFlatTypeList(this NetworkVariableType root, bool verySpecialCharactericsCase) {
 			yield return root;
 
-			if(verySpecialCharactericsCase && root.NvtType == NvtType.Structure)
+			if(verySpecialCharactericsCase && root.NvtType == NvtType.NVT_TYPE_UNION)
 				yield break;
 
 			foreach(NetworkVariableType nvt in root.Children.SelectMany(x => x.GetFlatTypeList(verySpecialCharactericsCase))) {
-				if(verySpecialCharactericsCase && root.NvtType == NvtType.Enumeration)
+				if(verySpecialCharactericsCase && root.NvtType == NvtType.NVT_TYPE_ARRAY)
 					continue;
 				yield return nvt;
 			}

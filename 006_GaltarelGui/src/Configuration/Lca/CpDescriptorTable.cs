@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Galtarel.Gui.Configuration.Xif;
-using Galtarel.Gui.Configuration.Psci;
 using Galtarel.Gui.ResourceData;
 
 namespace Galtarel.Gui.Configuration.Lca

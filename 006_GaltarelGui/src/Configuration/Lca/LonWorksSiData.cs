@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Galtarel.Gui.Configuration.Xif;
-using Galtarel.Gui.Configuration.Psci;
 using System.IO;
 using Galtarel.Gui.ResourceData;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Galtarel.Gui.Configuration.Xif;
-using Galtarel.Gui.Configuration.Psci;
-using Galtarel.Gui.Configuration.Crc;
 using lns=Galtarel.Gui.ResourceData.NetworkVariableScope;
 using System.Diagnostics;
 

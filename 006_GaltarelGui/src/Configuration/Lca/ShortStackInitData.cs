@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
-using who.LonMark.Xif.Schema.Commander;
 using Galtarel.Gui.Properties;
 
 namespace Galtarel.Gui.Configuration.Lca

@@ -1,5 +1,4 @@
 using System;
-using JalriRia;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -8,6 +7,8 @@ using who.LonMark.Xif;
 
 using Galtarel.Gui.ResourceData;
 using Galtarel.Gui.Properties;
+using File = who.LonMark.Xif.File;
+using NvtType = JalriRia.NvtType;
 
 namespace Galtarel.Gui.Configuration.Xif
 {
@@ -216,9 +217,9 @@ namespace Galtarel.Gui.Configuration.Xif
                         IsForCpAsNetworkVariable = true,
                         AppliesTo = baseNv != null
                                                     ? CpDocumentationEntry.DocumentationType.NetworkVariable
-                                                    : lmoIndex >= 0 ? CpDocumentationEntry.DocumentationType.FunctionalBlockMember : CpDocumentationEntry.DocumentationType.Node,
+                                                    : lmoIndex >= 0 ? CpDocumentationEntry.DocumentationType.FunctionalBlock : CpDocumentationEntry.DocumentationType.EntireDevice,
                         Dimension = cp.ElementCount ?? 0,
-                        Flags = cp.Restrictions,
+                        Flags = (CpDocumentationEntry.FlagValues)cp.Restrictions,
                         FlagScope = cpIndex.Scope,
                         Index = cpIndex.Key,
                         FirstRangeIndex = baseNv != null ? nvs.IndexOf(baseNv) : actualLmoIndex,
@@ -328,9 +329,9 @@ namespace Galtarel.Gui.Configuration.Xif
                 var line = new CpDocumentationEntry
                 {
                     IsForCpAsNetworkVariable = false,
-                    AppliesTo = lmoIndex == -1 ? (baseNv == null ? CpDocumentationEntry.DocumentationType.Node : CpDocumentationEntry.DocumentationType.NetworkVariable) : CpDocumentationEntry.DocumentationType.FunctionalBlockMember,
+                    AppliesTo = lmoIndex == -1 ? (baseNv == null ? CpDocumentationEntry.DocumentationType.EntireDevice : CpDocumentationEntry.DocumentationType.NetworkVariable) : CpDocumentationEntry.DocumentationType.FunctionalBlock,
                     Dimension = cp.ElementCount ?? 0,
-                    Flags = cp.Restrictions,
+                    Flags = (CpDocumentationEntry.FlagValues)cp.Restrictions,
                     FlagScope = cpIndex.Scope,
                     Index = cpIndex.Key,
                     LastRangeIndex = -1,
@@ -412,8 +413,8 @@ namespace Galtarel.Gui.Configuration.Xif
                               {
                                   ConfigFileType =
                                       type == ValueFileType.CpReadOnly
-                                          ? ConfigFileType.ReadOnlyValueFile
-                                          : ConfigFileType.ReadWriteValueFile
+                                          ? ConfigFileType.ValueFile2
+                                          : ConfigFileType.ValueFile1
                               };
             }
 
@@ -492,17 +493,17 @@ namespace Galtarel.Gui.Configuration.Xif
             line.HandleIncomingApplicationMessages.Value = true;
             line.StaticNvDeclarations.RawValue = nStaticNv;
             line.NonEcsMessageTags.RawValue = 2;
-            line.NetworkInputBuffers.Value = BufferCount.B06;
-            line.NetworkOutputBuffers.Value = BufferCount.B06;
-            line.PriorityNetworkOutputBuffers.Value = BufferCount.B04;
-            line.PriorityApplicationOutputBuffers.Value = BufferCount.B04;
-            line.ApplicationOutputBuffers.Value = BufferCount.B06;
-            line.ApplicationInputBuffers.Value = BufferCount.B08;
-            line.NetworkInputBufferSize.Value = BufferSize.B12;
-            line.NetworkOutputBufferSize.Value = BufferSize.B12;
-            line.ApplicationOutputBufferSize.Value = BufferSize.B11;
-            line.ApplicationInputBufferSize.Value = BufferSize.B11;
-            line.ApplicationType.Value = ApplicationType.AppAndNetworkImage;
+            line.NetworkInputBuffers.Value = BufferCount._7;
+            line.NetworkOutputBuffers.Value = BufferCount._7;
+            line.PriorityNetworkOutputBuffers.Value = BufferCount._3;
+            line.PriorityApplicationOutputBuffers.Value = BufferCount._3;
+            line.ApplicationOutputBuffers.Value = BufferCount._7;
+            line.ApplicationInputBuffers.Value = BufferCount._15;
+            line.NetworkInputBufferSize.Value = BufferSize._82;
+            line.NetworkOutputBufferSize.Value = BufferSize._82;
+            line.ApplicationOutputBufferSize.Value = BufferSize._66;
+            line.ApplicationInputBufferSize.Value = BufferSize._66;
+            line.ApplicationType.Value = ApplicationType.NeuronHostedApplication;
             line.NvConfigurationTableSize.RawValue = 0;
             line.ReceiveTransactionBuffers.RawValue = 16;
             line.NvAliasTableEntries.RawValue = 127;
@@ -512,7 +513,7 @@ namespace Galtarel.Gui.Configuration.Xif
             line.MaximumNetworkVariables.RawValue = nStaticNv;
             line.MinimumProtocolVersionNumber.RawValue = 0;
             line.MaximumProtocolVersionNumber.RawValue = 0;
-            line.BindingConstraintLevel.Value = BindingConstraintLevel.Enhanced;
+            line.BindingConstraintLevel.Value = BindingConstraintLevel.SameSelectorUse;
             line.EcsFlags0.RawValue = 0;
             line.EcsFlags1.RawValue = 0;
 
@@ -522,8 +523,8 @@ namespace Galtarel.Gui.Configuration.Xif
             line.AddressTableEntries.RawValue = line.NonEcsAddressTableEntries.RawValue;
             line.MessageTags.RawValue = line.NonEcsMessageTags.RawValue;
 
-            line.NetworkManagementVersion.Value = NetworkManagementVersionNumber.NmVer2;
-            line.NetworkManagementCapabilities.Value = NetworkManagementCapabilities.Master;
+            line.NetworkManagementVersion.Value = NetworkManagementVersionNumber.Is14OrHigher;
+            line.NetworkManagementCapabilities.Value = NetworkManagementCapabilities.Is14OrHigher;
             line.SupportedDynamicFunctionBlocks.RawValue = 0;
         }
 
@@ -531,8 +532,8 @@ namespace Galtarel.Gui.Configuration.Xif
         {
             NeuronProcessorConfigurationLine line = xif.Header.NeuronProcessorConfigurationLine;
 
-            line.ProtocolProcessorModel.Value = ProtocolProcessorModel.Neuron3150;
-            line.ProtocolProcessorClockRate.Value = ProtocolProcessorClockRate.B5;
+            line.ProtocolProcessorModel.Value = ProtocolProcessorModel.Neuron3150ChipOrFT3150SmartTransceiver;
+            line.ProtocolProcessorClockRate.Value = ProtocolProcessorClockRate._10MHz;
             line.FirmwareRevision.RawValue = LonInterface.NeuronFirmwareVersion;
             line.ReceiveTransactionBlockSize.RawValue = 13;
             line.TransactionControlBlockSize.RawValue = 28;
@@ -543,7 +544,7 @@ namespace Galtarel.Gui.Configuration.Xif
             line.NvConfigurationTableEntrySize.RawValue = 3;
             line.UserCodeEepromOffset.RawValue = 1376;
             line.NvAliasTableEntrySize.RawValue = 4;
-            line.BaseClockRateFactor.Value = BaseClockRateFactor.B10000000;
+            line.BaseClockRateFactor.Value = BaseClockRateFactor._10000000;
             line.LnsCreditIndicator.Value = true;
         }
 
@@ -552,9 +553,9 @@ namespace Galtarel.Gui.Configuration.Xif
             ChannelParameterLine line = xif.Header.ChannelParameterLine;
 
             line.UseStandardTransceiver.Value = true;
-            line.StandardTransceiverId.Value = TransceiverId.FreeTopologyBus78KbpsDifferential2500VIsolation;
-            line.TransceiverInterfaceType.Value = TransceiverInterfaceType.FreeTopology;
-            line.TransceiverInterfaceRate.Value = TransceiverInterfaceRate.FreeTopology0_3125MbpsDifferential;
+            line.StandardTransceiverId.Value = TransceiverId.TPFT10;
+            line.TransceiverInterfaceType.Value = TransceiverInterfaceType.SpecialPurpose;
+            line.TransceiverInterfaceRate.Value = TransceiverInterfaceRate._312500bps;
             line.PrioritySlots.RawValue = 4;
             line.MinimumClockRate.RawValue = 4;
             line.AveragePacketSize.RawValue = 15;
@@ -597,19 +598,19 @@ namespace Galtarel.Gui.Configuration.Xif
             {
                 switch (type.NvtType)
                 {
-                    case NvtType.Bitfield:
+                    case NvtType.NVT_TYPE_BITF:
                         yield return CreateLine(NvDataType.Bitfield, type.BitOffset, type.Count, type.Signed, 0);
                         break;
 
-                    case NvtType.Double:
-                        yield return CreateLine(NvDataType.Int, 0, 0, false, 8);
+                    case NvtType.NVT_TYPE_DOUBLE_FLOAT:
+                        yield return CreateLine(NvDataType.Short, 0, 0, false, 8);
                         break;
 
-                    case NvtType.Enum:
-                        yield return CreateLine(NvDataType.Int, 0, 0, true, 0);
+                    case NvtType.NVT_TYPE_ENUM:
+                        yield return CreateLine(NvDataType.Short, 0, 0, true, 0);
                         break;
 
-                    case NvtType.Float:
+                    case NvtType.NVT_TYPE_FLOAT:
                         // sign, exponent and mantissa as bitfields
                         yield return CreateLine(NvDataType.Bitfield, 0, 1, false, 0);
                         yield return CreateLine(NvDataType.Bitfield, 1, 7, false, 0);
@@ -618,40 +619,40 @@ namespace Galtarel.Gui.Configuration.Xif
                         yield return CreateLine(NvDataType.Long, 0, 0, false, 0);
                         break;
 
-                    case NvtType.SignedChar:
-                    case NvtType.UnsignedChar:
-                        yield return CreateLine(NvDataType.Char, 0, 0, type.Signed, 0);
+                    case NvtType.NVT_TYPE_SIGNED_CHAR:
+                    case NvtType.NVT_TYPE_UNSIGNED_CHAR:
+                        yield return CreateLine(NvDataType.Character, 0, 0, type.Signed, 0);
                         break;
 
-                    case NvtType.SignedLong:
-                    case NvtType.UnsignedLong:
+                    case NvtType.NVT_TYPE_SIGNED_LONG:
+                    case NvtType.NVT_TYPE_UNSIGNED_LONG:
                         yield return CreateLine(NvDataType.Long, 0, 0, type.Signed, 0);
                         break;
 
-                    case NvtType.SignedQuad:
-                    case NvtType.UnsignedQuad:
-                        yield return CreateLine(NvDataType.Int, 0, 0, type.Signed, 4);
+                    case NvtType.NVT_TYPE_SIGNED_QUAD:
+                    case NvtType.NVT_TYPE_UNSIGNED_QUAD:
+                        yield return CreateLine(NvDataType.Short, 0, 0, type.Signed, 4);
                         break;
 
-                    case NvtType.SignedShort:
-                    case NvtType.UnsignedShort:
-                        yield return CreateLine(NvDataType.Int, 0, 0, type.Signed, 0);
+                    case NvtType.NVT_TYPE_SIGNED_SHORT:
+                    case NvtType.NVT_TYPE_UNSIGNED_SHORT:
+                        yield return CreateLine(NvDataType.Short, 0, 0, type.Signed, 0);
                         break;
 
-                    case NvtType.Union:
+                    case NvtType.NVT_TYPE_UNION:
                         yield return CreateLine(NvDataType.Union, 0, type.Size, false, 0);
                         break;
 
-                    case NvtType.Array:
+                    case NvtType.NVT_TYPE_ARRAY:
                         NetworkVariableType firstChild = type.Children[0];
-                        if (firstChild.NvtType == NvtType.Struct || firstChild.NvtType == NvtType.Union)
+                        if (firstChild.NvtType == NvtType.NVT_TYPE_STRUCT || firstChild.NvtType == NvtType.NVT_TYPE_UNION)
                         {
                             for (int j = 0; j < type.Count; j++)
                             {
                                 // For a struct, the first flat entry is the struct itself and is
                                 // skipped, so only its members produce lines. A union keeps its
                                 // own line.
-                                Int32 skip = firstChild.NvtType == NvtType.Union ? 0 : 1;
+                                Int32 skip = firstChild.NvtType == NvtType.NVT_TYPE_UNION ? 0 : 1;
                                 foreach (var item in ResourceApiHelpers.GetFlatTypeList(firstChild, true).Skip(skip).SelectMany(x => GetCharacteristicsLines(x)))
                                 {
                                     yield return item;
@@ -702,7 +703,7 @@ namespace Galtarel.Gui.Configuration.Xif
                 default:
                     return who.LonMark.Xif.ServiceType.Acknowledged;
                 case ServiceType.UnacknowledgedRepeat:
-                    return who.LonMark.Xif.ServiceType.UnacknowledgedRepeated;
+                    return who.LonMark.Xif.ServiceType.Repeated;
                 case ServiceType.Unacknowledged:
                     return who.LonMark.Xif.ServiceType.Unacknowledged;
             }
@@ -845,8 +846,8 @@ namespace Galtarel.Gui.Configuration.Xif
         /// </summary>
         private static Boolean FileTypeEquals(ValueFileType vft, ConfigFileType cft)
         {
-            return (vft == ValueFileType.CpReadOnly && cft == ConfigFileType.ReadOnlyValueFile)
-                || (vft == ValueFileType.CpReadWrite && cft == ConfigFileType.ReadWriteValueFile);
+            return (vft == ValueFileType.CpReadOnly && cft == ConfigFileType.ValueFile2)
+                || (vft == ValueFileType.CpReadWrite && cft == ConfigFileType.ValueFile1);
         }
         #endregion
     }
