@@ -1,0 +1,25 @@
+using System.Linq;
+using System.Xml.Linq;
+using Xunit;
+
+namespace Galtarel.Gui.Tests
+{
+    public class MainControlTests
+    {
+        [Fact]
+        public void LoadsAndSavesHostConfiguration()
+        {
+            HostConfiguration.UseStandInCatalogue();
+            using (var control = new MainControl(9, HostConfiguration.Build()))
+            {
+                string saved = control.GetAppliedXml();
+                var blob = XDocument.Parse(saved).Descendants("parameter").First(p => (string)p.Attribute("index-in-parent") == "10");
+                Assert.NotEqual(".", blob.Element("value").Value);
+                using (var reloaded = new MainControl(9, saved))
+                {
+                    Assert.Equal(saved, reloaded.GetAppliedXml());
+                }
+            }
+        }
+    }
+}
