@@ -950,7 +950,7 @@ namespace _61850ConfiguratorV3.GUI
                     if ((tvCheckNode.Tag != null) && (tvCheckNode.Tag.GetType() == typeof(CLogicalNode)) && (((CLogicalNode)tvCheckNode.Tag).Name == iElement.Name))
                         index = tvCheckNode.Index;
                 }
-                tnParent.Nodes.Insert(index + 1, tvNode);
+                tnParent.Nodes.Insert(Math.Min(index + 1, tnParent.Nodes.Count), tvNode); // clamped as WinForms does; Mono throws past Count
             }
             else if (iElement is CDataAttribute)
             {
@@ -986,7 +986,7 @@ namespace _61850ConfiguratorV3.GUI
                             index = tvCheckNode.Index;
                     }
                 }
-                tnParent.Nodes.Insert(index + 1, tvNode);
+                tnParent.Nodes.Insert(Math.Min(index + 1, tnParent.Nodes.Count), tvNode); // clamped as WinForms does; Mono throws past Count
             }
             else if (tnParent.Tag is CDataSetEntry)
             {
