@@ -55,6 +55,18 @@ namespace _61850ConfiguratorV3.Tests
             Call(ui, "Button_Click", Field<Button>(ui, "btnServer_Add"), EventArgs.Empty);
             return CGlobal.cServerProject.Skip(iBefore).FirstOrDefault();
         }
+        /// <summary>A server with one device and a GGIO, added through the server tab once.</summary>
+        internal static CLogicalNode ServerWithGGIO()
+        {
+            MainForm form = Form;
+            CLogicalNode ggio = CGlobal.cServerProject.OfType<CLogicalNode>().LastOrDefault(x => x.Description == "Generic process I/O");
+            if (ggio != null) return ggio;
+            IBaseElement server = CGlobal.cServerProject.First(x => x.IDParent == Guid.Empty);
+            IBaseElement device = AddOnServerTab(server, tn => tn.Tag is CLogicalDevice);
+            Assert.IsType<CLogicalDevice>(device);
+            AddOnServerTab(device, tn => tn.Tag is CLogicalNode && ((CLogicalNode)tn.Tag).Name == "GGIO");
+            return CGlobal.cServerProject.OfType<CLogicalNode>().Last(x => x.Description == "Generic process I/O");
+        }
         public static TreeNode Find(TreeNodeCollection nodes, Func<TreeNode, bool> f)
         {
             foreach (TreeNode tn in nodes)
@@ -73,11 +85,7 @@ namespace _61850ConfiguratorV3.Tests
         public void ServerTab_AddDeviceAndNode_ThenSaveAndReadProjectXml()
         {
             MainForm form = App.Form;
-            IBaseElement server = CGlobal.cServerProject.First(x => x.IDParent == Guid.Empty);
-            IBaseElement device = App.AddOnServerTab(server, tn => tn.Tag is CLogicalDevice);
-            Assert.IsType<CLogicalDevice>(device);
-            IBaseElement node = App.AddOnServerTab(device, tn => tn.Tag is CLogicalNode && ((CLogicalNode)tn.Tag).Name == "GGIO");
-            CLogicalNode ggio = CGlobal.cServerProject.OfType<CLogicalNode>().Last(x => x.Description == "Generic process I/O");
+            CLogicalNode ggio = App.ServerWithGGIO();
             Assert.Contains(CGlobal.cServerProject, x => x.IDParent == ggio.ID && x is CDataObject);
 
             CAsyncLoadSave cSave = new CAsyncLoadSave();
@@ -90,6 +98,34 @@ namespace _61850ConfiguratorV3.Tests
             CAsyncLoadSave cLoad = new CAsyncLoadSave();
             cLoad.LoadXML(App.Status, sFile, form);
             Assert.True(cLoad.LoadValid);
+        }
+    
+        [Fact]
+        public void SaveServerAsIcd_ThenImportItOnTheServerTab()
+        {
+            MainForm form = App.Form;
+            App.ServerWithGGIO();
+            string sIcd = App.Temp("server.icd");
+            new CAsyncLoadSave().SaveSCL_Client(App.Status, sIcd, form);
+            string sText = File.ReadAllText(sIcd);
+            Assert.Contains("<IED", sText);
+            Assert.Contains("lnClass=\"GGIO\"", sText);
+
+            CAsyncLoadSave cLoad = new CAsyncLoadSave();
+            cLoad.LoadSCL_ServerOverview(App.Status, sIcd, form);
+            Assert.True(cLoad.LoadValid);
+            Assert.Contains(cLoad.SCLImportServer.ImportedProject, x => x is CServer);
+        }
+
+        [Fact]
+        public void HtmlReport_IsWrittenForTheServerProject()
+        {
+            App.ServerWithGGIO();
+            string sFile = App.Temp("IEC61850Report.html");
+            new CHTMLGenerator().Generate(CGlobal.cServerProject, sFile);
+            string sText = File.ReadAllText(sFile);
+            Assert.Contains("<html", sText.ToLower());
+            Assert.Contains("GGIO", sText);
         }
     }
 }

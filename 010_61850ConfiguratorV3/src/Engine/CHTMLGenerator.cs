@@ -781,7 +781,7 @@ namespace _61850ConfiguratorV3.Engine
                 // Reads the command registered for the http protocol under HKEY_CLASSES_ROOT. It
                 // returns the executable path, or null when the key or its default value is
                 // missing or empty.
-                string pth = "\\http\\shell\\open\\command";
+                string pth = "http\\shell\\open\\command";
                 using (Microsoft.Win32.RegistryKey regkey =
                     Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(pth))
                 {
