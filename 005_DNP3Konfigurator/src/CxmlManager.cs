@@ -179,7 +179,7 @@ namespace DNP3Konfigurator
 
 						// Group required > alle mit default instanziieren
 						List<Type> tListTypesGroup = (from t in Assembly.GetExecutingAssembly().GetTypes().ToList()
-																			.Where(t => t.Namespace == "DNP3Konfigurator.Data.DNP3.Group")
+																			.Where(t => t.Namespace == "DNP3Konfigurator.Data.DNP3.Group" && !t.IsNested)
 														select t).ToList();
 
 						foreach (Type tType in tListTypesGroup)

@@ -14,7 +14,7 @@ using DNP3Konfigurator.Data.DNP3.Basic;
 namespace DNP3Konfigurator.Data.DNP3.DataObject
 {
     [DescriptionAttribute("Analog Output")]
-    internal class CAnalogOutput : CTreeBase, ICodeInterface
+    internal class CAnalogOutput : CTreeBase, ICodeInterface, IObject
     {
 
         [Category("AAA0Main")]

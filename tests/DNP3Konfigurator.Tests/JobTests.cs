@@ -1,0 +1,321 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DNP3Konfigurator.Data.DNP3;
+using DNP3Konfigurator.Data.DNP3.Basic;
+using DNP3Konfigurator.Data.DNP3.DataObject;
+using DNP3Konfigurator.Data.DNP3.Group;
+using DNP3Konfigurator.GUI;
+using DNP3Konfigurator.GUI.Help;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DNP3Konfigurator.Tests
+{
+    /// <summary>
+    /// One test per job of the configurator, driven through the main window.
+    /// </summary>
+    public class JobTests
+    {
+        static T Elem<T>() where T : class, IBaseConfElement
+        {
+            return Cglobal.DNP3Project.OfType<T>().FirstOrDefault();
+        }
+
+        static List<T> All<T>()
+        {
+            return Cglobal.DNP3Project.OfType<T>().ToList();
+        }
+
+        static object Field(object o, string sName)
+        {
+            return o.GetType().GetField(sName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
+        static List<string> Messages(FormMain f)
+        {
+            DataGridView dgv = (DataGridView)Field(f.uiStatusBoxMain, "dgvStatus");
+            return dgv.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[2].Value).ToList();
+        }
+
+        /// <summary>
+        /// Serial server and one data point per group: the smallest project that passes the check.
+        /// </summary>
+        static void SmallProject(FormMain f)
+        {
+            f.AddServer(typeof(CServerSerial));
+            foreach (Type t in new[] { typeof(CGrpBinaryInput), typeof(CGrpDoubleBinInput), typeof(CGrpBinaryOutput),
+                                       typeof(CGrpCounter), typeof(CGrpAnalogInput), typeof(CGrpAnalogOutput) })
+            {
+                f.AddObject(Cglobal.DNP3Project.Find(x => x.GetType() == t));
+            }
+        }
+
+        [Fact]
+        public void Job01_NewProject_HasLinkAndApplicationLayerWithSixGroups()
+        {
+            UiThread.Run(f =>
+            {
+                TreeNode tnRoot = f.tvProject.Nodes[0];
+                Assert.IsType<CConfiguration>(tnRoot.Tag);
+                Assert.Equal(new[] { typeof(CLinkLayer), typeof(CApplLayer) }, tnRoot.Nodes.Cast<TreeNode>().Select(n => n.Tag.GetType()));
+                Assert.Equal(new[] { "Binary inputs", "Double bit inputs", "Binary outputs", "Counters", "Analog inputs", "Analog outputs" },
+                             tnRoot.Nodes[1].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Same(tnRoot, ((IBaseConfElement)tnRoot.Tag).ReferenceNode);
+            });
+        }
+
+        [Fact]
+        public void Job02_SaveAndOpen_RoundTripsServersPointsAndValues()
+        {
+            UiThread.Run(f =>
+            {
+                string sFile = Path.Combine(TestDir.Create(), "project.xml");
+                SmallProject(f);
+                Elem<CServerSerial>().SetPropertyValueByName("Baudrate", "5");
+                Elem<CBinaryInput>().SetPropertyValueByName("DatapointName", "Breaker 1");
+                Assert.True(f.SaveProject(sFile), string.Join("|", UiThread.Log));
+
+                f.NewProject();
+                Assert.Null(Elem<CServerSerial>());
+                Assert.True(f.OpenProject(sFile));
+
+                Assert.Equal("5", Elem<CServerSerial>().GetPropertyValueByName("Baudrate"));
+                Assert.Equal("Breaker 1", Elem<CBinaryInput>().GetPropertyValueByName("DatapointName"));
+                Assert.Equal(6, Cglobal.DNP3Project.Count(x => x is IObject));
+                Assert.Equal(sFile, f.sProjectPath);
+                Assert.NotNull(Elem<CBinaryInput>().ReferenceNode);
+            });
+        }
+
+        [Fact]
+        public void Job03_PropertyBox_EditsValuesAndOpensHelpAndParameterDialogs()
+        {
+            UiThread.Run(f =>
+            {
+                CServerSerial cSerial = (CServerSerial)f.AddServer(typeof(CServerSerial));
+                ComboBox cbxBaud = (ComboBox)cSerial.GetPropertyByName("Baudrate").Control;
+                cbxBaud.SelectedItem = "19200";
+                Assert.Equal("4", cSerial.GetPropertyValueByName("Baudrate"));
+
+                var fHelp = UiThread.CloseNext<FormHelp_Unsolicited>();
+                ((Button)cSerial.GetPropertyByName("Unsolicited_Help").Control).PerformClick();
+                Assert.NotNull(fHelp());
+
+                CAnalogInput cAI = (CAnalogInput)f.AddObject(Elem<CGrpAnalogInput>());
+                ((CheckBox)cAI.GetPropertyByName("AnalogInput_ProcessVar_Label").Control).Checked = true;
+                var fScaling = UiThread.CloseNext<FormHelp_Scaling>();
+                ((Button)cAI.GetPropertyByName("AnalogInput_Scaling_Help").Control).PerformClick();
+                Assert.NotNull(fScaling());
+
+                f.tvProject.SelectedNode = f.tvProject.Nodes[0];
+                CConfiguration cConf = Elem<CConfiguration>();
+                ((CheckBox)cConf.GetPropertyByName("SecAuth").Control).Checked = true;
+                Assert.True(cConf.GetPropertyByName("SecAuth_Dlg").IsVisible);
+                var fSecAuth = UiThread.CloseNext<FormAdditionalParameter>();
+                ((Button)cConf.GetPropertyByName("SecAuth_Dlg").Control).PerformClick();
+                Assert.NotNull(fSecAuth());
+                Assert.IsType<ComboBox>(cConf.GetPropertyByName("SecAuthVar").Control);
+            });
+        }
+
+        [Fact]
+        public void Job04_AddServersAndPoints_WithinLimits_DeleteRenumbers()
+        {
+            UiThread.Run(f =>
+            {
+                Assert.NotNull(f.AddServer(typeof(CServerEthernet)));
+                Assert.Null(f.AddServer(typeof(CServerEthernet)));
+                for (int i = 0; i < 3; i++)
+                    Assert.NotNull(f.AddServer(typeof(CServerSerial)));
+                Assert.Null(f.AddServer(typeof(CServerSerial)));   // Ethernet with one client + 3 serial = 4 connectors
+
+                IBaseConfElement cGroup = Elem<CGrpBinaryInput>();
+                for (int i = 0; i < 3; i++)
+                    f.AddObject(cGroup);
+                List<CBinaryInput> lPoints = All<CBinaryInput>();
+                Assert.Equal(new[] { 0, 1, 2 }, lPoints.Select(x => x.Index));
+
+                f.DeleteElement(lPoints[0]);
+                Assert.Equal(new[] { 0, 1 }, All<CBinaryInput>().Select(x => x.Index));
+                Assert.Equal(2, cGroup.ReferenceNode.Nodes.Count);
+                Assert.StartsWith("[000]", cGroup.ReferenceNode.Nodes[0].Text);
+
+                for (int i = All<CCounter>().Count; i < Cglobal.C_MAX_OBJECTS; i++)
+                    Cglobal.DNP3Project.AddObjectToGroup(typeof(CGrpCounter), new CCounter());
+                Assert.Null(f.AddObject(Elem<CGrpCounter>()));
+            });
+        }
+
+        [Fact]
+        public void Job05_PlausibilityCheck_ShowsMessages_DoubleClickSelectsNode_DeleteClears()
+        {
+            UiThread.Run(f =>
+            {
+                f.AddServer(typeof(CServerSerial));
+                CServerSerial cSecond = (CServerSerial)f.AddServer(typeof(CServerSerial));
+                Assert.False(f.CheckProject());
+
+                List<string> lMessages = Messages(f);
+                Assert.Contains("There is no data point.", lMessages);
+                Assert.Contains("COM port 2 is used more than once.", lMessages);
+
+                f.tvProject.SelectedNode = f.tvProject.Nodes[0];
+                DataGridView dgv = (DataGridView)Field(f.uiStatusBoxMain, "dgvStatus");
+                dgv.CurrentCell = dgv.Rows[lMessages.IndexOf("COM port 2 is used more than once.")].Cells[2];
+                f.uiStatusBoxMain.GetType().GetMethod("dgvStatus_DoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(f.uiStatusBoxMain, new object[] { dgv, EventArgs.Empty });
+                Assert.IsType<CServerSerial>(f.tvProject.SelectedNode.Tag);
+
+                ((ToolStripMenuItem)Field(f.uiStatusBoxMain, "_tsmiDelete")).PerformClick();
+                Assert.Empty(Messages(f));
+            });
+        }
+
+        [Fact]
+        public void Job06_GenerateCode_WritesExpWithEmbeddedProject()
+        {
+            UiThread.Run(f =>
+            {
+                string sExp = Path.Combine(TestDir.Create(), "DNP3.exp");
+                SmallProject(f);
+                Assert.True(f.GenerateCode(sExp), string.Join("|", UiThread.Log));
+
+                string sCode = File.ReadAllText(sExp);
+                Assert.Contains("PROGRAM prgDNP3_Main", sCode);
+                Assert.Contains("aGr001                          : ARRAY[0..0] OF fbDNP3_Gr001", sCode);
+                Assert.Contains("fbCom := (COMPORT := 2, BAUDRATE := BAUD_9600", sCode);
+                Assert.Contains("</DNP3ProjectDescription>", sCode);
+
+                // the IDE hands the .exp back: the project is read from it again
+                f.NewProject();
+                Assert.True(f.ReadExpProject(sExp));
+                Assert.Equal(6, Cglobal.DNP3Project.Count(x => x is IObject));
+            });
+        }
+
+        [Fact]
+        public void Job07_VariableNames_AreGeneratedForTheSelectedGroup()
+        {
+            UiThread.Run(f =>
+            {
+                IBaseConfElement cGroup = Elem<CGrpBinaryInput>();
+                f.AddObject(cGroup);
+                f.AddObject(cGroup);
+                f.tvProject.SelectedNode = cGroup.ReferenceNode;
+                f.GenerateVariableNames();
+
+                Assert.Equal(new[] { "BI_000_Status", "BI_001_Status" }, All<CBinaryInput>().Select(x => x.GetPropertyValueByName("BinaryInput_Var_Bit0")));
+                Assert.Equal("BI_001_Online", All<CBinaryInput>()[1].GetPropertyValueByName("inpQuInput_Online"));
+                Assert.Contains("BI_000_Status", cGroup.ReferenceNode.Text);
+            });
+        }
+
+        [Fact]
+        public void Job08_CsvExportAndImport_OfAGroup()
+        {
+            UiThread.Run(f =>
+            {
+                string sCsv = Path.Combine(TestDir.Create(), "ai.csv");
+                IBaseConfElement cGroup = Elem<CGrpAnalogInput>();
+                f.AddObject(cGroup).SetPropertyValueByName("DatapointName", "Temperature");
+                f.AddObject(cGroup).SetPropertyValueByName("AnalogInput_VarType", "3");
+                f.tvProject.SelectedNode = cGroup.ReferenceNode;
+                Assert.True(f.ExportCsv(sCsv));
+                Assert.StartsWith("Version;2.0.0;", File.ReadLines(sCsv).First());
+
+                f.NewProject();
+                f.ImportCsv(sCsv, true);
+                List<CAnalogInput> lAI = All<CAnalogInput>();
+                Assert.Equal(2, lAI.Count);
+                Assert.Equal("Temperature", lAI[0].GetPropertyValueByName("DatapointName"));
+                Assert.Equal("3", lAI[1].GetPropertyValueByName("AnalogInput_VarType"));
+                Assert.Equal(2, Elem<CGrpAnalogInput>().ReferenceNode.Nodes.Count);
+            });
+        }
+
+        [Fact]
+        public void Job09_DeviceProfile_ExportAndImport()
+        {
+            UiThread.Run(f =>
+            {
+                string sXml = Path.Combine(TestDir.Create(), "profile.xml");
+                SmallProject(f);
+                Elem<CConfiguration>().SetPropertyValueByName("UserOutstationName", "Station 7");
+                Elem<CBinaryInput>().SetPropertyValueByName("DatapointName", "Door");
+                Elem<CGrpBinaryInput>().SetPropertyValueByName("BIGrpVariationStatic", "1");
+                Assert.True(f.ExportDeviceProfile(sXml));
+                Assert.DoesNotContain(Messages(f), m => m.Contains("schema") || m.Contains("invalid"));
+
+                f.NewProject();
+                Assert.True(f.ImportDeviceProfile(sXml));
+                Assert.Equal("Station 7", Elem<CConfiguration>().GetPropertyValueByName("UserOutstationName"));
+                Assert.Equal("Door", Elem<CBinaryInput>().GetPropertyValueByName("DatapointName"));
+                Assert.Equal("1", Elem<CGrpBinaryInput>().GetPropertyValueByName("BIGrpVariationStatic"));
+                Assert.NotNull(Elem<CServerSerial>());
+                Assert.True(6 == Cglobal.DNP3Project.Count(x => x is IObject), string.Join("|", Cglobal.DNP3Project.Select(x => x.GetType().Name)) + File.ReadAllText(sXml));
+            });
+        }
+
+        [Fact]
+        public void Job10_AutomationFile_ImportsGeneratesCodeAndCloses()
+        {
+            string sDir = TestDir.Create();
+            string sProject = Path.Combine(sDir, "project.xml");
+            string sExp = Path.Combine(sDir, "out.exp");
+            UiThread.Run(f =>
+            {
+                SmallProject(f);
+                f.SaveProject(sProject);
+            });
+            File.WriteAllLines(Path.Combine(sDir, "cmd.txt"), new[] { "settarget|oblerio_ipc", "import|" + sProject, "generatecode|" + sExp, "close" });
+
+            // the program from its own output folder, where its config redirects System.Resources.Extensions
+            string sExe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../005_DNP3Konfigurator/bin/Debug/net48/DNP3Konfigurator.exe"));
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + sExe + "\" en CMD:" + Path.Combine(sDir, "cmd.txt")) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true };
+            psi.EnvironmentVariables["TMPDIR"] = sDir;
+            using (Process p = Process.Start(psi))
+            {
+                Assert.True(p.WaitForExit(60000), "program did not close");
+                Assert.True(File.Exists(sExp), p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd());
+            }
+            string sCode = File.ReadAllText(sExp);
+            Assert.Contains("C_DNP3_TARGET", sCode);
+            Assert.Contains("ENUMDNP3_TARGET_IPC", sCode);
+        }
+
+        [Fact]
+        public void Job11_TargetSettings_FromTheIde_SetTheTarget()
+        {
+            UiThread.Run(f =>
+            {
+                string sFile = Cglobal.sTempDirectory + @"\TargetSettings.xml";
+                File.WriteAllText(sFile, "<target-settings><configuration-id>11990</configuration-id></target-settings>");
+                Cglobal.ReadTarget();
+                Assert.Equal(Cglobal.ENUM_TARGET_SYSTEM.ENUM_TARGET_87x, Cglobal.eCurrentTarget);
+                Assert.Equal("8000", Elem<CConfiguration>().GetPropertyByName("EventBufferSize").Value.Max);
+                Assert.False(File.Exists(sFile));
+            });
+        }
+
+        [Fact]
+        public void Job12_InfoBoxShowsLogo_HelpEntryOnlyWithPdf()
+        {
+            UiThread.Run(f =>
+            {
+                using (Form fInfo = f.ShowInfo(false))
+                {
+                    Assert.NotNull(fInfo.Controls.OfType<PictureBox>().Single().Image);
+                    Assert.Contains("DNP3 Configurator", fInfo.Controls.OfType<Label>().Single().Text);
+                }
+                ToolStripMenuItem miHelp = (ToolStripMenuItem)Field(f, "miMenuItem3_HelpEntry");
+                Assert.False(miHelp.Available);
+            });
+        }
+    }
+}
