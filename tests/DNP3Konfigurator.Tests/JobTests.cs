@@ -275,8 +275,7 @@ namespace DNP3Konfigurator.Tests
             });
             File.WriteAllLines(Path.Combine(sDir, "cmd.txt"), new[] { "settarget|oblerio_ipc", "import|" + sProject, "generatecode|" + sExp, "close" });
 
-            // the program from its own output folder, where its config redirects System.Resources.Extensions
-            string sExe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../005_DNP3Konfigurator/bin/Debug/net48/DNP3Konfigurator.exe"));
+            string sExe = Path.Combine(ProgramDir(), "DNP3Konfigurator.exe");
             ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + sExe + "\" en CMD:" + Path.Combine(sDir, "cmd.txt")) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true };
             psi.EnvironmentVariables["TMPDIR"] = sDir;
             using (Process p = Process.Start(psi))
@@ -287,6 +286,56 @@ namespace DNP3Konfigurator.Tests
             string sCode = File.ReadAllText(sExp);
             Assert.Contains("C_DNP3_TARGET", sCode);
             Assert.Contains("ENUMDNP3_TARGET_IPC", sCode);
+        }
+
+        static string ProgramDir()
+        {
+            // the program from its own output folder, where its config redirects System.Resources.Extensions
+            // and maps the pipe calls to libwin32.so
+            return Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../005_DNP3Konfigurator/bin/Debug/net48"));
+        }
+
+        static string Run(string sExe, string sArgs, string sTempDir)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo(sExe, sArgs) { UseShellExecute = false, RedirectStandardOutput = true };
+            psi.EnvironmentVariables["TMPDIR"] = sTempDir;
+            using (Process p = Process.Start(psi))
+            {
+                string sOut = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return sOut.Trim('\0', '\n', '\r');
+            }
+        }
+
+        [Fact]
+        public void Job11_IdePipe_StatusGencodeOpenClose()
+        {
+            string sDir = TestDir.Create();
+            string sProject = Path.Combine(sDir, "project.xml");
+            UiThread.Run(f =>
+            {
+                SmallProject(f);
+                f.SaveProject(sProject);
+            });
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(ProgramDir(), "DNP3Konfigurator.exe") + "\" en \"" + sProject + "\" Station1") { UseShellExecute = false };
+            psi.EnvironmentVariables["TMPDIR"] = sDir;
+            using (Process p = Process.Start(psi))
+            {
+                string sPipe = Path.Combine(ProgramDir(), "ElreViaPipe");
+                try
+                {
+                    Assert.Equal("ack", Run(sPipe, "DNP3Pipe gencode", sDir));
+                    Assert.Equal("codeda", Run(sPipe, "DNP3Pipe status", sDir));
+                    Assert.Contains("</DNP3ProjectDescription>", File.ReadAllText(Path.Combine(sDir, "DNP3.exp")));
+                    Assert.Equal("ok", Run(sPipe, "DNP3Pipe open " + sDir, sDir));
+                    Assert.Equal("ok", Run(sPipe, "DNP3Pipe close", sDir));
+                    Assert.True(p.WaitForExit(20000), "program did not close");
+                }
+                finally
+                {
+                    if (!p.HasExited) p.Kill();
+                }
+            }
         }
 
         [Fact]
