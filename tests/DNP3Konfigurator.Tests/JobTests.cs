@@ -37,6 +37,14 @@ namespace DNP3Konfigurator.Tests
             return o.GetType().GetField(sName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
+        /// <summary>
+        /// Clicks a menu item, toolbar button or context menu entry of the main window.
+        /// </summary>
+        static void Click(FormMain f, string sItem)
+        {
+            f.GetType().GetMethod("MenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new[] { Field(f, sItem), EventArgs.Empty });
+        }
+
         static List<string> Messages(FormMain f)
         {
             DataGridView dgv = (DataGridView)Field(f.uiStatusBoxMain, "dgvStatus");
@@ -137,11 +145,15 @@ namespace DNP3Konfigurator.Tests
 
                 IBaseConfElement cGroup = Elem<CGrpBinaryInput>();
                 for (int i = 0; i < 3; i++)
-                    f.AddObject(cGroup);
+                {
+                    f.tvProject.SelectedNode = cGroup.ReferenceNode;
+                    Click(f, "miContext_AddObject");
+                }
                 List<CBinaryInput> lPoints = All<CBinaryInput>();
                 Assert.Equal(new[] { 0, 1, 2 }, lPoints.Select(x => x.Index));
 
-                f.DeleteElement(lPoints[0]);
+                f.tvProject.SelectedNode = lPoints[0].ReferenceNode;
+                Click(f, "miContext_Delete");
                 Assert.Equal(new[] { 0, 1 }, All<CBinaryInput>().Select(x => x.Index));
                 Assert.Equal(2, cGroup.ReferenceNode.Nodes.Count);
                 Assert.StartsWith("[000]", cGroup.ReferenceNode.Nodes[0].Text);
@@ -158,8 +170,8 @@ namespace DNP3Konfigurator.Tests
             UiThread.Run(f =>
             {
                 f.AddServer(typeof(CServerSerial));
-                CServerSerial cSecond = (CServerSerial)f.AddServer(typeof(CServerSerial));
-                Assert.False(f.CheckProject());
+                f.AddServer(typeof(CServerSerial));
+                Click(f, "tsCheck");
 
                 List<string> lMessages = Messages(f);
                 Assert.Contains("There is no data point.", lMessages);
@@ -208,7 +220,7 @@ namespace DNP3Konfigurator.Tests
                 f.AddObject(cGroup);
                 f.AddObject(cGroup);
                 f.tvProject.SelectedNode = cGroup.ReferenceNode;
-                f.GenerateVariableNames();
+                Click(f, "tsTreeVarGen");
 
                 Assert.Equal(new[] { "BI_000_Status", "BI_001_Status" }, All<CBinaryInput>().Select(x => x.GetPropertyValueByName("BinaryInput_Var_Bit0")));
                 Assert.Equal("BI_001_Online", All<CBinaryInput>()[1].GetPropertyValueByName("inpQuInput_Online"));
