@@ -69,6 +69,10 @@ namespace DNP3Konfigurator.Tests
         {
             UiThread.Run(f =>
             {
+                f.AddServer(typeof(CServerSerial));
+                UiThread.OnNext<FormMessageBoxYN>(x => ((Button)Field(x, "btnFormMessageBoxYN_Middle")).PerformClick());
+                Click(f, "tsNew");
+                Assert.Null(Elem<CServerSerial>());
                 TreeNode tnRoot = f.tvProject.Nodes[0];
                 Assert.IsType<CConfiguration>(tnRoot.Tag);
                 Assert.Equal(new[] { typeof(CLinkLayer), typeof(CApplLayer) }, tnRoot.Nodes.Cast<TreeNode>().Select(n => n.Tag.GetType()));
@@ -87,11 +91,14 @@ namespace DNP3Konfigurator.Tests
                 SmallProject(f);
                 Elem<CServerSerial>().SetPropertyValueByName("Baudrate", "5");
                 Elem<CBinaryInput>().SetPropertyValueByName("DatapointName", "Breaker 1");
-                Assert.True(f.SaveProject(sFile), string.Join("|", UiThread.Log));
+                UiThread.AnswerFileDialog(sFile);
+                Click(f, "miMenuItem1_SaveAs");
+                Assert.True(File.Exists(sFile), string.Join("|", UiThread.Log));
 
                 f.NewProject();
                 Assert.Null(Elem<CServerSerial>());
-                Assert.True(f.OpenProject(sFile));
+                UiThread.AnswerFileDialog(sFile);
+                Click(f, "tsOpen");
 
                 Assert.Equal("5", Elem<CServerSerial>().GetPropertyValueByName("Baudrate"));
                 Assert.Equal("Breaker 1", Elem<CBinaryInput>().GetPropertyValueByName("DatapointName"));
@@ -184,6 +191,11 @@ namespace DNP3Konfigurator.Tests
                     .Invoke(f.uiStatusBoxMain, new object[] { dgv, EventArgs.Empty });
                 Assert.IsType<CServerSerial>(f.tvProject.SelectedNode.Tag);
 
+                string sCsv = Path.Combine(TestDir.Create(), "messages.csv");
+                UiThread.AnswerFileDialog(sCsv);
+                ((ToolStripMenuItem)Field(f.uiStatusBoxMain, "_tsmiSaveAs")).PerformClick();
+                Assert.Contains("Error;There is no data point.", File.ReadAllText(sCsv));
+
                 ((ToolStripMenuItem)Field(f.uiStatusBoxMain, "_tsmiDelete")).PerformClick();
                 Assert.Empty(Messages(f));
             });
@@ -196,7 +208,9 @@ namespace DNP3Konfigurator.Tests
             {
                 string sExp = Path.Combine(TestDir.Create(), "DNP3.exp");
                 SmallProject(f);
-                Assert.True(f.GenerateCode(sExp), string.Join("|", UiThread.Log));
+                UiThread.AnswerFileDialog(sExp);
+                Click(f, "tsCodeGen");
+                Assert.True(File.Exists(sExp), string.Join("|", UiThread.Log));
 
                 string sCode = File.ReadAllText(sExp);
                 Assert.Contains("PROGRAM prgDNP3_Main", sCode);
@@ -238,11 +252,15 @@ namespace DNP3Konfigurator.Tests
                 f.AddObject(cGroup).SetPropertyValueByName("DatapointName", "Temperature");
                 f.AddObject(cGroup).SetPropertyValueByName("AnalogInput_VarType", "3");
                 f.tvProject.SelectedNode = cGroup.ReferenceNode;
-                Assert.True(f.ExportCsv(sCsv));
+                UiThread.AnswerFileDialog(sCsv);
+                Click(f, "miMenuItem2_CsvExport");
                 Assert.StartsWith("Version;2.0.0;", File.ReadLines(sCsv).First());
 
                 f.NewProject();
-                f.ImportCsv(sCsv, true);
+                f.AddObject(Elem<CGrpAnalogInput>());
+                UiThread.AnswerFileDialog(sCsv);
+                UiThread.OnNext<FormMessageBox>(x => ((Button)Field(x, "btnFormMessageBox_Left")).PerformClick());   // replace
+                Click(f, "miMenuItem2_CsvImport");
                 List<CAnalogInput> lAI = All<CAnalogInput>();
                 Assert.Equal(2, lAI.Count);
                 Assert.Equal("Temperature", lAI[0].GetPropertyValueByName("DatapointName"));
@@ -261,11 +279,15 @@ namespace DNP3Konfigurator.Tests
                 Elem<CConfiguration>().SetPropertyValueByName("UserOutstationName", "Station 7");
                 Elem<CBinaryInput>().SetPropertyValueByName("DatapointName", "Door");
                 Elem<CGrpBinaryInput>().SetPropertyValueByName("BIGrpVariationStatic", "1");
-                Assert.True(f.ExportDeviceProfile(sXml));
-                Assert.DoesNotContain(Messages(f), m => m.Contains("schema") || m.Contains("invalid"));
+                UiThread.Log.Clear();
+                UiThread.AnswerFileDialog(sXml);
+                Click(f, "miMenuItem2_DevProfileExport");
+                Assert.Equal(new[] { "File profile.xml written." }, UiThread.Log);   // no schema warnings
 
                 f.NewProject();
-                Assert.True(f.ImportDeviceProfile(sXml));
+                UiThread.AnswerFileDialog(sXml);
+                Click(f, "miMenuItem2_DevProfileImport");
+                Assert.Equal(new[] { "File profile.xml written." }, UiThread.Log);
                 Assert.Equal("Station 7", Elem<CConfiguration>().GetPropertyValueByName("UserOutstationName"));
                 Assert.Equal("Door", Elem<CBinaryInput>().GetPropertyValueByName("DatapointName"));
                 Assert.Equal("1", Elem<CGrpBinaryInput>().GetPropertyValueByName("BIGrpVariationStatic"));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -57,19 +58,39 @@ namespace DNP3Konfigurator.Tests
         }
 
         /// <summary>
-        /// Closes the next modal window of type T as soon as it is shown and hands it back.
+        /// Hands the next window of type T to aAnswer as soon as it is shown (a modal one is open
+        /// then) and returns a getter for it.
         /// </summary>
-        public static Func<T> CloseNext<T>() where T : Form
+        public static Func<T> OnNext<T>(Action<T> aAnswer, Func<T, bool> fMatch = null) where T : Form
         {
             T fFound = null;
             System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 50 };
             t.Tick += (s, e) =>
             {
-                fFound = Application.OpenForms.OfType<T>().FirstOrDefault();
-                if (fFound != null) { t.Stop(); fFound.Close(); }
+                fFound = Application.OpenForms.OfType<T>().FirstOrDefault(fMatch ?? (x => true));
+                if (fFound != null) { t.Stop(); aAnswer(fFound); }
             };
             t.Start();
             return () => { t.Stop(); return fFound; };
+        }
+
+        public static Func<T> CloseNext<T>() where T : Form
+        {
+            return OnNext<T>(x => x.Close());
+        }
+
+        /// <summary>
+        /// Answers the next Open/Save file dialog (Mono's managed one) with sPath.
+        /// </summary>
+        public static void AnswerFileDialog(string sPath)
+        {
+            const BindingFlags bf = BindingFlags.NonPublic | BindingFlags.Instance;
+            OnNext<Form>(fDlg =>
+            {
+                object oDialog = fDlg.GetType().GetField("owner", bf).GetValue(fDlg);
+                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", bf).GetValue(oDialog)).Text = sPath;
+                typeof(FileDialog).GetMethod("OnClickOpenSaveButton", bf).Invoke(oDialog, new object[] { null, EventArgs.Empty });
+            }, x => x.GetType().Name == "DialogForm");
         }
     }
 
