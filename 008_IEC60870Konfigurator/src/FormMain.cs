@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using IEC60870_Konfigurator.Configuration;
 using IEC60870_Konfigurator.CSV;
@@ -56,6 +57,9 @@ namespace IEC60870_Konfigurator
             pbProperties.Dock = DockStyle.Fill;
             uiStatus.Dock = DockStyle.Fill;
             uiStatus.tnTreeviewRef = tvKonfig;
+            // Mono draws no cell text where the padding of the status cells leaves less than a line
+            foreach (DataGridView dgv in uiStatus.Controls.OfType<DataGridView>())
+                dgv.RowTemplate.Height = 30;
 
             scRight.Dock = DockStyle.Fill;
             scRight.Orientation = Orientation.Horizontal;
