@@ -380,8 +380,8 @@ namespace IEC60870_Konfigurator
             ALREDOR_EVDEVEX = 1,
             OBLERIO = 2,
             _3SSYSTEMS = 3,
-            STW_EVDEVEX = ALREDOR_EVDEVEX,
-            _TALBEDEX = 4
+            STW_EVDEVEX = 4,
+            _TALBEDEX = 5
         }
 
         public class CVendor
