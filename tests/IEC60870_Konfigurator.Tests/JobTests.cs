@@ -323,5 +323,30 @@ namespace IEC60870_Konfigurator.Tests
                 }
             }
         }
+        [Fact]
+        public void CsvImport_FileOfOtherObjectClass_IsRefused()
+        {
+            CServer104 cServer = ServerWithObjects("IObj01M_SP_NA");
+            string sCsv = Path.Combine(_sDir, "server.csv");
+            _fMain.tvKonfig.SelectedNode = cServer;
+            _fMain.CSVExport(sCsv);
+
+            _fMain.tvKonfig.SelectedNode = _fMain.AddStation(CGlobal.C_NODENAME_Client104);
+            CTreeBase cConn = _fMain.AddConnection();
+            CGlobal.qlMessageList.Clear();
+            _fMain.CSVImport(sCsv);
+            Assert.Empty(cConn.Nodes);
+            Assert.Equal(CGlobal.ENUM_MSG_TYPE.ENUM_MSG_ERROR, CGlobal.qlMessageList.Single().eType);
+        }
+
+        [Fact]
+        public void Server104_TwoServersOnOnePort_IsAFault_OtherPortIsNot()
+        {
+            ServerWithObjects();
+            CServer104 cSecond = ServerWithObjects();
+            Assert.True(_fMain.CheckProject() > 0);
+            cSecond.GetPropertyByName("Port104").gtyValue.sValue = "2405";
+            Assert.Equal(0, _fMain.CheckProject());
+        }
     }
 }
