@@ -250,7 +250,7 @@ namespace BACnetModel {
         /// Children must be added before PropContents is assigned, because the setter writes into
         /// this[0] to this[3].
         /// </summary>
-        public unsafe COutOfRangeParamBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) : base(BACSTAC_DATA_TYPE.BACSTAC_DT_EVENT_PARAMETER, false, false) {
+        public unsafe COutOfRangeParamBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, false, false) {
             this.AddChildVal(new CUnsignedBacVal(), 0);
             this.AddChildVal(new CRealBacVal(), 1);
             this.AddChildVal(new CRealBacVal(), 2);
@@ -262,7 +262,7 @@ namespace BACnetModel {
         /// This makes a deep copy: each child is newly built from the source's child, and the
         /// validity flag is carried over.
         /// </summary>
-        public COutOfRangeParamBacVal(COutOfRangeParamBacVal bacVal) : base(BACSTAC_DATA_TYPE.BACSTAC_DT_EVENT_PARAMETER, bacVal.isValid, false) {
+        public COutOfRangeParamBacVal(COutOfRangeParamBacVal bacVal) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, bacVal.isValid, false) {
             CUnsignedBacVal timeDelay = (CUnsignedBacVal) bacVal[0];
             this.AddChildVal(new CUnsignedBacVal(timeDelay), 0);
             CRealBacVal lowLimit = (CRealBacVal) bacVal[1];
@@ -273,7 +273,7 @@ namespace BACnetModel {
             this.AddChildVal(new CRealBacVal(deadband), 3);
         }
 
-        public COutOfRangeParamBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DT_EVENT_PARAMETER, true, false) {
+        public COutOfRangeParamBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, true, false) {
             log.Warn("[CBacVal3.cpp] COutOfRangeParamBacVal::COutOfRangeParamBacVal( ");
             this.AddChildVal(new CUnsignedBacVal(), 0);
             this.AddChildVal(new CRealBacVal(), 1);
@@ -569,7 +569,7 @@ namespace BACnetModel {
             }
         }
 
-        public unsafe CChangeOfStateParamBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) : base(BACSTAC_DATA_TYPE.BACSTAC_DT_EVENT_PARAMETER, false, false) {
+        public unsafe CChangeOfStateParamBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, false, false) {
             this.AddChildVal(new CUnsignedBacVal(), 0);
             this.AddChildVal(new CCollectionBacVal(typeof(CPropertyStatesBacVal), false), 1);
             this.PropContents = contents;
@@ -579,14 +579,14 @@ namespace BACnetModel {
         /// The collection is created empty here and filled by Set, which deep-copies each state.
         /// This also copies the time delay a second time.
         /// </summary>
-        public CChangeOfStateParamBacVal(CChangeOfStateParamBacVal bacVal) : base(BACSTAC_DATA_TYPE.BACSTAC_DT_EVENT_PARAMETER, bacVal.isValid, false) {
+        public CChangeOfStateParamBacVal(CChangeOfStateParamBacVal bacVal) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, bacVal.isValid, false) {
             CUnsignedBacVal timeDelay = (CUnsignedBacVal) bacVal[0];
             this.AddChildVal(new CUnsignedBacVal(timeDelay), 0);
             this.AddChildVal(new CCollectionBacVal(typeof(CPropertyStatesBacVal), false), 1);
             this.Set(bacVal);
         }
 
-        public CChangeOfStateParamBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DT_EVENT_PARAMETER, true, false) {
+        public CChangeOfStateParamBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, true, false) {
             log.Warn("[CBacVal3.cpp] CChangeOfStateParamBacVal::CChangeOfStateParamBacVal( ");
             this.AddChildVal(new CUnsignedBacVal(), 0);
             this.AddChildVal(new CCollectionBacVal(typeof(CPropertyStatesBacVal), false), 1);
@@ -770,7 +770,7 @@ namespace BACnetModel {
         /// <summary>
         /// Children must exist before PropContents is assigned, because the setter fills them.
         /// </summary>
-        public unsafe CCommandFailureParamBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) : base(BACSTAC_DATA_TYPE.BACSTAC_DT_EVENT_PARAMETER, false, false) {
+        public unsafe CCommandFailureParamBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, false, false) {
             this.AddChildVal(new CUnsignedBacVal(), 0);
             this.AddChildVal(new CDevObjPropRefBacVal(), 1);
             this.PropContents = contents;
@@ -779,14 +779,14 @@ namespace BACnetModel {
         /// <summary>
         /// This makes a deep copy of both children, and the validity flag is carried over.
         /// </summary>
-        public CCommandFailureParamBacVal(CCommandFailureParamBacVal bacVal) : base(BACSTAC_DATA_TYPE.BACSTAC_DT_EVENT_PARAMETER, bacVal.isValid, false) {
+        public CCommandFailureParamBacVal(CCommandFailureParamBacVal bacVal) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, bacVal.isValid, false) {
             CUnsignedBacVal timeDelay = (CUnsignedBacVal) bacVal[0];
             this.AddChildVal(new CUnsignedBacVal(timeDelay), 0);
             CDevObjPropRefBacVal feedback = (CDevObjPropRefBacVal) bacVal[1];
             this.AddChildVal(new CDevObjPropRefBacVal(feedback), 1);
         }
 
-        public CCommandFailureParamBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DT_EVENT_PARAMETER, true, false) {
+        public CCommandFailureParamBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, true, false) {
             log.Warn("[CBacVal3.cpp] CCommandFailureParamBacVal::CCommandFailureParamBacVal( ");
             this.AddChildVal(new CUnsignedBacVal(), 0);
             this.AddChildVal(new CDevObjPropRefBacVal(), 1);

@@ -20,29 +20,29 @@ namespace BACnetModel
             DIRECT = 0
         };
         public unsafe CActionBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) 
-			: base(BACSTAC_DATA_TYPE.BAC_TYPE_NONE, typeof(E_ACTION))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(E_ACTION))
 		{
 			PropContents = contents;
 		}
 		public CActionBacVal(CActionBacVal prbval) 
-			: base(BACSTAC_DATA_TYPE.BAC_TYPE_NONE, typeof(E_ACTION))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(E_ACTION))
 		{
 			Set(prbval);
 		}
 		
 		public CActionBacVal(string enumState) 
-			: base(BACSTAC_DATA_TYPE.BAC_TYPE_NONE, typeof(E_ACTION))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(E_ACTION))
 		{
 			Set(enumState);
 		}
 		public CActionBacVal(int enumState) 
-			: base(BACSTAC_DATA_TYPE.BAC_TYPE_NONE, typeof(E_ACTION))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(E_ACTION))
 		{
 			Set(enumState);
 		}
 		
 		public CActionBacVal() 
-			: base(BACSTAC_DATA_TYPE.BAC_TYPE_NONE, typeof(E_ACTION))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(E_ACTION))
 		{                     
 		}
 		

@@ -219,7 +219,7 @@ namespace BACnetModel
 					tagBACSTAC_ADDRESS * bacNetAddr;
 					byte[] macAddr;
 					byte enumLen;
-                    if (((uint)value->pContent != 0U) && (value->type == (Int32)BACSTAC_DATA_TYPE.BACSTAC_ADDRESS))
+                    if (((uint)value->pContent != 0U) && (value->type == (Int32)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS))
 					{
 						bacNetAddr = (tagBACSTAC_ADDRESS*)value->pContent;
                         // If netNumInd is not 1, the network number is stored as 0.
@@ -313,12 +313,12 @@ namespace BACnetModel
 			}
 			XmlNode childNode = node.ChildNodes[0];
 			XmlAttribute typeAttrib = (XmlAttribute)childNode.Attributes.GetNamedItem("t");
-			if (typeAttrib != null && Int32.Parse(typeAttrib.Value) == (Int32)BACSTAC_DATA_TYPE.BACSTAC_UNSIGNED)
+			if (typeAttrib != null && Int32.Parse(typeAttrib.Value) == (Int32)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_UNSIGNED)
 			{
 				((CUnsignedBacVal)this[0]).Set(childNode);
 				childNode = childNode.NextSibling;
 				typeAttrib = (XmlAttribute)childNode.Attributes.GetNamedItem("t");
-				if (typeAttrib != null && Int32.Parse(typeAttrib.Value) == (Int32)BACSTAC_DATA_TYPE.BACSTAC_OCTET_WOMAXLENGTH)
+				if (typeAttrib != null && Int32.Parse(typeAttrib.Value) == (Int32)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OCTET_STRING)
 				{
 					this.Mac.Set(childNode);
 					this.isValid = true;
@@ -605,32 +605,32 @@ namespace BACnetModel
 		/// Reads the pointer as property contents; the value stays invalid if they are not an
 		/// address.
 		/// </summary>
-		public unsafe CAddressBacVal(IntPtr cont) : base( BACSTAC_DATA_TYPE.BACSTAC_ADDRESS, false, false)
+		public unsafe CAddressBacVal(IntPtr cont) : base( BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS, false, false)
 		{
 			this.Init();
 			this.PropContents = (tagBACSTAC_PROPERTY_CONTENTS*)(void*)cont;
 		}
 
         public unsafe CAddressBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.BACSTAC_ADDRESS, false, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS, false, false)
         {
             Init();
             PropContents = contents;
         }
-        public CAddressBacVal(string str) : base(BACSTAC_DATA_TYPE.BACSTAC_ADDRESS, false, false)
+        public CAddressBacVal(string str) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS, false, false)
 		{
 			log.Warn("[CBacVal1.cpp] CAddressBacVal::CAddressBacVal(String ");
 			this.Init();
 			this.Set(str);
 		}
 
-		public CAddressBacVal(CAddressBacVal bacVal) : base( BACSTAC_DATA_TYPE.BACSTAC_ADDRESS, bacVal.isValid, false)
+		public CAddressBacVal(CAddressBacVal bacVal) : base( BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS, bacVal.isValid, false)
 		{
 			log.Warn("[CBacVal1.cpp] CAddressBacVal::CAddressBacVal(CAddressBacVal ");
 			this.Init();
 			this.Set(bacVal);
 		}
-		public CAddressBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_ADDRESS, true, false)
+		public CAddressBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS, true, false)
 		{
 			log.Warn("[CBacVal1.cpp] CAddressBacVal::CAddressBacVal( ");
 			 this.Init();

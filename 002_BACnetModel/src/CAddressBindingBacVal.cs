@@ -140,7 +140,7 @@ namespace BACnetModel
                 throw new OblerioXMLDeserializeException("Missing attribute t\n" + node.OuterXml);
             }
             BACSTAC_DATA_TYPE iTmp = (BACSTAC_DATA_TYPE)Int32.Parse(xmlAttribute.Value);
-            if (iTmp != BACSTAC_DATA_TYPE.BACSTAC_OBJECT_IDENTIFIER)
+            if (iTmp != BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJECT_ID)
             {
 
 
@@ -156,7 +156,7 @@ namespace BACnetModel
                 throw new OblerioXMLDeserializeException("Missing attribute t\n" + node.OuterXml);
             }
             iTmp = (BACSTAC_DATA_TYPE)Int32.Parse(xmlAttribute.Value);
-            if (iTmp != BACSTAC_DATA_TYPE.BACSTAC_ADDRESS)
+            if (iTmp != BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS)
             {
 
 
@@ -281,13 +281,13 @@ namespace BACnetModel
 		}
 
         public unsafe CAddressBindingBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.BACSTAC_ADDRESS_BINDING, false, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS_BINDING, false, false)
         {
             Init();
             PropContents = contents;
         }
 
-        public CAddressBindingBacVal(CAddressBindingBacVal bacVal) : base(BACSTAC_DATA_TYPE.BACSTAC_ADDRESS_BINDING, bacVal.isValid, false)
+        public CAddressBindingBacVal(CAddressBindingBacVal bacVal) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS_BINDING, bacVal.isValid, false)
         {
             log.Warn("[CBacVal1.cpp] CAddressBindingBacVal::CAddressBindingBacVal(CAddressBindingBacVal ");
             Init();
@@ -301,7 +301,7 @@ namespace BACnetModel
         /// A null argument leaves that part at the default created by Init.
         /// </summary>
         public CAddressBindingBacVal(CObjIdentifierBacVal _objectId, CAddressBacVal _address)
-            : base(BACSTAC_DATA_TYPE.BACSTAC_ADDRESS_BINDING, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS_BINDING, true, false)
         {
             Init();
             if (_objectId != null)
@@ -314,7 +314,7 @@ namespace BACnetModel
             }
         }
 
-        public CAddressBindingBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_ADDRESS_BINDING, true, false)
+        public CAddressBindingBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS_BINDING, true, false)
         {
             log.Warn("[CBacVal1.cpp] CAddressBindingBacVal::CAddressBindingBacVal( ");
             Init();

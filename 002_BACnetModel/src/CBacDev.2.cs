@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BACnetModel.Interfaces;
 using log4net;
 using System.Xml;
 

@@ -1,12 +1,6 @@
 using System;
 using System.Collections.Generic;
-using BACSTAC;
-using BACSTAC.BACnetEnums;
-using BACSTAC.BACnetPropertyValue;
-using BACSTAC.BACnetProtocolServices;
-using BACSTAC.BACnetDataTypes;
 using System.Windows.Forms;
-using static BACnetModel.Internal;
 using log4net;
 namespace BACnetModel
 {
@@ -396,7 +390,7 @@ namespace BACnetModel
             switch (group)
             {
                 case E_GROUP.MAIN_GROUP:
-                    prp = Internal.Module1.bacdef_get_grp_by_id((bacdef_grp_id_e)Id);
+                    prp = Module1.bacdef_get_grp_by_id((bacdef_grp_id_e)Id);
                     if (prp == null)
                     {
                         throw new BacInfoException("Invalid index " + Id.ToString());
@@ -404,7 +398,7 @@ namespace BACnetModel
                     break;
 
                 case E_GROUP.SUB_GROUP:
-                    prp = Internal.Module1.bacdef_get_subgrp_by_id((bacdef_subgrp_id_e)Id);
+                    prp = Module1.bacdef_get_subgrp_by_id((bacdef_subgrp_id_e)Id);
                     if (prp == null)
                     {
                         throw new BacInfoException("Invalid index " + Id.ToString());
@@ -412,7 +406,7 @@ namespace BACnetModel
                     break;
 
                 case E_GROUP.ALT_GROUP:
-                    prp = Internal.Module1.bacdef_get_alts_by_id((bacdef_alts_id_e)Id);
+                    prp = Module1.bacdef_get_alts_by_id((bacdef_alts_id_e)Id);
                     if (prp == null)
                     {
                         throw new BacInfoException("Invalid index " + Id.ToString());

@@ -3,7 +3,6 @@ using System.Xml;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using BACnetModel.XMLTools;
 
 namespace BACnetModel
 {

@@ -2,8 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Xml;
 
-using BACSTAC;
-using BacnetEditor;
 using log4net;
 
 namespace BACnetModel
@@ -38,17 +36,17 @@ namespace BACnetModel
                     // relies on dataType being the leading field of the structure.
                     switch (*((int*)(value)))
                     {
-                        case (int)BACSTAC_DATA_TYPE.OBJ_IDENTIFIER:
-                        case (int)BACSTAC_DATA_TYPE.CALENDAR_ENTRY:
+                        case (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJECT_ID:
+                        case (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CALENDAR_ENTRY:
                             {
                                 switch (*((int*)(value)))
                                 {
-                                    case (int)BACSTAC_DATA_TYPE.OBJ_IDENTIFIER:
+                                    case (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJECT_ID:
                                         {
                                             Value = new CObjIdentifierBacVal();
                                             break;
                                         }
-                                    case (int)BACSTAC_DATA_TYPE.CALENDAR_ENTRY:
+                                    case (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CALENDAR_ENTRY:
                                         {
                                             Value = new CCalendarEntryBacVal();
                                             break;
@@ -98,13 +96,13 @@ namespace BACnetModel
             // non-numeric value throws before any child is replaced.
             switch (((BACSTAC_DATA_TYPE)(int.Parse((((XmlAttribute)((node.Attributes.GetNamedItem("t"))))).Value))))
             {
-                case (BACSTAC_DATA_TYPE)(BACSTAC_DATA_TYPE.OBJ_IDENTIFIER):
+                case (BACSTAC_DATA_TYPE)(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJECT_ID):
                     {
                         Value = new CObjIdentifierBacVal();
                         (((CountChilds > 0) ? this[0] : null) as CObjIdentifierBacVal).Set(node);
                         break;
                     }
-                case (BACSTAC_DATA_TYPE)(BACSTAC_DATA_TYPE.CALENDAR_ENTRY):
+                case (BACSTAC_DATA_TYPE)(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CALENDAR_ENTRY):
                     {
                         Value = new CCalendarEntryBacVal();
                         ((Value as CCalendarEntryBacVal)).Set(node);
@@ -129,12 +127,12 @@ namespace BACnetModel
         /// contents.
         /// </summary>
         public unsafe CBacPeriodBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.NONE, typeof(E_PERIOD_VAL))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(E_PERIOD_VAL))
         {
             PropContents = contents;
         }
         public CBacPeriodBacVal(CBacPeriodBacVal prbval)
-            : base(BACSTAC_DATA_TYPE.NONE, typeof(E_PERIOD_VAL))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(E_PERIOD_VAL))
         {
 
             // Copies by setting from the source's child, so the copy takes the same variant; a
@@ -142,13 +140,13 @@ namespace BACnetModel
             Set(((prbval.CountChilds > 0) ? prbval[0] : null));
         }
         public CBacPeriodBacVal(CBacVal bval)
-            : base(BACSTAC_DATA_TYPE.NONE, typeof(E_PERIOD_VAL))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(E_PERIOD_VAL))
         {
 
             Set(bval);
         }
         public CBacPeriodBacVal()
-            : base(BACSTAC_DATA_TYPE.NONE, typeof(E_PERIOD_VAL))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(E_PERIOD_VAL))
         {
 
         }

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Xml;
 
-using BACSTAC;
-using BacnetEditor;
 using log4net;
 
 namespace BACnetModel
@@ -416,7 +414,7 @@ namespace BACnetModel
             return n.ChildNodes;
         }
         public unsafe CBacSpecialEventBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.SPECIAL_EVENT, false, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_SPECIAL_EVENT, false, false)
         {
             // Children must exist before PropContents is assigned, since decoding writes into
             // them.
@@ -424,7 +422,7 @@ namespace BACnetModel
             PropContents = contents;
         }
         public CBacSpecialEventBacVal(CBacSpecialEventBacVal bacVal)
-            : base(BACSTAC_DATA_TYPE.SPECIAL_EVENT, bacVal.isValid, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_SPECIAL_EVENT, bacVal.isValid, false)
         {
             log.Warn("[CBacVal1.cpp] CBacSpecialEventBacVal::CBacSpecialEventBacVal(CBacSpecialEventBacVal ");
             Init();
@@ -433,7 +431,7 @@ namespace BACnetModel
             Set((CBacSpecialEventBacVal)(bacVal));
         }
         public CBacSpecialEventBacVal(CBacPeriodBacVal period, CUnsignedBacVal eventPriority)
-            : base(BACSTAC_DATA_TYPE.SPECIAL_EVENT, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_SPECIAL_EVENT, true, false)
         {
             log.Warn("[CBacVal1.cpp] CBacSpecialEventBacVal::CBacSpecialEventBacVal(CBacPeriodBacVal ,CUnsignedBacVal ");
             if (null == (CBacPeriodBacVal)period)
@@ -450,7 +448,7 @@ namespace BACnetModel
             (this[2] as CUnsignedBacVal).Set(eventPriority);
         }
         public CBacSpecialEventBacVal()
-            : base(BACSTAC_DATA_TYPE.SPECIAL_EVENT, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_SPECIAL_EVENT, true, false)
         {
             log.Warn("[CBacVal1.cpp] CBacSpecialEventBacVal::CBacSpecialEventBacVal( ");
             Init();

@@ -125,7 +125,7 @@ namespace BACnetModel
             XmlNode cNode = node.ChildNodes[0];
             //first child is time
             int iTag = int.Parse(((System.Xml.XmlAttribute)(cNode.Attributes.GetNamedItem("t"))).Value);
-            if((BACSTAC_DATA_TYPE)iTag != (BACSTAC_DATA_TYPE)BACnetBasisDefs.e_BACSTAC_DATA_TYPE_TIME)
+            if((BACSTAC_DATA_TYPE)iTag != (BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME)
                 throw new OblerioXMLDeserializeException("Invalid subnode for timevalue");
 
             ((CTimeBacVal)this[0]).Set(cNode);
@@ -244,12 +244,12 @@ namespace BACnetModel
 
         // Constructor from a contents structure returned from a property read.
         unsafe public CBacTimeValueBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACnetBasisDefs.e_BACSTAC_DATA_TYPE_TIME_VALUE, false, false) {
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME_VALUE, false, false) {
             this.PropContents = contents;
         }
 
         public CBacTimeValueBacVal(CBacTimeValueBacVal bacVal)
-            : base(BACnetBasisDefs.e_BACSTAC_DATA_TYPE_CHOICE, bacVal.isValid, false) {
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME_VALUE, bacVal.isValid, false) {
             log.Warn("[CBacVal1.cpp] CBacTimeValueBacVal::CBacTimeValueBacVal(CBacTimeValueBacVal ");
             // Init must run before Set, because Set indexes the two children it creates.
             this.Init();
@@ -258,7 +258,7 @@ namespace BACnetModel
 
         // Constructor.
         public CBacTimeValueBacVal(CTimeBacVal time, CPrimitiveBacVal prval)
-            : base(BACnetBasisDefs.e_BACSTAC_DATA_TYPE_CHOICE, true, false) {
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME_VALUE, true, false) {
             log.Warn("[CBacVal1.cpp] CBacTimeValueBacVal::CBacTimeValueBacVal(CTimeBacVal ,CPrimitiveBacVal ");
             // Arguments are checked before Init, so a null argument throws before any children are
             // created.
@@ -274,7 +274,7 @@ namespace BACnetModel
         // Default constructor with
         // valid set to true
         public CBacTimeValueBacVal()
-            : base(BACnetBasisDefs.e_BACSTAC_DATA_TYPE_CHOICE, true, false) {
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME_VALUE, true, false) {
             log.Warn("[CBacVal1.cpp] CBacTimeValueBacVal::CBacTimeValueBacVal( ");
             this.Init();
         }

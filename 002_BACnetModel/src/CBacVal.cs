@@ -326,25 +326,25 @@ namespace BACnetModel
 
             switch (bacType)
             {
-                case BACSTAC_DATA_TYPE.BACSTAC_TYPE_OCTET_STRING:
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OCTET_STRING:
                     return (COctetStringBacVal.FreePropContents(cont));
 
-                case BACSTAC_DATA_TYPE.BACSTAC_TYPE_CHARACTER_STRING: // Character Strings
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CHAR_STRING: // Character Strings
                 // The monitoring marker type is released the same way as a character string, so
                 // both cases share one free routine.
-                case BACSTAC_DATA_TYPE.BACSTAC_TYPE_MAX_BACSTAC_DATA_TYPES:  // just used for monitoring
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_MAX:  // just used for monitoring
                     return (CCharStringBacVal.FreePropContents(cont));
 
-                case BACSTAC_DATA_TYPE.BACSTAC_TYPE_SPECIALEVENT: // Special Event
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_SPECIAL_EVENT: // Special Event
                     return (CBacSpecialEventBacVal.FreePropContents(cont));
 
-                case BACSTAC_DATA_TYPE.BACSTAC_TYPE_ACTIONLIST: // Action List
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ACTION_LIST: // Action List
                     return (CActionListBacVal.FreePropContents(cont));
 
-                case BACSTAC_DATA_TYPE.BACSTAC_TYPE_READACCESSSPECIFICATION:  // Read Access Specification
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_READ_ACCESS_SPEC:  // Read Access Specification
                     return (CReadAccessSpecBacVal.FreePropContents(cont));
 
-                case BACSTAC_DATA_TYPE.BACSTAC_TYPE_ACTIONCOMMAND: // Action
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ACTION_COMMAND: // Action
                     return (CActionCommandBacVal.FreePropContents(cont));
 
 

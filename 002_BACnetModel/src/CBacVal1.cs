@@ -75,25 +75,25 @@ namespace BACnetModel
 		}
 
 		public unsafe CEnumChoiceBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.NO_VALUE, typeof(CEnumChoiceBacVal.E_ENUMERATIONS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(CEnumChoiceBacVal.E_ENUMERATIONS))
         {
             PropContents = contents;
         }
 
         public CEnumChoiceBacVal(CEnumChoiceBacVal prbval)
-            : base(BACSTAC_DATA_TYPE.NO_VALUE, typeof(CEnumChoiceBacVal.E_ENUMERATIONS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(CEnumChoiceBacVal.E_ENUMERATIONS))
         {
             base.Set((object)((prbval.CountChilds > 0) ? prbval[0] : null));
         }
 
         public CEnumChoiceBacVal(CBacVal bval)
-            : base(BACSTAC_DATA_TYPE.NO_VALUE, typeof(CEnumChoiceBacVal.E_ENUMERATIONS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(CEnumChoiceBacVal.E_ENUMERATIONS))
         {
             base.Set((object)bval);
         }
 
         public CEnumChoiceBacVal()
-            : base(BACSTAC_DATA_TYPE.NO_VALUE, typeof(CEnumChoiceBacVal.E_ENUMERATIONS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(CEnumChoiceBacVal.E_ENUMERATIONS))
         {
         }
 
@@ -229,25 +229,25 @@ namespace BACnetModel
 		}
 
 		public unsafe CPrimitiveBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.NULLVAL, typeof(CPrimitiveBacVal.E_PRIMITIVE_VAL))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_NULL, typeof(CPrimitiveBacVal.E_PRIMITIVE_VAL))
         {
             PropContents = contents;
         }
 
         public CPrimitiveBacVal(CPrimitiveBacVal prbval)
-            : base(BACSTAC_DATA_TYPE.NULLVAL, typeof(CPrimitiveBacVal.E_PRIMITIVE_VAL))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_NULL, typeof(CPrimitiveBacVal.E_PRIMITIVE_VAL))
         {
             base.Set((object)((prbval.CountChilds > 0) ? prbval[0] : null));
         }
 
         public CPrimitiveBacVal(CBacVal bval)
-            : base(BACSTAC_DATA_TYPE.NULLVAL, typeof(CPrimitiveBacVal.E_PRIMITIVE_VAL))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_NULL, typeof(CPrimitiveBacVal.E_PRIMITIVE_VAL))
         {
             base.Set((object)bval);
         }
 
         public CPrimitiveBacVal()
-            : base(BACSTAC_DATA_TYPE.NULLVAL, typeof(CPrimitiveBacVal.E_PRIMITIVE_VAL))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_NULL, typeof(CPrimitiveBacVal.E_PRIMITIVE_VAL))
         {
         }
 

@@ -98,8 +98,8 @@ namespace BACnetModel{
     /// Children are added before PropContents is assigned, so that anything the assignment does can
     /// already reach slots 0 to 4. This instance starts out not valid.
     /// </summary>
-    public unsafe CFloatingLimitParamBacVal(BACnetModel.tagBACSTAC_PROPERTY_CONTENTS* contents)
-      : base(BACSTAC_DATA_TYPE.BACSTAC_VT_EVENT_PARAMETER, false, false)
+    public unsafe CFloatingLimitParamBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
+      : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, false, false)
     {
       // Slot order is fixed: 0 time delay, 1 setpoint reference, 2 low limit, 3 high limit, 4
       // deadband. Every accessor, Set, WriteToLocation and XMLSerialize indexes by these numbers.
@@ -116,7 +116,7 @@ namespace BACnetModel{
     /// validity is kept.
     /// </summary>
     public CFloatingLimitParamBacVal(CFloatingLimitParamBacVal bacVal)
-      : base(BACSTAC_DATA_TYPE.BACSTAC_VT_EVENT_PARAMETER, bacVal.isValid, false)
+      : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, bacVal.isValid, false)
     {
       CUnsignedBacVal srcTimeDelay = (CUnsignedBacVal)bacVal[0];
       AddChildVal(new CUnsignedBacVal(srcTimeDelay), 0u);
@@ -134,7 +134,7 @@ namespace BACnetModel{
     /// A default instance is valid from the start, unlike one built from native contents.
     /// </summary>
     public CFloatingLimitParamBacVal()
-      : base(BACSTAC_DATA_TYPE.BACSTAC_VT_EVENT_PARAMETER, true, false)
+      : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, true, false)
     {
       log.Warn("[CBacVal3.cpp] CFloatingLimitParamBacVal::CFloatingLimitParamBacVal( ");
       AddChildVal(new CUnsignedBacVal(), 0u);
@@ -150,7 +150,7 @@ namespace BACnetModel{
     /// Allocates a 16-byte header and a 44-byte parameter block and fills both. The caller owns
     /// both allocations. Returns null if either allocation fails.
     /// </summary>
-    public unsafe override BACnetModel.tagBACSTAC_PROPERTY_CONTENTS* PropContents
+    public unsafe override tagBACSTAC_PROPERTY_CONTENTS* PropContents
     {
       get
       {
@@ -395,8 +395,8 @@ namespace BACnetModel{
     /// Children must exist before PropContents is assigned, because its setter writes into slots 0
     /// and 1.
     /// </summary>
-    public unsafe CBufReadyParamBacVal(BACnetModel.tagBACSTAC_PROPERTY_CONTENTS* contents)
-      : base(BACSTAC_DATA_TYPE.BACSTAC_VT_EVENT_PARAMETER, false, false)
+    public unsafe CBufReadyParamBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
+      : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, false, false)
     {
       AddChildVal(new CUnsignedBacVal(), 0u);
       AddChildVal(new CUnsignedBacVal(), 1u);
@@ -407,7 +407,7 @@ namespace BACnetModel{
     /// Deep copy: both unsigned children are rebuilt from the source, and its validity is kept.
     /// </summary>
     public CBufReadyParamBacVal(CBufReadyParamBacVal bacVal)
-      : base(BACSTAC_DATA_TYPE.BACSTAC_VT_EVENT_PARAMETER, bacVal.isValid, false)
+      : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, bacVal.isValid, false)
     {
       CUnsignedBacVal srcNotifyThreshold = (CUnsignedBacVal)bacVal[0];
       AddChildVal(new CUnsignedBacVal(srcNotifyThreshold), 0u);
@@ -416,7 +416,7 @@ namespace BACnetModel{
     }
 
     public CBufReadyParamBacVal()
-      : base(BACSTAC_DATA_TYPE.BACSTAC_VT_EVENT_PARAMETER, true, false)
+      : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, true, false)
     {
       log.Warn("[CBacVal3.cpp] CBufReadyParamBacVal::CBufReadyParamBacVal( ");
       AddChildVal(new CUnsignedBacVal(), 0u);
@@ -429,7 +429,7 @@ namespace BACnetModel{
     /// Header is 16 bytes: type at 0, block address at 4 as a 32-bit int, block size 8 at 8, and
     /// count 1 at 12. The caller owns both allocations. Returns null if either allocation fails.
     /// </summary>
-    public unsafe override BACnetModel.tagBACSTAC_PROPERTY_CONTENTS* PropContents
+    public unsafe override tagBACSTAC_PROPERTY_CONTENTS* PropContents
     {
       get
       {
@@ -659,8 +659,8 @@ namespace BACnetModel{
     /// <summary>
     /// Children must exist before PropContents is assigned, because its setter fills slots 0 to 2.
     /// </summary>
-    public unsafe CUrangeParamBacVal(BACnetModel.tagBACSTAC_PROPERTY_CONTENTS* contents)
-      : base(BACSTAC_DATA_TYPE.BACSTAC_VT_EVENT_PARAMETER, false, false)
+    public unsafe CUrangeParamBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
+      : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, false, false)
     {
       AddChildVal(new CUnsignedBacVal(), 0u);
       AddChildVal(new CUnsignedBacVal(), 1u);
@@ -672,7 +672,7 @@ namespace BACnetModel{
     /// Deep copy of all three children. The source's validity is kept.
     /// </summary>
     public CUrangeParamBacVal(CUrangeParamBacVal bacVal)
-      : base(BACSTAC_DATA_TYPE.BACSTAC_VT_EVENT_PARAMETER, bacVal.isValid, false)
+      : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, bacVal.isValid, false)
     {
       CUnsignedBacVal srcTimeDelay = (CUnsignedBacVal)bacVal[0];
       AddChildVal(new CUnsignedBacVal(srcTimeDelay), 0u);
@@ -683,7 +683,7 @@ namespace BACnetModel{
     }
 
     public CUrangeParamBacVal()
-      : base(BACSTAC_DATA_TYPE.BACSTAC_VT_EVENT_PARAMETER, true, false)
+      : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, true, false)
     {
       log.Warn("[CBacVal3.cpp] CUrangeParamBacVal::CUrangeParamBacVal( ");
       AddChildVal(new CUnsignedBacVal(), 0u);
@@ -697,7 +697,7 @@ namespace BACnetModel{
     /// Header is 16 bytes: type at 0, block address at 4 as a 32-bit int, block size 12 at 8, and
     /// count 1 at 12. The caller owns both allocations. Returns null if either allocation fails.
     /// </summary>
-    public unsafe override BACnetModel.tagBACSTAC_PROPERTY_CONTENTS* PropContents
+    public unsafe override tagBACSTAC_PROPERTY_CONTENTS* PropContents
     {
       get
       {

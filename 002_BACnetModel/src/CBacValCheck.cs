@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BACnetModel;
-using BACnetModel.Model.BACTypes;
 using log4net;
 
 namespace BACnetModel

@@ -8,31 +8,31 @@ namespace BACnetModel
 	public class CBinaryPVBacVal : CEnumeratedBacVal
 	{
 		public unsafe CBinaryPVBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.BINARY_PV, typeof(CBinaryPVBacVal.E_BINARY_PV))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(CBinaryPVBacVal.E_BINARY_PV))
         {
             PropContents = contents;
         }
 
 		public CBinaryPVBacVal(CBinaryPVBacVal prbval)
-            : base(BACSTAC_DATA_TYPE.BINARY_PV, typeof(CBinaryPVBacVal.E_BINARY_PV))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(CBinaryPVBacVal.E_BINARY_PV))
         {
             base.Set((CEnumeratedBacVal)prbval);
         }
 
 		public CBinaryPVBacVal(string enumState)
-            : base(BACSTAC_DATA_TYPE.BINARY_PV, typeof(CBinaryPVBacVal.E_BINARY_PV))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(CBinaryPVBacVal.E_BINARY_PV))
         {
             base.Set(enumState);
         }
 
 		public CBinaryPVBacVal(int enumState)
-            : base(BACSTAC_DATA_TYPE.BINARY_PV, typeof(CBinaryPVBacVal.E_BINARY_PV))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(CBinaryPVBacVal.E_BINARY_PV))
         {
             base.Set(enumState);
         }
 
 		public CBinaryPVBacVal()
-			: base(BACSTAC_DATA_TYPE.BINARY_PV, typeof(CBinaryPVBacVal.E_BINARY_PV))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(CBinaryPVBacVal.E_BINARY_PV))
 		{
 		}
 

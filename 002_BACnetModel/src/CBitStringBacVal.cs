@@ -14,7 +14,7 @@ namespace BACnetModel
 
         private static readonly ILog log = LogManager.GetLogger(typeof(CBitStringBacVal));
 
-        protected CBitStringBacVal(BACSTAC_DATA_TYPE bdt, Type _enumClass) : base(BACSTAC_DATA_TYPE.BACSTAC_BIT_STRING, true, true)
+        protected CBitStringBacVal(BACSTAC_DATA_TYPE bdt, Type _enumClass) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, true, true)
         {
             enumClass = _enumClass;
         }
@@ -86,7 +86,7 @@ namespace BACnetModel
             // value marked invalid.
             isValid = false;
 
-            if (Int32.Parse(val.Attributes.GetNamedItem("t").Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_BIT_STRING)
+            if (Int32.Parse(val.Attributes.GetNamedItem("t").Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING)
             {
                 throw new SetValueException("Invalid Datatype");
             }
@@ -252,21 +252,21 @@ namespace BACnetModel
             }
         }
 
-        public override unsafe BACnetModel.PCWrap.tagBACSTAC_PROPERTY_CONTENTS *PropContents
+        public override unsafe tagBACSTAC_PROPERTY_CONTENTS *PropContents
         {
             get {
                 log.Warn("[CBacVal.cpp] CBitStringBacVal::PropContents::get(void ");
                 if (BitCount == -1)
                     throw new OblerioAppException("BitCount of this type was not set");
 
-                BACnetModel.PCWrap.tagBACSTAC_PROPERTY_CONTENTS* propCont;
-                BACnetModel.PCWrap.tagBACSTAC_BIT_STRING* bitstring;
+                tagBACSTAC_PROPERTY_CONTENTS* propCont;
+                tagBACSTAC_BIT_STRING* bitstring;
                 // The block is 16 bytes, four 32-bit slots: type, pointer to the bit string, its
                 // size 11, then 1.
-                propCont = (BACnetModel.PCWrap.tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(16).ToPointer();
+                propCont = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(16).ToPointer();
                 // 11 bytes hold one length byte plus up to 10 data bytes, so BitCount must stay at
                 // or below 80 for WriteToLocation to stay inside this block.
-                bitstring = (BACnetModel.PCWrap.tagBACSTAC_BIT_STRING*)Marshal.AllocHGlobal(11).ToPointer();
+                bitstring = (tagBACSTAC_BIT_STRING*)Marshal.AllocHGlobal(11).ToPointer();
                 if (propCont != null && bitstring != null)
                 {
                     WriteToLocation((void*)bitstring);

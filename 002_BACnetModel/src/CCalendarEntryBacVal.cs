@@ -57,15 +57,15 @@ namespace BACnetModel
             this.isValid = false;
             switch (bacType)
             {
-				case BACSTAC_DATA_TYPE.DATE:
+				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE:
 					base.Value = new CDateBacVal();
 					((this.CountChilds > 0) ? this[0] : null).Set(child);
 					break;
-				case BACSTAC_DATA_TYPE.DATE_RANGE:
+				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_RANGE:
 					base.Value = new CDateRangeBacVal();
 					base.Value.Set(child);
 					break;
-				case BACSTAC_DATA_TYPE.WEEK_N_DAY:
+				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_WEEK_N_DAY:
 					base.Value = new CWeekNDayBacVal();
 					base.Value.Set(child);
 					break;
@@ -88,15 +88,15 @@ namespace BACnetModel
             BACSTAC_DATA_TYPE bACSTAC_DATA_TYPE = entry.BacStacType;
             switch (bACSTAC_DATA_TYPE)
             {
-				case BACSTAC_DATA_TYPE.DATE:
+				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE:
 					*(int*)location = 0;
 					base.Value.WriteToLocation((void*)((byte*)location + 4));
 					break;
-				case BACSTAC_DATA_TYPE.DATE_RANGE:
+				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_RANGE:
 					*(int*)location = 1;
 					base.Value.WriteToLocation((void*)((byte*)location + 4));
 					break;
-				case BACSTAC_DATA_TYPE.WEEK_N_DAY:
+				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_WEEK_N_DAY:
 					*(int*)location = 2;
 					base.Value.WriteToLocation((void*)((byte*)location + 4));
 					break;
@@ -107,25 +107,25 @@ namespace BACnetModel
 		}
 
         public unsafe CCalendarEntryBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.CALENDAR_ENTRY, typeof(CCalendarEntryBacVal.E_CALENDAR_ENTRY))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CALENDAR_ENTRY, typeof(CCalendarEntryBacVal.E_CALENDAR_ENTRY))
         {
             PropContents = contents;
         }
 
         public CCalendarEntryBacVal(CCalendarEntryBacVal calval)
-            : base(BACSTAC_DATA_TYPE.CALENDAR_ENTRY, typeof(CCalendarEntryBacVal.E_CALENDAR_ENTRY))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CALENDAR_ENTRY, typeof(CCalendarEntryBacVal.E_CALENDAR_ENTRY))
         {
             base.Set((object)(calval.CountChilds > 0 ? calval[0] : null));
         }
 
         public CCalendarEntryBacVal(CBacVal bval)
-            : base(BACSTAC_DATA_TYPE.CALENDAR_ENTRY, typeof(CCalendarEntryBacVal.E_CALENDAR_ENTRY))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CALENDAR_ENTRY, typeof(CCalendarEntryBacVal.E_CALENDAR_ENTRY))
         {
             base.Set((object)bval);
         }
 
         public CCalendarEntryBacVal()
-            : base(BACSTAC_DATA_TYPE.CALENDAR_ENTRY, typeof(CCalendarEntryBacVal.E_CALENDAR_ENTRY))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CALENDAR_ENTRY, typeof(CCalendarEntryBacVal.E_CALENDAR_ENTRY))
         {
         }
 

@@ -163,7 +163,7 @@ namespace BACnetModel
                 int baDataType = cont->lVDType;
                 // Releases the block only for the char-string type code or type 7. Any other type,
                 // or a null block, returns false and leaves it alone.
-                if ( (baDataType == (int)BACSTAC_DATA_TYPE.baCharString)
+                if ( (baDataType == (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CHAR_STRING)
                         || (baDataType == 7) )
                 {
                     int bData = cont->baData;
@@ -308,7 +308,7 @@ namespace BACnetModel
 
         // ============================================================
         public unsafe CCharStringBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.baCharString, false, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CHAR_STRING, false, true)
         {
             // The object starts invalid and is filled from the native block.
             this.PropContents = contents;
@@ -316,21 +316,21 @@ namespace BACnetModel
 
         //==============================================================
         public CCharStringBacVal(CCharStringBacVal bacVal)
-            : base(BACSTAC_DATA_TYPE.baCharString, bacVal.isValid, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CHAR_STRING, bacVal.isValid, true)
         {
             this.value = bacVal.value;
         }
 
         //============================================================
         public CCharStringBacVal(string str)
-            : base(BACSTAC_DATA_TYPE.baCharString, true, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CHAR_STRING, true, true)
         {
              value = str;
         }
 
         //=============================================================
         public CCharStringBacVal()
-            : base(BACSTAC_DATA_TYPE.baCharString, true, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CHAR_STRING, true, true)
         {
             this.value = String.Empty;
         }

@@ -16,7 +16,7 @@ namespace BACnetModel
         private bool isArray;
         private Type allowedType = typeof(CBacVal);
 
-        public CCollectionBacVal(CCollectionBacVal val) : base(BACSTAC_DATA_TYPE.BACSTAC_COLLECTION,true,false)
+        public CCollectionBacVal(CCollectionBacVal val) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID,true,false)
         {
             log.Warn("[CBacVal.cpp] CCollectionBacVal::CCollectionBacVal(BACnetModel::CCollectionBacVal ");
             foreach (CBacVal cval in val)
@@ -30,7 +30,7 @@ namespace BACnetModel
         }
 
         public CCollectionBacVal(Type _allowedType,
-            bool _isArray) : base(BACSTAC_DATA_TYPE.BACSTAC_COLLECTION, true, false)
+            bool _isArray) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, true, false)
         {
             allowedType = _allowedType;
             isArray = _isArray;
@@ -38,7 +38,7 @@ namespace BACnetModel
         }
 
         public CCollectionBacVal(Type _allowedType,
-            int size) : base(BACSTAC_DATA_TYPE.BACSTAC_COLLECTION, true, false)
+            int size) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, true, false)
         {
             allowedType = _allowedType;
             log.Warn("[CBacVal.cpp] CCollectionBacVal::CCollectionBacVal(Type ,(int) size");
@@ -65,14 +65,14 @@ namespace BACnetModel
             }
         }
 
-        public CCollectionBacVal(Type _allowedType) : base(BACSTAC_DATA_TYPE.BACSTAC_COLLECTION, true, false)
+        public CCollectionBacVal(Type _allowedType) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, true, false)
         {
             allowedType = _allowedType;
             log.Warn("[CBacVal.cpp] CCollectionBacVal::CCollectionBacVal(Type ");
             this.size = -1;
         }
 
-        public CCollectionBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_COLLECTION, true, false)
+        public CCollectionBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, true, false)
         {
             log.Warn("[CBacVal.cpp] CCollectionBacVal::CCollectionBacVal( ");
             this.size = -1;
@@ -415,7 +415,7 @@ namespace BACnetModel
             return returnNode.ChildNodes;
         }
 
-        public override unsafe BACnetModel.PCWrap.tagBACSTAC_PROPERTY_CONTENTS* PropContents
+        public override unsafe tagBACSTAC_PROPERTY_CONTENTS* PropContents
         {
             internal set
             {

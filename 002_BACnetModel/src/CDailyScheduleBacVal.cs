@@ -268,7 +268,7 @@ namespace BACnetModel
 
         // Constructor from a contents structure returned from a property read.
         unsafe public CDailyScheduleBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACnetBasisDefs.e_BACSTAC_DATA_TYPE_DAILY_SCHEDULE, false, true) {
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DAILY_SCHEDULE, false, true) {
             log.Warn("[CBacVal1.cpp] CDailyScheduleBacVal::CDailyScheduleBacVal(BACSTAC_PROPERTY_CONTENTS * contents");
             // Init creates the entry collection before the contents are applied.
             this.Init();
@@ -277,7 +277,7 @@ namespace BACnetModel
 
         // Copy constructor.
         public CDailyScheduleBacVal(CDailyScheduleBacVal bacVal)
-                            : base(BACnetBasisDefs.e_BACSTAC_DATA_TYPE_DAILY_SCHEDULE, bacVal.isValid, true) {
+                            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DAILY_SCHEDULE, bacVal.isValid, true) {
             log.Warn("[CBacVal1.cpp] CDailyScheduleBacVal::CDailyScheduleBacVal(CDailyScheduleBacVal ");
             this.Init();
             // Each entry is copied into a new CBacTimeValueBacVal, so the two schedules share no
@@ -290,7 +290,7 @@ namespace BACnetModel
         // Default constructor with
         // valid set to true
         public CDailyScheduleBacVal()
-            : base(BACnetBasisDefs.e_BACSTAC_DATA_TYPE_DAILY_SCHEDULE, true, true) {
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DAILY_SCHEDULE, true, true) {
             log.Warn("[CBacVal1.cpp] CDailyScheduleBacVal::CDailyScheduleBacVal( ");
             this.Init();
         }

@@ -2,7 +2,6 @@ using log4net;
 using System;
 using System.Globalization;
 using System.Xml;
-using Oblerio.Sec.BACnet.Utils;
 
 namespace BACnetModel
 {
@@ -582,7 +581,7 @@ namespace BACnetModel
 		}
 
 		public unsafe CDateBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-			: base(BACSTAC_DATA_TYPE.BAC_TYPE_DATE, false, true)
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE, false, true)
 		{
 			// The base starts out invalid, and this setter marks the object valid only if the
 			// contents hold a date.
@@ -590,7 +589,7 @@ namespace BACnetModel
 		}
 
 		public CDateBacVal(CDateBacVal bacVal)
-			: base(BACSTAC_DATA_TYPE.BAC_TYPE_DATE, bacVal.isValid, true)
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE, bacVal.isValid, true)
 		{
 			Set(bacVal);
 		}
@@ -600,7 +599,7 @@ namespace BACnetModel
 		/// throws. Passing the wildcard value leaves that field unspecified.
 		/// </summary>
 		public CDateBacVal(uint year, byte month, byte dayOfMonth, byte dayOfWeek)
-			: base(BACSTAC_DATA_TYPE.BAC_TYPE_DATE, true, true)
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE, true, true)
 		{
 			log.Warn("[CBacVal1.cpp] CDateBacVal::CDateBacVal(unsigned int _year,unsigned char _month,unsigned char _dayOfMonth,unsigned char _dayOfWeek");
 			Year = year;
@@ -610,13 +609,13 @@ namespace BACnetModel
 		}
 
 		public CDateBacVal(string str)
-			: base(BACSTAC_DATA_TYPE.BAC_TYPE_DATE, true, true)
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE, true, true)
 		{
 			Set(str);
 		}
 
 		public CDateBacVal()
-			: base(BACSTAC_DATA_TYPE.BAC_TYPE_DATE, true, true)
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE, true, true)
 		{
 		}
 

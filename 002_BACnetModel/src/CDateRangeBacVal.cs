@@ -122,7 +122,7 @@ namespace BACnetModel
             log.Warn("[CBacVal1.cpp] CDateRangeBacVal::Set(System::Xml::XmlNode ");
             XmlNode child = node.ChildNodes[0];
             BACSTAC_DATA_TYPE bacType = (BACSTAC_DATA_TYPE)int.Parse(child.Attributes.GetNamedItem("t").Value);
-            if (bacType != BACSTAC_DATA_TYPE.DATE)
+            if (bacType != BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE)
             {
                 throw new OblerioXMLDeserializeException("Wrong type for DateRange child");
             }
@@ -131,7 +131,7 @@ namespace BACnetModel
             // throws.
             child = child.NextSibling;
             bacType = (BACSTAC_DATA_TYPE)int.Parse(child.Attributes.GetNamedItem("t").Value);
-            if (bacType != BACSTAC_DATA_TYPE.DATE)
+            if (bacType != BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE)
             {
                 throw new OblerioXMLDeserializeException("Wrong type for DateRange child");
             }
@@ -258,13 +258,13 @@ namespace BACnetModel
         /// Validity starts as false; the PropContents assignment is what loads the value.
         /// </summary>
         public unsafe CDateRangeBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.DATE_RANGE, false, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_RANGE, false, false)
         {
             PropContents = contents;
         }
 
         public CDateRangeBacVal(CDateRangeBacVal bacVal)
-            : base(BACSTAC_DATA_TYPE.DATE_RANGE, bacVal.isValid, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_RANGE, bacVal.isValid, false)
         {
             log.Warn("[CBacVal1.cpp] CDateRangeBacVal::CDateRangeBacVal(CDateRangeBacVal ");
             Set((object)bacVal);
@@ -275,7 +275,7 @@ namespace BACnetModel
         /// child values created by Init.
         /// </summary>
         public CDateRangeBacVal(byte _year1, byte _month1, byte _dayOfMonth1, byte _dayOfWeek1, byte _year2, byte _month2, byte _dayOfMonth2, byte _dayOfWeek2)
-            : base(BACSTAC_DATA_TYPE.DATE_RANGE, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_RANGE, true, false)
         {
             log.Warn("[CBacVal1.cpp] CDateRangeBacVal::CDateRangeBacVal(unsigned char _year1,unsigned char _month1,unsigned char _dayOfMonth1,unsigned char _dayOfWeek1,unsigned char _year2,unsigned char _month2,unsigned char _dayOfMonth2,unsigned char _dayOfWeek2");
             CDateBacVal date1 = new CDateBacVal((uint)_year1, _month1, _dayOfMonth1, _dayOfWeek1);
@@ -285,7 +285,7 @@ namespace BACnetModel
         }
 
         public CDateRangeBacVal(CDateBacVal _date1, CDateBacVal _date2)
-            : base(BACSTAC_DATA_TYPE.DATE_RANGE, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_RANGE, true, false)
         {
             log.Warn("[CBacVal1.cpp] CDateRangeBacVal::CDateRangeBacVal(CDateBacVal ,CDateBacVal ");
             if (null == _date1)
@@ -301,13 +301,13 @@ namespace BACnetModel
         }
 
         public CDateRangeBacVal(string str)
-            : base(BACSTAC_DATA_TYPE.DATE_RANGE, false, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_RANGE, false, false)
         {
             Set(str);
         }
 
         public CDateRangeBacVal()
-            : base(BACSTAC_DATA_TYPE.DATE_RANGE, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_RANGE, true, false)
         {
         }
 

@@ -284,13 +284,13 @@ namespace BACnetModel
         //----------------------------------------------------------------------
         //----------------------------------------------------------------------
         public unsafe CDateTimeBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.BAC_BACNT_DATE_TIME, false, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_TIME, false, false)
         {
             PropContents = contents;
         }
 
         public CDateTimeBacVal(CDateTimeBacVal bacVal)
-            : base(BACSTAC_DATA_TYPE.BAC_BACNT_DATE_TIME, bacVal.isValid, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_TIME, bacVal.isValid, false)
         {
             log.Warn("[CBacVal1.cpp] CDateTimeBacVal::CDateTimeBacVal(CDateTimeBacVal ");
 
@@ -306,7 +306,7 @@ namespace BACnetModel
 
 
         public CDateTimeBacVal(uint _year, byte _month, byte _dayOfMonth, byte _dayOfWeek, byte _hour, byte _minute, byte _second, byte _hundredths)
-            : base(BACSTAC_DATA_TYPE.BAC_BACNT_DATE_TIME, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_TIME, true, false)
         {
             log.Warn("[CBacVal1.cpp] CDateTimeBacVal::CDateTimeBacVal(unsigned int _year,unsigned char _month,unsigned char _dayOfMonth,unsigned char _dayOfWeek,unsigned char _hour,unsigned char _minute,unsigned char _second,unsigned char _hundredths");
 
@@ -315,7 +315,7 @@ namespace BACnetModel
         }
 
         public CDateTimeBacVal(CDateBacVal _date, CTimeBacVal _time)
-            : base(BACSTAC_DATA_TYPE.BAC_BACNT_DATE_TIME, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_TIME, true, false)
         {
             log.Warn("[CBacVal1.cpp] CDateTimeBacVal::CDateTimeBacVal(CDateBacVal ,CTimeBacVal ");
 
@@ -335,7 +335,7 @@ namespace BACnetModel
         }
 
         public CDateTimeBacVal()
-            : base(BACSTAC_DATA_TYPE.BAC_BACNT_DATE_TIME, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_TIME, true, false)
         {
         }
 

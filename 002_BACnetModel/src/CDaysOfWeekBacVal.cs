@@ -38,30 +38,30 @@ namespace BACnetModel
 		
 
 		public unsafe CDaysOfWeekBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) 
-			: base(BACSTAC_DATA_TYPE.BAC_BITSTR, typeof(E_DAYOWEEK))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_DAYOWEEK))
 		{
 			PropContents = contents;
 		}
 		public CDaysOfWeekBacVal(CDaysOfWeekBacVal prbval) 
-			: base(BACSTAC_DATA_TYPE.BAC_BITSTR, typeof(E_DAYOWEEK))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_DAYOWEEK))
 		{
 			Set(prbval);
 		}
 		
 		public CDaysOfWeekBacVal(string str) 
-			: base(BACSTAC_DATA_TYPE.BAC_BITSTR, typeof(E_DAYOWEEK))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_DAYOWEEK))
 		{
 			Set(str);
 		}
 		
 		public CDaysOfWeekBacVal(E_DAYOWEEK flags) 
-			: base(BACSTAC_DATA_TYPE.BAC_BITSTR, typeof(E_DAYOWEEK))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_DAYOWEEK))
 		{
 			Set(flags);
 		}
 
 		public CDaysOfWeekBacVal() 
-			: base(BACSTAC_DATA_TYPE.BAC_BITSTR, typeof(E_DAYOWEEK))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_DAYOWEEK))
 		{                     
 		}
 		

@@ -248,7 +248,7 @@ namespace BACnetModel
             }
             // int.Parse throws a FormatException, not the deserialize exception, when the type
             // attribute is not a number.
-            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_TYPE_BITSTRING)
+            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING)
             {
                 throw new OblerioXMLDeserializeException("Invalid Type for validDays:\n" + node.OuterXml);
             }
@@ -262,7 +262,7 @@ namespace BACnetModel
                 throw new OblerioXMLDeserializeException("Missing type for toTime:\n" + node.OuterXml);
             }
 
-            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_TYPE_TIME)
+            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME)
             {
                 throw new OblerioXMLDeserializeException("Invalid Type for fromTime:\n" + node.OuterXml);
             }
@@ -275,7 +275,7 @@ namespace BACnetModel
             {
                 throw new OblerioXMLDeserializeException("Missing type for toTime:\n" + node.OuterXml);
             }
-            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_TYPE_TIME)
+            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME)
             {
                 throw new OblerioXMLDeserializeException("Invalid Type for toTime:\n" + node.OuterXml);
             }
@@ -289,7 +289,7 @@ namespace BACnetModel
                 throw new OblerioXMLDeserializeException("Missing type for toTime:\n" + node.OuterXml);
             }
 
-            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_TYPE_RECIPIENT)
+            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_RECIPIENT)
             {
                 throw new OblerioXMLDeserializeException("Invalid Type for recipeint:\n" + node.OuterXml);
             }
@@ -303,7 +303,7 @@ namespace BACnetModel
                 throw new OblerioXMLDeserializeException("Missing type for toTime:\n" + node.OuterXml);
             }
 
-            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_TYPE_UNSIGNED32)
+            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_UNSIGNED)
             {
                 throw new OblerioXMLDeserializeException("Invalid Type for processId:\n" + node.OuterXml);
             }
@@ -316,7 +316,7 @@ namespace BACnetModel
             {
                 throw new OblerioXMLDeserializeException("Missing type for toTime:\n" + node.OuterXml);
             }
-            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_TYPE_LOGICAL)
+            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BOOLEAN)
             {
                 throw new OblerioXMLDeserializeException("Invalid Type for issueConfNotification:\n" + node.OuterXml);
             }
@@ -329,7 +329,7 @@ namespace BACnetModel
             {
                 throw new OblerioXMLDeserializeException("Missing type for toTime:\n" + node.OuterXml);
             }
-            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_TYPE_BITSTRING)
+            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING)
             {
                 throw new OblerioXMLDeserializeException("Invalid Type for transitions:\n" + node.OuterXml);
             }
@@ -468,7 +468,7 @@ namespace BACnetModel
 
         public unsafe CDestinationBacVal(BACSTAC_PROPERTY_CONTENTS *contents)
             :
-            base(BACSTAC_DATA_TYPE.BACSTAC_TYPE_DESTINATION, false, false)
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DESTINATION, false, false)
         {
             Init();
 
@@ -477,7 +477,7 @@ namespace BACnetModel
 
         public CDestinationBacVal(CDestinationBacVal bacVal)
             :
-            base(BACSTAC_DATA_TYPE.BACSTAC_TYPE_DESTINATION, true, false)
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DESTINATION, true, false)
         {
             Init();
             Set(bacVal);
@@ -485,7 +485,7 @@ namespace BACnetModel
 
         public CDestinationBacVal()
             :
-            base(BACSTAC_DATA_TYPE.BACSTAC_TYPE_DESTINATION, true, false)
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DESTINATION, true, false)
         {
 			log.Warn("[CBacVal2.cpp] CDestinationBacVal::CDestinationBacVal( ");
             Init();

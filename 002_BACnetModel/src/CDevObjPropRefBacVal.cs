@@ -20,20 +20,20 @@ namespace BACnetModel
 		private static int iDeviceIdent;
 		private static log4net.ILog log = log4net.LogManager.GetLogger(typeof(CDevObjPropRefBacVal));
 		//construction and initialization ------------------------------------------
-		public unsafe CDevObjPropRefBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BAC_CONTEXT_VAL, false, false)
+		public unsafe CDevObjPropRefBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, false, false)
 		{
 			// Init must run before the setter, because the setter writes into child slots that
 			// Init creates.
 			Init();
 			this.PropContents = contents;
 		}
-		public CDevObjPropRefBacVal(CDevObjPropRefBacVal bacVal) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BAC_DEV_OBJ_PROP_REF_VAL, bacVal.isValid, false)
+		public CDevObjPropRefBacVal(CDevObjPropRefBacVal bacVal) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, bacVal.isValid, false)
 		{
             log.Warn("[CBacVal1.cpp] CDevObjPropRefBacVal::CDevObjPropRefBacVal(CDevObjPropRefBacVal ");
 			Init();
 			Set(bacVal);
 		}
-		public CDevObjPropRefBacVal(CObjIdentifierBacVal objectIdentifier, CPropIdentifierBacVal propertyIdentifier, CUnsignedBacVal propertyArrayIndex, CObjIdentifierBacVal deviceIdentifier) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BAC_DEV_OBJ_PROP_REF_VAL, true, false)
+		public CDevObjPropRefBacVal(CObjIdentifierBacVal objectIdentifier, CPropIdentifierBacVal propertyIdentifier, CUnsignedBacVal propertyArrayIndex, CObjIdentifierBacVal deviceIdentifier) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, true, false)
         {
             log.Warn("[CBacVal1.cpp] CDevObjPropRefBacVal::CDevObjPropRefBacVal(CObjIdentifierBacVal ,CPropIdentifierBacVal ,CUnsignedBacVal ,CObjIdentifierBacVal ");
 			if (null == objectIdentifier)
@@ -71,7 +71,7 @@ namespace BACnetModel
 		/// This overload does no null checks, and it leaves both optional fields invalid as Init
 		/// set them.
 		/// </summary>
-		public CDevObjPropRefBacVal(CObjIdentifierBacVal _objectIdentifier, CPropIdentifierBacVal _propertyIdentifier) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BAC_DEV_OBJ_PROP_REF_VAL, true, false)
+		public CDevObjPropRefBacVal(CObjIdentifierBacVal _objectIdentifier, CPropIdentifierBacVal _propertyIdentifier) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, true, false)
         {
             log.Warn("[CBacVal1.cpp] CDevObjPropRefBacVal::CDevObjPropRefBacVal(CObjIdentifierBacVal ,CPropIdentifierBacVal ");
             this.Init();
@@ -79,7 +79,7 @@ namespace BACnetModel
 			this[iPropertyIdent].Set(_propertyIdentifier);
 		}
 		//empty constructor needed for XMLSerialize
-		public CDevObjPropRefBacVal() : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BAC_DEV_OBJ_PROP_REF_VAL, true, false)
+		public CDevObjPropRefBacVal() : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, true, false)
         {
             log.Warn("[CBacVal1.cpp] CDevObjPropRefBacVal::CDevObjPropRefBacVal( ");
 			Init();
@@ -314,7 +314,7 @@ namespace BACnetModel
 			// Throws if the "t" attribute is missing or is not an integer.
 			BACSTAC_DATA_TYPE type = ( BACSTAC_DATA_TYPE)int.Parse(typeAtt.Value);
 
-			if (type != BACSTAC_DATA_TYPE.BAC_OBJECT_ID)
+			if (type != BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJECT_ID)
 			{
 				throw new OblerioXMLDeserializeException(String.Concat("invalid type for objectId: \n", node.OuterXml));
 			}
@@ -324,7 +324,7 @@ namespace BACnetModel
             _curNode = _curNode.NextSibling;  // read prop id
             typeAtt = (XmlAttribute)_curNode.Attributes.GetNamedItem("t");
             type = (BACSTAC_DATA_TYPE)int.Parse(typeAtt.Value);
-            if (type != BACSTAC_DATA_TYPE.BAC_ENUM)
+            if (type != BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED)
             {
                 throw new OblerioXMLDeserializeException(String.Concat("invalid type for propertyIdentifier:\n", node.OuterXml));
             }
@@ -335,7 +335,7 @@ namespace BACnetModel
                 //read array idx
                 typeAtt = (XmlAttribute)_curNode.Attributes.GetNamedItem("t");
                 type = (BACSTAC_DATA_TYPE)int.Parse(typeAtt.Value);
-                if (type == BACSTAC_DATA_TYPE.BAC_UNSIGNED_INT)
+                if (type == BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_UNSIGNED)
                 {
                     this.PropertyArrayIndex.Set(_curNode);
                     _curNode = _curNode.NextSibling;
@@ -348,7 +348,7 @@ namespace BACnetModel
                     type = (BACSTAC_DATA_TYPE)int.Parse(typeAtt.Value);
                 }
                 //read device ID
-                if (type == BACSTAC_DATA_TYPE.BAC_OBJECT_ID)
+                if (type == BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJECT_ID)
                 {
                     this.DeviceIdentifier.Set(_curNode);
                 }

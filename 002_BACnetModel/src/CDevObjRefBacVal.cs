@@ -192,7 +192,7 @@ namespace BACnetModel
                 // earlier value.
                 if (currNode.NextSibling != null)
                 {
-                    if (Int32.Parse(typeAttr.Value) != ((int)BACSTAC_DATA_TYPE.BAC_OBJECT_ID))
+                    if (Int32.Parse(typeAttr.Value) != ((int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJECT_ID))
                     {
                         throw (new OblerioXMLDeserializeException
                             ("Invalid Type for deviceID:\n" + node.OuterXml));
@@ -208,7 +208,7 @@ namespace BACnetModel
 
                 // This compares the type attribute read from the first child. The second child's
                 // own "t" attribute is never read.
-                if (Int32.Parse(typeAttr.Value) != ((int)BACSTAC_DATA_TYPE.BAC_OBJECT_ID))
+                if (Int32.Parse(typeAttr.Value) != ((int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJECT_ID))
                 {
                     throw (new OblerioXMLDeserializeException
                         ("Invalid Type for objectID:\n" + node.OuterXml));
@@ -377,8 +377,8 @@ namespace BACnetModel
         #region Constructors
         //--------------------------------------------------------------------
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
-        public CDevObjRefBacVal(TSPS.tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.BAC_DEV_OBJ_REF, false, false)
+        public CDevObjRefBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_REF, false, false)
         {
             Init();
             // The object is initialised from native contents through the PropContents setter. This
@@ -389,7 +389,7 @@ namespace BACnetModel
 
         //--------------------------------------------------------------------
         public CDevObjRefBacVal(CDevObjRefBacVal bacVal)
-            : base(BACSTAC_DATA_TYPE.BAC_DEV_OBJ_REF, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_REF, true, false)
         {
             Init();
             Set(bacVal);
@@ -397,7 +397,7 @@ namespace BACnetModel
 
         //--------------------------------------------------------------------
         public CDevObjRefBacVal()
-            : base(BACSTAC_DATA_TYPE.BAC_DEV_OBJ_REF, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_REF, true, false)
         {
             log.Warn("[CBacVal2.cpp] CDevObjRefBacVal::CDevObjRefBacVal( ");
             Init();

@@ -15,32 +15,32 @@ namespace BACnetModel
 		/// The native contents are decoded by the base enumerated setter.
 		/// </summary>
 		public unsafe CEngUnitBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_ENG_UNIT))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_ENG_UNIT))
 		{
 			PropContents = contents;
 		}
 
 		public CEngUnitBacVal(CEngUnitBacVal prbval) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_ENG_UNIT))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_ENG_UNIT))
 		{
 			Set(prbval);
 		}
 		
 		public CEngUnitBacVal(string enumState) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_ENG_UNIT))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_ENG_UNIT))
 		{
 			Set(enumState);
 		}
 		
 
 		public CEngUnitBacVal(int enumState) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_ENG_UNIT))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_ENG_UNIT))
 		{
 			Set(enumState);
 		}
 		
 		public CEngUnitBacVal() 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_ENG_UNIT))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_ENG_UNIT))
 		{                     
 		}
 		

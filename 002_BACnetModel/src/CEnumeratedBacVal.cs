@@ -16,22 +16,22 @@ namespace BACnetModel
         /// <summary>
         /// Copies enum class and state only; the copy's validity is not taken from the source.
         /// </summary>
-        public CEnumeratedBacVal(CEnumeratedBacVal bval) : base(BACSTAC_DATA_TYPE.BACSTAC_TYPE_ENUMERATED, true, true)
+        public CEnumeratedBacVal(CEnumeratedBacVal bval) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, true, true)
         {
             log.Warn("[CBacVal.cpp] CEnumeratedBacVal::CEnumeratedBacVal(BACnetModel::CEnumeratedBacVal ");
             this.enumClass = bval.enumClass;
             this.enumState = bval.enumState;
         }
-        public CEnumeratedBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_TYPE_ENUMERATED, true, true)
+        public CEnumeratedBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, true, true)
         {
         }
         /// <summary>
         /// The given data type is ignored; the base always receives the enumerated type code.
         /// </summary>
-        public CEnumeratedBacVal(BACSTAC_DATA_TYPE bdt) : base(BACSTAC_DATA_TYPE.BACSTAC_TYPE_ENUMERATED, true, true)
+        public CEnumeratedBacVal(BACSTAC_DATA_TYPE bdt) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, true, true)
         {
         }
-        protected CEnumeratedBacVal(BACSTAC_DATA_TYPE bdt, System.Type _enumClass) : base(BACSTAC_DATA_TYPE.BACSTAC_TYPE_ENUMERATED, true, true)
+        protected CEnumeratedBacVal(BACSTAC_DATA_TYPE bdt, System.Type _enumClass) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, true, true)
         {
             this.enumClass = _enumClass;
         }

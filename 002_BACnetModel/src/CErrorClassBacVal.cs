@@ -22,19 +22,19 @@ namespace BACnetModel
         /// identifier.
         /// </summary>
         public CErrorClassBacVal(CErrorClassBacVal prbval)
-            : base(TSPS.BACSTAC_DATA_TYPE.BAC_PROP_ID, typeof(CErrorType.E_ERROR_CLASS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(CErrorType.E_ERROR_CLASS))
         {
             Set(prbval);
         }//-------------------------------------------------------------------
 
         public CErrorClassBacVal(int enumState)
-            : base(TSPS.BACSTAC_DATA_TYPE.BAC_PROP_ID, typeof(CErrorType.E_ERROR_CLASS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(CErrorType.E_ERROR_CLASS))
         {
             Set(enumState);
         }//-------------------------------------------------------------------
 
         public CErrorClassBacVal() :
-            base(TSPS.BACSTAC_DATA_TYPE.BAC_PROP_ID, typeof(CErrorType.E_ERROR_CLASS))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(CErrorType.E_ERROR_CLASS))
         {
         }//-------------------------------------------------------------------
         #endregion

@@ -23,19 +23,19 @@ namespace BACnetModel
         /// BAC_PROP_ID stack type, so on the native side it travels as a property identifier.
         /// </summary>
         public CErrorCodeBacVal(CErrorCodeBacVal prbval)
-            : base(TSPS.BACSTAC_DATA_TYPE.BAC_PROP_ID, typeof(CErrorType.E_ERROR_CODE))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(CErrorType.E_ERROR_CODE))
         {
             Set(prbval);
         }//-------------------------------------------------------------------
 
         public CErrorCodeBacVal(int enumState)
-            : base(TSPS.BACSTAC_DATA_TYPE.BAC_PROP_ID, typeof(CErrorType.E_ERROR_CODE))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(CErrorType.E_ERROR_CODE))
         {
             Set(enumState);
         }//-------------------------------------------------------------------
 
         public CErrorCodeBacVal() :
-            base(TSPS.BACSTAC_DATA_TYPE.BAC_PROP_ID, typeof(CErrorType.E_ERROR_CODE))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(CErrorType.E_ERROR_CODE))
         {
         }//-------------------------------------------------------------------
         #endregion

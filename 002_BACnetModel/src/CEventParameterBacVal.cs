@@ -73,7 +73,7 @@ namespace BACnetModel
 
             // A first child that is not tagged enumerated is ignored silently, and the current
             // value is kept.
-            if (Int32.Parse(xn.Attributes.GetNamedItem("t").Value) != (int)BACSTAC_DATA_TYPE.BAC_DT_9_ENUMERATED)
+            if (Int32.Parse(xn.Attributes.GetNamedItem("t").Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED)
                 return;
             int i = Int32.Parse(xn.Attributes.GetNamedItem("v").Value);
 
@@ -133,7 +133,7 @@ namespace BACnetModel
             XmlNode xn_outer = doc.CreateElement("list");
             XmlNode xn = doc.CreateElement("n");
             XmlAttribute xa = doc.CreateAttribute("t");
-            xa.Value = ((int)BACSTAC_DATA_TYPE.BAC_DT_CHOICE).ToString();
+            xa.Value = ((int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2).ToString();
             xn.Attributes.Append(xa);
             // Only the inner value's first node is wrapped in an "n" element tagged as a choice.
             // Unlike the property-states form, no separate enumerated tag node is written here.
@@ -201,7 +201,7 @@ namespace BACnetModel
         /// <param name="contents">BACSTAC_PROPERTY_CONTENTS structure with all enitries needed to create instance</param>
         public unsafe CEventParameterBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_CHOICE, typeof(E_PARAMETER_ENTRY))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, typeof(E_PARAMETER_ENTRY))
         {
             PropContents = contents;
         }
@@ -212,7 +212,7 @@ namespace BACnetModel
         /// <param name="calval">CEventParameterBacVal</param>
         public CEventParameterBacVal(CEventParameterBacVal calval)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_CHOICE, typeof(E_PARAMETER_ENTRY))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, typeof(E_PARAMETER_ENTRY))
         {
             // This copies only the inner value of the source. If the source has no child, null is
             // passed to Set.
@@ -225,7 +225,7 @@ namespace BACnetModel
         /// <param name="bval">CBacVal</param>
         public CEventParameterBacVal(CBacVal bval)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_CHOICE, typeof(E_PARAMETER_ENTRY))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, typeof(E_PARAMETER_ENTRY))
         {
             this.Set((Object)bval);
         }
@@ -234,7 +234,7 @@ namespace BACnetModel
         /// Constructor
         /// </summary>
         public CEventParameterBacVal() :
-            base(BACSTAC_DATA_TYPE.BAC_DT_CHOICE, typeof(E_PARAMETER_ENTRY)) { }
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, typeof(E_PARAMETER_ENTRY)) { }
 
 
         /// <summary>

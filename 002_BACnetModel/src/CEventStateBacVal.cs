@@ -25,29 +25,29 @@ namespace BACnetModel
         };
 
 		public unsafe CEventStateBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_EVENT_STATE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_EVENT_STATE))
 		{
 			PropContents = contents;
 		}
 		public CEventStateBacVal(CEventStateBacVal prbval) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_EVENT_STATE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_EVENT_STATE))
 		{
 			Set(prbval);
 		}
 		
 		public CEventStateBacVal(string enumState) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_EVENT_STATE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_EVENT_STATE))
 		{
 			Set(enumState);
 		}
 		public CEventStateBacVal(int enumState) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_EVENT_STATE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_EVENT_STATE))
 		{
 			Set(enumState);
 		}
 		
 		public CEventStateBacVal() 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_EVENT_STATE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_EVENT_STATE))
 		{                     
 		}
 

@@ -40,7 +40,7 @@ namespace BACnetModel
                 }
         }
         public unsafe CEventTransitionsBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.BAC_BIT_STRING, typeof(E_EVENT_TRANS_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_EVENT_TRANS_FLAGS))
 		{
 			this.PropContents = contents;
 		}
@@ -50,7 +50,7 @@ namespace BACnetModel
 		/// </summary>
 		/// <param name="prbval">event transitions value to copy</param>
 		public CEventTransitionsBacVal(CEventTransitionsBacVal prbval)
-            : base(BACSTAC_DATA_TYPE.BAC_BIT_STRING, typeof(E_EVENT_TRANS_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_EVENT_TRANS_FLAGS))
 		{
 			Set(prbval);
 		}
@@ -58,12 +58,12 @@ namespace BACnetModel
 		/// construct from a HexString
 		/// </summary>
 		public CEventTransitionsBacVal(String str)
-            : base(BACSTAC_DATA_TYPE.BAC_BIT_STRING, typeof(E_EVENT_TRANS_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_EVENT_TRANS_FLAGS))
 		{
 			Set(str);
 		}
 		public CEventTransitionsBacVal(E_EVENT_TRANS_FLAGS flags)
-            : base(BACSTAC_DATA_TYPE.BAC_BIT_STRING, typeof(E_EVENT_TRANS_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_EVENT_TRANS_FLAGS))
 		{
 			Set(flags);
 		}
@@ -71,7 +71,7 @@ namespace BACnetModel
 		/// empty constructor needed for XMLSerialize
 		/// </summary>
 		public CEventTransitionsBacVal()
-            : base(BACSTAC_DATA_TYPE.BAC_BIT_STRING, typeof(E_EVENT_TRANS_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_EVENT_TRANS_FLAGS))
 		{
 		}
 

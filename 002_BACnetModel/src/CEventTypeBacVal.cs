@@ -29,29 +29,29 @@ namespace BACnetModel
             CHANGE_OF_BITSTRING = 0
         };
         public unsafe CEventTypeBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_EVENT_TYPE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_EVENT_TYPE))
 		{
 			PropContents = contents;
 		}
 		public CEventTypeBacVal(CEventTypeBacVal prbval) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_EVENT_TYPE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_EVENT_TYPE))
 		{
 			Set(prbval);
 		}
 		
 		public CEventTypeBacVal(string enumState) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_EVENT_TYPE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_EVENT_TYPE))
 		{
 			Set(enumState);
 		}
 		public CEventTypeBacVal(int enumState) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_EVENT_TYPE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_EVENT_TYPE))
 		{
 			Set(enumState);
 		}
 		
 		public CEventTypeBacVal() 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_EVENT_TYPE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_EVENT_TYPE))
 		{                     
 		}
 

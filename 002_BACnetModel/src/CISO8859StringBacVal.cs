@@ -290,26 +290,26 @@ namespace BACnetModel
         }
         //=============================================================
         public unsafe CISO8859StringBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.baIso8859String, false, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ISO_8859_1_STRING, false, true)
         {
             this.PropContents = contents;
         }
         //==========================================================
         public CISO8859StringBacVal(CISO8859StringBacVal bacVal)
-            : base(BACSTAC_DATA_TYPE.baIso8859String, bacVal.isValid, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ISO_8859_1_STRING, bacVal.isValid, true)
         {
             this.value = bacVal.value;
         }
 
         //=======================================================
         public CISO8859StringBacVal(string str)
-            : base(BACSTAC_DATA_TYPE.baIso8859String, true, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ISO_8859_1_STRING, true, true)
         {
              value = str;
         }
         //===========================================================
         public CISO8859StringBacVal()
-            : base(BACSTAC_DATA_TYPE.baIso8859String, true, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ISO_8859_1_STRING, true, true)
             {
                 this.value = String.Empty;
             }

@@ -33,7 +33,7 @@ namespace BACnetModel
         /// <param name="contents">The properties of the BAS, for this class the data is evaluated</param>
         public unsafe CLastRestartReasonBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_9_ENUMERATED, typeof(E_NOTIFY_TYPE))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_NOTIFY_TYPE))
         {
             // The value is read from the native contents through the base setter.
             PropContents = contents;
@@ -45,7 +45,7 @@ namespace BACnetModel
         /// <param name="prbval">The source instance of type LastRestartReason</param>
         public CLastRestartReasonBacVal(CLastRestartReasonBacVal prbval)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_9_ENUMERATED, typeof(E_NOTIFY_TYPE))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_NOTIFY_TYPE))
         {
             // This copies the enumerated state through the base class setter.
             base.Set(prbval);
@@ -57,7 +57,7 @@ namespace BACnetModel
         /// <param name="enumState">For this constructor a string is used, a defined LastRestartReason</param>
         public CLastRestartReasonBacVal(String enumState)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_9_ENUMERATED, typeof(E_NOTIFY_TYPE))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_NOTIFY_TYPE))
         {
             // The string is resolved by the base class against E_NOTIFY_TYPE.
             base.Set(enumState);
@@ -69,7 +69,7 @@ namespace BACnetModel
         /// <param name="enumState">For this constructor also an int is used, to point out which LastRestartReason should be used</param>
         public CLastRestartReasonBacVal(int enumState)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_9_ENUMERATED, typeof(E_NOTIFY_TYPE))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_NOTIFY_TYPE))
         {
             base.Set(enumState);
         }
@@ -77,7 +77,7 @@ namespace BACnetModel
         /// <summary>
         /// Creates a new instance of the CLastRestartReasonBacval class
         /// </summary>
-        public CLastRestartReasonBacVal() : base(BACSTAC_DATA_TYPE.BAC_DT_9_ENUMERATED, typeof(E_NOTIFY_TYPE)) { }
+        public CLastRestartReasonBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_NOTIFY_TYPE)) { }
         #endregion
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace BACnetModel
         /// <param name="contents">pointer to BACSTAC_PROPERTY_CONTENTS struct</param>
         /// <remarks>contents file is expected to contain valid data</remarks>
         public unsafe CLimitEnableBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.BAC_BIT_STRING, typeof(E_LIMIT_ENABLE_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_LIMIT_ENABLE_FLAGS))
 		{
 			this.PropContents = contents;
 		}
@@ -49,7 +49,7 @@ namespace BACnetModel
 		/// </summary>
 		/// <param name="prbval">limit enable value to copy</param>
 		public CLimitEnableBacVal(CLimitEnableBacVal prbval)
-            : base(BACSTAC_DATA_TYPE.BAC_BIT_STRING, typeof(E_LIMIT_ENABLE_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_LIMIT_ENABLE_FLAGS))
 		{
 			// The copy goes through the base Set of the whole value.
 			Set(prbval);
@@ -58,12 +58,12 @@ namespace BACnetModel
 		/// construct from a HexString
 		/// </summary>
 		public CLimitEnableBacVal(String str)
-            : base(BACSTAC_DATA_TYPE.BAC_BIT_STRING, typeof(E_LIMIT_ENABLE_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_LIMIT_ENABLE_FLAGS))
 		{
 			Set(str);
 		}
 		public CLimitEnableBacVal(E_LIMIT_ENABLE_FLAGS flags)
-            :base(BACSTAC_DATA_TYPE.BAC_BIT_STRING, typeof(E_LIMIT_ENABLE_FLAGS))
+            :base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_LIMIT_ENABLE_FLAGS))
 		{
 			Set(flags);
 		}
@@ -71,7 +71,7 @@ namespace BACnetModel
 		/// empty constructor needed for XMLSerialize
 		/// </summary>
 		public CLimitEnableBacVal()
-            : base(BACSTAC_DATA_TYPE.BAC_BIT_STRING, typeof(E_LIMIT_ENABLE_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_LIMIT_ENABLE_FLAGS))
 		{
 		}
 

@@ -176,40 +176,40 @@ namespace BACnetModel
                 switch ((BACSTAC_DATA_TYPE)value->tag)
                 {
                     // NULL and BITSTRING both produce a null value here.
-                    case BACSTAC_DATA_TYPE.BACSTAC_TYPE_NULL: // 0:
-                    case BACSTAC_DATA_TYPE.BACSTAC_TYPE_BITSTRING: // 8:
+                    case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_NULL: // 0:
+                    case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING: // 8:
                         Value = new CNullBacVal(value);
                         break;
 
-                    case BACSTAC_DATA_TYPE.BACSTAC_TYPE_LOGICAL: // 1:
+                    case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BOOLEAN: // 1:
                         Value = new CBoolBacVal(value);
                         break;
 
-                    case BACSTAC_DATA_TYPE.BACSTAC_TYPE_UNSIGNED32: // 2:
+                    case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_UNSIGNED: // 2:
                         Value = new CUnsignedBacVal(value);
                         break;
 
-                    case BACSTAC_DATA_TYPE.BACSTAC_TYPE_SIGNED32: // 3:
+                    case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_SIGNED: // 3:
                         Value = new CSignedBacVal(value);
                         break;
 
-                    case BACSTAC_DATA_TYPE.BACSTAC_TYPE_REAL: // 4:
+                    case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_REAL: // 4:
                         Value = new CRealBacVal(value);
                         break;
 
                     // DOUBLE, OCTETSTRING and CHARSTRING leave Value unchanged, yet isValid is
                     // still set to true.
-                    case BACSTAC_DATA_TYPE.BACSTAC_TYPE_DOUBLE: // 5:
+                    case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DOUBLE: // 5:
                         break;
 
-                    case BACSTAC_DATA_TYPE.BACSTAC_TYPE_OCTETSTRING: // 6:
+                    case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OCTET_STRING: // 6:
                         break;
 
-                    case BACSTAC_DATA_TYPE.BACSTAC_TYPE_CHARSTRING: // 7:
+                    case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CHAR_STRING: // 7:
                         break;
 
-                    case BACSTAC_DATA_TYPE.BACSTAC_TYPE_ENUMERATED: // 9:
-                        Value = new CEnumeratedBacVal(BACSTAC_DATA_TYPE.BACSTAC_TYPE_ENUMERATED);
+                    case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED: // 9:
+                        Value = new CEnumeratedBacVal(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED);
                         ((CEnumeratedBacVal)Value).PropContents = value;
                         break;
                 }
@@ -230,7 +230,7 @@ namespace BACnetModel
             }
             // The unsigned comparison rejects negative type numbers as well as any above REAL, so
             // only the types up to REAL are accepted.
-            if ((uint)int.Parse(att.Value) <= (uint)BACSTAC_DATA_TYPE.BACSTAC_TYPE_REAL)
+            if ((uint)int.Parse(att.Value) <= (uint)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_REAL)
             {
                 Value = CBacValFactory.CreateBacVal(node);
                 isValid = true;

@@ -102,7 +102,7 @@ namespace BACnetModel
                 throw new OblerioXMLDeserializeException("Missing type\n" + node.OuterXml);
             }
 
-            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_TYPE_DATETIME)
+            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_TIME)
             {
                 throw new OblerioXMLDeserializeException("Invalid Type for bacDateTime:\n" + node.OuterXml);
             }
@@ -122,7 +122,7 @@ namespace BACnetModel
                 {
                     throw new OblerioXMLDeserializeException("Missing type for statusFlag:\n" + node.OuterXml);
                 }
-                if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_TYPE_BITSTRING)
+                if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING)
                 {
                     throw new OblerioXMLDeserializeException("Invalid Type for statusFlag:\n" + node.OuterXml);
                 }
@@ -223,20 +223,20 @@ namespace BACnetModel
         /// PropContents is assigned.
         /// </summary>
         public unsafe CLogRecordBacVal(BACSTAC_PROPERTY_CONTENTS *contents)
-            : base(BACSTAC_DATA_TYPE.BACSTAC_TYPE_LOGRECORD, false, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_LOG_RECORD, false, false)
         {
             PropContents = contents;
         }
 
         public CLogRecordBacVal(CLogRecordBacVal bacVal)
-            : base(BACSTAC_DATA_TYPE.BACSTAC_TYPE_LOGRECORD, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_LOG_RECORD, true, false)
         {
             Init();
             Set(bacVal);
         }
 
         public CLogRecordBacVal()
-            : base(BACSTAC_DATA_TYPE.BACSTAC_TYPE_LOGRECORD, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_LOG_RECORD, true, false)
         {
 			log.Warn("[CBacVal2.cpp] CLogRecordBacVal::CLogRecordBacVal( ");
 			Init();

@@ -22,29 +22,29 @@ namespace BACnetModel
             LOG_TYPE_POLLED = 0
         };
         public unsafe CLoggingTypeBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_LOG_TYPE))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_LOG_TYPE))
         {
 			PropContents = contents;
 		}
 		public CLoggingTypeBacVal(CLoggingTypeBacVal prbval) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_LOG_TYPE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_LOG_TYPE))
 		{
 			Set(prbval);
 		}
 		
 		public CLoggingTypeBacVal(string enumState) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_LOG_TYPE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_LOG_TYPE))
 		{
 			Set(enumState);
 		}
 		public CLoggingTypeBacVal(int enumState) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_LOG_TYPE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_LOG_TYPE))
 		{
 			Set(enumState);
 		}
 		
 		public CLoggingTypeBacVal() 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_LOG_TYPE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_LOG_TYPE))
 		{                     
 		}
 		

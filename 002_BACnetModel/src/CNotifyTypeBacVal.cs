@@ -22,29 +22,29 @@ namespace BACnetModel
             ALARM = 0
         };
         public unsafe CNotifyTypeBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_NOTIFY_TYPE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_NOTIFY_TYPE))
 		{
 			PropContents = contents;
 		}
 		public CNotifyTypeBacVal(CNotifyTypeBacVal prbval) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_NOTIFY_TYPE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_NOTIFY_TYPE))
 		{
 			Set(prbval);
 		}
 		
 		public CNotifyTypeBacVal(string enumState) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_NOTIFY_TYPE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_NOTIFY_TYPE))
 		{
 			Set(enumState);
 		}
 		public CNotifyTypeBacVal(int enumState) 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_NOTIFY_TYPE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_NOTIFY_TYPE))
 		{
 			Set(enumState);
 		}
 		
 		public CNotifyTypeBacVal() 
-			: base(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE, typeof(E_NOTIFY_TYPE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_NOTIFY_TYPE))
 		{                     
 		}
 

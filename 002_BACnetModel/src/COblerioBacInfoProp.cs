@@ -2,11 +2,6 @@ using System;
 using System.Xml.Schema;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
-using BACSTAC;
-using BACSTAC.BACnetEnums;
-using BACSTAC.BACnetPropertyValue;
-using BACSTAC.BACnetProtocolServices;
-using static BACnetModel.Internal;
 using log4net;
 namespace BACnetModel
 {

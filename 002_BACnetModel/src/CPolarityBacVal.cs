@@ -20,29 +20,29 @@ namespace BACnetModel
             NORMAL = 0
         };
         public unsafe CPolarityBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) 
-			: base(BACSTAC_DATA_TYPE.BAC_TYPE_NONE, typeof(E_POLARITY))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(E_POLARITY))
 		{
 			PropContents = contents;
 		}
 		public CPolarityBacVal(CPolarityBacVal prbval) 
-			: base(BACSTAC_DATA_TYPE.BAC_TYPE_NONE, typeof(E_POLARITY))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(E_POLARITY))
 		{
 			Set(prbval);
 		}
 		
 		public CPolarityBacVal(string enumState) 
-			: base(BACSTAC_DATA_TYPE.BAC_TYPE_NONE, typeof(E_POLARITY))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(E_POLARITY))
 		{
 			Set(enumState);
 		}
 		public CPolarityBacVal(int enumState) 
-			: base(BACSTAC_DATA_TYPE.BAC_TYPE_NONE, typeof(E_POLARITY))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(E_POLARITY))
 		{
 			Set(enumState);
 		}
 		
 		public CPolarityBacVal() 
-			: base(BACSTAC_DATA_TYPE.BAC_TYPE_NONE, typeof(E_POLARITY))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(E_POLARITY))
 		{                     
 		}
 		

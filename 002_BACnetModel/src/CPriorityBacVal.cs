@@ -80,24 +80,24 @@ namespace BACnetModel
                     {
                         // Only BAC_CHOICE_PRIO contents are decoded; any other type is ignored and
                         // leaves isValid false.
-                        if (*((int*)value) == (int)BACSTAC_DATA_TYPE.BAC_CHOICE_PRIO)
+                        if (*((int*)value) == (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PRI_ARRAY_ITEM)
                         {
                             prio = (tagBACSTAC_PRI_ARRAY_ITEM*)pLgth;
                             switch (*((int*)prio))
                             {
-                                case (int)BACSTAC_DATA_TYPE.BAC_NULL:
+                                case (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_NULL:
                                     Value = new CNullBacVal();
                                     break;
-                                case (int)BACSTAC_DATA_TYPE.BAC_UINT:
+                                case (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_UNSIGNED:
                                     // The payload sits two ints into the item, after its type tag,
                                     // matching the offset 8 used by WriteToLocation.
                                     Value = new CUnsignedBacVal(*(((uint*)prio) + 2));
                                     break;
-                                case (int)BACSTAC_DATA_TYPE.BAC_REAL:
+                                case (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_REAL:
                                     Value = new CRealBacVal(*(((float*)prio) + 2));
                                     break;
-                                case (int)BACSTAC_DATA_TYPE.BAC_ENUM_VALUE:
-                                    Value = new CEnumeratedBacVal(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE);
+                                case (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED:
+                                    Value = new CEnumeratedBacVal(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED);
                                     Value.Set((uint)*(((int*)prio) + 2));
                                     break;
                                 // An unknown tag still sets a Null value, but returns before
@@ -133,10 +133,10 @@ namespace BACnetModel
                 uint pLgth = (uint)*((int*)cont + 1);
                 if (pLgth != 0)
                 {
-                    if (*((int*)cont) == (int)BACSTAC_DATA_TYPE.BAC_CHOICE_PRIO)
+                    if (*((int*)cont) == (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PRI_ARRAY_ITEM)
                     {
                         prio = (tagBACSTAC_PRI_ARRAY_ITEM*)pLgth;
-                        if (*((int*)prio) == (uint)BACSTAC_DATA_TYPE.BAC_ENUM_VALUE)
+                        if (*((int*)prio) == (uint)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED)
                         {
                             // This relies on the E_OBJS order placing every binary output through
                             // binary value types between these two bounds.
@@ -147,7 +147,7 @@ namespace BACnetModel
                             else
                             {
                                 CComm.Msg(this, "No enumeration implementation for object type " + ((E_OBJS)objType) + ". Using generic enum.");
-                                Value = new CEnumeratedBacVal(BACSTAC_DATA_TYPE.BAC_ENUM_VALUE);
+                                Value = new CEnumeratedBacVal(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED);
                                 Value.Set((uint)*(((int*)prio) + 2));
                             }
                             isValid = true;
@@ -180,22 +180,22 @@ namespace BACnetModel
 			Type prioType = (this.CountChilds != 0 ) ? this[0].GetType() :  null;
 			if( prioType == typeof(CNullBacVal) )
 			{
-                *(int*)location = (int)BACSTAC_DATA_TYPE.BAC_NULL;
+                *(int*)location = (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_NULL;
                 *(int*)((byte*)location + 8) = 0;
 			}
 			else if( prioType.IsSubclassOf(typeof(CEnumeratedBacVal)) )
 			{
-                *(int*)location = (int)BACSTAC_DATA_TYPE.BAC_ENUM_VALUE;
+                *(int*)location = (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED;
                 *(int*)((byte*)location + 8) = (int)((CEnumeratedBacVal)this.Value).Get();
 			}
 			else if( prioType == typeof(CRealBacVal) )
 			{
-                *(int*)location = (int)BACSTAC_DATA_TYPE.BAC_REAL;
+                *(int*)location = (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_REAL;
                 *(float*)((byte*)location + 8) = (float)((CRealBacVal)this.Value).Get();
 			}
 			else if( prioType == typeof(CUnsignedBacVal) )
 			{
-                *(int*)location = (int)BACSTAC_DATA_TYPE.BAC_UINT;
+                *(int*)location = (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_UNSIGNED;
                 *(int*)((byte*)location + 8) = (int)((CUnsignedBacVal)this.Value).Get();
 			}
 			else
@@ -220,7 +220,7 @@ namespace BACnetModel
 			// A non-numeric t attribute makes int.Parse throw; only the priority choice type is
 			// read, any other leaves the value invalid.
 			BACSTAC_DATA_TYPE priType = (BACSTAC_DATA_TYPE) int.Parse(tAttr.Value);
-			if( priType == BACSTAC_DATA_TYPE.BAC_CHOICE_PRIO )
+			if( priType == BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PRI_ARRAY_ITEM )
 			{
 				// ChildNodes[0] is read before the Count check below, so an element with no child
 				// fails here.
@@ -232,7 +232,7 @@ namespace BACnetModel
                     XmlAttribute attribute = (XmlAttribute)node.ChildNodes[0].Attributes.GetNamedItem("t");
 					// An enumerated child is rebuilt as a binary present value, whatever object
 					// owns it.
-					if(int.Parse(attribute.Value) == (int)BACSTAC_DATA_TYPE.BAC_ENUM_VALUE)
+					if(int.Parse(attribute.Value) == (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED)
 					{
 						//it is an enumerated.
 						XmlAttribute attribute2= (XmlAttribute)node.ChildNodes[0].Attributes.GetNamedItem("v");
@@ -256,7 +256,7 @@ namespace BACnetModel
 
 			XmlNode n = doc.CreateElement("n");
 			XmlAttribute tType = doc.CreateAttribute("t");
-			tType.Value = ((int)BACSTAC_DATA_TYPE.BAC_CHOICE_PRIO).ToString();
+			tType.Value = ((int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PRI_ARRAY_ITEM).ToString();
 			n.Attributes.Append(tType);
 			// Writes n with t set to the priority choice and the child's first serialized node
 			// inside, the form Set reads back.
@@ -268,7 +268,7 @@ namespace BACnetModel
 
 		#endregion XML Serialization
 		
-		public unsafe CPriorityBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) :base(BACSTAC_DATA_TYPE.BAC_CHOICE_PRIO, typeof(E_PRIORITY_TYPE))
+		public unsafe CPriorityBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) :base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PRI_ARRAY_ITEM, typeof(E_PRIORITY_TYPE))
 		{
 			PropContents = contents;
 		}
@@ -276,19 +276,19 @@ namespace BACnetModel
 		/// Copies only the first child of the source.
 		/// </summary>
 		public CPriorityBacVal(CPriorityBacVal prbval) 
-			: base(BACSTAC_DATA_TYPE.BAC_CHOICE_PRIO, typeof(E_PRIORITY_TYPE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PRI_ARRAY_ITEM, typeof(E_PRIORITY_TYPE))
 		{
 			Set(((prbval.CountChilds > 0) ? prbval[0] : null));
 		}
 
 		public CPriorityBacVal(CBacVal bval) 
-			: base(BACSTAC_DATA_TYPE.BAC_CHOICE_PRIO, typeof(E_PRIORITY_TYPE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PRI_ARRAY_ITEM, typeof(E_PRIORITY_TYPE))
 		{
 			Set(bval);
 		}
 
 		public CPriorityBacVal() 
-			: base(BACSTAC_DATA_TYPE.BAC_CHOICE_PRIO, typeof(E_PRIORITY_TYPE))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PRI_ARRAY_ITEM, typeof(E_PRIORITY_TYPE))
 		{
 		}
 

@@ -28,7 +28,7 @@ namespace BACnetModel
         /// <param name="contents">The properties of the BAS, for this class the data is evaluated</param>
         public unsafe CProgramChangedBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_PROGRAMCHANGED, typeof(E_PROGRAM_CHANGED))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_PROGRAM_CHANGED))
         {
             // The value is read from the native contents through the base setter.
             PropContents = contents;
@@ -40,7 +40,7 @@ namespace BACnetModel
         /// <param name="prbval">The source instance of type ProgramChanged</param>
         public CProgramChangedBacVal(CProgramChangedBacVal prbval)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_PROGRAMCHANGED, typeof(E_PROGRAM_CHANGED))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_PROGRAM_CHANGED))
         {
             // This copies the enumerated state through the base class setter.
             base.Set(prbval);
@@ -52,7 +52,7 @@ namespace BACnetModel
         /// <param name="enumState">For this constructor a string is used, a defined ProgramChanged</param>
         public CProgramChangedBacVal(String enumState)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_PROGRAMCHANGED, typeof(E_PROGRAM_CHANGED))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_PROGRAM_CHANGED))
         {
             // The string is resolved by the base class against E_PROGRAM_CHANGED.
             base.Set(enumState);
@@ -64,7 +64,7 @@ namespace BACnetModel
         /// <param name="enumState">For this constructor also an int is used, to point out which ProgramChanged should be used</param>
         public CProgramChangedBacVal(int enumState)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_PROGRAMCHANGED, typeof(E_PROGRAM_CHANGED))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_PROGRAM_CHANGED))
         {
             base.Set(enumState);
         }
@@ -72,7 +72,7 @@ namespace BACnetModel
         /// <summary>
         /// Creates a new instance of the CProgramChanged class
         /// </summary>
-        public CProgramChangedBacVal() : base(BACSTAC_DATA_TYPE.BAC_DT_PROGRAMCHANGED, typeof(E_PROGRAM_CHANGED)) { }
+        public CProgramChangedBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_PROGRAM_CHANGED)) { }
         #endregion
     }
 

@@ -28,7 +28,7 @@ namespace BACnetModel
         /// <param name="contents">The properties of the BAS, for this class the data is evaluated</param>
         public unsafe CProgramStateBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_PROGRAMSTATE, typeof(E_PROGRAM_STATE))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_PROGRAM_STATE))
         {
             // The value is read from the native contents through the base setter.
             PropContents = contents;
@@ -40,7 +40,7 @@ namespace BACnetModel
         /// <param name="prbval">The source instance of type ProgramState</param>
         public CProgramStateBacVal(CProgramStateBacVal prbval)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_PROGRAMSTATE, typeof(E_PROGRAM_STATE))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_PROGRAM_STATE))
         {
             // This copies the enumerated state through the base class setter.
             base.Set(prbval);
@@ -52,7 +52,7 @@ namespace BACnetModel
         /// <param name="enumState">For this constructor a string is used, a defined ProgramState</param>
         public CProgramStateBacVal(String enumState)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_PROGRAMSTATE, typeof(E_PROGRAM_STATE))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_PROGRAM_STATE))
         {
             // The string is resolved by the base class against E_PROGRAM_STATE.
             base.Set(enumState);
@@ -64,7 +64,7 @@ namespace BACnetModel
         /// <param name="enumState">For this constructor also an int is used, to point out which ProgramState should be used</param>
         public CProgramStateBacVal(int enumState)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_PROGRAMSTATE, typeof(E_PROGRAM_STATE))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_PROGRAM_STATE))
         {
             base.Set(enumState);
         }
@@ -72,7 +72,7 @@ namespace BACnetModel
         /// <summary>
         /// Creates a new instance of the ProgramState class
         /// </summary>
-        public CProgramStateBacVal() : base(BACSTAC_DATA_TYPE.BAC_DT_PROGRAMSTATE, typeof(E_PROGRAM_STATE)) { }
+        public CProgramStateBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_PROGRAM_STATE)) { }
         #endregion
     }
 

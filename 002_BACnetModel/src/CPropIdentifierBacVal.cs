@@ -1,7 +1,5 @@
 using System;
 
-using BACSTAC;
-using BacnetEditor;
 using log4net;
 
 namespace BACnetModel
@@ -14,27 +12,27 @@ namespace BACnetModel
     public class CPropIdentifierBacVal : CEnumeratedBacVal
     {
         public unsafe CPropIdentifierBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.PROP_IDENTIFIER, typeof(E_PROPS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_PROPS))
         {
             PropContents = contents;
         }
         public CPropIdentifierBacVal(CPropIdentifierBacVal prbval)
-            : base(BACSTAC_DATA_TYPE.PROP_IDENTIFIER, typeof(E_PROPS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_PROPS))
         {
             Set((CEnumeratedBacVal)(prbval));
         }
         public CPropIdentifierBacVal(String enumState)
-            : base(BACSTAC_DATA_TYPE.PROP_IDENTIFIER, typeof(E_PROPS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_PROPS))
         {
             Set(enumState);
         }
         public CPropIdentifierBacVal(int enumState)
-            : base(BACSTAC_DATA_TYPE.PROP_IDENTIFIER, typeof(E_PROPS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_PROPS))
         {
             Set(enumState);
         }
         public CPropIdentifierBacVal()
-            : base(BACSTAC_DATA_TYPE.PROP_IDENTIFIER, typeof(E_PROPS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_PROPS))
         {
 
         }

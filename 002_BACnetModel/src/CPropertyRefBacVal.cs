@@ -99,7 +99,7 @@ namespace BACnetModel
                 isValid = false;
 
                 if ((null != value) &&
-                    ((int)BACSTAC_DATA_TYPE.BAC_PROPERTY_REF == (int)value->type) &&
+                    ((int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PROP_REF == (int)value->type) &&
                     (null != value->val.organized.buffer))
                 {
                     tagBACSTAC_PROPERTY_REF* pref;
@@ -238,7 +238,7 @@ namespace BACnetModel
                         ("Missing type attribute\n" + node.OuterXml));
                 }
 
-                if (Int32.Parse(typeAttr.Value) != ((int)BACSTAC_DATA_TYPE.BAC_PROP_ID))
+                if (Int32.Parse(typeAttr.Value) != ((int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED))
                 {
                     throw (new OblerioXMLDeserializeException
                         ("Invalid Type for propID:\n" + node.OuterXml));
@@ -384,15 +384,15 @@ namespace BACnetModel
         #region CONSTRUCTORS
         //--------------------------------------------------------------------
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
-        public CPropertyRefBacVal(TSPS.tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.BAC_PROPERTY_REF, true, false)
+        public CPropertyRefBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PROP_REF, true, false)
         {
             Init();
             PropContents = contents;
         }//-------------------------------(end of-ctor)----------------------
 
         //--------------------------------------------------------------------
-        public CPropertyRefBacVal(CPropertyRefBacVal bacVal) : base(BACSTAC_DATA_TYPE.BAC_PROPERTY_REF, true, false)
+        public CPropertyRefBacVal(CPropertyRefBacVal bacVal) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PROP_REF, true, false)
         {
             Init();
             Set(bacVal);
@@ -400,7 +400,7 @@ namespace BACnetModel
 
         //--------------------------------------------------------------------
         public CPropertyRefBacVal()
-            : base(BACSTAC_DATA_TYPE.BAC_PROPERTY_REF, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PROP_REF, true, false)
         {
             Init();
         }//-------------------------------(end of ctor)-----------------------

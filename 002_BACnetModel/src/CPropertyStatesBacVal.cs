@@ -63,7 +63,7 @@ namespace BACnetModel
 
             // Unlike the event parameter, this method does not check child 0 for null. If child 0
             // is not tagged enumerated, the method returns without changing anything.
-            if (Int32.Parse(xn2.Attributes.GetNamedItem("t").Value) != (int)BACSTAC_DATA_TYPE.BAC_DT_9_ENUMERATED)
+            if (Int32.Parse(xn2.Attributes.GetNamedItem("t").Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED)
                 return;
             int i = Int32.Parse(xn2.Attributes.GetNamedItem("v").Value);
 
@@ -167,13 +167,13 @@ namespace BACnetModel
 
             // type choice
             XmlAttribute xa_t = doc.CreateAttribute("t");
-            xa_t.Value = ((int)BACSTAC_DATA_TYPE.BAC_DT_PROPERTYSTATES).ToString();
+            xa_t.Value = ((int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PROPERTY_STATES).ToString();
             xn.Attributes.Append(xa_t);
 
             // the enum value:
             xn.AppendChild(xn_enum);
             XmlAttribute xa_t_enum = doc.CreateAttribute("t");
-            xa_t_enum.Value = ((int)BACSTAC_DATA_TYPE.BAC_DT_9_ENUMERATED).ToString();
+            xa_t_enum.Value = ((int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED).ToString();
             xn_enum.Attributes.Append(xa_t_enum);
             XmlAttribute xa_v_enum = doc.CreateAttribute("v");
             // The choice is written as its integer enum value, which is the tag Set switches on.
@@ -290,7 +290,7 @@ namespace BACnetModel
         /// <param name="contents">BACSTAC_PROPERTY_CONTENTS structure with all enitries needed to create instance</param>
         public unsafe CPropertyStatesBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_PROPERTYSTATES, typeof(E_PROPERTY_STATES))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PROPERTY_STATES, typeof(E_PROPERTY_STATES))
         {
             PropContents = contents;
         }
@@ -301,7 +301,7 @@ namespace BACnetModel
         /// <param name="calval">CPropertyStatesBacVal</param>
         public CPropertyStatesBacVal(CPropertyStatesBacVal calval)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_PROPERTYSTATES, typeof(E_PROPERTY_STATES))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PROPERTY_STATES, typeof(E_PROPERTY_STATES))
         {
             // This copies only the inner value of the source, or null when the source has no
             // child.
@@ -313,7 +313,7 @@ namespace BACnetModel
         /// <param name="bval">CBacVal</param>
         public CPropertyStatesBacVal(CBacVal bval)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_PROPERTYSTATES, typeof(E_PROPERTY_STATES))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PROPERTY_STATES, typeof(E_PROPERTY_STATES))
         {
             this.Set((Object)bval);
         }
@@ -321,7 +321,7 @@ namespace BACnetModel
         /// <summary>
         /// Constructor
         /// </summary>
-        public CPropertyStatesBacVal() : base(BACSTAC_DATA_TYPE.BAC_DT_PROPERTYSTATES, typeof(E_PROPERTY_STATES)) { }
+        public CPropertyStatesBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PROPERTY_STATES, typeof(E_PROPERTY_STATES)) { }
 
 
         /// <summary>

@@ -79,7 +79,7 @@ namespace BACnetModel
 
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
         [return: MarshalAs(UnmanagedType.U1)]
-        public static bool FreePropContents(TSPS.tagBACSTAC_PROPERTY_CONTENTS* cont)
+        public static bool FreePropContents(tagBACSTAC_PROPERTY_CONTENTS* cont)
         {
             log.Warn("[CBacVal2.cpp] CReadAccessSpecBacVal::FreePropContents(BACSTAC_PROPERTY_CONTENTS * cont");
             //Guards, can't free a nulls
@@ -89,7 +89,7 @@ namespace BACnetModel
             }
 
             //Who knows what this attempted to free if it wasn't this type
-            if ((int)cont->type != (int)BACSTAC_DATA_TYPE.BAC_READ_ACCESS_SPEC)
+            if ((int)cont->type != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_READ_ACCESS_SPEC)
             {
                 return false;
             }
@@ -97,8 +97,8 @@ namespace BACnetModel
             //Now do the deallocations that we needed for this guy
             if (cont->val.organized.numItems != 0)
             {
-                TSPS.tagBACSTAC_READ_ACCESS_SPEC* accessSpec =
-                    (TSPS.tagBACSTAC_READ_ACCESS_SPEC*)(cont->val.organized.buffer);
+                tagBACSTAC_READ_ACCESS_SPEC* accessSpec =
+                    (tagBACSTAC_READ_ACCESS_SPEC*)(cont->val.organized.buffer);
                 if (accessSpec->numItems != 0)
                 {
                     // Deallocate the reference array
@@ -133,10 +133,10 @@ namespace BACnetModel
           
             // First set the number of items
             int numItems = ((CCollectionBacVal)this[iItems]).Size;
-            ((TSPS.tagBACSTAC_READ_ACCESS_SPEC*)location)->numItems = numItems;
+            ((tagBACSTAC_READ_ACCESS_SPEC*)location)->numItems = numItems;
 
             // Now allocate an array to hold the property references
-            // 8 = sizeof (TSPS.tagBACSTAC_PROPERTY_REF)
+            // 8 = sizeof (tagBACSTAC_PROPERTY_REF)
             uint size = uint.MaxValue;
             // The size is capped to avoid uint overflow. When numItems * 8 would exceed
             // uint.MaxValue, the request becomes uint.MaxValue, which makes the allocation fail
@@ -147,7 +147,7 @@ namespace BACnetModel
             }
 
             buffer = TSPS.Memory.@new(size);
-            ((TSPS.tagBACSTAC_READ_ACCESS_SPEC*)location)->items = buffer;
+            ((tagBACSTAC_READ_ACCESS_SPEC*)location)->items = buffer;
             // The items pointer is stored before the null check, so on failure the spec holds a
             // null items pointer together with a non-zero count.
             if (buffer == null)
@@ -156,14 +156,14 @@ namespace BACnetModel
             }
 
             // Now for each item in the collection create the location for it
-            for (i = 0; i < ((TSPS.tagBACSTAC_READ_ACCESS_SPEC*)location)->numItems; i++)
+            for (i = 0; i < ((tagBACSTAC_READ_ACCESS_SPEC*)location)->numItems; i++)
             {
                 if (!((CCollectionBacVal)this[iItems])[(int)i].WriteToLocation(
-                    (byte*)((TSPS.tagBACSTAC_READ_ACCESS_SPEC*)location)->items + (i * 8)))
+                    (byte*)((tagBACSTAC_READ_ACCESS_SPEC*)location)->items + (i * 8)))
                 {
                     // On a per-item failure, the array is freed while the spec keeps its
                     // now-dangling items pointer and its count.
-                    TSPS.Memory.delete(((TSPS.tagBACSTAC_READ_ACCESS_SPEC*)location)->items);
+                    TSPS.Memory.delete(((tagBACSTAC_READ_ACCESS_SPEC*)location)->items);
                     return (false);
                 }
             }
@@ -253,7 +253,7 @@ namespace BACnetModel
                     ("Missing type attribute\n" + node.OuterXml));
             }
 
-            if (Int32.Parse(typeAttr.Value) != ((int)BACSTAC_DATA_TYPE.BAC_OBJECT_ID))
+            if (Int32.Parse(typeAttr.Value) != ((int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJECT_ID))
             {
                 throw (new OblerioXMLDeserializeException
                     ("Invalid Type for deviceID:\n" + node.OuterXml));
@@ -409,8 +409,8 @@ namespace BACnetModel
         #region CONSTRUCTORS
         //--------------------------------------------------------------------
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
-        public unsafe CReadAccessSpecBacVal(TSPS.tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.BAC_READ_ACCESS_SPEC, true, false)
+        public unsafe CReadAccessSpecBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_READ_ACCESS_SPEC, true, false)
         {
             Init();
             PropContents = contents;
@@ -418,7 +418,7 @@ namespace BACnetModel
 
         //--------------------------------------------------------------------
         public CReadAccessSpecBacVal(CReadAccessSpecBacVal bacVal)
-            : base(BACSTAC_DATA_TYPE.BAC_READ_ACCESS_SPEC, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_READ_ACCESS_SPEC, true, false)
         {
             Init();
             Set(bacVal);
@@ -426,7 +426,7 @@ namespace BACnetModel
 
         //--------------------------------------------------------------------
         public CReadAccessSpecBacVal()
-            : base(BACSTAC_DATA_TYPE.BAC_READ_ACCESS_SPEC, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_READ_ACCESS_SPEC, true, false)
         {
             log.Warn("[CBacVal2.cpp] CReadAccessSpecBacVal::CReadAccessSpecBacVal( ");
             Init();

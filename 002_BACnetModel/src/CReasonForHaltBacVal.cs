@@ -27,7 +27,7 @@ namespace BACnetModel
         /// <param name="contents">The properties of the BAS, for this class the data is evaluated</param>
         public unsafe CReasonForHaltBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_REASONFORHALT, typeof(E_REASON_FOR_HALT))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_REASON_FOR_HALT))
         {
             // The value is read from the native contents through the base setter.
             PropContents = contents;
@@ -39,7 +39,7 @@ namespace BACnetModel
         /// <param name="prbval">The source instance of type ReasonForHalt</param>
         public CReasonForHaltBacVal(CReasonForHaltBacVal prbval)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_REASONFORHALT, typeof(E_REASON_FOR_HALT))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_REASON_FOR_HALT))
         {
             // This copies the enumerated state through the base class setter.
             base.Set(prbval);
@@ -51,7 +51,7 @@ namespace BACnetModel
         /// <param name="enumState">For this constructor a string is used, a defined ReasonForHalt</param>
         public CReasonForHaltBacVal(String enumState)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_REASONFORHALT, typeof(E_REASON_FOR_HALT))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_REASON_FOR_HALT))
         {
             // The string is resolved by the base class against E_REASON_FOR_HALT.
             base.Set(enumState);
@@ -63,14 +63,14 @@ namespace BACnetModel
         /// <param name="enumState">For this constructor also an int is used, to point out which ReasonForHalt should be used</param>
         public CReasonForHaltBacVal(int enumState)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_REASONFORHALT, typeof(E_REASON_FOR_HALT))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_REASON_FOR_HALT))
         {
             base.Set(enumState);
         }
         /// <summary>
         /// Creates a new instance of the ReasonForHalt class
         /// </summary>
-        public CReasonForHaltBacVal() : base(BACSTAC_DATA_TYPE.BAC_DT_REASONFORHALT, typeof(E_REASON_FOR_HALT)) { }
+        public CReasonForHaltBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_REASON_FOR_HALT)) { }
         #endregion
     }
 

@@ -101,11 +101,11 @@ namespace BACnetModel
 			
 			switch( nType)
 			{
-				case BACSTAC_DATA_TYPE.BAC_OBJ_ID:
+				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJECT_ID:
 					Value = new CObjIdentifierBacVal();
 					((CObjIdentifierBacVal)this.Value).Set(n);
 					break;
-				case BACSTAC_DATA_TYPE.BAC_ADDR:
+				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS:
 					Value =  new CAddressBacVal();
 					((CAddressBacVal)this.Value).Set(n);
 					break;
@@ -134,25 +134,25 @@ namespace BACnetModel
 		#endregion
 
 		
-		public unsafe CRecipientBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) :base(BACSTAC_DATA_TYPE.BAC_RECIPIENT, typeof(E_RECIPIENT))
+		public unsafe CRecipientBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) :base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_RECIPIENT, typeof(E_RECIPIENT))
 		{
 			PropContents = contents;
 		}
 
 		public CRecipientBacVal(CRecipientBacVal prbval) 
-			: base(BACSTAC_DATA_TYPE.BAC_RECIPIENT, typeof(E_RECIPIENT))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_RECIPIENT, typeof(E_RECIPIENT))
 		{
 			Set(((prbval.CountChilds > 0) ? prbval[0] : null));
 		}
 
 		public CRecipientBacVal(CBacVal bval) 
-			: base(BACSTAC_DATA_TYPE.BAC_RECIPIENT, typeof(E_RECIPIENT))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_RECIPIENT, typeof(E_RECIPIENT))
 		{
 			Set(bval);
 		}
 
 		public CRecipientBacVal() 
-			: base(BACSTAC_DATA_TYPE.BAC_RECIPIENT, typeof(E_RECIPIENT))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_RECIPIENT, typeof(E_RECIPIENT))
 		{
 		}
 

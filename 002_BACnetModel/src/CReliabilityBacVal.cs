@@ -29,17 +29,17 @@ namespace BACnetModel
 		}
 
 		public unsafe CReliabilityBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.BAC_ENUM, typeof(E_RELIABILITY))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_RELIABILITY))
 		{
 			this.PropContents = contents;
 		}
 		public CReliabilityBacVal(CReliabilityBacVal prbval)
-            : base(BACSTAC_DATA_TYPE.BAC_ENUM, typeof(E_RELIABILITY))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_RELIABILITY))
 		{
 			this.Set(prbval);
 		}
 		public CReliabilityBacVal(String enumState)
-            : base(BACSTAC_DATA_TYPE.BAC_ENUM, typeof(E_RELIABILITY))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_RELIABILITY))
 		{
 			this.Set(enumState);
 		}
@@ -47,7 +47,7 @@ namespace BACnetModel
 		/// Takes the raw numeric value, which may fall outside the named members.
 		/// </summary>
 		public CReliabilityBacVal(Int32 enumState)
-            : base(BACSTAC_DATA_TYPE.BAC_ENUM, typeof(E_RELIABILITY))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_RELIABILITY))
 		{
 			this.Set(enumState);
 		}
@@ -55,7 +55,7 @@ namespace BACnetModel
 		/// empty constructor needed for XMLSerialize
 		/// </summary>
 		public CReliabilityBacVal()
-            : base(BACSTAC_DATA_TYPE.BAC_ENUM, typeof(E_RELIABILITY))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_RELIABILITY))
 		{
 		}
 

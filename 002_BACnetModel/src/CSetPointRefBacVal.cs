@@ -128,7 +128,7 @@ namespace BACnetModel {
                     tagBACSTAC_SETPOINT_REF * prt;
                     int num5;
                     uint num4 = (uint)value->val;
-                    if ((num4 != 0) && (value->tag == BACSTAC_DATA_TYPE.BACSTAC_SETPOINT_REF_TAG)) {
+                    if ((num4 != 0) && (value->tag == BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_SETPOINT_REF)) {
                         prt = (tagBACSTAC_SETPOINT_REF*)num4;
                         if (prt->isValid == 1) {
                             // The object type goes in the high 10 bits and the instance in the low
@@ -243,7 +243,7 @@ namespace BACnetModel {
             // A missing t attribute throws NullReferenceException here rather than the deserialize
             // exception.
             BACSTAC_DATA_TYPE bacDataType = (BACSTAC_DATA_TYPE)int.Parse(XMLAttr.Value);
-            if (bacDataType != BACSTAC_DATA_TYPE.BACSTAC_OBJECT_PROPERTY_REF_TAG) {
+            if (bacDataType != BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJ_PROP_REF) {
                 throw new OblerioXMLDeserializeException("invalid type for setpointReference: \n" + node.OuterXml);
             }
 
@@ -251,7 +251,7 @@ namespace BACnetModel {
             splItem = splItem.ChildNodes[0];
             XMLAttr = (XmlAttribute)splItem.Attributes.GetNamedItem("t");
             bacDataType = (BACSTAC_DATA_TYPE)int.Parse(XMLAttr.Value);
-            if (bacDataType != (BACSTAC_DATA_TYPE.BACSTAC_OBJECT_ID_TAG)) {
+            if (bacDataType != (BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJECT_ID)) {
                 throw new OblerioXMLDeserializeException("invalid type for objectId: \n" + node.OuterXml);
             }
 
@@ -262,7 +262,7 @@ namespace BACnetModel {
             splItem = splItem.NextSibling;
             XMLAttr = (XmlAttribute)splItem.Attributes.GetNamedItem("t");
             bacDataType = (BACSTAC_DATA_TYPE)int.Parse(XMLAttr.Value);
-            if (bacDataType != (BACSTAC_DATA_TYPE.BACSTAC_ENUMERATED_TAG)) {
+            if (bacDataType != (BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED)) {
                 throw new OblerioXMLDeserializeException("invalid type for propertyIdentifier:\n" + node.OuterXml);
             }
 

@@ -48,7 +48,7 @@ namespace BACnetModel
 		/// </summary>
 		/// <param name="contents">pointer to BACSTAC_PROPERTY_CONTENTS struct</param>
 		/// <remarks>contents file is expected to contain valid data</remarks>
-		public unsafe CStatusFlagsBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents):base(BACSTAC_DATA_TYPE.BAC_BIT_STRING, typeof(E_STATUS_FLAGS))
+		public unsafe CStatusFlagsBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents):base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_STATUS_FLAGS))
 		{
 			this.PropContents = contents;
 		}
@@ -58,7 +58,7 @@ namespace BACnetModel
 		/// </summary>
 		/// <param name="prbval">status flags value to copy</param>
 		public CStatusFlagsBacVal(CStatusFlagsBacVal prbval)
-			:base(BACSTAC_DATA_TYPE.BAC_BIT_STRING, typeof(E_STATUS_FLAGS))
+			:base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_STATUS_FLAGS))
 		{
 			// Only the enum state is copied, not other base-class fields.
 			Set(prbval.enumState);
@@ -67,12 +67,12 @@ namespace BACnetModel
 		/// construct from a HexString
 		/// </summary>
 		public CStatusFlagsBacVal(String str)
-			: base(BACSTAC_DATA_TYPE.BAC_BIT_STRING, typeof(E_STATUS_FLAGS))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_STATUS_FLAGS))
 		{
 			Set(str);
 		}
 		public CStatusFlagsBacVal(E_STATUS_FLAGS flags)
-			: base(BACSTAC_DATA_TYPE.BAC_BIT_STRING, typeof(E_STATUS_FLAGS))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_STATUS_FLAGS))
 		{
 			Set(flags); 
 		}
@@ -80,7 +80,7 @@ namespace BACnetModel
 		/// empty constructor needed for XMLSerialize
 		/// </summary>
 		public CStatusFlagsBacVal()
-			: base(BACSTAC_DATA_TYPE.BAC_BIT_STRING, typeof(E_STATUS_FLAGS))
+			: base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_STATUS_FLAGS))
 		{
 		}
 

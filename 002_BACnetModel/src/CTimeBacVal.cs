@@ -462,7 +462,7 @@ namespace BACnetModel
         //----------------------------------------------------------------------
         //----------------------------------------------------------------------
         public unsafe CTimeBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.BAC_TIME, false, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME, false, true)
         {
             PropContents = contents;
         }
@@ -471,7 +471,7 @@ namespace BACnetModel
         /// Stores the arguments without any range check.
         /// </summary>
         public CTimeBacVal(byte _hour, byte _minute, byte _second, byte _hundredths)
-            : base(BACSTAC_DATA_TYPE.BAC_TIME, true, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME, true, true)
         {
             log.Warn("[CBacVal1.cpp] CTimeBacVal::CTimeBacVal(unsigned char _hour,unsigned char _minute,unsigned char _second,unsigned char _hundredths");
 
@@ -482,7 +482,7 @@ namespace BACnetModel
         }
 
         public CTimeBacVal()
-            : base(BACSTAC_DATA_TYPE.BAC_TIME, true, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME, true, true)
         {
         }
 

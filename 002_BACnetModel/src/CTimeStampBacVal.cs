@@ -72,15 +72,15 @@ namespace BACnetModel
             // tags 0, 1 and 2 in enum order. Any other type writes nothing and returns false.
             switch (this.BacStacType)
             {
-                case BACnetBasisDefs.e_BACSTAC_DATA_TYPE_TIME:
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME:
                     ((tagBACSTAC_TIME_STAMP*)location)->eTag = 0;
                     bRet = this.Value.WriteToLocation(((byte*)location + 4));
                     break;
-                case BACnetBasisDefs.e_BACSTAC_DATA_TYPE_UNSIGNED:
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_UNSIGNED:
                     ((tagBACSTAC_TIME_STAMP*)location)->eTag = 1;
                     bRet = this.Value.WriteToLocation(((byte*)location + 4));
                     break;
-                case BACnetBasisDefs.e_BACSTAC_DATA_TYPE_DATE_TIME:
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_TIME:
                     ((tagBACSTAC_TIME_STAMP*)location)->eTag = 2;
                     bRet = this.Value.WriteToLocation(((byte*)location + 4));
                     break;
@@ -107,15 +107,15 @@ namespace BACnetModel
             // value from that same child node; any other type throws.
             iType = int.Parse(((System.Xml.XmlAttribute)(cNode.Attributes.GetNamedItem("t"))).Value);
             switch(iType) {
-                case (int)BACnetBasisDefs.e_BACSTAC_DATA_TYPE_TIME:
+                case (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME:
                     Value = CBacValFactory.CreateBacVal(node.ChildNodes[0]);
                     break;
 
-                case (int)BACnetBasisDefs.e_BACSTAC_DATA_TYPE_UNSIGNED:
+                case (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_UNSIGNED:
                     Value = CBacValFactory.CreateBacVal(node.ChildNodes[0]);
                     break;
 
-                case (int)BACnetBasisDefs.e_BACSTAC_DATA_TYPE_DATE_TIME:
+                case (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_TIME:
                     Value = CBacValFactory.CreateBacVal(node.ChildNodes[0]);
                     break;
 
@@ -149,13 +149,13 @@ namespace BACnetModel
         //
         // Constructor from a contents structure returned from a property read.
         unsafe public CTimeStampBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACnetBasisDefs.e_BACSTAC_DATA_TYPE_TIME_STAMP, typeof(E_TIME_STAMP)) {
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME_STAMP, typeof(E_TIME_STAMP)) {
             this.PropContents = contents;
         }
 
         // Copy constructor.
         public CTimeStampBacVal(CTimeStampBacVal stampval)
-            : base(BACnetBasisDefs.e_BACSTAC_DATA_TYPE_TIME_STAMP, typeof(E_TIME_STAMP)) {
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME_STAMP, typeof(E_TIME_STAMP)) {
             CBacVal bval;
             // Takes the source's current choice child; an empty source passes null on to Set.
             if (stampval.CountChilds > 0)
@@ -166,13 +166,13 @@ namespace BACnetModel
 
         // Constructor.
         public CTimeStampBacVal(CBacVal bval)
-            : base(BACnetBasisDefs.e_BACSTAC_DATA_TYPE_TIME_STAMP, typeof(E_TIME_STAMP)) {
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME_STAMP, typeof(E_TIME_STAMP)) {
             this.Set((object)bval);
         }
 
         // Default constructor valid set to false.
         public CTimeStampBacVal()
-            : base(BACnetBasisDefs.e_BACSTAC_DATA_TYPE_TIME_STAMP, typeof(E_TIME_STAMP)) {
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME_STAMP, typeof(E_TIME_STAMP)) {
         }
 
         // Return the string representing contents of the Active Value

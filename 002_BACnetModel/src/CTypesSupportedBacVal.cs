@@ -52,29 +52,29 @@ namespace BACnetModel
         // <param name="contents">contents</param>
 
         public unsafe CTypesSupportedBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.BACSTAC_BIT_STRING, typeof(E_TYPES_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_TYPES_FLAGS))
         {
             // Reads the bits from the native contents through the base setter.
             base.PropContents = contents;
         }
 
         public CTypesSupportedBacVal(CTypesSupportedBacVal prbval)
-            : base(BACSTAC_DATA_TYPE.BACSTAC_BIT_STRING, typeof(E_TYPES_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_TYPES_FLAGS))
         {
             // Copies only the flag state of prbval.
             this.Set((object)prbval.enumState);
         }
         public CTypesSupportedBacVal(String str)
-            : base(BACSTAC_DATA_TYPE.BACSTAC_BIT_STRING, typeof(E_TYPES_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_TYPES_FLAGS))
         {
             this.Set((object)str);
         }
         public CTypesSupportedBacVal(E_TYPES_FLAGS flags)
-            : base(BACSTAC_DATA_TYPE.BACSTAC_BIT_STRING, typeof(E_TYPES_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_TYPES_FLAGS))
         {
             this.Set((object)flags);
         }
-        public CTypesSupportedBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_BIT_STRING, typeof(E_TYPES_FLAGS))
+        public CTypesSupportedBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_TYPES_FLAGS))
         {}
 
         public override string ExportToCSV()

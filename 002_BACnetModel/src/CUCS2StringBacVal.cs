@@ -270,7 +270,7 @@ namespace BACnetModel
          }
          //==========================================================
          public unsafe CUCS2StringBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-             : base(BACSTAC_DATA_TYPE.baUcs2_String, false, true)
+             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_UCS_2_STRING, false, true)
          {
              // Assigns through the PropContents setter, which comes from the base class because
              // this type has no setter of its own.
@@ -280,21 +280,21 @@ namespace BACnetModel
 
          //===========================================================
          public CUCS2StringBacVal(CUCS2StringBacVal bacVal)
-             : base(BACSTAC_DATA_TYPE.baUcs2_String, bacVal.isValid, true)
+             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_UCS_2_STRING, bacVal.isValid, true)
          {
              this.value = bacVal.value;
          }
 
          //=============================================================
          public CUCS2StringBacVal(string str)
-             : base(BACSTAC_DATA_TYPE.baUcs2_String, true, true)
+             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_UCS_2_STRING, true, true)
          {
              value = str;
          }
 
          //==============================================================
          public CUCS2StringBacVal()
-             : base(BACSTAC_DATA_TYPE.baUcs2_String, true, true)
+             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_UCS_2_STRING, true, true)
          {
              this.value = String.Empty;
          }

@@ -263,7 +263,7 @@ namespace BACnetModel
         //----------------------------------------------------------------------
         //----------------------------------------------------------------------
         public unsafe CWeekNDayBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.BAC_WEEK_N_DAY, false, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_WEEK_N_DAY, false, true)
         {
             // Unlike the other constructors, this one passes false as the second base argument
             // before the contents are applied.
@@ -271,13 +271,13 @@ namespace BACnetModel
         }
 
         public CWeekNDayBacVal(string str)
-            : base(BACSTAC_DATA_TYPE.BAC_WEEK_N_DAY, true, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_WEEK_N_DAY, true, true)
         {
             Set(str);
         }
 
         public CWeekNDayBacVal()
-            : base(BACSTAC_DATA_TYPE.BAC_WEEK_N_DAY, true, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_WEEK_N_DAY, true, true)
         {
         }
 

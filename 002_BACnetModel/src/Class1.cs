@@ -3,7 +3,6 @@ using System.Xml;
 using System.Xml.XPath;
 using System.Globalization;
 using System.Runtime.InteropServices;
-using OblerioTransportInterface;
 using log4net;
 
 namespace BACnetModel

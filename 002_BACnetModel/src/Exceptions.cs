@@ -111,3 +111,44 @@ namespace BACnetModel
         public OblerioCannotExecuteCommandException() { }
     }
 }
+
+namespace BACnetModel
+{
+    /// <summary>
+    /// A field of an EDE row could not be parsed: the column and line of the row and the cause.
+    /// </summary>
+    public class ObjectParseException : OblerioAppException
+    {
+        private uint m_column;
+        private uint m_lineNumber;
+
+        public ObjectParseException(uint column, uint lineNumber, Exception inner)
+            : base("Column " + column + " in line " + lineNumber + " could not be parsed.", inner)
+        {
+            m_column = column;
+            m_lineNumber = lineNumber;
+        }
+
+        public uint Column { get { return m_column; } }
+        public uint LineNumber { get { return m_lineNumber; } }
+    }
+}
+
+namespace BACnetModel.Terminal
+{
+    /// <summary>
+    /// An error in the terminal definitions or in a terminal address of an EDE row; ErrorId names
+    /// the message in the BACnetModel.Terminal resources.
+    /// </summary>
+    public class OblerioTermException : OblerioAppException
+    {
+        private string m_errorId;
+
+        public OblerioTermException(string message, string errorId) : base(message)
+        {
+            m_errorId = errorId;
+        }
+
+        public string ErrorId { get { return m_errorId; } }
+    }
+}

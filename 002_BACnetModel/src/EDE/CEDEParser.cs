@@ -526,12 +526,12 @@ namespace BACnetModel.EDE
             log.Warn("[CEdeParser.cpp] CEDEParser::IsStateTextType(BACnetModel::E_OBJS type");
             switch (type)
             {
-                case E_OBJS.BI:
-                case E_OBJS.BO:
-                case E_OBJS.BV:
-                case E_OBJS.MSI:
-                case E_OBJS.MSO:
-                case E_OBJS.MSV:
+                case E_OBJS.BINARY_INPUT:
+                case E_OBJS.BINARY_OUTPUT:
+                case E_OBJS.BINARY_VALUE:
+                case E_OBJS.MULTISTATE_INPUT:
+                case E_OBJS.MULTISTATE_OUTPUT:
+                case E_OBJS.MULTISTATE_VALUE:
                     return true;
                 default:
                     return false;

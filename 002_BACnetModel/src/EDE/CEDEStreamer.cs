@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
-using OblerioTypes;
 
 namespace BACnetModel.EDE
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using BACnetModel.BacnetValueData;
 using System.Diagnostics;
 
 namespace BACnetModel.ObjLogicFramework
