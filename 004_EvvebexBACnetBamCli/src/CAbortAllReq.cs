@@ -11,6 +11,20 @@ namespace Evvebex.BACnet.BamCli
     {
         public delegate void ScanCompletion(CScanNetReq req, List<CBacDev> list, E_STATUS status);    
 
+        public CAbortAllReq(CScanner scanner, AbortCompletion dg)
+            : base(scanner, dg)
+        {
+        }
+
+        /// <summary>
+        /// Aborts every running scan of the scanner; the abort handler is called once all have ended.
+        /// </summary>
+        public override unsafe E_STATUS Send()
+        {
+            scanner.net->AbortAll(st => OnAbortCompletion(BamNative.ToStatus(st)));
+            return E_STATUS.OK;
+        }
+
         /// <summary>
         /// Always reports UNKNOWN_ERROR; the handler is never called.
         /// </summary>

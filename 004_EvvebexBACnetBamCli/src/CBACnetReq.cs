@@ -65,5 +65,29 @@ namespace Evvebex.BACnet.BamCli
 
         public IFailure Failure { get { return failure; } }
         #endregion
+
+        #region SENDING
+        internal unsafe delegate bool DStart(Evvebex.BACnet.Bam.BamInstance* bam, string addr, Evvebex.BACnet.Bam.ResultHandler done);
+
+        /// <summary>
+        /// Hands the request to the started BAM; the result arrives in OnRawResult.
+        /// </summary>
+        internal unsafe bool Start(CompletionHandler onCmpl, DStart start)
+        {
+            Evvebex.BACnet.Bam.BamInstance* bam = Evvebex.BACnet.Bam.BamInstance.Current;
+            if (bam == null) { return false; }
+            onCompletion = onCmpl;
+            failure = new CBamResult(CBamResult.E_CODE.DELAYED);
+            if (start(bam, BamNative.Addr(destAddr), OnRawResult)) { return true; }
+            failure = null;
+            return false;
+        }
+
+        internal virtual unsafe void OnRawResult(Evvebex.BACnet.Bam.CResult* res)
+        {
+            failure = BamNative.ToFailure(res);
+            if (onCompletion != null) { onCompletion(this); }
+        }
+        #endregion
     }
 }

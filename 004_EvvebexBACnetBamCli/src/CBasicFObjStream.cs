@@ -1,6 +1,5 @@
 using BACnetModel;
 using Evvebex.BACnet.Bam;
-using Evvebex.BACnet.Base;
 using log4net;
 using System;
 using System.Diagnostics.CodeAnalysis;

@@ -8,7 +8,7 @@ namespace Evvebex.BACnet.BamCli
 
         public override bool Send()
         {
-            return false;
+            return Send(onCompletion);
         }
 
         public ushort DurationInMinutes { get { return duration; } set { duration = value; } }

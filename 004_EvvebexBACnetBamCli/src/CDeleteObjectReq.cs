@@ -4,7 +4,7 @@ namespace Evvebex.BACnet.BamCli
     {
         public override bool Send()
         {
-            return false;
+            return Send(onCompletion);
         }
 
         private BACnetModel.E_OBJS m_ObjectType;

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using log4net;
-using Evvebex.BACnet.Base;
+using unmanaged_declarations = Evvebex.BACnet.BamCli.BamNative;
 using BACnetModel;
 using Evvebex.BACnet.Bam;
 

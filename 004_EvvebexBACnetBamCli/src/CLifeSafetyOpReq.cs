@@ -9,7 +9,7 @@ namespace Evvebex.BACnet.BamCli
 
         public override bool Send()
         {
-            return false;
+            return Send(onCompletion);
         }
 
         public uint ProcessId { get { return procId; } set { procId = value; } }

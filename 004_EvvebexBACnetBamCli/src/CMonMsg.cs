@@ -3,6 +3,7 @@ using System;
 using System.Diagnostics;
 using BACnetModel;
 using Evvebex.BACnet.Bam;
+using unmanaged_declarations = Evvebex.BACnet.BamCli.BamNative;
 
 namespace Evvebex.BACnet.BamCli
 {

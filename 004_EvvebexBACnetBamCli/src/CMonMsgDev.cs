@@ -28,6 +28,17 @@ namespace Evvebex.BACnet.BamCli
                 }
             }
 
+            /// <summary>
+            /// Message of a device notification: the online state and the address of the device.
+            /// </summary>
+            public unsafe CMonMsgDev(CMonHubDev hubDev, Evvebex.BACnet.Bam.CMonBase* rawMonBase,
+                Evvebex.BACnet.Bam.CMonBase.ntfType_t rawNtfType) : base(hubDev, rawMonBase, rawNtfType)
+            {
+                string addr = ((Evvebex.BACnet.Bam.CMonDev*)rawMonBase)->GetAddress();
+                devInfo = new BACnetModel.CDevInfo(CurrState == E_STATE.MON_ONLINE,
+                    addr == null ? null : new BACnetModel.CAddressBacVal(addr), null, null, null, null, false);
+            }
+
         #endregion
 
         /// <summary>

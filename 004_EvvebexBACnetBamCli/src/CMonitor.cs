@@ -4,7 +4,7 @@ using System.Collections;
 using System.Diagnostics;
 using BACnetModel;
 using Evvebex.BACnet.Bam;
-using Evvebex.BACnet.Base;
+using unmanaged_declarations = Evvebex.BACnet.BamCli.BamNative;
 using log4net;
 
 using bac_dev_inst_nr_t = System.UInt32;
@@ -189,8 +189,19 @@ namespace Evvebex.BACnet.BamCli
             propHubHashTbl.Clear();
         }
         public void ClearDevs() {
+            foreach (CMonHub hub in devHubHashTbl.Values)
+            {
+                if (null == hub) { continue; }
+                hub.RemoveAll();
+            }
+            devHubHashTbl.Clear();
         }
+        /// <summary>
+        /// Remove all property and device monitors.
+        /// </summary>
         public void Clear() {
+            ClearProps();
+            ClearDevs();
         }
         /// <summary>
         /// Start monitoring. It can also start monitoring when new
@@ -277,9 +288,17 @@ namespace Evvebex.BACnet.BamCli
             return mon != null;
         }
 
+        /// <summary>
+        /// Tell the monitors of the device that it is offline (or online again), without waiting
+        /// for the device monitor to notice it.
+        /// </summary>
         public void MarkOffline(CBacDev dev) {
+            CMonHub hub = (dev == null) ? null : GetHub(dev, false);
+            if (hub != null) { hub.Mark(CMonMsg.E_STATE.MON_OFFLINE); }
         }
         public void MarkOnline(CBacDev dev) {
+            CMonHub hub = (dev == null) ? null : GetHub(dev, false);
+            if (hub != null) { hub.Mark(CMonMsg.E_STATE.MON_ONLINE); }
         }
         /// <summary>
         /// The number of device and property monitoring hubs.

@@ -25,7 +25,7 @@ namespace Evvebex.BACnet.BamCli
 
         public override CMonMsg NewMessage(BACnetModel.IBacElement bacElement)
         {
-            return new CMonMsgProp(this, bacElement);
+            return new CMonMsgProp(this, (BACnetModel.CBacProp)bacElement);
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace Evvebex.BACnet.BamCli
 
             if (msg.Element != null)
             {
-                monitor.DeliverPropMsg(msg.Element, msg);
+                monitor.DeliverPropMsg((BACnetModel.CBacProp)msg.Element, (CMonMsgProp)msg);
             }
             else
             {
@@ -56,10 +56,29 @@ namespace Evvebex.BACnet.BamCli
                 {
                     if (mon.IsActive)
                     {
-                        monitor.DeliverPropMsg(mon.Prop, msg);
+                        monitor.DeliverPropMsg(mon.Prop, (CMonMsgProp)msg);
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Subscribes the property at the device; its notifications are forwarded as messages.
+        /// </summary>
+        protected override unsafe bool AttachRawMonitor()
+        {
+            Evvebex.BACnet.Bam.CPropRef r;
+            r.devInst = @ref.instNum.num;
+            r.objId = BamNative.Raw(@ref.objId);
+            r.propId = (uint)@ref.propId;
+            r.index = @ref.idx.Raw;
+            rawMon = (Evvebex.BACnet.Bam.CMonBase*)monitor.RawMonSet->AttachProp(r, OnRawNotify);
+            return rawMon != null;
+        }
+
+        private unsafe void OnRawNotify(Evvebex.BACnet.Bam.CMonBase* rawMonBase, Evvebex.BACnet.Bam.CMonBase.ntfType_t rawNtfType)
+        {
+            monitor.ForwardMsg(new CMonMsgProp(this, rawMonBase, rawNtfType));
         }
 
         public VDevObjPropRef Ref { get { return @ref; } }
@@ -102,7 +121,7 @@ namespace Evvebex.BACnet.BamCli
 
             if (msg.Element != null)
             {
-                monitor.DeliverDevMsg(msg.Element, msg);
+                monitor.DeliverDevMsg((BACnetModel.CBacDev)msg.Element, (CMonMsgDev)msg);
             }
             else
             {
@@ -118,10 +137,24 @@ namespace Evvebex.BACnet.BamCli
                 {
                     if (mon.IsActive)
                     {
-                        monitor.DeliverDevMsg(mon.Dev, msg);
+                        monitor.DeliverDevMsg(mon.Dev, (CMonMsgDev)msg);
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Watches the online state of the device; its notifications are forwarded as messages.
+        /// </summary>
+        protected override unsafe bool AttachRawMonitor()
+        {
+            rawMon = (Evvebex.BACnet.Bam.CMonBase*)monitor.RawMonSet->AttachDev(instNum, OnRawNotify);
+            return rawMon != null;
+        }
+
+        private unsafe void OnRawNotify(Evvebex.BACnet.Bam.CMonBase* rawMonBase, Evvebex.BACnet.Bam.CMonBase.ntfType_t rawNtfType)
+        {
+            monitor.ForwardMsg(new CMonMsgDev(this, rawMonBase, rawNtfType));
         }
 
         public uint InstNum { get { return instNum; } }
@@ -132,10 +165,12 @@ namespace Evvebex.BACnet.BamCli
 
     public partial class CMonProp : CMonBase
     {
+        public CMonProp(BACnetModel.IBacElement bacElement) : base(bacElement) { }
         public BACnetModel.CBacProp Prop { get { return (BACnetModel.CBacProp)this.bacElement; } }
     }
     public partial class CMonDev : CMonBase
     {
+        public CMonDev(BACnetModel.IBacElement bacElement) : base(bacElement) { }
         public BACnetModel.CBacDev Dev { get { return (BACnetModel.CBacDev)this.bacElement; } }
     }
 

@@ -15,7 +15,7 @@ namespace Evvebex.BACnet.BamCli
 
         public override bool Send()
         {
-            return false;
+            return Send(onCompletion);
         }
 
         public BACnetModel.CBacProp Property

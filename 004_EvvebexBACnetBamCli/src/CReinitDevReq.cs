@@ -5,12 +5,9 @@ namespace Evvebex.BACnet.BamCli
         private BACnetModel.CStringBacVal pwd;
         private E_STATE state;
 
-        /// <summary>
-        /// Always returns false, so no failure is recorded and no completion is reported.
-        /// </summary>
         public override bool Send()
         {
-            return false;
+            return Send(onCompletion);
         }
 
         public BACnetModel.CStringBacVal Password { get { return pwd; } set { pwd = value; } }

@@ -26,14 +26,14 @@ namespace Evvebex.BACnet.BamCli
 			{
 				VNetworkNum vn = default(VNetworkNum);
 				// The native value is narrowed to 16 bits to fit VNetworkNum.
-				vn.Value = (UInt16) bamCliNet.Native.CScanCfg_GetGlobalNetworkNum(rawScanCfg);
+				vn.Value = (UInt16) BamNative.CScanCfg_GetGlobalNetworkNum(rawScanCfg);
 				return vn;
 			}
 			set
 			{
 				// A rejected value leaves the native setting unchanged; the caller gets no error,
 				// only a debug trace.
-				if (false == bamCliNet.Native.CScanCfg_SetGlobalNetworkNum(rawScanCfg, value.Value))
+				if (false == BamNative.CScanCfg_SetGlobalNetworkNum(rawScanCfg, value.Value))
 				{
 					Debug.Print("Ignoring invalid network number.");
 				}
@@ -44,11 +44,11 @@ namespace Evvebex.BACnet.BamCli
 		{
 			get
 			{
-				return bamCliNet.Native.CScanCfg_GetWhoIsTimeoutMsec(rawScanCfg);
+				return BamNative.CScanCfg_GetWhoIsTimeoutMsec(rawScanCfg);
 			}
 			set
 			{
-				if (false == bamCliNet.Native.CScanCfg_SetWhoIsTimeoutMsec(rawScanCfg, value))
+				if (false == BamNative.CScanCfg_SetWhoIsTimeoutMsec(rawScanCfg, value))
 				{
 					Debug.Print("Ignoring invalid Who-Is timeout.");
 				}
@@ -78,22 +78,22 @@ namespace Evvebex.BACnet.BamCli
 
 		public unsafe void SetToPreset(E_PRESET preset)
 		{
-			bamCliNet.Native.CScanCfg_SetPreset(rawScanCfg, (bamCliNet.Native.CScanCfg_preset_e)preset);
+			BamNative.CScanCfg_SetPreset(rawScanCfg, (BamNative.CScanCfg_preset_e)preset);
 		}
 
 		public unsafe CScanCfg(E_PRESET preset)
 		{
-			rawScanCfg = bamCliNet.Native.CScanCfg_New((bamCliNet.Native.CScanCfg_preset_e)preset);
+			rawScanCfg = BamNative.CScanCfg_New((BamNative.CScanCfg_preset_e)preset);
 			// Options are reset to 0 after creation, whichever preset was chosen.
-			bamCliNet.Native.CScanCfg_SetOptions(rawScanCfg, 0u);
+			BamNative.CScanCfg_SetOptions(rawScanCfg, 0u);
 			// Incremental scanning defaults to on and is kept only in this managed field.
 			m_incrementalScan = true;
 		}
 
 		public unsafe CScanCfg()
 		{
-			rawScanCfg = bamCliNet.Native.CScanCfg_New((bamCliNet.Native.CScanCfg_preset_e)E_PRESET.DEFAULT);
-			bamCliNet.Native.CScanCfg_SetOptions(rawScanCfg, 0u);
+			rawScanCfg = BamNative.CScanCfg_New((BamNative.CScanCfg_preset_e)E_PRESET.DEFAULT);
+			BamNative.CScanCfg_SetOptions(rawScanCfg, 0u);
 			m_incrementalScan = true;
 		}
 
@@ -110,7 +110,7 @@ namespace Evvebex.BACnet.BamCli
 				// instead of deleting the native object twice.
 				if (rawScanCfg != null)
 				{
-					bamCliNet.Native.CScanCfg_Delete(rawScanCfg);
+					BamNative.CScanCfg_Delete(rawScanCfg);
 					rawScanCfg = null;
 				}
 			}

@@ -13,6 +13,45 @@ namespace Evvebex.BACnet.BamCli
         private ScanCompletion TellUserScanComplete;
         private CScanCfg scanCfg;
         public CScanCfg ScanCfg { get { return scanCfg; }}
+        unsafe private Evvebex.BACnet.Bam.Scan.CRequest* rawReq;
+
+        public CScanNetReq(CScanner scanner, CScanCfg scanCfg, ScanCompletion dg)
+            : base(scanner)
+        {
+            this.scanCfg = scanCfg;
+            TellUserScanComplete = dg;
+        }
+
+        /// <summary>
+        /// Starts the Who-Is and the validation of the devices found; progress and validation events
+        /// go to the scanner, the device list to the completion handler.
+        /// </summary>
+        public override unsafe E_STATUS Send()
+        {
+            lock (this)
+            {
+                if (rawReq != null) { return E_STATUS.BUSY; }
+                rawReq = scanner.net->ScanNet(scanner.BamCli.UnmanagedBam, scanCfg.rawScanCfg,
+                    ev => scanner.OnProgressEvent(this, ev), ev => scanner.OnValidationEvent(this, ev), OnRawCompletion);
+                return rawReq == null ? E_STATUS.UNKNOWN_ERROR : E_STATUS.OK;
+            }
+        }
+
+        public override unsafe E_STATUS Abort(AbortCompletion UserHandler)
+        {
+            lock (this)
+            {
+                if (rawReq == null) { return E_STATUS.UNKNOWN_ERROR; }
+                TellUserAbortComplete = UserHandler;
+                return rawReq->Abort(st => OnAbortCompletion(BamNative.ToStatus(st))) ? E_STATUS.OK : E_STATUS.ALREADY_ABORTING;
+            }
+        }
+
+        unsafe private void OnRawCompletion(CScanAble* scanned, uint rawStatus)
+        {
+            lock (this) { rawReq = null; }
+            OnScanCompletion((CNet*)scanned, BamNative.ToStatus(rawStatus));
+        }
 
         /// <summary>
         /// Called from the native layer when a network scan ends; the net pointer must stay valid

@@ -12,9 +12,10 @@ namespace Evvebex.BACnet.BamCli
         private int offset;
         private bool isUTC;
 
-        public override bool Send(CompletionHandler onCmpl)
+        public override unsafe bool Send(CompletionHandler onCmpl)
         {
-            return false;
+            if (dateTime == null) return false;
+            return Start(onCmpl, (bam, addr, done) => bam->TimeSynchronization(addr, (System.DateTime)dateTime, isUTC, done));
         }
 
         public bool UTC { get { return isUTC; } set { isUTC = value; } }

@@ -31,6 +31,17 @@ namespace Evvebex.BACnet.BamCli
         VInstNum currLow;
         VInstNum currHigh;
 
+        unsafe internal CEventProgress(Evvebex.BACnet.Bam.Scan.CEventProgress* ev)
+            : base(Evvebex.BACnet.Bam.Scan.CEvent.Convert((Evvebex.BACnet.Bam.Scan.CEvent*)ev))
+        {
+            numTotalDevsFound = ev->numTotalDevsFound;
+            numDevsInSubRg = ev->numDevsInSubRg;
+            low = new VInstNum(&ev->low);
+            high = new VInstNum(&ev->high);
+            currLow = new VInstNum(&ev->currLow);
+            currHigh = new VInstNum(&ev->currHigh);
+        }
+
         public uint NumTotalDevsFound { get { return numTotalDevsFound; } }
         public uint NumDevsInSubRg { get { return numDevsInSubRg; } }
         /// <summary>

@@ -17,6 +17,16 @@ namespace Evvebex.BACnet.BamCli
     /// </summary>
     public class COrderedPair<T> : CPair<T> where T : IComparable
     {
+        public COrderedPair(T first, T second)
+            : base(first, second)
+        {
+            if (first.CompareTo(second) > 0)
+            {
+                this.first = second;
+                this.second = first;
+            }
+        }
+
         override public T First
         {
             get

@@ -5,6 +5,9 @@ using System.Runtime.InteropServices;
 using BACnetModel;
 using Evvebex.BACnet.Bam;
 using Evvebex.BACnet.Bam.BRCli;
+using NativeMethods = Evvebex.BACnet.BamCli.BamNative;
+using CRawOArchive = Evvebex.BACnet.Bam.COArchive;
+using CRawIArchive = Evvebex.BACnet.Bam.CIArchive;
 
 namespace Evvebex.BACnet.BamCli
 {
@@ -869,6 +872,28 @@ namespace Evvebex.BACnet.BamCli
 			result = a_failure;
 		}
 
+		public unsafe CProgress(Evvebex.BACnet.Bam.CProgress* raw)
+			: this()
+		{
+			type = (E_TYPE)raw->type;
+			if (raw->refValid != 0)
+			{
+				Reference = new VDevObjPropRef(new VInstNum(raw->propRef.devInst), new VObjectId(&raw->propRef.objId), (E_PROPS)raw->propRef.propId, new VIndex(raw->propRef.index));
+			}
+			if (raw->currValid != 0)
+			{
+				CurrSize = raw->curr;
+			}
+			if (raw->totalValid != 0)
+			{
+				TotalSize = raw->total;
+			}
+			if (type == E_TYPE.COMPLETION)
+			{
+				result = NativeMethods.ToFailure(&raw->result);
+			}
+		}
+
 		public CProgress()
 		{
 			refValid = false;
@@ -1025,7 +1050,7 @@ namespace Evvebex.BACnet.BamCli
 					num = 0u
 				}
 			};
-			m_accessMethod = CFileAccessMethBacVal.E_FILE_ACCESS_METHOD.STREAM;
+			m_accessMethod = CFileAccessMethBacVal.E_FILE_ACCESS_METHOD.FILE_ACCESS_STREAM;
 			m_fileSize = 0u;
 			m_recordCount = 0u;
 			m_objName = null;

@@ -1,0 +1,85 @@
+using System;
+using System.Collections;
+using BACnetModel;
+
+namespace Evvebex.BACnet.BamCli
+{
+    public partial class CMonitor
+    {
+        /// <summary>
+        /// Removes all monitors and frees the native monitor set.
+        /// </summary>
+        protected virtual unsafe void Dispose(bool b) {
+            if (rawMonSet == null) { return; }
+            if (b) { Clear(); }
+            rawMonSet->Destruct();
+            BamNative.delete(rawMonSet);
+            rawMonSet = null;
+        }
+
+        private void SetActivity(Hashtable hubTbl, bool isActive) {
+            foreach (CMonHub hub in hubTbl.Values) {
+                hub.SetActivity(isActive);
+            }
+        }
+    }
+
+    public abstract partial class CMonHub
+    {
+        /// <summary>
+        /// Activate or deactivate one monitor. The raw monitor is attached with the first active
+        /// monitor and detached with the last; a monitor started later gets the cached state at once.
+        /// </summary>
+        public unsafe bool SetActivity(CMonBase mon, bool isActive) {
+            if (mon.IsActive == isActive) { return true; }
+            mon.IsActive = isActive;
+            if (isActive) {
+                activeCnt++;
+                if (rawMon == null) {
+                    if (!AttachRawMonitor()) {
+                        activeCnt--;
+                        mon.IsActive = false;
+                        return false;
+                    }
+                }
+                else if (type != CMonMsg.E_TYPE.INVALID) {
+                    monitor.ForwardMsg(NewMessage(mon.Element));
+                }
+            }
+            else {
+                activeCnt--;
+                if (activeCnt == 0 && rawMon != null) { DetachRawMonitor(); }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Set the state of the hub and tell its active monitors.
+        /// </summary>
+        internal void Mark(CMonMsg.E_STATE state) {
+            prevState = currState;
+            currState = state;
+            type = CMonMsg.E_TYPE.STATUS;
+            foreach (CMonBase mon in monLst) {
+                if (mon.IsActive) { monitor.ForwardMsg(NewMessage(mon.Element)); }
+            }
+        }
+
+        protected unsafe void DetachRawMonitor() {
+            Evvebex.BACnet.Bam.CMonBase* raw = rawMon;
+            rawMon = null;
+            if (raw != null && monitor.RawMonSet != null) {
+                monitor.RawMonSet->Detach(raw);
+            }
+        }
+
+        private void DestroyHub() {
+            RemoveAll();
+            DetachRawMonitor();
+        }
+
+        private void FinalizeHub() {
+            DetachRawMonitor();
+        }
+    }
+}
