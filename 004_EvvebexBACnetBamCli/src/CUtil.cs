@@ -17,12 +17,12 @@ namespace Evvebex.BACnet.BamCli
 
             if (cont != null)
             {
-                if (cont->pValue != null)
+                if (((sbyte*)cont->pValue) != null)
                 {
-                    sbyte* pos = cont->pValue;
+                    sbyte* pos = ((sbyte*)cont->pValue);
                     Encoding enc;
 
-                    switch (cont->type)
+                    switch ((int)cont->type)
                     {
                         case 13:
                             enc = Encoding.ASCII;
@@ -32,13 +32,13 @@ namespace Evvebex.BACnet.BamCli
                             {
                                 pos++;
                             }
-                            len = (uint)(pos - cont->pValue);
+                            len = (uint)(pos - ((sbyte*)cont->pValue));
                             break;
 
                         case 14:
                             // For this type the value points to a structure whose own charset
                             // field picks the code page.
-                            tagBACSTAC_DBCS_STRING* dbcs = (tagBACSTAC_DBCS_STRING*)cont->pValue;
+                            tagBACSTAC_DBCS_STRING* dbcs = (tagBACSTAC_DBCS_STRING*)((sbyte*)cont->pValue);
                             // Throws if the charset number is not a code page known to .NET.
                             enc = Encoding.GetEncoding((int)dbcs->charset);
                             pos = dbcs->str;
@@ -51,21 +51,21 @@ namespace Evvebex.BACnet.BamCli
 
                         case 15:
                             enc = Encoding.GetEncoding("EUC-JP");
-                            pos = cont->pValue;
+                            pos = ((sbyte*)cont->pValue);
                             while (*pos != '\0')
                             {
                                 pos++;
                             }
-                            len = (uint)(pos - cont->pValue);
+                            len = (uint)(pos - ((sbyte*)cont->pValue));
                             break;
 
                         case 16:
                             enc = Encoding.UTF32;
-                            pos = cont->pValue;
+                            pos = ((sbyte*)cont->pValue);
                             // Wide encodings may contain zero bytes inside characters, so the
                             // length is found in whole units within the reported buffer size
                             // rather than by scanning for a single zero byte.
-                            uint bufferSize = cont->size;
+                            uint bufferSize = cont->length;
                             if (4 <= bufferSize)
                             {
                                 // Stops at the first all-zero 4-byte unit; with size 12 and a
@@ -83,8 +83,8 @@ namespace Evvebex.BACnet.BamCli
 
                         case 17:
                             enc = Encoding.Unicode;
-                            pos = cont->pValue;
-                            bufferSize = cont->size;
+                            pos = ((sbyte*)cont->pValue);
+                            bufferSize = cont->length;
                             uint i;
                             if (2 <= bufferSize)
                             {
@@ -103,19 +103,19 @@ namespace Evvebex.BACnet.BamCli
 
                         case 21:
                             enc = Encoding.GetEncoding("iso-8859-1");
-                            pos = cont->pValue;
+                            pos = ((sbyte*)cont->pValue);
                             while ((*pos) != '\0')
                             {
                                 pos++;
                             }
-                            len = (uint)(pos - cont->pValue);
+                            len = (uint)(pos - ((sbyte*)cont->pValue));
                             break;
 
                         default:
                             return null;
                     }
                     // len is a byte count, not a character count.
-                    return new String(cont->pValue, 0, (int)len, enc);
+                    return new String(((sbyte*)cont->pValue), 0, (int)len, enc);
                 }
             }
 

@@ -109,8 +109,8 @@ public class CErrorType : IFailure
 
 	public unsafe CErrorType (tagBACSTAC_ERROR* err)
 	{
-		this.errClass = (CErrorType.E_ERROR_CLASS)err->errClass;
-		this.errCode  = (CErrorType.E_ERROR_CODE)err->errCode;
+		this.errClass = (CErrorType.E_ERROR_CLASS)err->errorClass;
+		this.errCode  = (CErrorType.E_ERROR_CODE)err->errorCode;
 	}
 	public unsafe CErrorType (Evvebex.BACnet.Bam.CResultErr* a_rawError)
 	{
@@ -224,7 +224,7 @@ public class CRejectReason : IFailure
 	/// </summary>
 	public unsafe CRejectReason (tagBACSTAC_ERROR* a_err)
 	{
-		this.reason = (CRejectReason.E_REASON)a_err->errClass;
+		this.reason = (CRejectReason.E_REASON)a_err->errorClass;
 	}
 	public unsafe CRejectReason (Evvebex.BACnet.Bam.CRejectErr* rawError)
 	{
@@ -306,7 +306,7 @@ public class CAbortReason : IFailure
 	public unsafe CAbortReason (tagBACSTAC_ERROR* err)
 	{
 		this.reason =
-			(CAbortReason.E_REASON)err->errClass;
+			(CAbortReason.E_REASON)err->errorClass;
 	}
 	public unsafe CAbortReason (Evvebex.BACnet.Bam.CAbortErr* a_rawError)
 	{
