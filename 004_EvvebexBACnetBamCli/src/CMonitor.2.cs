@@ -60,6 +60,8 @@ namespace Evvebex.BACnet.BamCli
             prevState = currState;
             currState = state;
             type = CMonMsg.E_TYPE.STATUS;
+            CMonHubDev hubDev = this as CMonHubDev;
+            if (hubDev != null) { hubDev.MarkInfo(state == CMonMsg.E_STATE.MON_ONLINE); }
             foreach (CMonBase mon in monLst) {
                 if (mon.IsActive) { monitor.ForwardMsg(NewMessage(mon.Element)); }
             }

@@ -157,6 +157,16 @@ namespace Evvebex.BACnet.BamCli
             monitor.ForwardMsg(new CMonMsgDev(this, rawMonBase, rawNtfType));
         }
 
+        /// <summary>
+        /// The cached device info takes the online state a caller marked.
+        /// </summary>
+        internal void MarkInfo(bool isOnline)
+        {
+            if (devInfo == null) { return; }
+            devInfo = new BACnetModel.CDevInfo(devInfo);
+            devInfo.IsOnline = isOnline;
+        }
+
         public uint InstNum { get { return instNum; } }
         public BACnetModel.CDevInfo DevInfoCache { get { return devInfo; } }
     }

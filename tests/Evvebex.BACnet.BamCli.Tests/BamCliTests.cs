@@ -104,10 +104,10 @@ namespace Evvebex.BACnet.BamCli.Tests
             plant.Add(temp);
             CBacProp pv = new CBacProp(E_PROPS.PROP_PRESENT_VALUE);
             temp.Add(pv);
-            var values = new List<double>(); var states = new List<CMonMsg.E_STATE>();
+            var values = new List<double>(); var states = new List<CMonMsg.E_STATE>(); var infoOnline = new List<bool>();
             CMonitor mon = null;
             mon = new CMonitor(bam, m => mon.ProcessMsgs(m),
-                (d, m) => { if (m.Type == CMonMsg.E_TYPE.STATUS) states.Add(m.CurrState); },
+                (d, m) => { if (m.Type == CMonMsg.E_TYPE.STATUS) { states.Add(m.CurrState); infoOnline.Add(m.DevInfo.IsOnline); } },
                 (p, m) => { if (m.Type == CMonMsg.E_TYPE.VALUE) values.Add(((CRealBacVal)m.Value).Get()); });
             Assert.True(mon.Add(pv, false));
             Assert.True(mon.Add(plant));
@@ -115,10 +115,12 @@ namespace Evvebex.BACnet.BamCli.Tests
             Assert.True(mon.IsMonitored(pv));
             dev1.SetValue(dev1.Find((uint)E_OBJS.ANALOG_VALUE, 1), (uint)E_PROPS.PROP_PRESENT_VALUE, new CRealBacVal(30.0).WrappedPropContents);
             dev1.Online = false;
+            mon.MarkOnline(plant); // told by the caller, e.g. after a reinitialize
             mon.Stop();
             dev1.Online = true; // not seen while stopped
             Assert.Equal(new[] { 21.5, 30.0 }, values.ToArray());
-            Assert.Equal(new[] { CMonMsg.E_STATE.MON_ONLINE, CMonMsg.E_STATE.MON_OFFLINE }, states.ToArray());
+            Assert.Equal(new[] { CMonMsg.E_STATE.MON_ONLINE, CMonMsg.E_STATE.MON_OFFLINE, CMonMsg.E_STATE.MON_ONLINE }, states.ToArray());
+            Assert.Equal(new[] { true, false, true }, infoOnline.ToArray());
             mon.Clear();
             Assert.False(mon.HasMonitor(pv));
             Assert.Equal(0, mon.NumActiveMonitors);
