@@ -232,6 +232,7 @@ namespace BACnetModel
         PROP_VALUE_CHANGE_TIME = 192,
         PROP_LOGGING_TYPE = 197,
         PROP_TRIGGER = 205,
+        PROP_MESSAGE_TEXT = 513,
         FIRST_PROPRIETARY = 512,
         MAX_ID = 4194303
     }

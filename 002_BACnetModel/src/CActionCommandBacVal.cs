@@ -44,35 +44,35 @@ namespace BACnetModel
             base.Init();
 			
 			// DeviceID and ObjectID share one type; only the slot number tells them apart.
-			this.AddChildVal(new CObjIdentifierBacVal(), CActionCommandBacVal.iDeviceID);
-			this.AddChildVal(new CObjIdentifierBacVal(), CActionCommandBacVal.iObjectID);
+			this.AddChildVal(new CObjIdentifierBacVal(), (uint)CActionCommandBacVal.iDeviceID);
+			this.AddChildVal(new CObjIdentifierBacVal(), (uint)CActionCommandBacVal.iObjectID);
 			
-			this.AddChildVal(new CPropIdentifierBacVal(), CActionCommandBacVal.iPropertyID);
-			this.AddChildVal(new CUnsignedBacVal(), CActionCommandBacVal.iArrayIndex);
-			this.AddChildVal(new CPrimitiveBacVal(), CActionCommandBacVal.iValue);
-			this.AddChildVal(new CUnsignedBacVal(), CActionCommandBacVal.iPriority);
-			this.AddChildVal(new CUnsignedBacVal(), CActionCommandBacVal.iPostDelay);
-			this.AddChildVal(new CBoolBacVal(), CActionCommandBacVal.iQuitOnFailure);
-			this.AddChildVal(new CBoolBacVal(), CActionCommandBacVal.iWriteSuccess);
+			this.AddChildVal(new CPropIdentifierBacVal(), (uint)CActionCommandBacVal.iPropertyID);
+			this.AddChildVal(new CUnsignedBacVal(), (uint)CActionCommandBacVal.iArrayIndex);
+			this.AddChildVal(new CPrimitiveBacVal(), (uint)CActionCommandBacVal.iValue);
+			this.AddChildVal(new CUnsignedBacVal(), (uint)CActionCommandBacVal.iPriority);
+			this.AddChildVal(new CUnsignedBacVal(), (uint)CActionCommandBacVal.iPostDelay);
+			this.AddChildVal(new CBoolBacVal(), (uint)CActionCommandBacVal.iQuitOnFailure);
+			this.AddChildVal(new CBoolBacVal(), (uint)CActionCommandBacVal.iWriteSuccess);
 			
 			(((CObjIdentifierBacVal)this[CActionCommandBacVal.iDeviceID])[0] as CEnumeratedBacVal).Set((object)E_OBJS.DEVICE);
 			          
-			((CObjIdentifierBacVal)this[CActionCommandBacVal.iDeviceID]).isOptional = true;
+			((CObjIdentifierBacVal)this[CActionCommandBacVal.iDeviceID]).IsOptional = true;
 			// make DeviceIdentifier invalid to make it optional
 			((CObjIdentifierBacVal)this[CActionCommandBacVal.iDeviceID]).MarkInvalid();
 			
 			// make ArrayIndex and PostDelay invalid to make them optional
 			((CUnsignedBacVal)this[CActionCommandBacVal.iArrayIndex]).MarkInvalid();
-			((CUnsignedBacVal)this[CActionCommandBacVal.iArrayIndex]).isOptional = true;
+			((CUnsignedBacVal)this[CActionCommandBacVal.iArrayIndex]).IsOptional = true;
 			
 			((CUnsignedBacVal)this[CActionCommandBacVal.iPostDelay]).MarkInvalid();
-			((CUnsignedBacVal)this[CActionCommandBacVal.iPostDelay]).isOptional = true;
+			((CUnsignedBacVal)this[CActionCommandBacVal.iPostDelay]).IsOptional = true;
 			
-			((CUnsignedBacVal)this[CActionCommandBacVal.iPriority]).isOptional = true;
+			((CUnsignedBacVal)this[CActionCommandBacVal.iPriority]).IsOptional = true;
 			((CUnsignedBacVal)this[CActionCommandBacVal.iPriority]).Set(1u);
 			((CUnsignedBacVal)this[CActionCommandBacVal.iPriority]).MarkInvalid();
 			
-			((CBoolBacVal)this[CActionCommandBacVal.iWriteSuccess]).isConfigurable = false;
+			((CBoolBacVal)this[CActionCommandBacVal.iWriteSuccess]).IsConfigurable = false;
 		}
 		
 		/// <summary>
@@ -101,7 +101,7 @@ namespace BACnetModel
 						// through FreePropContents; the caller gets null and owns nothing.
 						if (!this.WriteToLocation((void*)pBacActionCommand))
 						{
-							this.FreePropContents(pContents);
+							CBacVal.FreePropContents(pContents);
 							return null;
 						}
 						return pContents;

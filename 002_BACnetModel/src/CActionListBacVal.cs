@@ -23,7 +23,7 @@ namespace BACnetModel
 			
 			// The collection only takes CActionCommandBacVal elements; a new list is valid and
 			// empty.
-			AddChildVal(new CCollectionBacVal(typeof(CActionCommandBacVal), false), CActionListBacVal.iAction);
+			AddChildVal(new CCollectionBacVal(typeof(CActionCommandBacVal), false), (uint)CActionListBacVal.iAction);
 			IsValid = true;
 		}
 		

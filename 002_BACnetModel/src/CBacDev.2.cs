@@ -112,7 +112,7 @@ namespace BACnetModel {
         public void FinishObjects() {
             log.Warn("[CBacDev.cpp] CGenericBacDev::FinishObjects( ");
             foreach (CGenericBacObj bo in m_bacobjs) {
-                bo.FinishObject();
+                bo.Finish();
             }
         }
 

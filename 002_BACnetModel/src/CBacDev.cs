@@ -32,8 +32,8 @@ namespace BACnetModel
         protected bool m_modlock;
         protected CBacDev.E_MODIFICATION m_modified;
         protected uint m_objmodcount;
-        protected CDevInfo m_devInfo;
-        protected CDevSpace m_devSpace;
+        protected internal CDevInfo m_devInfo;
+        protected internal CDevSpace m_devSpace;
         protected int m_activescans;
         protected uint m_DeviceOverrrideID;
         protected uint m_BBMDID;
@@ -299,7 +299,7 @@ log.Warn("[CBacDev.cpp] CBacDev::FireChangeEvent(E_MODIFICATION reason");
 				CBacProp prop = this.get_ObjectById(E_OBJS.DEVICE)[E_PROPS.PROP_VENDOR_IDENTIFIER];
 
 				// A missing vendor property gives null, not 0.
-				return prop == null ? null : prop.Value;
+				return prop == null ? null : (CUnsignedBacVal)prop.Value;
             }
             internal set
             {

@@ -12,6 +12,26 @@ namespace BACnetModel
 
         private unsafe void* dflt_buffer;
 
+        /// <summary>
+        /// Loads the definitions of every object type the BACnet stack defines.
+        /// </summary>
+        public unsafe CBacInfo()
+        {
+            m_infoObjs = new Dictionary<E_OBJS, CBacInfoObj>();
+            foreach (int type in NwabacModule.bacdef_get_obj_types())
+            {
+                m_infoObjs[(E_OBJS)type] = new CBacInfoObj(NwabacModule.bacdef_get_obj((BACSTAC_OBJECT_TYPE)type));
+            }
+        }
+
+        /// <summary>
+        /// The object types with definitions.
+        /// </summary>
+        public List<E_OBJS> SupportedObjects()
+        {
+            return new List<E_OBJS>(m_infoObjs.Keys);
+        }
+
         private unsafe void FreeDefaultBuffer()
         {
             Module1.free(dflt_buffer);

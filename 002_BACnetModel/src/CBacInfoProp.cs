@@ -369,6 +369,41 @@ namespace BACnetModel
         }
 
         /// <summary>
+        /// A new copy of the default value the definitions give the property, or null. For an
+        /// instance number other than uint.MaxValue, the notification class of a notification
+        /// class object is that number.
+        /// </summary>
+        protected static unsafe tagBACSTAC_PROPERTY_CONTENTS* GetDefaultValue(bacdef_prop_s* prop, CBacInfoObj obj, uint instNr)
+        {
+            tagBACSTAC_PROPERTY_CONTENTS* contents = Module1.bacdef_get_dflt(prop);
+            if (contents != null && contents->content != null && instNr != uint.MaxValue && obj != null
+                && obj.ObjType == E_OBJS.NOTIFICATION_CLASS && (E_PROPS)prop->id == E_PROPS.PROP_NOTIFICATION_CLASS)
+            {
+                *(uint*)contents->content = instNr;
+            }
+            return contents;
+        }
+
+        /// <summary>
+        /// The definition of this property in the BACnet definitions.
+        /// </summary>
+        protected unsafe bacdef_prop_s* RevertToBacdef()
+        {
+            bacdef_obj_s* obj = NwabacModule.bacdef_get_obj((BACSTAC_OBJECT_TYPE)m_objReference.ObjType);
+            if (obj != null)
+            {
+                for (uint i = 0; i < obj->propCnt; i++)
+                {
+                    if ((E_PROPS)obj->props[i].propId == m_propertyID)
+                    {
+                        return &obj->props[i].def;
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
         /// True for the object name on any object, and for the notification class property on
         /// notification class objects. For other IDs, m_objReference must be non-null.
         /// </summary>

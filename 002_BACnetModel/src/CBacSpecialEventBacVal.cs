@@ -47,7 +47,7 @@ namespace BACnetModel
                 {
                     if (value != null)
                     {
-                        contents->dataType = (int)bacType;
+                        contents->dataType = bacType;
                         contents->bacnetValue = value;
                         contents->bacnetValueSize = sizeof(tagBACSTAC_SPECIAL_EVENT);
                         // A special event is one cell; the value block owns the time-value array

@@ -353,8 +353,8 @@ namespace BACnetModel
                     // non-zero that block is deleted first, then the struct itself, so a type
                     // whose data has nested allocations needs its own case above or it is only
                     // freed one level deep.
-                    if (*(uint*)((byte*)cont + 4) != 0) // if deriv. pointer is set, try to free mem
-                        NativeHeap.delete(*(uint*)((byte*)cont + 4));
+                    if (cont->content != null) // if deriv. pointer is set, try to free mem
+                        NativeHeap.delete(cont->content);
                     NativeHeap.delete(cont);
                     return (true);
             }
@@ -1057,6 +1057,76 @@ namespace BACnetModel
 
         #endregion
         #region BACnet protocol things
+        #endregion
+
+        #region change events and types
+
+        protected void raise_ValueChanged(object sender, ValueChgEventArgs args)
+        {
+            EventHandler<ValueChgEventArgs> handler = ValueChanged;
+            if (handler != null)
+            {
+                handler(sender, args);
+            }
+        }
+
+        /// <summary>
+        /// Tells the listeners of this value and hands the change up: to the value this one is a
+        /// part of, or to the property holding it.
+        /// </summary>
+        public void FireChangeEvent(ValueChgEventArgs args)
+        {
+            if (IsUpdateDisabled)
+            {
+                return;
+            }
+            raise_ValueChanged(this, args);
+            IBacElement parent = Parent;
+            if (parent is CBacVal)
+            {
+                ((CBacVal)parent).RelayChangeEvent(this, args);
+            }
+            else if (parent is CBacProp)
+            {
+                ((CBacProp)parent).OnValueChanged(this, args);
+            }
+        }
+
+        /// <summary>The data type of the values of a kind of BACnet property.</summary>
+        public static BACSTAC_DATA_TYPE GetBacType(EBacStac type)
+        {
+            return (BACSTAC_DATA_TYPE)(int)type;
+        }
+
+        /// <summary>
+        /// Sets the value from native contents, typed by the object and property it belongs to:
+        /// a collection takes one element per entry of the contents array.
+        /// </summary>
+        internal virtual unsafe void SetPropContWithType(tagBACSTAC_PROPERTY_CONTENTS* cont, E_OBJS objType, E_PROPS propId)
+        {
+            if (cont == null)
+            {
+                return;
+            }
+            if (this is CCollectionBacVal)
+            {
+                CCollectionBacVal coll = (CCollectionBacVal)this;
+                tagBACSTAC_PROPERTY_CONTENTS* items = (tagBACSTAC_PROPERTY_CONTENTS*)cont->content;
+                for (uint i = 0; items != null && i < cont->elements; i++)
+                {
+                    CBacVal item = CBacValFactory.CreateBacVal(&items[i]);
+                    if (item != null)
+                    {
+                        coll.Add(item);
+                    }
+                }
+            }
+            else
+            {
+                PropContents = cont;
+            }
+        }
+
         #endregion
     }
 }

@@ -456,15 +456,15 @@ namespace BACnetModel{
         if (value != null)
         {
           tagBACSTAC_EP_BUFR_PARAM* param;
-          UInt32 paramAddress = (UInt32) *(int*) ((byte*) value + 4);
-          if (paramAddress != 0U && *(int*) value == (int) this.bacType)
+          void* paramAddress = value->content;
+          if (paramAddress != null && *(int*) value == (int) this.bacType)
           {
             param = (tagBACSTAC_EP_BUFR_PARAM*) paramAddress;
             // Validity is cleared while the children are overwritten and set again only after both
             // reads complete.
             this.isValid = false;
-            ((CUnsignedBacVal) this[0]).Set((UInt32) *(int*) param);
-            ((CUnsignedBacVal) this[1]).Set((UInt32) *(int*) ((byte*) param + 4));
+            ((CUnsignedBacVal) this[0]).Set((UInt32)(*(int*)param));
+            ((CUnsignedBacVal) this[1]).Set((UInt32)(*(int*)((byte*) param + 4)));
             this.isValid = true;
           }
         }
@@ -724,16 +724,16 @@ namespace BACnetModel{
         if (value != null)
         {
           tagBACSTAC_EP_URANGE_PARAM* param;
-          UInt32 paramAddress = (UInt32) *(int*) ((byte*) value + 4);
-          if (paramAddress != 0U && *(int*) value == (int) this.bacType)
+          void* paramAddress = value->content;
+          if (paramAddress != null && *(int*) value == (int) this.bacType)
           {
             param = (tagBACSTAC_EP_URANGE_PARAM*) paramAddress;
             // Not valid while the three fields are being replaced. It becomes valid only once all
             // three have been read.
             this.isValid = false;
-            ((CUnsignedBacVal) this[0]).Set((UInt32) *(int*) param);
-            ((CUnsignedBacVal) this[1]).Set((UInt32) *(int*) ((byte*) param + 4));
-            ((CUnsignedBacVal) this[2]).Set((UInt32) *(int*) ((byte*) param + 8));
+            ((CUnsignedBacVal) this[0]).Set((UInt32)(*(int*)param));
+            ((CUnsignedBacVal) this[1]).Set((UInt32)(*(int*)((byte*) param + 4)));
+            ((CUnsignedBacVal) this[2]).Set((UInt32)(*(int*)((byte*) param + 8)));
             this.isValid = true;
           }
         }

@@ -49,7 +49,7 @@ namespace BACnetModel
 		/// <summary>
 		/// Hides the base DataType so that lookups through this class report the binary type.
 		/// </summary>
-		public static new E_DATATYPES DataType = E_DATATYPES.E_BINARY_PV;
+		public static new E_DATATYPES DataType = E_DATATYPES.DATATYPE_ENUMERATED;
 
 		public override string ExportToCSV()
         {

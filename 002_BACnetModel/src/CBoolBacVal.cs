@@ -33,13 +33,13 @@ namespace BACnetModel
 		}
 
 		public unsafe CBoolBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-			: base((BACSTAC_DATA_TYPE)1, customValueCompareAllowed: false, subjectToChange: true)
+			: base((BACSTAC_DATA_TYPE)1, false, true)
 		{
 			value = contents != null && contents->content != null && *(int*)contents->content != 0;
 		}
 
 		public CBoolBacVal(bool val)
-			: base((BACSTAC_DATA_TYPE)1, customValueCompareAllowed: true, subjectToChange: true)
+			: base((BACSTAC_DATA_TYPE)1, true, true)
 		{
 			value = val;
 		}

@@ -25,16 +25,16 @@ namespace BACnetModel
             get
             {
                 log.Warn("[CBacVal1.cpp] CCalendarEntryBacVal::PropContents::get( ");
-                tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)this.@new(16).ToPointer();
+                tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16);
                 // The entry block is 20 bytes: a 4-byte selector tag followed by up to 16 bytes
                 // for the largest variant, the date range.
-                tagBACSTAC_CALENDAR_ENTRY* calendarEntryPtr = (tagBACSTAC_CALENDAR_ENTRY*)this.@new(20).ToPointer();
+                tagBACSTAC_CALENDAR_ENTRY* calendarEntryPtr = (tagBACSTAC_CALENDAR_ENTRY*)Module1.@new(20);
                 if (contents != null && calendarEntryPtr != null)
                 {
                     if (!this.WriteToLocation((void*)calendarEntryPtr))
                     {
-                        this.delete((void*)calendarEntryPtr);
-                        this.delete((void*)contents);
+                        Module1.delete((void*)calendarEntryPtr);
+                        Module1.delete((void*)contents);
                         return null;
                     }
                     *(int*)contents = (int)this.bacType;

@@ -108,7 +108,7 @@ namespace BACnetModel
                     baC->lVDType = (int)base.bacType;
                     // The header owns the UTF-8 buffer, and lLength includes its terminating zero.
                     // lFreeProp marks the block as one to be freed later.
-                    baC->baData = (int)lpMultiByteStr;
+                    baC->baData = lpMultiByteStr;
                     baC->lLength = iLength;
                     baC->lFreeProp = true;
                     return baC;
@@ -166,12 +166,12 @@ namespace BACnetModel
                 if ( (baDataType == (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CHAR_STRING)
                         || (baDataType == 7) )
                 {
-                    int bData = cont->baData;
+                    void* bData = cont->baData;
                     // When baData is zero, nothing is freed but true is still returned, so the
                     // header block is left allocated.
-                    if ( bData != 0 )
+                    if ( bData != null )
                     {
-                        Module1.delete((void *)bData);
+                        Module1.delete(bData);
 
                         Module1.delete(cont);
                     }

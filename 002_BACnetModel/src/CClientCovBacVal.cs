@@ -40,11 +40,11 @@ namespace BACnetModel
                 // Both blocks are allocated before either is checked. Whichever one succeeded is
                 // freed on every failure path, so the getter returns either a complete structure
                 // or null.
-                tagBACSTAC_PROPERTY_CONTENTS* tmp = (tagBACSTAC_PROPERTY_CONTENTS*)new_nothrow(16);
+                tagBACSTAC_PROPERTY_CONTENTS* tmp = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16);
 
                 // Eight bytes are allocated for the client COV structure. The dataLen set below
                 // repeats this size and must change with it.
-                tagBACSTAC_CLIENT_COV* cov = (tagBACSTAC_CLIENT_COV*)new_nothrow(8);
+                tagBACSTAC_CLIENT_COV* cov = (tagBACSTAC_CLIENT_COV*)Module1.@new(8);
 
                 if (tmp != null)
                 {
@@ -52,8 +52,8 @@ namespace BACnetModel
                     {
                         if (!WriteToLocation(cov))
                         {
-                            delete(cov);
-                            delete(tmp);
+                            Module1.delete(cov);
+                            Module1.delete(tmp);
                             return (null);
                         }
                         tmp->type = (int)bacType;
@@ -62,10 +62,10 @@ namespace BACnetModel
                         tmp->contentsCount = 1;
                         return tmp;
                     }
-                    delete(tmp);
+                    Module1.delete(tmp);
                 }
                 else if (cov != null)
-                    delete(cov);
+                    Module1.delete(cov);
                 return null;
             }
             internal set

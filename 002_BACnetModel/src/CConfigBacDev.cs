@@ -729,7 +729,7 @@ namespace BACnetModel
                 // assigned, because assigning through the setters above fires change events.
                 m_modlock = configDev.ModificationLocked;
 
-                bool Modified = configDev.m_modified;
+                CBacDev.E_MODIFICATION Modified = configDev.m_modified;
                 this.m_modified = Modified;
 
                 this.m_objmodcount = configDev.m_objmodcount;

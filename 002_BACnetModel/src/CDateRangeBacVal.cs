@@ -21,14 +21,14 @@ namespace BACnetModel
                 // Builds a new 16-byte contents block and a 16-byte range block; on a write
                 // failure both are released and null is returned, otherwise the caller receives
                 // both blocks.
-                tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)this.@new(16).ToPointer();
-                tagBACSTAC_DATE_RANGE* ptr2 = (tagBACSTAC_DATE_RANGE*)this.@new(16).ToPointer();
+                tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16);
+                tagBACSTAC_DATE_RANGE* ptr2 = (tagBACSTAC_DATE_RANGE*)Module1.@new(16);
                 if (contents != null && ptr2 != null)
                 {
                     if (!this.WriteToLocation((void*)ptr2))
                     {
-                        this.delete((void*)ptr2);
-                        this.delete((void*)contents);
+                        Module1.delete((void*)ptr2);
+                        Module1.delete((void*)contents);
                         return null;
                     }
                     *(int*)contents = (int)this.bacType;

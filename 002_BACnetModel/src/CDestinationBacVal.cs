@@ -66,8 +66,8 @@ namespace BACnetModel
                 // The 16-byte header and 52-byte destination block are allocated separately;
                 // whichever succeeded is released if the other allocation or the write fails, so a
                 // null return never leaves native memory behind.
-                BACSTAC_PROPERTY_CONTENTS * propCont = (BACSTAC_PROPERTY_CONTENTS*)BACnetModel.CHeap.new_(16);
-	            BACSTAC_DESTINATION* dest  = (BACSTAC_DESTINATION*)BACnetModel.CHeap.new_(52);
+                BACSTAC_PROPERTY_CONTENTS * propCont = (BACSTAC_PROPERTY_CONTENTS*)CHeap.new_(16);
+	            BACSTAC_DESTINATION* dest  = (BACSTAC_DESTINATION*)CHeap.new_(52);
 
                 if(propCont != null)
                 {
@@ -75,15 +75,13 @@ namespace BACnetModel
 					{
 						if(!WriteToLocation((void*)dest)) 
 						{
-						    BACnetModel.CHeap.delete((void*)dest);
-						    BACnetModel.CHeap.delete(propCont);
+						    CHeap.delete((void*)dest);
+						    CHeap.delete(propCont);
 						    return (null);
 						}
 
-						propCont->tag = (int)bacType;
-						// The native address is stored in an int field, so this assumes a 32-bit
-						// process where a pointer fits in 32 bits.
-						propCont->valueLocation = (int)dest;
+						propCont->tag = bacType;
+						propCont->valueLocation = dest;
 						// Must match BacStacSize and the second allocation; the length covers the
 						// whole destination block, with elementSize 1 meaning it is counted in
 						// bytes.
@@ -92,10 +90,10 @@ namespace BACnetModel
 						
 						return (propCont);
 					}
-                    BACnetModel.CHeap.delete((void*)propCont);
+                    CHeap.delete((void*)propCont);
                 }
                 else if(dest != null)
-                    BACnetModel.CHeap.delete((void*)dest);
+                    CHeap.delete((void*)dest);
 
                 return (null);
             }

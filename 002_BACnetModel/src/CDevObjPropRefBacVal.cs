@@ -97,11 +97,11 @@ namespace BACnetModel
             AddChildVal(new CPropIdentifierBacVal(), (uint)iPropertyIdent);
             ((CEnumeratedBacVal)((CPropIdentifierBacVal)this[1])).Set((object)E_PROPS.PROP_PRESENT_VALUE);
             AddChildVal(new CUnsignedBacVal(), (uint)iPropertyArray);
-            ((CUnsignedBacVal)((CUnsignedBacVal)this[2])).isOptional = true;
+            ((CUnsignedBacVal)((CUnsignedBacVal)this[2])).IsOptional = true;
             ((CUnsignedBacVal)((CUnsignedBacVal)this[2])).MarkInvalid();
             AddChildVal(new CObjIdentifierBacVal(), (uint)iDeviceIdent);
             ((CEnumeratedBacVal)((CObjTypeBacVal)(((CObjIdentifierBacVal)this[3]))[0])).Set((object)E_OBJS.DEVICE);
-            ((CObjIdentifierBacVal)((CObjIdentifierBacVal)this[3])).isOptional = true;
+            ((CObjIdentifierBacVal)((CObjIdentifierBacVal)this[3])).IsOptional = true;
             ((CObjIdentifierBacVal)((CObjIdentifierBacVal)this[3])).IsValid = false;
 
 		} 

@@ -41,7 +41,7 @@ namespace BACnetModel
             // so a reference built without one serialises and writes as "no device".
             AddChildVal(new CObjIdentifierBacVal(), (uint)iObjectID);
             ((CObjTypeBacVal)((CObjIdentifierBacVal)this[iDeviceID])[0]).Set((object)E_OBJS.DEVICE);
-            ((CObjIdentifierBacVal)this[iDeviceID]).isOptional = true;
+            ((CObjIdentifierBacVal)this[iDeviceID]).IsOptional = true;
             ((CObjIdentifierBacVal)this[iDeviceID]).MarkInvalid();	// preset to invalid
         }//----------------------------------------------------------------------------
 
@@ -83,7 +83,7 @@ namespace BACnetModel
                     return (null);
                 }
 
-                Contents->type = (tagBACSTAC_DATATYPES)bacType;
+                Contents->datatype = bacType;
                 Contents->val.organized.buffer = devobjref;
                 // The length is the size of the single struct pointed to by the buffer, and
                 // numItems is 1 because a reference is one item, not an array.

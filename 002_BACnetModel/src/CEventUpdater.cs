@@ -49,6 +49,7 @@ namespace BACnetModel
         {
             DELETED = 1,
             SCANREQUPDATE = 2,
+            OBJEVENT = 4,
             UPDATE = 0
         }
     }

@@ -16,6 +16,15 @@ namespace BACnetModel {
             m_bacprops.Clear();
         }
 
+        /// <summary>
+        /// An object with only its identifier; the other properties are added by the caller.
+        /// </summary>
+        public CGenericBacObj(CObjIdentifierBacVal id)
+            : base (CObjIdentifierBacVal.UintToType(id.Get()), CObjIdentifierBacVal.UintToInst(id.Get())){
+            m_bacprops.Clear();
+            Add(new CGenericBacProp(E_PROPS.PROP_OBJECT_IDENTIFIER, id));
+        }
+
         public CGenericBacObj(CBacObj bobj)
             : base (bobj.Type, 0){
             log.Warn("[CBacObj.cpp] CGenericBacObj::CGenericBacObj(BACnetModel::CBacObj " );

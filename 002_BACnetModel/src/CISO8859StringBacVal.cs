@@ -55,7 +55,7 @@ namespace BACnetModel
 
                         baC->lVDType = (int)this.BacStacType;
                         baC->lFreeProp = true;
-                        baC->baData = (int)baA;
+                        baC->baData = baA;
                         baC->lLength = (int)strLen;
                         return baC;
                     }
@@ -86,8 +86,8 @@ namespace BACnetModel
 
                 if (value != null)
                 {
-                    uint baDataAddress = (uint)value->baData;
-                    if (baDataAddress != 0u)
+                    void* baDataAddress = value->baData;
+                    if (baDataAddress != null)
                     {
                         byte* baStrOStart = (byte *)baDataAddress;
                         int baMaxLength = value->lLength;

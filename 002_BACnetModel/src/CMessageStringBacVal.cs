@@ -56,7 +56,7 @@ namespace BACnetModel
 		}
 
 		public unsafe CMessageStringBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-			: base((BACSTAC_DATA_TYPE)13, customValueCompareAllowed: false, subjectToChange: false)
+			: base((BACSTAC_DATA_TYPE)13, false, false)
 		{
 			AddChildVal(new CCharStringBacVal(), 0u);
 			AddChildVal(new CCharStringBacVal(), 1u);
@@ -65,7 +65,7 @@ namespace BACnetModel
 		}
 
 		public CMessageStringBacVal(CMessageStringBacVal bacVal)
-			: base((BACSTAC_DATA_TYPE)13, bacVal.isValid, subjectToChange: false)
+			: base((BACSTAC_DATA_TYPE)13, bacVal.isValid, false)
 		{
 			CCharStringBacVal val = (CCharStringBacVal)bacVal[0];
 			AddChildVal(new CCharStringBacVal(val), 0u);
@@ -76,7 +76,7 @@ namespace BACnetModel
 		}
 
 		public CMessageStringBacVal()
-			: base((BACSTAC_DATA_TYPE)13, customValueCompareAllowed: true, subjectToChange: false)
+			: base((BACSTAC_DATA_TYPE)13, true, false)
 		{
 			AddChildVal(new CCharStringBacVal(), 0u);
 			AddChildVal(new CCharStringBacVal(), 1u);

@@ -17,6 +17,23 @@ namespace BACnetModel
         #region c++ public
 
         /// <summary>
+        /// Loads the Oblerio configuration of every object type: the definitions with the
+        /// configurable, required and access flags of each property.
+        /// </summary>
+        public unsafe COblerioBacInfo()
+        {
+            m_infoObjs.Clear();
+            foreach (int type in NwabacModule.bacdef_get_obj_types())
+            {
+                CSDATA_stObjCfg* cfg = NwabacModule.csdata_get_obj_cfg(type);
+                if (cfg != null)
+                {
+                    m_infoObjs[(E_OBJS)type] = new COblerioBacInfoObj(cfg);
+                }
+            }
+        }
+
+        /// <summary>
         /// true disposes managed state then the base; false frees the native buffer then the base.
         /// The finally blocks run the base dispose even if the first step throws.
         /// </summary>

@@ -68,6 +68,26 @@ namespace BACnetModel
                 }
             }
         }
+
+        /// <summary>
+        /// Creates the configured description of a property from its standard description and
+        /// the Oblerio flags of the configuration; the default value is shared with info.
+        /// </summary>
+        public unsafe COblerioBacInfoProp(CSDATA_stPropCfg* propCfg, CBacInfoProp info, COblerioBacInfoObj obj)
+        {
+            this.m_propertyID = info.PropertyID;
+            this.m_type = info.Type;
+            this.m_value_size = info.ValueSize;
+            this.m_num_elements = info.NumElements;
+            this.m_flags = info.Flags;
+            this.m_info = info.Info;
+            this.m_group_idx = info.GroupIdx;
+            this.m_subgroup_idx = info.SubgroupIdx;
+            this.m_alts_idx = info.AltsIdx;
+            this.m_contents = info.Value;
+            this.m_objReference = obj;
+            this.m_oblerioFlags = (E_OBLERIO_FLAGS)propCfg->flags;
+        }
         #endregion
 
         #region oblerio specific members

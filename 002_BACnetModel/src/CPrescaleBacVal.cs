@@ -79,7 +79,7 @@ namespace BACnetModel {
                             return (tagBACSTAC_PROPERTY_CONTENTS*)0;
                         }
                         ret->tag = (BACSTAC_DATA_TYPE)bacType;
-                        ret->val = val;
+                        ret->content = val;
                         // The length of 8 is the size of the two-field prescale block allocated
                         // above.
                         ret->length = 8U;
@@ -99,10 +99,8 @@ namespace BACnetModel {
                 isValid = false;
                 if (value != null) {
                     tagBACSTAC_PRESCALE * prt;
-                    // The pointer goes through a 32-bit uint here, so this conversion assumes a
-                    // 32-bit process.
-                    uint num4 = (uint)value->val;
-                    if ((num4 != 0) && ((int)value->tag == 0x30)) {
+                    void* num4 = value->content;
+                    if ((num4 != null) && ((int)value->tag == 0x30)) {
                         prt = (tagBACSTAC_PRESCALE*)num4;
                         ((CUnsignedBacVal)this[iMultiplier]).Set((uint)prt->multiplier);
                         ((CUnsignedBacVal)this[iModuloDivide]).Set((uint)prt->moduloDivide);

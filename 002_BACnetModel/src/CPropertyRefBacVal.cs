@@ -37,7 +37,7 @@ namespace BACnetModel
             // invalid, and uint.MaxValue is also the native marker for "no index".
             AddChildVal(new CPropIdentifierBacVal(85), (uint)iPropId);
             AddChildVal(new CUnsignedBacVal(uint.MaxValue), (uint)iIndex);
-            ((CUnsignedBacVal)this[iIndex]).isOptional = true;
+            ((CUnsignedBacVal)this[iIndex]).IsOptional = true;
             ((CUnsignedBacVal)this[iIndex]).MarkInvalid();
             
         }//----------------------------------------------------------------------------
@@ -69,7 +69,7 @@ namespace BACnetModel
                             return null;
                         }
 
-                        Contents->type = (tagBACSTAC_DATATYPES)bacType;
+                        Contents->datatype = bacType;
                         Contents->val.organized.buffer = devobjref;
                         Contents->val.organized.length = sizeof(tagBACSTAC_PROPERTY_REF);
                         Contents->val.organized.numItems = 1;

@@ -91,12 +91,12 @@ namespace BACnetModel
                 uint length = (uint)((COctetStringBacVal)this[0]).Get().Length;
                 // Each read allocates a new 16-byte header and a data buffer of exactly the octet
                 // count, and hands both to the caller.
-                tmp = (tagBACSTAC_PROPERTY_CONTENTS*)new_nothrow(16);
-                d = (byte*)new_nothrow(length);
+                tmp = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16);
+                d = (byte*)Module1.@new(length);
                 WriteToLocation(d);
                 tmp->type = (int)BacStacType;
                 tmp->contentsCount = 1;
-                tmp->dataLen = (int)length;
+                tmp->dataLen = length;
                 tmp->data = (IntPtr)d;
 
                 return tmp;

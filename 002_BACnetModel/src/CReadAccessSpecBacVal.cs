@@ -68,7 +68,7 @@ namespace BACnetModel
                     return null;
                 }
 
-                Contents->type = (tagBACSTAC_DATATYPES)bacType;
+                Contents->datatype = bacType;
                 Contents->val.organized.buffer = accessSpec;
                 Contents->val.organized.length = sizeof(tagBACSTAC_READ_ACCESS_SPEC);
                 Contents->val.organized.numItems = 1;

@@ -208,7 +208,7 @@ namespace BACnetModel
 			this.AddChildVal(new CPropIdentifierBacVal(), 0);
 			this.AddChildVal(new CUnsignedBacVal(), 1);
 			this.AddChildVal(new CReadResultBacVal(), 2);
-			((CUnsignedBacVal)(this[1])).isOptional=true;
+			((CUnsignedBacVal)(this[1])).IsOptional=true;
 			((CUnsignedBacVal)(this[1])).MarkInvalid();
 		}
 

@@ -43,19 +43,25 @@ namespace BACnetModel
 		}
 
 		public unsafe CRealBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-			: base((BACSTAC_DATA_TYPE)4, customValueCompareAllowed: false, subjectToChange: true)
+			: base((BACSTAC_DATA_TYPE)4, false, true)
 		{
 			PropContents = contents;
 		}
 
 		public CRealBacVal(double val)
-			: base((BACSTAC_DATA_TYPE)4, customValueCompareAllowed: true, subjectToChange: true)
+			: base((BACSTAC_DATA_TYPE)4, true, true)
 		{
 			value = val;
 		}
 
+		public CRealBacVal(CRealBacVal val)
+			: base((BACSTAC_DATA_TYPE)4, val.isValid, true)
+		{
+			value = val.value;
+		}
+
 		public CRealBacVal()
-			: base((BACSTAC_DATA_TYPE)4, customValueCompareAllowed: true, subjectToChange: true)
+			: base((BACSTAC_DATA_TYPE)4, true, true)
 		{
 			value = 0.0;
 		}

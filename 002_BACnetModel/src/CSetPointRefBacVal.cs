@@ -79,7 +79,7 @@ namespace BACnetModel {
 
             // Because the child is optional, it may be invalid while the set-point reference as a
             // whole stays valid. WriteToLocation and XMLSerialize both skip an invalid child.
-            child.isOptional = true;
+            child.IsOptional = true;
         }
 
 
@@ -106,7 +106,7 @@ namespace BACnetModel {
                             return (tagBACSTAC_PROPERTY_CONTENTS*)0;
                         }
                         ret->tag = (BACSTAC_DATA_TYPE)bacType;
-                        ret->val = val;
+                        ret->content = val;
                         // 20 bytes, the size allocated for the set-point block. WriteToLocation
                         // fills the child starting at offset 4.
                         ret->length = 20;
@@ -127,8 +127,8 @@ namespace BACnetModel {
                 if (value != null) {
                     tagBACSTAC_SETPOINT_REF * prt;
                     int num5;
-                    uint num4 = (uint)value->val;
-                    if ((num4 != 0) && (value->tag == BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_SETPOINT_REF)) {
+                    void* num4 = value->content;
+                    if ((num4 != null) && (value->tag == BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_SETPOINT_REF)) {
                         prt = (tagBACSTAC_SETPOINT_REF*)num4;
                         if (prt->isValid == 1) {
                             // The object type goes in the high 10 bits and the instance in the low
@@ -137,7 +137,7 @@ namespace BACnetModel {
                             uint ObjId = (uint)((prt->objectId.type << 22) | prt->objectId.instance);
                             ObjectPropertyIdentifier.ObjectIdentifier.Set(ObjId);
                             ObjectPropertyIdentifier.PropertyIdentifier.Set((int)prt->propId);
-                            num5 = prt->arrayIndex;
+                            num5 = (int)prt->arrayIndex;
                             // A negative array index means none was given, so the optional index
                             // is marked invalid rather than set.
                             if (num5 < 0) {

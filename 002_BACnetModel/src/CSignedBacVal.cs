@@ -24,6 +24,12 @@ namespace BACnetModel
             value = val;
         }
 
+        public CSignedBacVal(CSignedBacVal val)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_SIGNED, val.isValid, true)
+        {
+            value = val.value;
+        }
+
         public CSignedBacVal()
             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_SIGNED, true, true)
         {

@@ -76,7 +76,7 @@ namespace BACnetModel
                          }
                          baC->lVDType = (int)BacStacType;
                          baC->lFreeProp = true;
-                         baC->baData = (int)baA;
+                         baC->baData = baA;
                          baC->lLength = (int)strLen;
                          return baC;
                      }

@@ -22,7 +22,7 @@ namespace BACnetModel
 			base.AddChildVal(new CObjIdentifierBacVal(), 0);
 			base.AddChildVal(new CPropIdentifierBacVal(), 1);
 			base.AddChildVal(new CUnsignedBacVal(0), 2);
-			((CUnsignedBacVal) this[2]).isOptional = true;
+			((CUnsignedBacVal) this[2]).IsOptional = true;
 			((CUnsignedBacVal) this[2]).MarkInvalid();
 		}
 
@@ -740,7 +740,7 @@ namespace BACnetModel
 			base.AddChildVal(new CBoolBacVal(), 2);
 			base.AddChildVal(new CUnsignedBacVal(), 3);
 			base.AddChildVal(new CRealBacVal(), 4);
-			((CRealBacVal) this[4]).isOptional = true;
+			((CRealBacVal) this[4]).IsOptional = true;
 		}
 
         public override unsafe tagBACSTAC_PROPERTY_CONTENTS* PropContents

@@ -77,19 +77,243 @@ public enum BACSTAC_DATA_TYPE
     BACSTAC_DATA_TYPE_MAX = 63,
 }
 
+/// <summary>Property identifier as stored in the native -1 terminated lists.</summary>
+public enum BACSTAC_PROPERTY_ID : int
+{
+}
+
+public enum BACSTAC_OBJECT_TYPE : int
+{
+}
+
+public enum bacdef_grp_id_e : int { }
+public enum bacdef_subgrp_id_e : int { }
+public enum bacdef_alts_id_e : int { }
+
+public enum BACSTAC_STATUS : uint
+{
+    BACSTAC_STATUS_OK = 0,
+    // the statuses 004 names (numbers as CTSMStatus.E_CODE where it has them)
+    BACSTAC_STATUS_SUCCESS = 0,
+    BACSTAC_STATUS_ACK = 1,
+    BACSTAC_STATUS_CANCEL = 8,
+    BACSTAC_STATUS_OPERATIONAL_PROBLEM = 9,
+    BACSTAC_STATUS_BUSY = 17,
+    BACSTAC_STATUS_NO_RESOURCES = 33,
+    BACSTAC_STATUS_TIMEOUT = 48,
+    BACSTAC_STATUS_ABORTED = 56
+}
+
+// Error, reject and abort codes and the DBCS string of the stack (named by 004; numbers as BACnet's)
+public enum BACSTAC_ERROR_CLASS : uint { }
+public enum BACSTAC_ERROR_CODE : uint { }
+public enum BACSTAC_REJECT_REASON : uint { }
+public enum BACSTAC_ABORT_REASON : uint { }
+
+public unsafe struct tagBACSTAC_DBCS_STRING
+{
+    public uint charset;
+    public sbyte* str;
+}
+
+public enum BACSTAC_CLIENT_COV : int
+{
+    BACSTAC_CLIENT_COV_REAL = 0,
+    BACSTAC_CLIENT_COV_NULL = 1
+}
+
+/// <summary>Data types of the property values, as the EBacStac property type table names them.</summary>
+public enum EBacStac : int
+{
+    BAC_PROP_BOOLEAN = 1,
+    BAC_PROP_UNSIGNED = 2,
+    BAC_PROP_ENUM = 9,
+    BAC_PROP_OID = 12,
+    BAC_PROP_ACTION_LIST = 40,
+    BAC_PROP_ACTION_COMMAND = 50
+}
+
+/// <summary>BACnet object type numbers of the stack.</summary>
+public static class BACNETOBJENUM
+{
+    public const int OT_LIFE_SAFETY_POINT = 21;
+    public const int OT_LIFE_SAFETY_ZONE = 22;
+}
+
+/// <summary>
+/// The contents of a property value: data type, pointer to the data, its length and the number of
+/// elements. Callers name the fields in several ways; the names at one offset are one field.
+/// </summary>
+[StructLayout(LayoutKind.Explicit, Size = 24)]
+public unsafe struct tagBACSTAC_PROPERTY_CONTENTS
+{
+    [FieldOffset(0)] public BACSTAC_DATA_TYPE datatype;
+    [FieldOffset(0)] public BACSTAC_DATA_TYPE dataType;
+    [FieldOffset(0)] public BACSTAC_DATA_TYPE Datatype;
+    [FieldOffset(0)] public int type;
+    [FieldOffset(0)] public BACSTAC_DATA_TYPE tag;
+    [FieldOffset(0)] public int lVDType;
+    [FieldOffset(0)] public BACSTAC_DATA_TYPE apType;
+    [FieldOffset(4)] public int appTag;
+    [FieldOffset(8)] public void* content;
+    [FieldOffset(8)] public void* pContent;
+    [FieldOffset(8)] public void* Data;
+    [FieldOffset(8)] public void* bacnetValue;
+    [FieldOffset(8)] public void* pValue;
+    [FieldOffset(8)] public void* valueLocation;
+    [FieldOffset(8)] public void* baData;
+    [FieldOffset(8)] public IntPtr data;
+    [FieldOffset(8)] public void* Value;
+    [FieldOffset(8)] public void* value;
+    [FieldOffset(8)] public BACSTAC_VALUE val;
+    [FieldOffset(16)] public uint length;
+    [FieldOffset(16)] public int lLength;
+    [FieldOffset(16)] public uint Datalength;
+    [FieldOffset(16)] public uint valueLen;
+    [FieldOffset(16)] public uint valLen;
+    [FieldOffset(16)] public uint dataLen;
+    [FieldOffset(16)] public uint dataLength;
+    [FieldOffset(16)] public int bacnetValueSize;
+    [FieldOffset(16)] public uint elementSize;
+    [FieldOffset(20)] public uint elements;
+    [FieldOffset(20)] public uint struct_size;
+    [FieldOffset(20)] public uint Arraylength;
+    [FieldOffset(20)] public uint nArrentries;
+    [FieldOffset(20)] public uint contentsCount;
+    [FieldOffset(20)] public uint valueCount;
+    [FieldOffset(20)] public uint numOfCells;
+    [FieldOffset(20)] public uint itemCount;
+    [FieldOffset(20)] public bool lFreeProp;
+}
+
+/// <summary>The data part of the contents seen as an organized buffer.</summary>
+[StructLayout(LayoutKind.Sequential)]
+public unsafe struct BACSTAC_VALUE
+{
+    public BACSTAC_ORGANIZED organized;
+}
+
+[StructLayout(LayoutKind.Sequential)]
+public unsafe struct BACSTAC_ORGANIZED
+{
+    public void* buffer;
+    public int length;
+    public uint numItems;
+}
+
+public struct tagBACSTAC_OBJECT_ID
+{
+    public uint type;
+    public uint instance;
+}
+
+public struct tagBACSTAC_DATE
+{
+    public ushort year;
+    public byte month;
+    public byte dayOfMonth;
+    public byte dayOfWeek;
+}
+
+public struct tagBACSTAC_TIME
+{
+    public byte hour;
+    public byte minute;
+    public byte second;
+    public byte hundredths;
+}
+
+public struct tagBACSTAC_TIME_VALUE
+{
+    public tagBACSTAC_TIME time;
+    public tagBACSTAC_PROPERTY_CONTENTS value;
+}
+
+public unsafe struct tagBACSTAC_TIME_STAMP
+{
+    public int eTag;
+    public tagBACSTAC_PROPERTY_CONTENTS value;
+}
+
+public unsafe struct tagBACSTAC_DAILY_SCHEDULE
+{
+    public int Size;
+    public void* Data;
+}
+
+public unsafe struct tagBACSTAC_SPECIAL_EVENT
+{
+    public tagBACSTAC_PROPERTY_CONTENTS period;
+    public tagBACSTAC_TIME_VALUE* listOfTimeValues;
+    public int listOfTimeValuesSize;
+    public byte eventPriority;
+}
+
+public struct tagBACSTAC_CLIENT_COV
+{
+    public int click_here;
+    public float increment;
+}
+
+public struct tagBACSTAC_PRESCALE
+{
+    public uint multiplier;
+    public uint moduloDivide;
+}
+
+public struct tagBACSTAC_SCALE
+{
+    public int tag;
+    public float value;
+}
+
+public struct tagBACSTAC_PROPERTY_REF
+{
+    public uint propId;
+    public uint index;
+}
+
+public struct tagBACSTAC_SETPOINT_REF
+{
+    public int isValid;
+    public tagBACSTAC_OBJECT_ID objectId;
+    public uint propId;
+    public uint arrayIndex;
+}
+
+public unsafe struct tagBACSTAC_READ_ACCESS_SPEC
+{
+    public tagBACSTAC_OBJECT_ID objectId;
+    public int numItems;
+    public void* items;
+}
+
+public struct tagBACSTAC_ERROR
+{
+    public uint errorClass;
+    public uint errorCode;
+    public uint code;
+}
+
+public unsafe struct tagBACSTAC_ADDRESS
+{
+    public ushort netNum;
+    public byte netNumInd;
+    public byte macLength;
+    public fixed byte mac[8];
+}
+
+public struct tagBACSTAC_ADDRESS_BINDING
+{
+    public tagBACSTAC_OBJECT_ID objectId;
+    public tagBACSTAC_ADDRESS address;
+}
+
 public unsafe struct tagBACSTAC_ACTION_COMMAND
 {
 }
 
 public unsafe struct tagBACSTAC_ACTION_LIST
-{
-}
-
-public unsafe struct tagBACSTAC_ADDRESS
-{
-}
-
-public unsafe struct tagBACSTAC_ADDRESS_BINDING
 {
 }
 
@@ -101,19 +325,7 @@ public unsafe struct tagBACSTAC_CALENDAR_ENTRY
 {
 }
 
-public unsafe struct tagBACSTAC_CLIENT_COV
-{
-}
-
 public unsafe struct tagBACSTAC_COV_SUBSCRIPTION
-{
-}
-
-public unsafe struct tagBACSTAC_DAILY_SCHEDULE
-{
-}
-
-public unsafe struct tagBACSTAC_DATE
 {
 }
 
@@ -145,15 +357,7 @@ public unsafe struct tagBACSTAC_EP_URANGE_PARAM
 {
 }
 
-public unsafe struct tagBACSTAC_ERROR
-{
-}
-
 public unsafe struct tagBACSTAC_EVENT_PARAMETER2
-{
-}
-
-public unsafe struct tagBACSTAC_OBJECT_ID
 {
 }
 
@@ -165,19 +369,7 @@ public unsafe struct tagBACSTAC_OCTET_STRING
 {
 }
 
-public unsafe struct tagBACSTAC_PRESCALE
-{
-}
-
 public unsafe struct tagBACSTAC_PRI_ARRAY_ITEM
-{
-}
-
-public unsafe struct tagBACSTAC_PROPERTY_CONTENTS
-{
-}
-
-public unsafe struct tagBACSTAC_PROPERTY_REF
 {
 }
 
@@ -189,10 +381,6 @@ public unsafe struct tagBACSTAC_READ_ACCESS_RESULT
 {
 }
 
-public unsafe struct tagBACSTAC_READ_ACCESS_SPEC
-{
-}
-
 public unsafe struct tagBACSTAC_READ_RESULT_ITEM
 {
 }
@@ -201,40 +389,145 @@ public unsafe struct tagBACSTAC_RECIPIENT
 {
 }
 
-public unsafe struct tagBACSTAC_SCALE
+/// <summary>The definition of a property (bacdef): id, data type, default, sizes, flags and groups.</summary>
+[StructLayout(LayoutKind.Explicit, Size = 0x14)]
+public struct bacdef_prop_s
 {
+    [FieldOffset(0x0)] public int id;
+    [FieldOffset(0x4)] public int type;
+    /// <summary>Index of the default value in the definitions table; -1 for none.</summary>
+    [FieldOffset(0x8)] public int dflt;
+    [FieldOffset(0xC)] public byte size;
+    [FieldOffset(0xD)] public byte elements;
+    [FieldOffset(0xE)] public ushort flags;
+    [FieldOffset(0x10)] public byte info;
+    [FieldOffset(0x11)] public byte group;
+    [FieldOffset(0x12)] public byte subgroup;
+    [FieldOffset(0x13)] public byte alts;
 }
 
-public unsafe struct tagBACSTAC_SETPOINT_REF
+/// <summary>The description of a property of an object type: its id and its definition at 0x1C.</summary>
+[StructLayout(LayoutKind.Explicit, Size = 0x30)]
+public struct bacdescr_prop_s
 {
+    [FieldOffset(0x0)] public int propId;
+    [FieldOffset(0x4)] public int objType;
+    [FieldOffset(0x1C)] public bacdef_prop_s def;
 }
 
-public unsafe struct tagBACSTAC_SPECIAL_EVENT
+/// <summary>The definition of an object type: -1 terminated lists of its mandatory and optional properties, and their descriptions.</summary>
+public unsafe struct bacdef_obj_s
 {
+    public int objType;
+    public BACSTAC_PROPERTY_ID* man;
+    public BACSTAC_PROPERTY_ID* opt;
+    public bacdescr_prop_s* props;
+    public uint propCnt;
 }
 
-public unsafe struct tagBACSTAC_TIME_STAMP
+/// <summary>The configuration of a property (configurable, required, default access).</summary>
+public struct CSDATA_stPropCfg
 {
+    public int id;
+    public uint flags;
 }
 
-public unsafe struct tagBACSTAC_TIME_VALUE
+/// <summary>The configuration of an object type: its properties' configurations, in the order of the descriptions.</summary>
+public unsafe struct CSDATA_stObjCfg
 {
+    public int type;
+    public void* propCfg;
+    public void* metaPropDescr;
+    public int numMetaProps;
 }
-public enum BACSTAC_STATUS { BACSTAC_STATUS_OK = 0 }
-public unsafe struct bacdescr_prop_s { }
-public unsafe struct bacdef_obj_s { }
-public unsafe struct CSDATA_stObjCfg { }
-public unsafe struct CSDATA_stPropCfg { }
+
 namespace TSPS
 {
+    /// <summary>The TSPS memory helpers.</summary>
     public static unsafe class Memory
     {
         public static void* @new(int size) { return Module1.@new((uint)size); }
+        public static void* @new(uint size) { return Module1.@new(size); }
         public static void delete(void* p) { Module1.delete(p); }
     }
 }
+
+/// <summary>The native heap of the stack: allocations over Marshal.AllocHGlobal.</summary>
 public static unsafe class Module1
 {
-    public static void* @new(uint size) { return (void*)System.Runtime.InteropServices.Marshal.AllocHGlobal((int)size); }
-    public static void delete(void* p) { if (p != null) System.Runtime.InteropServices.Marshal.FreeHGlobal((IntPtr)p); }
+    public static void* @new(uint size) { return (void*)Marshal.AllocHGlobal((int)size); }
+    public static void* calloc(uint count, uint size)
+    {
+        byte* p = (byte*)Marshal.AllocHGlobal((int)(count * size));
+        for (uint i = 0; i < count * size; i++) p[i] = 0;
+        return p;
+    }
+    public static void delete(void* p) { if (p != null) Marshal.FreeHGlobal((IntPtr)p); }
+    public static void free(void* p) { delete(p); }
+
+    public static BACSTAC_PROPERTY_ID* bacdef_get_grp_by_id(bacdef_grp_id_e id) { return BacDef.GetGroup(0, (int)id); }
+    public static BACSTAC_PROPERTY_ID* bacdef_get_subgrp_by_id(bacdef_subgrp_id_e id) { return BacDef.GetGroup(1, (int)id); }
+    public static BACSTAC_PROPERTY_ID* bacdef_get_alts_by_id(bacdef_alts_id_e id) { return BacDef.GetGroup(2, (int)id); }
+    public static bacdef_obj_s* bacdef_get_obj(BACSTAC_OBJECT_TYPE type) { return BacDef.GetObj((int)type); }
+    /// <summary>A new copy of the default value of a definition (the caller frees it), or null.</summary>
+    public static tagBACSTAC_PROPERTY_CONTENTS* bacdef_get_dflt(bacdef_prop_s* prop) { return BacDef.GetDefault(prop->dflt); }
+
+    /// <summary>Converts bytes of a code page (UTF-8 or Latin-1) to UTF-16; with no output buffer it counts.</summary>
+    public static int MultiByteToWideChar(uint codePage, uint flags, byte* mb, int mbCount, char* wc, int wcCount)
+    {
+        System.Text.Encoding enc = System.Text.Encoding.GetEncoding(codePage == 65001 ? 65001 : 28591);
+        if (mbCount < 0)
+        {
+            mbCount = 0;
+            while (mb[mbCount] != 0) mbCount++;
+            mbCount++;
+        }
+        int n = enc.GetCharCount(mb, mbCount);
+        if (wc == null || wcCount == 0) return n;
+        return enc.GetChars(mb, mbCount, wc, wcCount);
+    }
+
+    /// <summary>Converts UTF-16 to bytes of a code page (UTF-8 or Latin-1); with no output buffer it counts.</summary>
+    public static int WideCharToMultiByte(uint codePage, uint flags, char* wc, int wcCount, byte* mb, int mbCount, byte* defChar, int* usedDef)
+    {
+        System.Text.Encoding enc = System.Text.Encoding.GetEncoding(codePage == 65001 ? 65001 : 28591);
+        if (wcCount < 0)
+        {
+            wcCount = 0;
+            while (wc[wcCount] != 0) wcCount++;
+            wcCount++;
+        }
+        int n = enc.GetByteCount(wc, wcCount);
+        if (mb == null || mbCount == 0) return n;
+        return enc.GetBytes(wc, wcCount, mb, mbCount);
+    }
+}
+
+/// <summary>The allocators of the BACSTAC part of the stack.</summary>
+public static unsafe class BACstac
+{
+    public static void* @new(uint size) { return Module1.@new(size); }
+    public static void delete(void* p) { Module1.delete(p); }
+}
+
+public static unsafe class CHeap
+{
+    public static void* new_(uint size) { return Module1.@new(size); }
+    public static void delete(void* p) { Module1.delete(p); }
+}
+
+public static unsafe class NativeHeap
+{
+    public static void delete(void* p) { Module1.delete(p); }
+}
+
+/// <summary>The bacdef and configuration entry points of the nwabac module.</summary>
+public static unsafe class NwabacModule
+{
+    public static bacdef_obj_s* bacdef_get_obj(BACSTAC_OBJECT_TYPE type) { return BacDef.GetObj((int)type); }
+    /// <summary>The configuration of an object type, or null for a type without definitions.</summary>
+    public static CSDATA_stObjCfg* csdata_get_obj_cfg(int type) { return BacDef.GetObjCfg(type); }
+    /// <summary>The object types that have definitions.</summary>
+    public static int[] bacdef_get_obj_types() { return BacDef.ObjectTypes(); }
+    public static void delete(void* p) { Module1.delete(p); }
 }

@@ -213,7 +213,7 @@ namespace BACnetModel.EDE
 					// The configured object is wrapped and finished before it joins the device, so
 					// the device only holds finished objects.
 					CGenericBacObj finObj = new CGenericBacObj(configObj);
-					finObj.FinishObject();
+					finObj.Finish();
                     // einzelnes Objekt in die Liste einfügen
                     newDevice.Add(finObj);
                 }

@@ -8,6 +8,17 @@ using System.Text;
 namespace BACnetModel.EDE
 {
     /// <summary>
+    /// The text encodings an EDE file can be read and written in, numbered as the encoding
+    /// selection gives them.
+    /// </summary>
+    public enum Encodings
+    {
+        UTF8 = 0,
+        ISO_8859_1 = 1,
+        US_ASCII = 2
+    }
+
+    /// <summary>
     /// Maps a numeric selection to one of three encodings, as defined by the Encodings enumeration;
     /// the UTF-8 instance is shared and writes no byte order mark.
     /// </summary>

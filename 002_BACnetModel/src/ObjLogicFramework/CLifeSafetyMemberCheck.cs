@@ -92,7 +92,7 @@ namespace BACnetModel.ObjLogicFramework
                         parent.InstNr))
                     {
                         CObjIdentifierBacVal memberObj =
-                            (CObjIdentifierBacVal)member[CDevObjRefBacVal.offsetReference];
+                            member.ObjectId;
                         if (parent[memberObj.Get()] == null)
                         {
                             invalidReference.Add((ushort)(i + 1));

@@ -212,13 +212,13 @@ namespace BACnetModel.ObjLogicFramework
 
                 switch (c.ChangeType)
                 {
-                    case CChanges.E_CHANGE_TYPES.AVT_SET:
+                    case CChanges.E_CHANGE_TYPES.VALUE_CHANGE:
                         {
                             c.DestinationValue.Set(c.SourceValue);
                             break;
                         }
 
-                    case CChanges.E_CHANGE_TYPES.AVT_REMOVE_LAST_ELEMENT:
+                    case CChanges.E_CHANGE_TYPES.REMOVE_ELEMENT:
                         {
                             CCollectionBacVal vec = (CCollectionBacVal)c.DestinationValue;
 
@@ -235,13 +235,13 @@ namespace BACnetModel.ObjLogicFramework
                             break;
                         }
 
-                    case CChanges.E_CHANGE_TYPES.AVT_INSERT_NEW_ELEMENT:
+                    case CChanges.E_CHANGE_TYPES.ADD_ELEMENT:
                         {
                             ((CCollectionBacVal)(c.DestinationValue)).InsertNew((int)c.NumberOfElements);
                             break;
                         }
 
-                    case CChanges.E_CHANGE_TYPES.AVT_DETELE_VALUE:
+                    case CChanges.E_CHANGE_TYPES.MESSAGE_ONLY:
                         {
                             break;
                         }

@@ -42,12 +42,12 @@ namespace BACnetModel.ObjLogicFramework
 
             // The reference is resolved locally only when the device id is unset or names this
             // same device; a reference into another device is accepted without lookup.
-            if (!(refval.DeviceId.IsValid &&
-                ((CUnsignedBacVal)refval.DeviceId[CDevObjPropRefBacVal.offsetInstance]).Get() !=
+            if (!(refval.DeviceIdentifier.IsValid &&
+                refval.DeviceIdentifier.InstanceNr.Get() !=
                         parent.InstNr))
             {
                 // The packed object identifier is split into type and instance before the lookup.
-                objRef = refval.ObjectId.Get();
+                objRef = refval.ObjectIdentifier.Get();
 
 
                 if (parent.GetObject(

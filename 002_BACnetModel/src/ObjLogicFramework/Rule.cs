@@ -221,6 +221,31 @@ namespace BACnetModel.ObjLogicFramework
 
 
         /// <summary>
+        /// Checks every property of the object that has a rule and a value; the changes the
+        /// failing rules require, in property order.
+        /// </summary>
+        public List<CChanges> CheckObject(CBacObj obj)
+        {
+            List<CChanges> changes = new List<CChanges>();
+            List<E_PROPS> ids = new List<E_PROPS>(m_propRules.Keys);
+            ids.Sort();
+            foreach (E_PROPS id in ids)
+            {
+                CBacProp prop = obj[id];
+                if (prop == null || prop.Value == null)
+                {
+                    continue;
+                }
+                CPropRule rule = m_propRules[id];
+                if (!rule.CheckValue(prop.Value, prop))
+                {
+                    changes.AddRange(rule.GetChanges(prop.Value, prop));
+                }
+            }
+            return changes;
+        }
+
+        /// <summary>
         ///  Init for CObjRule class
         /// </summary>
         protected void Init()

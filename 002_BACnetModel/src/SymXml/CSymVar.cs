@@ -463,6 +463,7 @@ namespace BACnetModel.SymXml
     public CConfigBacDev Parent
     {
       get { return (CConfigBacDev)GenericParent; }
+      internal set { m_parent = value; }
     }
     private void ExtractNamespaces(String name)
     {

@@ -45,6 +45,30 @@ log.Warn("[CSymXMLParser.cpp] CSymXmlInfo::CSymXmlInfo(BACnetModel::SymXml::CSym
             m_hardwireVars = m_parser.HardwiredVars;
 		}
 
+		/// <summary>
+		/// Copies the symbol information for another device: same symbol file, and the mappings
+		/// moved to the properties of dev with the same object identifier and property id.
+		/// </summary>
+		public CSymXmlInfo(CSymXmlInfo info, CConfigBacDev dev, bool bRemovePrefix)
+		{
+			m_parser = info.m_parser;
+			m_propVarHash = new Dictionary<CBacProp, CSymVar>();
+			m_refOffIndex = info.m_refOffIndex;
+			m_hardwireProps = info.m_hardwireProps;
+			m_hardwireVars = info.m_hardwireVars;
+			m_IntMapRefNameMap = info.m_IntMapRefNameMap;
+			foreach (KeyValuePair<CBacProp, CSymVar> mapping in info.m_propVarHash)
+			{
+				CBacObj srcObj = mapping.Key.Parent;
+				CBacObj obj = srcObj == null ? null : dev[srcObj.Identifier];
+				CBacProp prop = obj == null ? null : obj[mapping.Key.Id];
+				if (prop != null)
+				{
+					m_propVarHash[prop] = mapping.Value;
+				}
+			}
+		}
+
 		public string Source
 		{
 			get{ return m_parser.Source; }
@@ -169,6 +193,14 @@ log.Warn("[CSymXMLParser.cpp] CSymXmlInfo::IsMapable(BACnetModel::SymXml::CSymVa
 		/// </summary>
 		/// <param name="prop"></param>
 		/// <returns></returns>
+		/// <summary>
+		/// Checks if a variable is mapped to a property
+		/// </summary>
+		public bool IsBound( CSymVar var )
+		{
+			return var != null && m_propVarHash.ContainsValue( var );
+		}
+
 		public bool IsBound( CBacProp prop )
 		{
 log.Warn("[CSymXMLParser.cpp] CSymXmlInfo::IsBound(CBacProp " );

@@ -1105,6 +1105,37 @@ namespace BACnetModel.SymXml
             return symNameMap.TryGetValue(symName, out objType);
         }
 
+        /// <summary>
+        /// Adds to the object the BACnet properties the members of its top level type (the
+        /// function block of the PLC) stand for, where the object type has them.
+        /// </summary>
+        protected void AddPropsFromTopLvlType(CConfigBacObj obj, CSymTypeBacObj type)
+        {
+            if (obj == null || type == null)
+            {
+                return;
+            }
+            foreach (CSymVar member in type.Properties)
+            {
+                string name = member.FullName;
+                int dot = name.LastIndexOf('.');
+                if (dot >= 0)
+                {
+                    name = name.Substring(dot + 1);
+                }
+                E_PROPS propId;
+                if (!symNameMapProp.TryGetValue(name.Split('[')[0], out propId))
+                {
+                    continue;
+                }
+                CBacInfoProp propInfo = CBacStatic.OblerioInfo.GetProperty(obj.Type, propId);
+                if (propInfo != null && obj[propId] == null)
+                {
+                    obj.Add(propInfo.ToBacProp(obj.InstNr), false);
+                }
+            }
+        }
+
         [return: MarshalAs(UnmanagedType.U1)]
         protected bool SymNameToProperty(string symName, ref E_PROPS prop)
         {
