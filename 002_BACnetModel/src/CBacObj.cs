@@ -40,7 +40,7 @@ namespace BACnetModel
 		protected SortedList<E_PROPS, CBacProp> m_bacprops = new SortedList<E_PROPS, CBacProp>();
 		protected E_MODIFICATION m_modified;
 		protected bool m_modlock;
-		protected E_OBJ_CATEGORY m_category = E_OBJ_CATEGORY.NATIVE_OBJECT;
+		protected E_OBJ_CATEGORY m_category = E_OBJ_CATEGORY.OVERRIDE_OBJECT;
 		protected bool m_RemovePrefix;
 		private CObjIdentifierBacVal m_hwIdRaw;
 		private bool m_terminalAssigned;
@@ -66,6 +66,12 @@ namespace BACnetModel
 			InitValue(E_PROPS.PROP_OBJECT_TYPE, new CObjTypeBacVal((int)type));
 			InitValue(E_PROPS.PROP_OBJECT_NAME, new CStringBacVal(name ?? CreateDefaultName(type, instNr)));
 			m_modlock = oldLock;
+			// The identifier and a given name are configured values, written with the configuration.
+			this[E_PROPS.PROP_OBJECT_IDENTIFIER].SetValueModified();
+			if (name != null && name != CreateDefaultName(type, instNr))
+			{
+				this[E_PROPS.PROP_OBJECT_NAME].SetValueModified();
+			}
 		}
 
 		/// <summary>

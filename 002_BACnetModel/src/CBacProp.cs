@@ -139,7 +139,8 @@ namespace BACnetModel
 			get { return m_modified; }
 			set
 			{
-				if (m_modlock)
+				// A property not yet in an object (a definition's default) is not modified.
+				if (m_modlock || Parent == null)
 				{
 					return;
 				}

@@ -59,9 +59,9 @@ namespace BACnetModel
 				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DOUBLE: return typeof(CDoubleBacVal);
 				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OCTET_STRING: return typeof(COctetStringBacVal);
 				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ANY_CHAR_STRING:
-				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CHAR_STRING:
-				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_UCS_2_STRING:
-				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ISO_8859_1_STRING: return typeof(CStringBacVal);
+				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CHAR_STRING: return typeof(CCharStringBacVal);
+				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_UCS_2_STRING: return typeof(CUCS2StringBacVal);
+				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ISO_8859_1_STRING: return typeof(CISO8859StringBacVal);
 				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING: return typeof(CBitStringBacVal);
 				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED: return typeof(CEnumeratedBacVal);
 				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE: return typeof(CDateBacVal);
@@ -126,6 +126,10 @@ namespace BACnetModel
 			{
 				return typeof(CRawBacVal);
 			}
+			if (CStringBacVal.IsSupportedType(info.Type))
+			{
+				return typeof(CStringBacVal);
+			}
 			return TypeOfBacVal(info.Type);
 		}
 
@@ -176,7 +180,7 @@ namespace BACnetModel
 		private static bool IsOfType(Type t, BACSTAC_DATA_TYPE type)
 		{
 			Type plain = TypeOfBacVal(type);
-			return t == plain || t.IsSubclassOf(plain) || (plain == typeof(CStringBacVal) && t == typeof(CStringBacVal));
+			return t == plain || t.IsSubclassOf(plain) || (t == typeof(CStringBacVal) && CStringBacVal.IsSupportedType(type));
 		}
 
 		private static CBacVal New(Type t)

@@ -78,14 +78,10 @@ namespace BACnetModel
             }
             dev.AppendChild(objs);
 
-            if (m_ipSettings != null)
-                dev.AppendChild(m_ipSettings.XMLSerialize(doc));
-            if (m_mstpSettings != null)
-                dev.AppendChild(m_mstpSettings.XMLSerialize(doc));
-            if (m_broadcastTable != null)
-                dev.AppendChild(m_broadcastTable.XmlSerialize(doc));
-            if (m_ptpSettings != null)
-                dev.AppendChild(m_ptpSettings.XMLSerialize(doc));
+            AppendIf(dev, m_ipSettings == null ? null : m_ipSettings.XMLSerialize(doc));
+            AppendIf(dev, m_mstpSettings == null ? null : m_mstpSettings.XMLSerialize(doc));
+            AppendIf(dev, m_broadcastTable == null ? null : m_broadcastTable.XmlSerialize(doc));
+            AppendIf(dev, m_ptpSettings == null ? null : m_ptpSettings.XMLSerialize(doc));
 
             XmlElement maps = doc.CreateElement("clientMappings");
             foreach (CClientMap map in m_ClientMappings)
@@ -180,6 +176,12 @@ namespace BACnetModel
             }
             dev.m_modlock = false;
             return dev;
+        }
+
+        private static void AppendIf(XmlNode parent, XmlNode child)
+        {
+            if (child != null)
+                parent.AppendChild(child);
         }
 
         private static void SetAttr(XmlElement node, string name, string value)

@@ -108,7 +108,7 @@ namespace BACnetModel
 		#region IOblerioXMLConfig implementation
 		public virtual XmlNode XMLSerialize(XmlDocument doc) {
 			string sNs = "http://foobar";
-			XmlNode node = doc.CreateNode(XmlNodeType.Element, sNs, "obj",sNs);
+			XmlNode node = doc.CreateNode(XmlNodeType.Element, "obj", sNs);
 			{
 				XmlAttribute attr = doc.CreateAttribute("id");
 				// Eight upper-case hex digits of the raw identifier; XMLDeserialize reads it back
@@ -217,7 +217,7 @@ namespace BACnetModel
 		 */
 		public virtual XmlNode XMLSerializeAll(XmlDocument doc) {
 			string sNs = "http://foobar";
-			XmlNode node = doc.CreateNode(XmlNodeType.Element, sNs, "obj",sNs);
+			XmlNode node = doc.CreateNode(XmlNodeType.Element, "obj", sNs);
 			{
 				XmlAttribute attr = doc.CreateAttribute("id");
 				attr.Value = String.Format("{0:X8}",HardwareIdentifierRaw.Get());

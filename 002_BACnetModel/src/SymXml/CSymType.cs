@@ -161,7 +161,7 @@ namespace BACnetModel.SymXml
         {
             foreach (CSymVar var in m_props)
             {
-                if (var.FullName == propName || var.PropertyName == propName)
+                if (var.FullName == propName)
                 {
                     return var.BaseType;
                 }

@@ -1,0 +1,56 @@
+using System.Net;
+using System.Xml;
+using BACnetModel;
+using Xunit;
+
+namespace BACnetModel.Tests
+{
+    public class DeviceConfigTests
+    {
+        [Fact]
+        public void DeviceConfigurationRoundTripsThroughXml()
+        {
+            CConfigBacDev dev = new CConfigBacDev(1234, "Boiler");
+            CConfigBacObj ai = dev.NewObjectFromType(E_OBJS.ANALOG_VALUE);
+            ai.Finish();
+            dev.Add(ai);
+            ai.Name = "Flow temperature";
+            ((CConfigBacProp)ai[E_PROPS.PROP_PRESENT_VALUE]).Value = new CRealBacVal(21.5);
+            ai.SubscribeCOV = false;
+            dev.IPSettings.IPMode = E_IP_MODE.STATIC_IP;
+            dev.IPSettings.IPAddress = IPAddress.Parse("127.0.0.1");
+            dev.MSTPSettings.MSTPAddress = 7;
+            dev.MSTPSettings.IsConfigured = true;
+            CIO_Clamp clamp = new CIO_Clamp();
+            clamp.ArticleNumber = "750-430";
+            clamp.NumberDIChannel = 8;
+            clamp.ClampPosition = 1;
+            dev.Add(clamp);
+
+            XmlDocument doc = new XmlDocument();
+            XmlNode stored = dev.XMLStoreDevice(doc, false);
+            doc.AppendChild(stored);
+            Assert.Equal("oblerioDevConfig", stored.Name);
+
+            CConfigBacDev back = CConfigBacDev.XMLRetrieveDevice(doc.DocumentElement, false);
+
+            Assert.Equal("Boiler", back.Name);
+            Assert.Equal(1234u, back.InstNr);
+            CBacObj obj = back.GetObjectByName("Flow temperature");
+            Assert.NotNull(obj);
+            Assert.Equal(E_OBJS.ANALOG_VALUE, obj.Type);
+            Assert.Equal(21.5, ((CRealBacVal)obj[E_PROPS.PROP_PRESENT_VALUE].Value).Get());
+            Assert.False(((CConfigBacObj)obj).SubscribeCOV);
+            Assert.Equal(E_IP_MODE.STATIC_IP, back.IPSettings.IPMode);
+            Assert.Equal("127.0.0.1", back.IPSettings.IPAddress.ToString());
+            Assert.Equal(7, back.MSTPSettings.MSTPAddress);
+            int clamps = 0;
+            foreach (CIO_Clamp c in back.GetSortedClampEnumerator(null))
+            {
+                Assert.Equal("750-430", c.ArticleNumber);
+                clamps++;
+            }
+            Assert.Equal(1, clamps);
+        }
+    }
+}
