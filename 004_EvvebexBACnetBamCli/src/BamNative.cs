@@ -91,7 +91,7 @@ namespace Evvebex.BACnet.BamCli
         }
 
         /// <summary>The address the native services take (null when unknown).</summary>
-        public static string Addr(CAddressBacVal a) { return a == null ? null : a.ToString(); }
+        public static string Addr(CAddressBacVal a) { string s = a == null ? null : a.ToString(); return string.IsNullOrEmpty(s) ? null : s; }
         public static string Str(CStringBacVal s) { return s == null ? null : s.ToString(); }
 
         public static CObjectId Raw(VObjectId id)

@@ -52,7 +52,7 @@ namespace Evvebex.BACnet.BamCli
             
                     // The factory reads the native contents through this pointer during the call.
                     ptrRaw = new IntPtr(rawVal);
-                    val = BACnetModel.CBacValFactory.CreateBacVal(objType, propId, ptrRaw);
+                    val = BACnetModel.CBacValFactory.CreateBacVal(objType, propId, (tagBACSTAC_PROPERTY_CONTENTS*)ptrRaw);
                     bOk = true;
                 }
                 else

@@ -51,7 +51,7 @@ namespace Evvebex.BACnet.BamCli
     internal static CBacProp ConvertRawProp(Bam.Scan.CObject* rawObj, Bam.Scan.CProperty* rawProp)
     {
       CBacProp prop = new CBacProp((E_PROPS)rawProp->propId);
-      prop.Value = CBacValFactory.CreateBacVal((E_OBJS)rawObj->Type, (E_PROPS)rawProp->propId, rawProp->value);
+      prop.Value = CBacValFactory.CreateBacVal((E_OBJS)rawObj->Type, (E_PROPS)rawProp->propId, (tagBACSTAC_PROPERTY_CONTENTS*)rawProp->value);
       return prop;
     }
   }

@@ -14,7 +14,7 @@ namespace Evvebex.BACnet.BamCli
 
         internal override unsafe void OnRawResult(CResult* res)
         {
-            if (res->err.kind == CResult.OK) value = CBacValFactory.CreateBacVal(objId.type, propId, res->value);
+            if (res->err.kind == CResult.OK) value = CBacValFactory.CreateBacVal(objId.type, propId, (tagBACSTAC_PROPERTY_CONTENTS*)res->value);
             base.OnRawResult(res);
         }
     }

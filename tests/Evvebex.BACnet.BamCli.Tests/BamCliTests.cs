@@ -25,7 +25,7 @@ namespace Evvebex.BACnet.BamCli.Tests
             CSimNet.Clear();
             dev1 = CSimNet.Add(new CSimDevice(1001, Addr(1), "Plant", 7) { Password = "secret" });
             CSimObject ai = dev1.AddObject((uint)E_OBJS.ANALOG_VALUE, 1, "Temp");
-            dev1.SetValue(ai, (uint)E_PROPS.PROP_PRESENT_VALUE, new CRealBacVal(21.5).WrappedPropContents);
+            dev1.SetValue(ai, (uint)E_PROPS.PROP_OUT_OF_SERVICE, new CBoolBacVal(true).WrappedPropContents);
             dev1.Files[3] = Enumerable.Range(0, 300).Select(i => (byte)i).ToArray();
             dev1.Files[4] = new byte[0];
             dev2 = CSimNet.Add(new CSimDevice(2002, Addr(2), "Boiler", 7));
@@ -78,8 +78,8 @@ namespace Evvebex.BACnet.BamCli.Tests
             done.Reset(); List<CBacProp> props = null;
             Assert.Equal(CRequest.E_STATUS.OK, new CScanObjReq(scanner, temp, (r, l, s) => { props = l; done.Set(); }).Send());
             Wait(done);
-            CBacProp pv = props.Single(p => p.Id == E_PROPS.PROP_PRESENT_VALUE);
-            Assert.Equal(21.5, ((CRealBacVal)pv.Value).Get(), 3);
+            CBacProp oos = props.Single(p => p.Id == E_PROPS.PROP_OUT_OF_SERVICE);
+            Assert.True(((CBoolBacVal)oos.Value).Get());
         }
 
         [Fact]
@@ -102,23 +102,23 @@ namespace Evvebex.BACnet.BamCli.Tests
             CBacDev plant = new CBacDev(1001, "Plant");
             CBacObj temp = new CBacObj(E_OBJS.ANALOG_VALUE, 1, "Temp");
             plant.Add(temp);
-            CBacProp pv = new CBacProp(E_PROPS.PROP_PRESENT_VALUE);
+            CBacProp pv = new CBacProp(E_PROPS.PROP_OUT_OF_SERVICE);
             temp.Add(pv);
-            var values = new List<double>(); var states = new List<CMonMsg.E_STATE>(); var infoOnline = new List<bool>();
+            var values = new List<bool>(); var states = new List<CMonMsg.E_STATE>(); var infoOnline = new List<bool>();
             CMonitor mon = null;
             mon = new CMonitor(bam, m => mon.ProcessMsgs(m),
                 (d, m) => { if (m.Type == CMonMsg.E_TYPE.STATUS) { states.Add(m.CurrState); infoOnline.Add(m.DevInfo.IsOnline); } },
-                (p, m) => { if (m.Type == CMonMsg.E_TYPE.VALUE) values.Add(((CRealBacVal)m.Value).Get()); });
+                (p, m) => { if (m.Type == CMonMsg.E_TYPE.VALUE) values.Add(((CBoolBacVal)m.Value).Get()); });
             Assert.True(mon.Add(pv, false));
             Assert.True(mon.Add(plant));
             mon.Start();
             Assert.True(mon.IsMonitored(pv));
-            dev1.SetValue(dev1.Find((uint)E_OBJS.ANALOG_VALUE, 1), (uint)E_PROPS.PROP_PRESENT_VALUE, new CRealBacVal(30.0).WrappedPropContents);
+            dev1.SetValue(dev1.Find((uint)E_OBJS.ANALOG_VALUE, 1), (uint)E_PROPS.PROP_OUT_OF_SERVICE, new CBoolBacVal(false).WrappedPropContents);
             dev1.Online = false;
             mon.MarkOnline(plant); // told by the caller, e.g. after a reinitialize
             mon.Stop();
             dev1.Online = true; // not seen while stopped
-            Assert.Equal(new[] { 21.5, 30.0 }, values.ToArray());
+            Assert.Equal(new[] { true, false }, values.ToArray());
             Assert.Equal(new[] { CMonMsg.E_STATE.MON_ONLINE, CMonMsg.E_STATE.MON_OFFLINE, CMonMsg.E_STATE.MON_ONLINE }, states.ToArray());
             Assert.Equal(new[] { true, false, true }, infoOnline.ToArray());
             mon.Clear();
@@ -190,11 +190,11 @@ namespace Evvebex.BACnet.BamCli.Tests
         {
             var addr = new CAddressBacVal(dev1.Address);
             var id = new VObjectId(E_OBJS.ANALOG_VALUE, new VInstNum(1));
-            var write = new CWritePropReq { Address = addr, ObjectId = id, PropertyId = E_PROPS.PROP_PRESENT_VALUE, Value = new CRealBacVal(42.25) };
+            var write = new CWritePropReq { Address = addr, ObjectId = id, PropertyId = E_PROPS.PROP_OUT_OF_SERVICE, Value = new CBoolBacVal(false) };
             Assert.True(Run(write).IsOk);
-            var read = new CReadPropReq { Address = addr, ObjectId = id, PropertyId = E_PROPS.PROP_PRESENT_VALUE, Index = VIndex.AllElements };
+            var read = new CReadPropReq { Address = addr, ObjectId = id, PropertyId = E_PROPS.PROP_OUT_OF_SERVICE, Index = VIndex.AllElements };
             Assert.True(Run(read).IsOk);
-            Assert.Equal(42.25, ((CRealBacVal)read.Value).Get(), 3);
+            Assert.False(((CBoolBacVal)read.Value).Get());
 
             read.PropertyId = E_PROPS.PROP_DESCRIPTION;
             var err = Assert.IsType<CErrorType>(Run(read));
