@@ -19,12 +19,12 @@ namespace BACnetModel
         public CCollectionBacVal(CCollectionBacVal val) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID,true,false)
         {
             log.Warn("[CBacVal.cpp] CCollectionBacVal::CCollectionBacVal(BACnetModel::CCollectionBacVal ");
+            this.allowedType = val.allowedType;
             foreach (CBacVal cval in val)
             {
                 Add(cval.Copy());
             }
 
-            this.allowedType = val.allowedType;
             this.isArray = val.isArray;
             this.size = val.size;
         }
@@ -305,9 +305,7 @@ namespace BACnetModel
                 // Position equal to Count passes this check.
                 if (pos < 0 || pos > this.m_childs.Count)
                     throw new SetValueException("Position out of range.");
-                // This assigns through the same indexer again and never reaches base, so it
-                // recurses until the stack overflows.
-                this[pos] = value;
+                base[pos] = value;
             }
         }
 

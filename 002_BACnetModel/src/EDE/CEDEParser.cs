@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Runtime.InteropServices;
 using BACnetModel;
 using log4net;
 using System.IO;
@@ -586,9 +587,9 @@ namespace BACnetModel.EDE
         private static byte _tc_quote = (byte)'"';
         private static byte _tc_backslash = (byte)'\x005C';
         private const uint CURRENT_LAYOUT_VERSION = 2;
-        internal unsafe static byte* DEFAULT_EDE_SUFFIX;
-        internal unsafe static byte* DEFAULT_STATE_TEXT_SUFFIX;
-        internal unsafe static byte* DEFAULT_UNIT_TEXT_SUFFIX;
-        internal unsafe static byte* DEFAULT_OBJECT_TYPE_SUFFIX;
+        internal unsafe static byte* DEFAULT_EDE_SUFFIX = (byte*)Marshal.StringToHGlobalAnsi("_EDE_file").ToPointer();
+        internal unsafe static byte* DEFAULT_STATE_TEXT_SUFFIX = (byte*)Marshal.StringToHGlobalAnsi("_EDE_state_texts").ToPointer();
+        internal unsafe static byte* DEFAULT_UNIT_TEXT_SUFFIX = (byte*)Marshal.StringToHGlobalAnsi("_EDE_unit_texts").ToPointer();
+        internal unsafe static byte* DEFAULT_OBJECT_TYPE_SUFFIX = (byte*)Marshal.StringToHGlobalAnsi("_EDE_object_types").ToPointer();
     }
 }

@@ -56,17 +56,8 @@ namespace BACnetModel.EDE
             string current_device_name = "";
             m_encoding = 0;
 
-            // CodeBase is a URI, so the directory name comes back as "file:\C:\..."; removing the
-            // six characters of "file:\" leaves a plain path.
-            string xmlpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
-            if (xmlpath.StartsWith(@"file:\"))
-            {
-                xmlpath = xmlpath.Substring(6);
-            }
-            else
-            {
-                throw new OblerioAppException("Could not fetch the name of the application directory");
-            }
+            // CodeBase is a URI; its local path gives the application directory on every system.
+            string xmlpath = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 
             // The terminal definitions are loaded once and shared by every device; each device
             // gets a fresh channel set built from them.
