@@ -61,3 +61,45 @@ namespace BACnetModel.Tests
         }
     }
 }
+
+namespace BACnetModel.Tests
+{
+    public class EdeExportTests
+    {
+        [Fact]
+        public void ExportWritesEdeStateUnitAndTypeFilesThatReadBack()
+        {
+            CEDEParser parser = new CEDEParser();
+            parser.LoadDocuments(Path.Combine("Data", "plant_EDE.csv"), Path.Combine("Data", "plant_states.csv"), false);
+            string folder = Path.Combine(Path.GetTempPath(), "ede" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                CEDEStreamer streamer = new CEDEStreamer();
+                streamer.SetDocument(parser.GetDocument());
+                streamer.Folder = folder;
+                streamer.ExportEde = true;
+                streamer.ExportStates = true;
+                streamer.ExportUnitTexts = true;
+                streamer.ExportObjTypes = true;
+                Assert.True(streamer.CreateFiles(true));
+
+                Assert.Contains("DEGREES_CELSIUS", File.ReadAllText(streamer.ExportEdeUnitFilePath));
+                Assert.Contains("MULTISTATE_VALUE", File.ReadAllText(streamer.ExportEdeObjTypeFilePath));
+
+                CEDEParser again = new CEDEParser();
+                Assert.Equal(CEDEParser.E_ERROR_CODE.E_OK, again.LoadDocuments(streamer.ExportEdeFilePath, streamer.ExportEdeStatesFilePath, false));
+                List<string> names = new List<string>();
+                foreach (CEDEObject o in again.GetDocument().Objects)
+                    names.Add(o.ObjectName);
+                // objects are written ordered by type: value, input, device, multi-state
+                Assert.Equal(new[] { "Setpoint", "Door contact", "Controller", "Mode" }, names);
+                Assert.Equal("Cool", again.GetDocument()["1"].Texts[2]);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}
