@@ -72,5 +72,35 @@ namespace BACnetModel.Tests
             Assert.Contains(imported, added);
             Assert.Same(net.DatabasePool, imported.Parent);
         }
+
+        [Fact]
+        public void StructuredViewIsStoredAndLoadedWithItsObjectReferences()
+        {
+            CConfigBacDev dev = new CConfigBacDev(77, "Chiller");
+            CConfigBacObj av = dev.NewObjectFromType(E_OBJS.ANALOG_VALUE);
+            dev.Add(av);
+            av.Name = "Supply";
+            XmlDocument doc = new XmlDocument();
+            XmlElement root = doc.CreateElement("oblerioBacnetDevDb");
+            doc.AppendChild(root);
+            root.AppendChild(dev.XMLStoreDevice(doc, false));
+            CBacNet net = new CBacNet("Site");
+            Assert.True(net.ImportXml(root));
+            CBacObj supply = net.DatabasePool.get_DeviceByName("Chiller").GetObjectByName("Supply");
+
+            CStructuredModel model = new CStructuredModel(net.DatabasePool);
+            CStructuredNode folder = model.CreateNode("Plant room");
+            model.RootNode.Add(folder);
+            folder.Add(model.CreateNode(supply));
+            XmlDocument stored = model.CreateXmlDocument();
+            // the file writer puts the XML declaration in front, as LoadXml expects
+            stored.InsertBefore(stored.CreateXmlDeclaration("1.0", "utf-8", null), stored.DocumentElement);
+
+            CStructuredModel loaded = new CStructuredModel(net.DatabasePool);
+            Assert.True(loaded.LoadXml(stored));
+            CStructuredNode loadedFolder = loaded.RootNode[0];
+            Assert.Equal("Plant room", loadedFolder.Name);
+            Assert.Same(supply, loadedFolder[0].Value);
+        }
     }
 }
