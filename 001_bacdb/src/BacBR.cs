@@ -26,9 +26,9 @@ namespace bacdb
       get { return (Instance.BRClient != null); }
     }
 
-    private BacBR(CBamCli bam)
+    private BacBR(BamClient bam)
     {
-      _log.Info("private BacBR(CBamCli bam)");
+      _log.Info("private BacBR(BamClient bam)");
 
       m_cbr = new CBRClient(bam);
     }

@@ -38,7 +38,7 @@ namespace bacdb
 
         #region private declaratuions
         private static BACnetModel.CBacNet m_bacNet = null;
-        private static Evvebex.BACnet.BamCli.CBamCli m_bam = null;
+        private static Evvebex.BACnet.BamCli.BamClient m_bam = null;
 
         private static MonitorInvokeHelper m_monIvk = new MonitorInvokeHelper();
 
@@ -49,7 +49,7 @@ namespace bacdb
         private static BacDB.ServiceState m_sState = ServiceState.Offline;
 
         /// <summary>
-        /// Passed to CBamCli only when InitServices runs; changing it while online has no effect
+        /// Passed to BamClient only when InitServices runs; changing it while online has no effect
         /// until the next start.
         /// </summary>
         private static uint m_nWhoIsTimeout = 60000;
@@ -124,7 +124,7 @@ namespace bacdb
             // State or Online afterwards rather than rely on an exception.
             try
             {
-                m_bam = new CBamCli(m_nWhoIsTimeout);
+                m_bam = new BamClient(m_nWhoIsTimeout);
                 // Scanner is marked online before the monitor is built; if CMonitor throws,
                 // BacScanner.Online stays true while the state remains Offline.
                 BacScanner.Online = true;
@@ -229,7 +229,7 @@ namespace bacdb
 
         #region Properties
 
-        public static CBamCli Bam
+        public static BamClient Bam
         {
             get
             { return m_bam; }

@@ -394,7 +394,7 @@ namespace bacdb
             // comparison; if the device object has no name property nothing is written.
             if (dev.Name.CompareTo(name) != 0)
             {
-                CBacProp prop = dev.DeviceObj.get_PropertyById(BACnetModel.E_PROPS.OBJECT_NAME);
+                CBacProp prop = dev.DeviceObj.PropertyById(BACnetModel.E_PROPS.PROP_OBJECT_NAME);
                 if (prop != null)
                 {
                     BacVal.SetValue(prop.Value, name);
@@ -487,7 +487,7 @@ namespace bacdb
             }
             if(add)
             {
-                BacPool.AddDevice(BACnetModel.CBacPool.E_POOL.CONFIG, cDev, bRemovePrefix);
+                BacPool.AddDevice(BACnetModel.CBacPool.E_POOL.POOL_CONFIG, cDev, bRemovePrefix);
             }
             return cDev;
         }
@@ -598,7 +598,7 @@ namespace bacdb
         {
             _log_auto.Info("public static void DevMsgHandler(CBacDev dev, CMonMsgDev msg)");
             // Messages of other types are ignored.
-            if (msg.Type == Evvebex.BACnet.BamCli.CMonMsg.E_TYPE.DEVICE)
+            if (msg.Type == Evvebex.BACnet.BamCli.CMonMsg.E_TYPE.STATUS)
             {
                 if (msg.DevInfo != null)
                 {
@@ -609,9 +609,9 @@ namespace bacdb
                     {
                         BacScanner.ScanDevice(dev, false);
                     }
-                    // Device info is taken over only in the ONLINE and NOCOM states; other states
+                    // Device info is taken over only in the MON_ONLINE and MON_OFFLINE states; other states
                     // carrying info leave the device as it was.
-                    if (msg.CurrState == Evvebex.BACnet.BamCli.CMonMsg.E_STATE.ONLINE || msg.CurrState== Evvebex.BACnet.BamCli.CMonMsg.E_STATE.NOCOM)
+                    if (msg.CurrState == Evvebex.BACnet.BamCli.CMonMsg.E_STATE.MON_ONLINE || msg.CurrState== Evvebex.BACnet.BamCli.CMonMsg.E_STATE.MON_OFFLINE)
                     {
                         BacDev.SetDevInfo(dev, msg.DevInfo);
 
@@ -620,30 +620,30 @@ namespace bacdb
                         // instance number is given the same online and unknown state, and raises
                         // an event only when something changed.
                         if (dev.Parent != null && dev.Parent.IsDatabasePool) {
-                            CBacPool pool_scan = BacPool.GetPool (CBacPool.E_POOL.SCAN);
+                            CBacPool pool_scan = BacPool.GetPool (CBacPool.E_POOL.POOL_SCAN);
                             foreach (CBacDev scan_dev in pool_scan) {
                                 if (dev.InstNr == scan_dev.InstNr && scan_dev.DeviceInfo != null) {
                                     if (scan_dev.DeviceInfo.IsOnline != dev.IsOnline || scan_dev.IsUnknownState!=dev.IsUnknownState) {
                                         scan_dev.DeviceInfo.IsOnline = dev.IsOnline;
                                         scan_dev.IsUnknownState = dev.IsUnknownState;
-                                        scan_dev.FireChangeEvent (CBacDev.E_MODIFICATION.ONLINESTATE);
+                                        scan_dev.FireChangeEvent (CBacDev.E_MODIFICATION.ONLINESTAT);
                                     }
                                 }
                             }
                         }
-                        dev.FireChangeEvent(CBacDev.E_MODIFICATION.ONLINESTATE);
+                        dev.FireChangeEvent(CBacDev.E_MODIFICATION.ONLINESTAT);
                     }
                 }
                 else if (dev.DeviceInfo != null)
                 {
                     // Without device info, a communication error on a device seen as online only
                     // marks its state as unknown, keeping IsOnline.
-                    if (dev.DeviceInfo.IsOnline && msg.CurrState == Evvebex.BACnet.BamCli.CMonMsg.E_STATE.COMERR)
+                    if (dev.DeviceInfo.IsOnline && msg.CurrState == Evvebex.BACnet.BamCli.CMonMsg.E_STATE.MON_ERROR)
                     {
                         dev.IsUnknownState = true;
-                    } else if (msg.CurrState != Evvebex.BACnet.BamCli.CMonMsg.E_STATE.ONLINE &&
-                        msg.CurrState != Evvebex.BACnet.BamCli.CMonMsg.E_STATE.COMERR &&
-                              msg.CurrState != Evvebex.BACnet.BamCli.CMonMsg.E_STATE.NOCOM)
+                    } else if (msg.CurrState != Evvebex.BACnet.BamCli.CMonMsg.E_STATE.MON_ONLINE &&
+                        msg.CurrState != Evvebex.BACnet.BamCli.CMonMsg.E_STATE.MON_ERROR &&
+                              msg.CurrState != Evvebex.BACnet.BamCli.CMonMsg.E_STATE.MON_OFFLINE)
                     {
                         BACnetModel.CComm.Msg("Device " + dev.Name + " Online Status = False");
                         dev.DeviceInfo.IsOnline = false;
@@ -651,7 +651,7 @@ namespace bacdb
                     }
                     // The change event is raised on every message that reaches this branch, even
                     // when nothing changed.
-                    dev.FireChangeEvent(CBacDev.E_MODIFICATION.ONLINESTATE);
+                    dev.FireChangeEvent(CBacDev.E_MODIFICATION.ONLINESTAT);
                 }
             }
         }

@@ -60,7 +60,7 @@ namespace bacdb {
             // and this happens before the upload task starts.
             if (BacPool.IsInDatabase(cdev))
             {
-                BacPool.AddDevice(CBacPool.E_POOL.CONFIG, cdev, bRemovePrefix);
+                BacPool.AddDevice(CBacPool.E_POOL.POOL_CONFIG, cdev, bRemovePrefix);
             }
             // Unlike the download, the upload task is started at once and not returned.
             new UploadConfigurationTask(cdev, dest, statusUpdate, bRemovePrefix).Start();

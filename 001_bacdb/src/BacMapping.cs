@@ -184,9 +184,11 @@ namespace bacdb
                     {
                         // Check IExtractionValue BACnet types for compatible types in symTyp.GetSupportedDataTypes
                         CBacVal val = (CBacVal)Activator.CreateInstance(remVal.AllowedType);
-                        foreach (E_DATATYPES typ in symTyp.GetSupportedDataTypes())
+                        // An array maps through the datatypes of its element type.
+                        CSymTypeSimple elemTyp = symTyp.BaseType as CSymTypeSimple;
+                        foreach (E_DATATYPES typ in elemTyp != null ? elemTyp.GetSupportedDataTypes() : new List<E_DATATYPES> { symTyp.BACnetDatatype })
                         {
-                            if (typ == val.BacStacType)
+                            if (typ == (E_DATATYPES)CConfigBacProp.NewDatatypeToXMLType(val.BacStacType))
                             {
                                 return true;
                             }
@@ -201,7 +203,7 @@ namespace bacdb
 
                 foreach (E_DATATYPES typ in symTyp.GetSupportedDataTypes())
                 {
-                    if (typ == remote.Value.BacStacType)
+                    if (typ == (E_DATATYPES)CConfigBacProp.NewDatatypeToXMLType(remote.Value.BacStacType))
                     {
                         return true;
                     }

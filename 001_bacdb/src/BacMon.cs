@@ -235,15 +235,15 @@ namespace bacdb {
                     }
                 }
                 else if (BacMon.Monitor.HasMonitor(device) && (BacMon.Monitor.Remove(device) == 0) && (device.DeviceInfo != null)) {
-                    CBacPool pool = BacPool.GetPool(CBacPool.E_POOL.CONFIG);
+                    CBacPool pool = BacPool.GetPool(CBacPool.E_POOL.POOL_CONFIG);
                     foreach (CBacDev dev2 in pool) {
                         if (((dev2 != null) && (dev2.DeviceInfo != null)) && (dev2.InstNr == device.InstNr)) {
-                            dev2.FireChangeEvent(CBacDev.E_MODIFICATION.BREAKPOINT);
+                            dev2.FireChangeEvent(CBacDev.E_MODIFICATION.ONLINESTAT);
                         }
                     }
                 }
                 // Runs for add and for remove, so views refresh in both cases.
-                device.FireChangeEvent(CBacDev.E_MODIFICATION.BREAKPOINT);
+                device.FireChangeEvent(CBacDev.E_MODIFICATION.ONLINESTAT);
                 if (regProps) {
                     foreach (CBacProp prop3 in device) {
                         BacMon.SetMonitor(prop3, addMon, false, overrideGlobal);

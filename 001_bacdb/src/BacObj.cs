@@ -19,7 +19,7 @@ namespace bacdb
             if (objs == null) throw new OblerioInvalidValueException("object list is null");
             foreach (CConfigBacObj o in objs)
             {
-                AddProperty(o, E_PROPS.RELINQUISHDEFAULT);
+                AddProperty(o, E_PROPS.PROP_RELINQUISH_DEFAULT);
                 o.Finish();
             }
         }
@@ -60,7 +60,7 @@ namespace bacdb
             _log_auto.Info("public static String GetPresentValueStr(CBacObj obj)");
             if (obj != null)
             {
-                CBacProp p = obj.PropertyById(E_PROPS.PRESENTVALUE);
+                CBacProp p = obj.PropertyById(E_PROPS.PROP_PRESENT_VALUE);
                 if (p != null)
                 {
                     return p.Value.ToString();
@@ -78,7 +78,7 @@ namespace bacdb
             _log_auto.Info("public static String GetUnitStr(CBacObj obj)");
             if (obj != null)
             {
-                BACnetModel.CBacProp p = obj.PropertyById(E_PROPS.UNITS);
+                BACnetModel.CBacProp p = obj.PropertyById(E_PROPS.PROP_UNITS);
                 if (p != null)
                 {
                     return BacTools.BacTranslator(p.Value.ToString());

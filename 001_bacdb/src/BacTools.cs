@@ -381,7 +381,7 @@ namespace bacdb
                 // value is returned unchanged rather than throwing.
                 if (copyhigh.CountChilds <= arrrtyPos[lcnt])
                     return tr;// cannot follow nested references in higher val. old deep value is returned then
-                copyhigh = copyhigh.get_ChildVal(arrrtyPos[lcnt]);
+                copyhigh = copyhigh[arrrtyPos[lcnt]];
             }
 
             return copyhigh;
@@ -503,6 +503,28 @@ namespace bacdb
                 return GetBacProp((iel as CBacVal).Parent);
             }
             return null;
+        }
+
+        /// <summary>
+        /// Get the CBacDev an IBacElement belongs to, walking up through its parents; null if there is none.
+        /// </summary>
+        public static CBacDev GetBacDev(IBacElement iel)
+        {
+            _log_auto.Info(@"public static CBacDev GetBacDev(IBacElement iel)");
+            while (iel != null && !(iel is CBacDev))
+                iel = iel.Parent;
+            return iel as CBacDev;
+        }
+
+        /// <summary>
+        /// Get the CBacObj an IBacElement belongs to, walking up through its parents; null if there is none.
+        /// </summary>
+        public static CBacObj GetBacObj(IBacElement iel)
+        {
+            _log_auto.Info(@"public static CBacObj GetBacObj(IBacElement iel)");
+            while (iel != null && !(iel is CBacObj))
+                iel = iel.Parent;
+            return iel as CBacObj;
         }
 
         /// <summary>
@@ -672,10 +694,12 @@ namespace bacdb
             return newVal;
         }
 
-        public static CBacVal CreateBacVal(E_OBJS objType, E_PROPS propType, UInt32 DataType, UInt32 nElements, UInt32 nBuffersize, Byte[] buffer)
+        public static unsafe CBacVal CreateBacVal(E_OBJS objType, E_PROPS propType, UInt32 DataType, UInt32 nElements, UInt32 nBuffersize, Byte[] buffer)
         {
             _log_auto.Info(@"public static CBacVal CreateBacVal(E_OBJS objType, E_PROPS propType, UInt32 DataType, UInt32 nElements, UInt32 nBuffersize, Byte [] buffer)");
-            CBacVal newVal = CBacValFactory.CreateBacVal(objType, propType, DataType, nElements, nBuffersize, buffer);
+            CBacVal newVal;
+            fixed (byte* pbuf = buffer)
+                newVal = CBacValFactory.CreateBacVal(objType, propType, (BACSTAC_DATA_TYPE)DataType, nElements, nBuffersize, pbuf);
             return newVal;
         }
 

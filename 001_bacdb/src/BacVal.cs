@@ -54,11 +54,11 @@ namespace bacdb
         public static void SetValid(CBacVal val, bool validity)
         {
             _log_auto.Info("public static void SetValid(CBacVal val, bool validity)");
-            // Unlike SetInvalid, this always raises a Valid change event, even if validity did not
+            // Unlike SetInvalid, this always raises a VALUE change event, even if validity did not
             // change.
             val.IsValid = validity;
             // validity changed. fire event.
-            val.FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.Valid));
+            val.FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE));
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace bacdb
             // Object names over 100 characters are refused; exactly 100 is accepted.
             if (val is CStringBacVal &&
                 BacTools.GetBacProp(val) != null && 
-                BacTools.GetBacProp(val).Id == E_PROPS.OBJECT_NAME &&
+                BacTools.GetBacProp(val).Id == E_PROPS.PROP_OBJECT_NAME &&
                 obj.ToString().Length > 100)
             {
                 throw new OblerioValueNotAllowedException("Value exceeds maximum length of 100 characters.");
@@ -134,7 +134,7 @@ namespace bacdb
             // Do not allow COV, if Log Interval = 0 and no COV resubscribe is present
             if (val is CUnsignedBacVal &&
                 BacTools.GetBacProp(val) != null &&
-                (uint)BacTools.GetBacProp(val).Id == (uint)E_PROPS.LOG_INTERVAL)
+                (uint)BacTools.GetBacProp(val).Id == (uint)E_PROPS.PROP_LOG_INTERVAL)
             {
                 CBacObj obj2 = BacTools.GetBacObj(val);
                 bool bFoundRes = false;
@@ -143,7 +143,7 @@ namespace bacdb
                 // interval property.
                 foreach (CBacProp prop in obj2)
                 {
-                    if ((uint)prop.Id == (uint)E_PROPS.COV_RESUBSCRIPTION_INTERVAL)
+                    if ((uint)prop.Id == (uint)E_PROPS.PROP_COV_RESUBSCRIBE_INTERVAL)
                     {
                         bFoundRes = true;
                         break;
@@ -161,7 +161,7 @@ namespace bacdb
 
             if (val is CUnsignedBacVal &&
                 BacTools.GetBacProp(val) != null &&
-                (uint)BacTools.GetBacProp(val).Id == (uint)E_PROPS.LOG_INTERVAL)
+                (uint)BacTools.GetBacProp(val).Id == (uint)E_PROPS.PROP_LOG_INTERVAL)
             {
                 // LOG_INTERVAL of the PLC is integer, therefore do not allow values between 1 and 99
                 // because they do not make sense
@@ -315,7 +315,7 @@ namespace bacdb
                 if (pval != null)
                 {
                     pval.ResumeUpdate();
-                    pval.FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.ChildrenChanged));
+                    pval.FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.REMCHILD));
                 }
             }
         }
@@ -360,7 +360,7 @@ namespace bacdb
                         CBacVal val2 = col[nPos - 1];
                         col[nPos - 1] = val;
                         col[nPos] = val2;
-                        col.FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.ChildrenChanged));
+                        col.FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE));
                     }
                     return true;
                 }
@@ -374,7 +374,7 @@ namespace bacdb
                         CBacVal val2 = col[nPos + 1];
                         col[nPos + 1] = val;
                         col[nPos] = val2;
-                        col.FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.ChildrenChanged));
+                        col.FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE));
                     }
                     return true;
                 }

@@ -17,23 +17,23 @@ public class ChangeMsgInterpreter
         string message = string.Empty;
         switch (change.ChangeType)
         {
-            case CChanges.E_CHANGE_TYPES.VALUE_UPDATE:
+            case CChanges.E_CHANGE_TYPES.VALUE_CHANGE:
                 // Assumes the destination value's parent is a CBacProp. If it is not, p is null
                 // and the null is concatenated into the text without any error.
                 CBacProp p = change.DestinationValue.Parent as CBacProp;
                 message = bacdb.Properties.ChangeTexts.change_val1 + p + bacdb.Properties.ChangeTexts.to + change.SourceValue + ".";
                 break;
-            case CChanges.E_CHANGE_TYPES.ADD_VALUE:
+            case CChanges.E_CHANGE_TYPES.ADD_ELEMENT:
                 message = String.Format(bacdb.Properties.ChangeTexts.AddElementsToValue, change.NumberOfElements);
                 break;
-            case CChanges.E_CHANGE_TYPES.REMOVE_VALUE:
+            case CChanges.E_CHANGE_TYPES.REMOVE_ELEMENT:
                 message = String.Format(bacdb.Properties.ChangeTexts.RemoveElementsFromValue, change.NumberOfElements);
                 break;
-            case CChanges.E_CHANGE_TYPES.INFORMATION:
+            case CChanges.E_CHANGE_TYPES.MESSAGE_ONLY:
                 CBacProp p0 = change.MessageProp;
                 switch (change.MessageID)
                 {
-                    case CChanges.E_MESSAGE.EMPTY_REFERENCE:
+                    case CChanges.E_MESSAGE.INVALID_REFERENCE_LIST:
                         message = bacdb.Properties.ChangeTexts.inval_ref + p0 + bacdb.Properties.ChangeTexts.indices + " < ";
                         // Lists every index except the last one followed by a comma. The last
                         // index is appended after the loop, so for indices 3, 5 and 7 the result
@@ -46,7 +46,7 @@ public class ChangeMsgInterpreter
                         message += change.MessageIndex[change.MessageIndex.Count - 1].ToString() + " >;";
                         break;
                     case CChanges.E_MESSAGE.INVALID_REFERENCE:
-                        // Only the first index is reported here. Unlike the EMPTY_REFERENCE case,
+                        // Only the first index is reported here. Unlike the INVALID_REFERENCE_LIST case,
                         // this case tolerates a null index list.
                         if (change.MessageIndex != null)
                         {
@@ -59,7 +59,7 @@ public class ChangeMsgInterpreter
                         break;
                     case CChanges.E_MESSAGE.INVALID_TYPE:
                         message = bacdb.Properties.ChangeTexts.inval_type + p0.ToString() + bacdb.Properties.ChangeTexts.indices + " < ";
-                        // Uses the same index formatting as EMPTY_REFERENCE, and it also throws on
+                        // Uses the same index formatting as INVALID_REFERENCE_LIST, and it also throws on
                         // an empty index list.
                         for (int i = 0; i < change.MessageIndex.Count - 1; i++)
                         {
@@ -68,13 +68,13 @@ public class ChangeMsgInterpreter
                         }
                         message += change.MessageIndex[change.MessageIndex.Count - 1].ToString() + " >;";
                         break;
-                    case CChanges.E_MESSAGE.INSTANCE_NR_DIFF:
+                    case CChanges.E_MESSAGE.INVALID_INST_NR:
                         message = bacdb.Properties.ChangeTexts.instNr;
                         break;
-                    case CChanges.E_MESSAGE.OTHER:
+                    case CChanges.E_MESSAGE.MESSAGE:
                         message = change.Message;
                         break;
-                    case CChanges.E_MESSAGE.INVALID_LSAFETY_MEMBER:
+                    case CChanges.E_MESSAGE.INVALID_LIFE_SAFETY_MEMBER_LIST:
                         // Uses the same index formatting, and it also throws on an empty index
                         // list.
                         message = bacdb.Properties.ChangeTexts.inval_lsafety_member + p0 + bacdb.Properties.ChangeTexts.indices + " < ";
@@ -85,7 +85,7 @@ public class ChangeMsgInterpreter
                         }
                         message += change.MessageIndex[change.MessageIndex.Count - 1].ToString() + " >;";
                         break;
-                    case CChanges.E_MESSAGE.INVALID_COV_INCREMENT:
+                    case CChanges.E_MESSAGE.COV_INCREMENT:
                         message = bacdb.Properties.ChangeTexts.cov_incement;
                         break;
                     default:

@@ -77,7 +77,7 @@ namespace bacdb
       }
       catch (Exception)
       {
-        return CRequest.E_STATUS.ERROR;
+        return CRequest.E_STATUS.UNKNOWN_ERROR;
       }
       try
       {
@@ -85,7 +85,7 @@ namespace bacdb
       }
       catch (Exception)
       {
-        return CRequest.E_STATUS.ERROR;
+        return CRequest.E_STATUS.UNKNOWN_ERROR;
       }
     }
 

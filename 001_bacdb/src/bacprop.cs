@@ -1,7 +1,6 @@
 using System;
 using Evvebex.BACnet;
 using Evvebex.BACnet.BamCli;
-using Evvebex.BACnet.Tools;
 using BACnetModel;
 namespace bacdb
 {
@@ -26,7 +25,7 @@ namespace bacdb
 		public static void PropMsgHandler(CBacProp prop, CMonMsgProp msg)
 		{
 			_log_auto.Info("public static void PropMsgHandler(CBacProp prop, CMonMsgProp msg)");
-			if (msg.Type == CMonMsg.E_TYPE.TYPE_COV)
+			if (msg.Type == CMonMsg.E_TYPE.VALUE)
 			{
 				try
 				{
@@ -51,11 +50,11 @@ namespace bacdb
 				return;
 			}
 
-			if (msg.Type == CMonMsg.E_TYPE.TYPE_ERROR_NOTIFY)
+			if (msg.Type == CMonMsg.E_TYPE.STATUS)
 			{
 				try
 				{
-					if ((msg.CurrState == CMonMsg.E_STATE.STATE_ERROR) && (prop != null))
+					if ((msg.CurrState == CMonMsg.E_STATE.MON_ERROR) && (prop != null))
 					{
 						CBacDev dev = BacTools.GetBacDev(prop);
 						if (dev != null)

@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using BACnetModel;
 using bacdb.Interfaces;
 using System.Threading;
-using bacdb.BacLib;
 using System.Windows.Forms;
-using bacdb.ConfigTool;
-using bacdb.BacDatabase;
 using bacdb;
 
 namespace bacdb.BacTasks
@@ -121,7 +118,7 @@ namespace bacdb.BacTasks
                 m_addDevs.Add(gen);
             }
 
-            BacPool.AddDevices(BacPool.GetPool(CBacPool.E_POOL.DEFAULT), m_addDevs, m_RemovePrefix);
+            BacPool.AddDevices(BacPool.GetPool(CBacPool.E_POOL.POOL_DATABASE), m_addDevs, m_RemovePrefix);
         }
     }
 }

@@ -139,7 +139,7 @@ namespace bacdb.BacTasks
                 Progress = (int)progress.Percentage;
                 // The percentage is valid only for FILE_LOAD progress; other types update Progress
                 // without marking it valid.
-                IsValidProgress = (progress.Type == CProgress.E_TYPE.FILE_LOAD);
+                IsValidProgress = (progress.Type == CProgress.E_TYPE.N_OF_M_ELEMENTS);
             }
             else
             {
