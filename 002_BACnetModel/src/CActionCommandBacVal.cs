@@ -85,7 +85,7 @@ namespace BACnetModel
 			get
 			{
 				log.Warn("[CBacVal2.cpp] CActionCommandBacVal::PropContents::get( ");
-				tagBACSTAC_PROPERTY_CONTENTS* pContents = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16u);
+				tagBACSTAC_PROPERTY_CONTENTS* pContents = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
 				tagBACSTAC_ACTION_COMMAND* pBacActionCommand = (tagBACSTAC_ACTION_COMMAND*)Module1.@new(56u);
 				
 				if (pContents != null)

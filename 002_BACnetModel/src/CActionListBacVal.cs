@@ -36,7 +36,7 @@ namespace BACnetModel
 			get
 			{
             log.Warn("[CBacVal2.cpp] CActionListBacVal::PropContents::get( ");
-				tagBACSTAC_PROPERTY_CONTENTS* pContents = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16u);
+				tagBACSTAC_PROPERTY_CONTENTS* pContents = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
 				tagBACSTAC_ACTION_LIST* pBacActionList = (tagBACSTAC_ACTION_LIST*)Module1.@new(8u);
 				
 				if (pContents != null)

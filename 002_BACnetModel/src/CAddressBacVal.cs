@@ -181,7 +181,7 @@ namespace BACnetModel
 			get
 			{
 				log.Warn("[CBacVal1.cpp] CAddressBacVal::PropContents::get(void ");
-				tagBACSTAC_PROPERTY_CONTENTS* pPropCont = (tagBACSTAC_PROPERTY_CONTENTS *)BACstac.@new(16U);
+				tagBACSTAC_PROPERTY_CONTENTS* pPropCont = (tagBACSTAC_PROPERTY_CONTENTS*)BACstac.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
 				tagBACSTAC_ADDRESS * bacAddr = (tagBACSTAC_ADDRESS *)BACstac.@new(12U);
 				if (pPropCont != null)
 				{

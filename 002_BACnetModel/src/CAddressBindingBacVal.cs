@@ -30,7 +30,7 @@ namespace BACnetModel
             get
             {
                 log.Warn("[CBacVal1.cpp] CAddressBindingBacVal::PropContents::get(void ");
-                tagBACSTAC_PROPERTY_CONTENTS* pPropCont = (tagBACSTAC_PROPERTY_CONTENTS *)BACstac.@new(16U);
+                tagBACSTAC_PROPERTY_CONTENTS* pPropCont = (tagBACSTAC_PROPERTY_CONTENTS*)BACstac.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
                 tagBACSTAC_ADDRESS_BINDING * bacAddrBinding = (tagBACSTAC_ADDRESS_BINDING *)BACstac.@new(20);
 
                 if (pPropCont != null)

@@ -46,7 +46,7 @@ namespace BACnetModel
                 // Both blocks are unmanaged and go to the caller, with Data pointing at the second
                 // one. The time/value block is 20 bytes, which matches Datalength and the 20-byte
                 // stride the daily schedule uses.
-                pContents = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(16).ToPointer();
+                pContents = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(sizeof(tagBACSTAC_PROPERTY_CONTENTS)).ToPointer();
                 time_value = (tagBACSTAC_TIME_VALUE*)Marshal.AllocHGlobal(20).ToPointer();
                 if(pContents != null && time_value != null) {
                     WriteToLocation(time_value);

@@ -155,7 +155,7 @@ namespace BACnetModel{
       get
       {
         log.Warn("[CBacVal3.cpp] CFloatingLimitParamBacVal::PropContents::get(void ");
-        tagBACSTAC_PROPERTY_CONTENTS* propContents = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16u);
+        tagBACSTAC_PROPERTY_CONTENTS* propContents = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
         tagBACSTAC_EP_FLIMIT_PARAM2* location = (tagBACSTAC_EP_FLIMIT_PARAM2*)Module1.@new(44u);
         if (propContents != null && location != null)
         {

@@ -263,7 +263,7 @@ namespace BACnetModel
                 tagBACSTAC_BIT_STRING* bitstring;
                 // The block is 16 bytes, four 32-bit slots: type, pointer to the bit string, its
                 // size 11, then 1.
-                propCont = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(16).ToPointer();
+                propCont = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(sizeof(tagBACSTAC_PROPERTY_CONTENTS)).ToPointer();
                 // 11 bytes hold one length byte plus up to 10 data bytes, so BitCount must stay at
                 // or below 80 for WriteToLocation to stay inside this block.
                 bitstring = (tagBACSTAC_BIT_STRING*)Marshal.AllocHGlobal(11).ToPointer();

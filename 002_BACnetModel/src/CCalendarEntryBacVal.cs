@@ -25,7 +25,7 @@ namespace BACnetModel
             get
             {
                 log.Warn("[CBacVal1.cpp] CCalendarEntryBacVal::PropContents::get( ");
-                tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16);
+                tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
                 // The entry block is 20 bytes: a 4-byte selector tag followed by up to 16 bytes
                 // for the largest variant, the date range.
                 tagBACSTAC_CALENDAR_ENTRY* calendarEntryPtr = (tagBACSTAC_CALENDAR_ENTRY*)Module1.@new(20);

@@ -90,7 +90,7 @@ namespace BACnetModel
                     );
                 // The 16-byte block is the contents header. The UTF-16 scratch buffer below holds
                 // Length + 1 chars, for example 3 chars take 8 bytes.
-                tagBACSTAC_PROPERTY_CONTENTS *baC = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16u);
+                tagBACSTAC_PROPERTY_CONTENTS *baC = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
                 char* baW = (char*)Module1.@new((uint)((value.Length + 1) << 1));
                 if (baC != null && baW != null)
                 {

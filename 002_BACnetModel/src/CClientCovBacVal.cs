@@ -40,7 +40,7 @@ namespace BACnetModel
                 // Both blocks are allocated before either is checked. Whichever one succeeded is
                 // freed on every failure path, so the getter returns either a complete structure
                 // or null.
-                tagBACSTAC_PROPERTY_CONTENTS* tmp = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16);
+                tagBACSTAC_PROPERTY_CONTENTS* tmp = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
 
                 // Eight bytes are allocated for the client COV structure. The dataLen set below
                 // repeats this size and must change with it.

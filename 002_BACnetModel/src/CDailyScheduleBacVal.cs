@@ -51,7 +51,7 @@ namespace BACnetModel
                 tagBACSTAC_DAILY_SCHEDULE* sched;
 
                 // 8-byte header holding the entry count and a pointer to the entry array.
-                pContents = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(16).ToPointer();
+                pContents = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(sizeof(tagBACSTAC_PROPERTY_CONTENTS)).ToPointer();
                 sched = (tagBACSTAC_DAILY_SCHEDULE*)Marshal.AllocHGlobal(8).ToPointer();
                 if(pContents != null && sched != null) {
                     if(!WriteToLocation(sched)) {

@@ -21,7 +21,7 @@ namespace BACnetModel
                 // Builds a new 16-byte contents block and a 16-byte range block; on a write
                 // failure both are released and null is returned, otherwise the caller receives
                 // both blocks.
-                tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16);
+                tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
                 tagBACSTAC_DATE_RANGE* ptr2 = (tagBACSTAC_DATE_RANGE*)Module1.@new(16);
                 if (contents != null && ptr2 != null)
                 {

@@ -66,7 +66,7 @@ namespace BACnetModel
                 // The 16-byte header and 52-byte destination block are allocated separately;
                 // whichever succeeded is released if the other allocation or the write fails, so a
                 // null return never leaves native memory behind.
-                BACSTAC_PROPERTY_CONTENTS * propCont = (BACSTAC_PROPERTY_CONTENTS*)CHeap.new_(16);
+                BACSTAC_PROPERTY_CONTENTS * propCont = (BACSTAC_PROPERTY_CONTENTS*)CHeap.new_((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
 	            BACSTAC_DESTINATION* dest  = (BACSTAC_DESTINATION*)CHeap.new_(52);
 
                 if(propCont != null)

@@ -111,7 +111,7 @@ namespace BACnetModel
         /// allocated is freed and null is returned. Layout: type at 0, data pointer at 4, data
         /// length 28 at 8, count 1 at 12.
         /// </summary>
-        public override unsafe tagBACSTAC_PROPERTY_CONTENTS* PropContents { get { log.Warn("[CBacVal1.cpp] CDevObjPropRefBacVal::PropContents::get(void "); tagBACSTAC_PROPERTY_CONTENTS* propertyContents = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16u); tagBACSTAC_DEV_OBJ_PROP_REF* pPropVal = (tagBACSTAC_DEV_OBJ_PROP_REF*)Module1.@new(28u); //0x1C
+        public override unsafe tagBACSTAC_PROPERTY_CONTENTS* PropContents { get { log.Warn("[CBacVal1.cpp] CDevObjPropRefBacVal::PropContents::get(void "); tagBACSTAC_PROPERTY_CONTENTS* propertyContents = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS)); tagBACSTAC_DEV_OBJ_PROP_REF* pPropVal = (tagBACSTAC_DEV_OBJ_PROP_REF*)Module1.@new(28u); //0x1C
                 if (propertyContents != null)
                 {
                     if (pPropVal != null)

@@ -46,7 +46,7 @@ namespace BACnetModel
                 log.Warn("[CBacVal1.cpp] CDoubleBacVal::PropContents::get(void ");
                 tagBACSTAC_PROPERTY_CONTENTS* pRetVal, pBacVal;
                 double* pVal;
-                pBacVal = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(16).ToPointer();
+                pBacVal = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(sizeof(tagBACSTAC_PROPERTY_CONTENTS)).ToPointer();
                 // If the header allocation yields null, nothing else has been allocated yet, so
                 // returning null leaks nothing.
                 if (!(pBacVal != null))

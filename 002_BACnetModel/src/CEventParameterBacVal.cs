@@ -23,7 +23,7 @@ namespace BACnetModel
                 log.Warn("[CBacVal3.cpp] CEventParameterBacVal::PropContents::get( ");
                 // The sizes 16 and 56 are fixed here and must match the native structures, because
                 // WriteToLocation writes at byte offset 8 of the 56-byte block.
-                tagBACSTAC_PROPERTY_CONTENTS* p = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(16).ToPointer();
+                tagBACSTAC_PROPERTY_CONTENTS* p = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(sizeof(tagBACSTAC_PROPERTY_CONTENTS)).ToPointer();
                 tagBACSTAC_EVENT_PARAMETER2* p_val = (tagBACSTAC_EVENT_PARAMETER2*)Marshal.AllocHGlobal(56).ToPointer();
                 if (p != null)
                 {

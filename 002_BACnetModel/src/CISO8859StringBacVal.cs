@@ -37,7 +37,7 @@ namespace BACnetModel
                 uint strLen = (uint)(value.Length + 1);
 
                 
-                tagBACSTAC_PROPERTY_CONTENTS* baC = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16u);
+                tagBACSTAC_PROPERTY_CONTENTS* baC = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
                 byte* baA = (byte *)Module1.@new(strLen);
 
                 // On every failure path, whichever of the two blocks was allocated is deleted

@@ -207,7 +207,7 @@ namespace BACnetModel
 				// Returns a newly allocated 16-byte contents struct and data buffer; the caller
 				// receives both allocations. Layout: type, buffer pointer, total length, part
 				// count 3.
-				tagBACSTAC_PROPERTY_CONTENTS* ptr = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16u);
+				tagBACSTAC_PROPERTY_CONTENTS* ptr = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
 				// Total length is the sum of the three children's lengths, read from offset 8 of
 				// each child's contents.
 				int num = 0;

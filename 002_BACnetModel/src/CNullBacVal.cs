@@ -57,7 +57,7 @@ namespace BACnetModel
                 tagBACSTAC_PROPERTY_CONTENTS* pBacVal;
                 // Only the 16-byte header is allocated. The content stays null with length 0,
                 // which matches the form the setter accepts.
-                pBacVal = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(16).ToPointer();
+                pBacVal = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(sizeof(tagBACSTAC_PROPERTY_CONTENTS)).ToPointer();
 
                 if (pBacVal == null)
                 {

@@ -68,7 +68,7 @@ namespace BACnetModel {
                 // any failure, whatever was already allocated is released and a null pointer is
                 // returned.
                 tagBACSTAC_PROPERTY_CONTENTS
-                * ret = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16);
+                * ret = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
                 tagBACSTAC_PRESCALE * val
                 = (tagBACSTAC_PRESCALE*)Module1.@new(8);
                 if (ret != null) {

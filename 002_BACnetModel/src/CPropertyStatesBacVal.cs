@@ -20,7 +20,7 @@ namespace BACnetModel
             get
             {
                 log.Warn("[CBacVal3.cpp] CPropertyStatesBacVal::PropContents::get( ");
-                tagBACSTAC_PROPERTY_CONTENTS* p = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(16).ToPointer();
+                tagBACSTAC_PROPERTY_CONTENTS* p = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(sizeof(tagBACSTAC_PROPERTY_CONTENTS)).ToPointer();
                 // The 8 bytes hold a 32-bit tag at offset 0 and a 4-byte value at offset 4, so
                 // every inner value must fit in 4 bytes.
                 tagBACSTAC_PROPERTY_STATES* p_val = (tagBACSTAC_PROPERTY_STATES*)Marshal.AllocHGlobal(8).ToPointer();

@@ -91,7 +91,7 @@ namespace BACnetModel
                 uint length = (uint)((COctetStringBacVal)this[0]).Get().Length;
                 // Each read allocates a new 16-byte header and a data buffer of exactly the octet
                 // count, and hands both to the caller.
-                tmp = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16);
+                tmp = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
                 d = (byte*)Module1.@new(length);
                 WriteToLocation(d);
                 tmp->type = (int)BacStacType;

@@ -24,7 +24,7 @@ namespace BACnetModel
 			get
 			{
 				CReadAccessResultBacVal.log.Warn("[CBacVal2.cpp] CReadAccessResultBacVal::PropContents::get( ");
-				tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(16).ToPointer();
+				tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(sizeof(tagBACSTAC_PROPERTY_CONTENTS)).ToPointer();
 				tagBACSTAC_READ_ACCESS_RESULT* accessResult = (tagBACSTAC_READ_ACCESS_RESULT*)Marshal.AllocHGlobal(16).ToPointer();
 				if (contents != null)
 				{

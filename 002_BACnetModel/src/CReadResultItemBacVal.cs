@@ -30,7 +30,7 @@ namespace BACnetModel
 			get
 			{
 				CReadResultItemBacVal.log.Warn("[CBacVal2.cpp] CReadResultItemBacVal::PropContents::get( ");
-				tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(16).ToPointer();
+				tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(sizeof(tagBACSTAC_PROPERTY_CONTENTS)).ToPointer();
 				tagBACSTAC_READ_RESULT_ITEM* item = (tagBACSTAC_READ_RESULT_ITEM*)Marshal.AllocHGlobal(36).ToPointer();
 				if (contents != null)
 				{

@@ -25,17 +25,17 @@ namespace BACnetModel
 			get
 			{
 				log.Warn("[CBacVal1.cpp] CRealBacVal::PropContents::get(void ");
-				tagBACSTAC_PROPERTY_CONTENTS* ptr = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16u);
+				tagBACSTAC_PROPERTY_CONTENTS* ptr = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
 				// Returns newly allocated struct and float buffer, both owned by the caller; null
 				// if either allocation fails.
 				float* ptr2 = (float*)Module1.@new(4u);
 				if (ptr != null && ptr2 != null)
 				{
 					WriteToLocation(ptr2);
-					*(int*)ptr = (int)bacType;
-					*(int*)((byte*)ptr + 4) = (int)ptr2;
-					*(int*)((byte*)ptr + 8) = 4;
-					*(int*)((byte*)ptr + 12) = 1;
+					ptr->datatype = bacType;
+					ptr->content = ptr2;
+					ptr->length = 4;
+					ptr->elements = 1;
 					return ptr;
 				}
 				return null;

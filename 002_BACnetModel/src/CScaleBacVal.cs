@@ -29,7 +29,7 @@ namespace BACnetModel
 			get
 			{
 				CChoiceBacVal.log.Warn("[CBacVal2.cpp] CScaleBacVal::PropContents::get( ");
-				tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(16).ToPointer();
+				tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(sizeof(tagBACSTAC_PROPERTY_CONTENTS)).ToPointer();
 				tagBACSTAC_SCALE* scale = (tagBACSTAC_SCALE*)Marshal.AllocHGlobal(8).ToPointer();
 				if (contents != null)
 				{

@@ -95,7 +95,7 @@ namespace BACnetModel {
                 // Same ownership rule as the prescale getter: the caller owns both blocks, and a
                 // partial allocation is freed before null is returned.
                 tagBACSTAC_PROPERTY_CONTENTS
-                * ret = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16);
+                * ret = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
                 tagBACSTAC_SETPOINT_REF * val
                 = (tagBACSTAC_SETPOINT_REF*)Module1.@new(20);
                 if (ret != null) {

@@ -44,7 +44,7 @@ namespace BACnetModel
                 log.Warn("[CBacVal1.cpp] CSignedBacVal::PropContents::get(void ");
                 tagBACSTAC_PROPERTY_CONTENTS* pRetVal, pBacVal;
                 Int32* pVal;
-                pBacVal = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(16).ToPointer();
+                pBacVal = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(sizeof(tagBACSTAC_PROPERTY_CONTENTS)).ToPointer();
                 pVal = (Int32*)Marshal.AllocHGlobal(4).ToPointer();
                 if ((pBacVal != null) && (pVal != null))
                 {

@@ -39,7 +39,7 @@ namespace BACnetModel
 
                 // The time stamp block is 16 bytes: a 4-byte tag followed by the chosen value at
                 // offset 4.
-                pContents = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(16).ToPointer();
+                pContents = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(sizeof(tagBACSTAC_PROPERTY_CONTENTS)).ToPointer();
                 time_stamp = (tagBACSTAC_TIME_STAMP*)Marshal.AllocHGlobal(16).ToPointer();
 
                 if(pContents != null && time_stamp != null) {

@@ -61,7 +61,7 @@ namespace BACnetModel
                  // already even.
                  uint strLen = (uint)(value.Length * 2 + 2);
 
-                 tagBACSTAC_PROPERTY_CONTENTS* baC = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16u);
+                 tagBACSTAC_PROPERTY_CONTENTS* baC = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
                  ushort* baA = (ushort*)Module1.@new((uint)(strLen >> 1 << 1));
 
                  if (baC != null)

@@ -29,7 +29,7 @@ namespace BACnetModel
                 // octet-string struct, 8, and 1. The pointers are stored as 32-bit ints, so the
                 // layout is only valid in a 32-bit process. The caller owns both blocks and must
                 // release them through FreePropContents.
-                tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(16).ToPointer();
+                tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(sizeof(tagBACSTAC_PROPERTY_CONTENTS)).ToPointer();
                 tagBACSTAC_OCTET_STRING* octetString = (tagBACSTAC_OCTET_STRING*)Marshal.AllocHGlobal(8).ToPointer();
                 if (contents != null && octetString != null)
                 {
@@ -407,17 +407,17 @@ namespace BACnetModel
             get
             {
                 log.Warn("[CBacVal1.cpp] CObjIdentifierBacVal::PropContents::get(void ");
-                tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(16).ToPointer();
+                tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(sizeof(tagBACSTAC_PROPERTY_CONTENTS)).ToPointer();
                 tagBACSTAC_OBJECT_ID* ptr = (tagBACSTAC_OBJECT_ID*)Marshal.AllocHGlobal(8).ToPointer();
                 if (contents != null && ptr != null)
                 {
                     // The result of WriteToLocation is ignored here, but with ptr already checked
                     // for null it can only return true.
                     WriteToLocation((void*)ptr);
-                    *(int*)contents = (int)bacType;
-                    *(int*)((byte*)contents + 4) = (int)ptr;
-                    *(int*)((byte*)contents + 8) = 8;
-                    *(int*)((byte*)contents + 12) = 1;
+                    contents->datatype = bacType;
+                    contents->content = ptr;
+                    contents->length = 8;
+                    contents->elements = 1;
                     return contents;
                 }
                 return null;
