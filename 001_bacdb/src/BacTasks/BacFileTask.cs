@@ -137,7 +137,7 @@ namespace bacdb.BacTasks
             if (progress.IsPercentageValid)
             {
                 Progress = (int)progress.Percentage;
-                // The percentage is valid only for FILE_LOAD progress; other types update Progress
+                // The percentage is valid only for N_OF_M_ELEMENTS progress; other types update Progress
                 // without marking it valid.
                 IsValidProgress = (progress.Type == CProgress.E_TYPE.N_OF_M_ELEMENTS);
             }
