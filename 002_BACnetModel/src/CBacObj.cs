@@ -351,7 +351,7 @@ namespace BACnetModel
 				if (bip != null && this[bip.PropertyID] == null)
 				{
 					CBacProp prop = bip.ToBacProp(InstNr);
-					if (!(this is CConfigBacObj) && !(prop is CGenericBacProp) && this is CGenericBacObj)
+					if (this is CGenericBacObj)
 					{
 						prop = new CGenericBacProp(prop);
 					}
