@@ -21,6 +21,12 @@ namespace BACnetModel.Tests
             dev.IPSettings.IPAddress = IPAddress.Parse("127.0.0.1");
             dev.MSTPSettings.MSTPAddress = 7;
             dev.MSTPSettings.IsConfigured = true;
+            dev.BroadcastTable.BroadcastList.Add(new CBBMDSettings(IPAddress.Parse("127.0.0.1"), 47808, IPAddress.Parse("255.255.255.255")));
+            CConfigBacDev remote = new CConfigBacDev(55, "Remote");
+            CConfigBacObj remoteAi = new CConfigBacObj(E_OBJS.ANALOG_INPUT, 3);
+            remoteAi.Finish();
+            remote.Add(remoteAi);
+            dev.AddClientMapping(new CClientMap(ai[E_PROPS.PROP_PRESENT_VALUE], remoteAi[E_PROPS.PROP_PRESENT_VALUE]));
             CIO_Clamp clamp = new CIO_Clamp();
             clamp.ArticleNumber = "750-430";
             clamp.NumberDIChannel = 8;
@@ -44,6 +50,16 @@ namespace BACnetModel.Tests
             Assert.Equal(E_IP_MODE.STATIC_IP, back.IPSettings.IPMode);
             Assert.Equal("127.0.0.1", back.IPSettings.IPAddress.ToString());
             Assert.Equal(7, back.MSTPSettings.MSTPAddress);
+            CBBMDSettings bbmd = Assert.Single(back.BroadcastTable.BroadcastList);
+            Assert.Equal(new CBBMDSettings(IPAddress.Parse("127.0.0.1"), 47808, IPAddress.Parse("255.255.255.255")).Address, bbmd.Address);
+            int maps = 0;
+            foreach (CClientMap m in back.ClientMappingsEnumerator)
+            {
+                Assert.Same(obj[E_PROPS.PROP_PRESENT_VALUE], m.LocalReference);
+                Assert.Equal(3u, m.RemotePropRef.ObjectIdentifier.InstanceNr.Get());
+                maps++;
+            }
+            Assert.Equal(1, maps);
             int clamps = 0;
             foreach (CIO_Clamp c in back.GetSortedClampEnumerator(null))
             {
