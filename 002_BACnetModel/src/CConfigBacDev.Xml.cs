@@ -247,18 +247,36 @@ namespace BACnetModel
 
             if (ovr != null)
             {
+                // Override objects linked to a symbol (LinkSymXmlObject) update that symbol's object.
+                Dictionary<uint, string> linked = new Dictionary<uint, string>();
+                if (ovr.m_objNameMap != null)
+                    foreach (KeyValuePair<string, CObjIdentifierBacVal> link in ovr.m_objNameMap)
+                        linked[link.Value.Get()] = link.Key;
                 foreach (CBacObj obj in ovr)
                 {
                     CConfigBacObj ovrObj = (CConfigBacObj)obj;
                     CBacObj existing = null;
+                    string symName;
                     if (obj.Type == E_OBJS.DEVICE)
                         existing = dev.get_ObjectById(E_OBJS.DEVICE);
                     else if (ovrObj.ObjectCategory == CBacObj.E_OBJ_CATEGORY.SYMXML_OBJECT && ovrObj.SymXmlName.Length > 0)
                         existing = dev.GetObjectBySymName(ovrObj.SymXmlName);
+                    else if (linked.TryGetValue(obj.Identifier, out symName))
+                    {
+                        existing = dev.GetObjectBySymName(symName);
+                        if (existing != null)
+                            existing.Identifier = obj.Identifier;
+                    }
                     if (existing == null)
                         dev.m_instManager.TryGetObject(obj.Identifier, ref existing);
                     if (existing is CConfigBacObj)
                     {
+                        // Renaming through the name first keeps the device's name index current;
+                        // like MergeObjects, an unchanged name does not rename a symbol object.
+                        CBacProp ovrName = ovrObj[E_PROPS.PROP_OBJECT_NAME];
+                        bool nameSet = ovrName != null && (ovrName.Modification & PropertyChgEventArgs.E_MODIFICATION.VALUE) != 0;
+                        if (existing.Name != ovrObj.Name && (nameSet || existing.ObjectCategory != CBacObj.E_OBJ_CATEGORY.SYMXML_OBJECT))
+                            existing.Name = ovrObj.Name;
                         ((CConfigBacObj)existing).MergeObjects(ovrObj);
                     }
                     else

@@ -221,20 +221,20 @@ public class CConfigBacProp : CBacProp, IOblerioXMLConfig
 		CBacInfoProp propInfo =
 			oblerioInfo.GetProperty(owner.Type, this.Id);
 
-		// The default value is read through a raw pointer: the word at offset 8 must be a positive
-		// count and offset 4 must hold a pointer to the object type. This block only runs for the
-		// object identifier of SymXml objects whose default carries at least one entry.
+		// The default value's length must be positive and its data starts with the object type.
+		// This block only runs for the object identifier of SymXml objects whose default carries
+		// data.
 		unsafe {
-			byte* defaultValue = (byte*)propInfo.Value;
+			tagBACSTAC_PROPERTY_CONTENTS* defaultValue = propInfo.Value;
 			if (defaultValue != null
 				&& Id == E_PROPS.PROP_OBJECT_IDENTIFIER
 				&& owner.ObjectCategory == CBacObj.E_OBJ_CATEGORY.SYMXML_OBJECT
-				&& *(uint*)(defaultValue + 8) > 0)
+				&& defaultValue->length > 0)
 			{
 				// The object type inside the shared default is overwritten in place, so every
 				// later user of this property info sees the owner's type, not the type it started
 				// with.
-				int* objType = *(int**)(defaultValue + 4);
+				int* objType = (int*)defaultValue->content;
 				if (objType != null && *objType != (int)owner.Type)
 				{
 					// Set the correct object type in the

@@ -39,6 +39,20 @@ namespace BACnetModel.Tests
         }
 
         [Fact]
+        public void EdeRowNamingASymbolConfiguresTheSymbolObject()
+        {
+            COblerioEdeParser parser = new COblerioEdeParser(Data("plant.symxml"));
+            parser.LoadDocuments(Data("plant_sym_EDE.csv"), null, false);
+            CConfigBacDev dev = Assert.Single(parser.CreateDevices());
+
+            CConfigBacObj temp = (CConfigBacObj)dev.GetObjectByName("Boiler temperature");
+            Assert.Equal(CBacObj.E_OBJ_CATEGORY.SYMXML_OBJECT, temp.ObjectCategory);
+            Assert.Equal("PLC.Temp", temp.SymXmlName);
+            Assert.Equal(7u, temp.InstNr);
+            Assert.NotNull(dev.GetObjectByName("PLC.Pump"));
+        }
+
+        [Fact]
         public void EdeConfigParserCreatesGenericDevices()
         {
             CEDEConfigParser parser = new CEDEConfigParser();
