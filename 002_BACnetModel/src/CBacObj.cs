@@ -390,12 +390,6 @@ namespace BACnetModel
 			set { m_modlock = value; }
 		}
 
-		public E_MODIFICATION Modification
-		{
-			get { return m_modified; }
-			set { m_modified = value; }
-		}
-
 		internal void AddPropertyModification()
 		{
 			if (!m_modlock)

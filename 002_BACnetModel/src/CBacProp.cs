@@ -43,7 +43,6 @@ namespace BACnetModel
 		private bool m_isOptional;
 		private bool m_isRequired;
 		private bool m_isConfigureable = true;
-		private bool m_accessReadOnly;
 		private CBacVal m_redoValue;
 		private CBacVal m_monitoredValue;
 		private CBacVal m_persistenceValue;
@@ -78,7 +77,6 @@ namespace BACnetModel
 			m_isOptional = prop.m_isOptional;
 			m_isRequired = prop.m_isRequired;
 			m_isConfigureable = prop.m_isConfigureable;
-			m_accessReadOnly = prop.m_accessReadOnly;
 			m_enableModifiedEvent = prop.m_enableModifiedEvent;
 		}
 
@@ -127,11 +125,6 @@ namespace BACnetModel
 			CopyFrom(prop);
 		}
 
-		public virtual CBacProp Copy()
-		{
-			return new CBacProp(this);
-		}
-
 		#region modification
 
 		public E_MODIFICATION Modification
@@ -159,11 +152,6 @@ namespace BACnetModel
 		public bool IsModifiedAll
 		{
 			get { return m_modified != E_MODIFICATION.NONE; }
-		}
-
-		public bool IsValueModified
-		{
-			get { return (m_modified & E_MODIFICATION.VALUE) != 0; }
 		}
 
 		public void SetValueModified()
@@ -216,18 +204,6 @@ namespace BACnetModel
 		{
 			get { return m_isConfigureable; }
 			set { m_isConfigureable = value; }
-		}
-
-		public bool AccessReadOnly
-		{
-			get { return m_accessReadOnly; }
-			set { m_accessReadOnly = value; }
-		}
-
-		/// <summary>A property that can be mapped to a PLC variable: configurable and writable.</summary>
-		public bool IsMapAble
-		{
-			get { return m_isConfigureable && !m_accessReadOnly && m_value != null; }
 		}
 
 		/// <summary>The type of value the BACnet definitions give this property.</summary>
