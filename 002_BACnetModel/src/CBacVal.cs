@@ -326,25 +326,25 @@ namespace BACnetModel
 
             switch (bacType)
             {
-                case BACSTAC_DATA_TYPE.BACSTAC_TYPE_OCTET_STRING:
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OCTET_STRING:
                     return (COctetStringBacVal.FreePropContents(cont));
 
-                case BACSTAC_DATA_TYPE.BACSTAC_TYPE_CHARACTER_STRING: // Character Strings
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CHAR_STRING: // Character Strings
                 // The monitoring marker type is released the same way as a character string, so
                 // both cases share one free routine.
-                case BACSTAC_DATA_TYPE.BACSTAC_TYPE_MAX_BACSTAC_DATA_TYPES:  // just used for monitoring
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_MAX:  // just used for monitoring
                     return (CCharStringBacVal.FreePropContents(cont));
 
-                case BACSTAC_DATA_TYPE.BACSTAC_TYPE_SPECIALEVENT: // Special Event
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_SPECIAL_EVENT: // Special Event
                     return (CBacSpecialEventBacVal.FreePropContents(cont));
 
-                case BACSTAC_DATA_TYPE.BACSTAC_TYPE_ACTIONLIST: // Action List
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ACTION_LIST: // Action List
                     return (CActionListBacVal.FreePropContents(cont));
 
-                case BACSTAC_DATA_TYPE.BACSTAC_TYPE_READACCESSSPECIFICATION:  // Read Access Specification
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_READ_ACCESS_SPEC:  // Read Access Specification
                     return (CReadAccessSpecBacVal.FreePropContents(cont));
 
-                case BACSTAC_DATA_TYPE.BACSTAC_TYPE_ACTIONCOMMAND: // Action
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ACTION_COMMAND: // Action
                     return (CActionCommandBacVal.FreePropContents(cont));
 
 
@@ -353,8 +353,8 @@ namespace BACnetModel
                     // non-zero that block is deleted first, then the struct itself, so a type
                     // whose data has nested allocations needs its own case above or it is only
                     // freed one level deep.
-                    if (*(uint*)((byte*)cont + 4) != 0) // if deriv. pointer is set, try to free mem
-                        NativeHeap.delete(*(uint*)((byte*)cont + 4));
+                    if (cont->content != null) // if deriv. pointer is set, try to free mem
+                        NativeHeap.delete(cont->content);
                     NativeHeap.delete(cont);
                     return (true);
             }
@@ -1057,6 +1057,76 @@ namespace BACnetModel
 
         #endregion
         #region BACnet protocol things
+        #endregion
+
+        #region change events and types
+
+        protected void raise_ValueChanged(object sender, ValueChgEventArgs args)
+        {
+            EventHandler<ValueChgEventArgs> handler = ValueChanged;
+            if (handler != null)
+            {
+                handler(sender, args);
+            }
+        }
+
+        /// <summary>
+        /// Tells the listeners of this value and hands the change up: to the value this one is a
+        /// part of, or to the property holding it.
+        /// </summary>
+        public void FireChangeEvent(ValueChgEventArgs args)
+        {
+            if (IsUpdateDisabled)
+            {
+                return;
+            }
+            raise_ValueChanged(this, args);
+            IBacElement parent = Parent;
+            if (parent is CBacVal)
+            {
+                ((CBacVal)parent).RelayChangeEvent(this, args);
+            }
+            else if (parent is CBacProp)
+            {
+                ((CBacProp)parent).OnValueChanged(this, args);
+            }
+        }
+
+        /// <summary>The data type of the values of a kind of BACnet property.</summary>
+        public static BACSTAC_DATA_TYPE GetBacType(EBacStac type)
+        {
+            return (BACSTAC_DATA_TYPE)(int)type;
+        }
+
+        /// <summary>
+        /// Sets the value from native contents, typed by the object and property it belongs to:
+        /// a collection takes one element per entry of the contents array.
+        /// </summary>
+        internal virtual unsafe void SetPropContWithType(tagBACSTAC_PROPERTY_CONTENTS* cont, E_OBJS objType, E_PROPS propId)
+        {
+            if (cont == null)
+            {
+                return;
+            }
+            if (this is CCollectionBacVal)
+            {
+                CCollectionBacVal coll = (CCollectionBacVal)this;
+                tagBACSTAC_PROPERTY_CONTENTS* items = (tagBACSTAC_PROPERTY_CONTENTS*)cont->content;
+                for (uint i = 0; items != null && i < cont->elements; i++)
+                {
+                    CBacVal item = CBacValFactory.CreateBacVal(&items[i]);
+                    if (item != null)
+                    {
+                        coll.Add(item);
+                    }
+                }
+            }
+            else
+            {
+                PropContents = cont;
+            }
+        }
+
         #endregion
     }
 }

@@ -98,8 +98,8 @@ namespace BACnetModel{
     /// Children are added before PropContents is assigned, so that anything the assignment does can
     /// already reach slots 0 to 4. This instance starts out not valid.
     /// </summary>
-    public unsafe CFloatingLimitParamBacVal(BACnetModel.tagBACSTAC_PROPERTY_CONTENTS* contents)
-      : base(BACSTAC_DATA_TYPE.BACSTAC_VT_EVENT_PARAMETER, false, false)
+    public unsafe CFloatingLimitParamBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
+      : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, false, false)
     {
       // Slot order is fixed: 0 time delay, 1 setpoint reference, 2 low limit, 3 high limit, 4
       // deadband. Every accessor, Set, WriteToLocation and XMLSerialize indexes by these numbers.
@@ -116,7 +116,7 @@ namespace BACnetModel{
     /// validity is kept.
     /// </summary>
     public CFloatingLimitParamBacVal(CFloatingLimitParamBacVal bacVal)
-      : base(BACSTAC_DATA_TYPE.BACSTAC_VT_EVENT_PARAMETER, bacVal.isValid, false)
+      : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, bacVal.isValid, false)
     {
       CUnsignedBacVal srcTimeDelay = (CUnsignedBacVal)bacVal[0];
       AddChildVal(new CUnsignedBacVal(srcTimeDelay), 0u);
@@ -134,7 +134,7 @@ namespace BACnetModel{
     /// A default instance is valid from the start, unlike one built from native contents.
     /// </summary>
     public CFloatingLimitParamBacVal()
-      : base(BACSTAC_DATA_TYPE.BACSTAC_VT_EVENT_PARAMETER, true, false)
+      : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, true, false)
     {
       log.Warn("[CBacVal3.cpp] CFloatingLimitParamBacVal::CFloatingLimitParamBacVal( ");
       AddChildVal(new CUnsignedBacVal(), 0u);
@@ -150,12 +150,12 @@ namespace BACnetModel{
     /// Allocates a 16-byte header and a 44-byte parameter block and fills both. The caller owns
     /// both allocations. Returns null if either allocation fails.
     /// </summary>
-    public unsafe override BACnetModel.tagBACSTAC_PROPERTY_CONTENTS* PropContents
+    public unsafe override tagBACSTAC_PROPERTY_CONTENTS* PropContents
     {
       get
       {
         log.Warn("[CBacVal3.cpp] CFloatingLimitParamBacVal::PropContents::get(void ");
-        tagBACSTAC_PROPERTY_CONTENTS* propContents = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16u);
+        tagBACSTAC_PROPERTY_CONTENTS* propContents = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
         tagBACSTAC_EP_FLIMIT_PARAM2* location = (tagBACSTAC_EP_FLIMIT_PARAM2*)Module1.@new(44u);
         if (propContents != null && location != null)
         {
@@ -395,8 +395,8 @@ namespace BACnetModel{
     /// Children must exist before PropContents is assigned, because its setter writes into slots 0
     /// and 1.
     /// </summary>
-    public unsafe CBufReadyParamBacVal(BACnetModel.tagBACSTAC_PROPERTY_CONTENTS* contents)
-      : base(BACSTAC_DATA_TYPE.BACSTAC_VT_EVENT_PARAMETER, false, false)
+    public unsafe CBufReadyParamBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
+      : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, false, false)
     {
       AddChildVal(new CUnsignedBacVal(), 0u);
       AddChildVal(new CUnsignedBacVal(), 1u);
@@ -407,7 +407,7 @@ namespace BACnetModel{
     /// Deep copy: both unsigned children are rebuilt from the source, and its validity is kept.
     /// </summary>
     public CBufReadyParamBacVal(CBufReadyParamBacVal bacVal)
-      : base(BACSTAC_DATA_TYPE.BACSTAC_VT_EVENT_PARAMETER, bacVal.isValid, false)
+      : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, bacVal.isValid, false)
     {
       CUnsignedBacVal srcNotifyThreshold = (CUnsignedBacVal)bacVal[0];
       AddChildVal(new CUnsignedBacVal(srcNotifyThreshold), 0u);
@@ -416,7 +416,7 @@ namespace BACnetModel{
     }
 
     public CBufReadyParamBacVal()
-      : base(BACSTAC_DATA_TYPE.BACSTAC_VT_EVENT_PARAMETER, true, false)
+      : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, true, false)
     {
       log.Warn("[CBacVal3.cpp] CBufReadyParamBacVal::CBufReadyParamBacVal( ");
       AddChildVal(new CUnsignedBacVal(), 0u);
@@ -429,7 +429,7 @@ namespace BACnetModel{
     /// Header is 16 bytes: type at 0, block address at 4 as a 32-bit int, block size 8 at 8, and
     /// count 1 at 12. The caller owns both allocations. Returns null if either allocation fails.
     /// </summary>
-    public unsafe override BACnetModel.tagBACSTAC_PROPERTY_CONTENTS* PropContents
+    public unsafe override tagBACSTAC_PROPERTY_CONTENTS* PropContents
     {
       get
       {
@@ -456,15 +456,15 @@ namespace BACnetModel{
         if (value != null)
         {
           tagBACSTAC_EP_BUFR_PARAM* param;
-          UInt32 paramAddress = (UInt32) *(int*) ((byte*) value + 4);
-          if (paramAddress != 0U && *(int*) value == (int) this.bacType)
+          void* paramAddress = value->content;
+          if (paramAddress != null && *(int*) value == (int) this.bacType)
           {
             param = (tagBACSTAC_EP_BUFR_PARAM*) paramAddress;
             // Validity is cleared while the children are overwritten and set again only after both
             // reads complete.
             this.isValid = false;
-            ((CUnsignedBacVal) this[0]).Set((UInt32) *(int*) param);
-            ((CUnsignedBacVal) this[1]).Set((UInt32) *(int*) ((byte*) param + 4));
+            ((CUnsignedBacVal) this[0]).Set((UInt32)(*(int*)param));
+            ((CUnsignedBacVal) this[1]).Set((UInt32)(*(int*)((byte*) param + 4)));
             this.isValid = true;
           }
         }
@@ -659,8 +659,8 @@ namespace BACnetModel{
     /// <summary>
     /// Children must exist before PropContents is assigned, because its setter fills slots 0 to 2.
     /// </summary>
-    public unsafe CUrangeParamBacVal(BACnetModel.tagBACSTAC_PROPERTY_CONTENTS* contents)
-      : base(BACSTAC_DATA_TYPE.BACSTAC_VT_EVENT_PARAMETER, false, false)
+    public unsafe CUrangeParamBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
+      : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, false, false)
     {
       AddChildVal(new CUnsignedBacVal(), 0u);
       AddChildVal(new CUnsignedBacVal(), 1u);
@@ -672,7 +672,7 @@ namespace BACnetModel{
     /// Deep copy of all three children. The source's validity is kept.
     /// </summary>
     public CUrangeParamBacVal(CUrangeParamBacVal bacVal)
-      : base(BACSTAC_DATA_TYPE.BACSTAC_VT_EVENT_PARAMETER, bacVal.isValid, false)
+      : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, bacVal.isValid, false)
     {
       CUnsignedBacVal srcTimeDelay = (CUnsignedBacVal)bacVal[0];
       AddChildVal(new CUnsignedBacVal(srcTimeDelay), 0u);
@@ -683,7 +683,7 @@ namespace BACnetModel{
     }
 
     public CUrangeParamBacVal()
-      : base(BACSTAC_DATA_TYPE.BACSTAC_VT_EVENT_PARAMETER, true, false)
+      : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, true, false)
     {
       log.Warn("[CBacVal3.cpp] CUrangeParamBacVal::CUrangeParamBacVal( ");
       AddChildVal(new CUnsignedBacVal(), 0u);
@@ -697,7 +697,7 @@ namespace BACnetModel{
     /// Header is 16 bytes: type at 0, block address at 4 as a 32-bit int, block size 12 at 8, and
     /// count 1 at 12. The caller owns both allocations. Returns null if either allocation fails.
     /// </summary>
-    public unsafe override BACnetModel.tagBACSTAC_PROPERTY_CONTENTS* PropContents
+    public unsafe override tagBACSTAC_PROPERTY_CONTENTS* PropContents
     {
       get
       {
@@ -724,16 +724,16 @@ namespace BACnetModel{
         if (value != null)
         {
           tagBACSTAC_EP_URANGE_PARAM* param;
-          UInt32 paramAddress = (UInt32) *(int*) ((byte*) value + 4);
-          if (paramAddress != 0U && *(int*) value == (int) this.bacType)
+          void* paramAddress = value->content;
+          if (paramAddress != null && *(int*) value == (int) this.bacType)
           {
             param = (tagBACSTAC_EP_URANGE_PARAM*) paramAddress;
             // Not valid while the three fields are being replaced. It becomes valid only once all
             // three have been read.
             this.isValid = false;
-            ((CUnsignedBacVal) this[0]).Set((UInt32) *(int*) param);
-            ((CUnsignedBacVal) this[1]).Set((UInt32) *(int*) ((byte*) param + 4));
-            ((CUnsignedBacVal) this[2]).Set((UInt32) *(int*) ((byte*) param + 8));
+            ((CUnsignedBacVal) this[0]).Set((UInt32)(*(int*)param));
+            ((CUnsignedBacVal) this[1]).Set((UInt32)(*(int*)((byte*) param + 4)));
+            ((CUnsignedBacVal) this[2]).Set((UInt32)(*(int*)((byte*) param + 8)));
             this.isValid = true;
           }
         }

@@ -90,7 +90,7 @@ namespace BACnetModel
                     );
                 // The 16-byte block is the contents header. The UTF-16 scratch buffer below holds
                 // Length + 1 chars, for example 3 chars take 8 bytes.
-                tagBACSTAC_PROPERTY_CONTENTS *baC = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16u);
+                tagBACSTAC_PROPERTY_CONTENTS *baC = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
                 char* baW = (char*)Module1.@new((uint)((value.Length + 1) << 1));
                 if (baC != null && baW != null)
                 {
@@ -108,7 +108,7 @@ namespace BACnetModel
                     baC->lVDType = (int)base.bacType;
                     // The header owns the UTF-8 buffer, and lLength includes its terminating zero.
                     // lFreeProp marks the block as one to be freed later.
-                    baC->baData = (int)lpMultiByteStr;
+                    baC->baData = lpMultiByteStr;
                     baC->lLength = iLength;
                     baC->lFreeProp = true;
                     return baC;
@@ -163,15 +163,15 @@ namespace BACnetModel
                 int baDataType = cont->lVDType;
                 // Releases the block only for the char-string type code or type 7. Any other type,
                 // or a null block, returns false and leaves it alone.
-                if ( (baDataType == (int)BACSTAC_DATA_TYPE.baCharString)
+                if ( (baDataType == (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CHAR_STRING)
                         || (baDataType == 7) )
                 {
-                    int bData = cont->baData;
+                    void* bData = cont->baData;
                     // When baData is zero, nothing is freed but true is still returned, so the
                     // header block is left allocated.
-                    if ( bData != 0 )
+                    if ( bData != null )
                     {
-                        Module1.delete((void *)bData);
+                        Module1.delete(bData);
 
                         Module1.delete(cont);
                     }
@@ -308,7 +308,7 @@ namespace BACnetModel
 
         // ============================================================
         public unsafe CCharStringBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.baCharString, false, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CHAR_STRING, false, true)
         {
             // The object starts invalid and is filled from the native block.
             this.PropContents = contents;
@@ -316,21 +316,21 @@ namespace BACnetModel
 
         //==============================================================
         public CCharStringBacVal(CCharStringBacVal bacVal)
-            : base(BACSTAC_DATA_TYPE.baCharString, bacVal.isValid, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CHAR_STRING, bacVal.isValid, true)
         {
             this.value = bacVal.value;
         }
 
         //============================================================
         public CCharStringBacVal(string str)
-            : base(BACSTAC_DATA_TYPE.baCharString, true, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CHAR_STRING, true, true)
         {
              value = str;
         }
 
         //=============================================================
         public CCharStringBacVal()
-            : base(BACSTAC_DATA_TYPE.baCharString, true, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CHAR_STRING, true, true)
         {
             this.value = String.Empty;
         }

@@ -16,21 +16,21 @@ namespace BACnetModel
         private bool isArray;
         private Type allowedType = typeof(CBacVal);
 
-        public CCollectionBacVal(CCollectionBacVal val) : base(BACSTAC_DATA_TYPE.BACSTAC_COLLECTION,true,false)
+        public CCollectionBacVal(CCollectionBacVal val) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID,true,false)
         {
             log.Warn("[CBacVal.cpp] CCollectionBacVal::CCollectionBacVal(BACnetModel::CCollectionBacVal ");
+            this.allowedType = val.allowedType;
             foreach (CBacVal cval in val)
             {
                 Add(cval.Copy());
             }
 
-            this.allowedType = val.allowedType;
             this.isArray = val.isArray;
             this.size = val.size;
         }
 
         public CCollectionBacVal(Type _allowedType,
-            bool _isArray) : base(BACSTAC_DATA_TYPE.BACSTAC_COLLECTION, true, false)
+            bool _isArray) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, true, false)
         {
             allowedType = _allowedType;
             isArray = _isArray;
@@ -38,7 +38,7 @@ namespace BACnetModel
         }
 
         public CCollectionBacVal(Type _allowedType,
-            int size) : base(BACSTAC_DATA_TYPE.BACSTAC_COLLECTION, true, false)
+            int size) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, true, false)
         {
             allowedType = _allowedType;
             log.Warn("[CBacVal.cpp] CCollectionBacVal::CCollectionBacVal(Type ,(int) size");
@@ -65,14 +65,14 @@ namespace BACnetModel
             }
         }
 
-        public CCollectionBacVal(Type _allowedType) : base(BACSTAC_DATA_TYPE.BACSTAC_COLLECTION, true, false)
+        public CCollectionBacVal(Type _allowedType) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, true, false)
         {
             allowedType = _allowedType;
             log.Warn("[CBacVal.cpp] CCollectionBacVal::CCollectionBacVal(Type ");
             this.size = -1;
         }
 
-        public CCollectionBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_COLLECTION, true, false)
+        public CCollectionBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, true, false)
         {
             log.Warn("[CBacVal.cpp] CCollectionBacVal::CCollectionBacVal( ");
             this.size = -1;
@@ -305,9 +305,7 @@ namespace BACnetModel
                 // Position equal to Count passes this check.
                 if (pos < 0 || pos > this.m_childs.Count)
                     throw new SetValueException("Position out of range.");
-                // This assigns through the same indexer again and never reaches base, so it
-                // recurses until the stack overflows.
-                this[pos] = value;
+                base[pos] = value;
             }
         }
 
@@ -415,7 +413,7 @@ namespace BACnetModel
             return returnNode.ChildNodes;
         }
 
-        public override unsafe BACnetModel.PCWrap.tagBACSTAC_PROPERTY_CONTENTS* PropContents
+        public override unsafe tagBACSTAC_PROPERTY_CONTENTS* PropContents
         {
             internal set
             {

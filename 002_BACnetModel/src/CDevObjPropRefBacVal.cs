@@ -20,20 +20,20 @@ namespace BACnetModel
 		private static int iDeviceIdent;
 		private static log4net.ILog log = log4net.LogManager.GetLogger(typeof(CDevObjPropRefBacVal));
 		//construction and initialization ------------------------------------------
-		public unsafe CDevObjPropRefBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BAC_CONTEXT_VAL, false, false)
+		public unsafe CDevObjPropRefBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, false, false)
 		{
 			// Init must run before the setter, because the setter writes into child slots that
 			// Init creates.
 			Init();
 			this.PropContents = contents;
 		}
-		public CDevObjPropRefBacVal(CDevObjPropRefBacVal bacVal) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BAC_DEV_OBJ_PROP_REF_VAL, bacVal.isValid, false)
+		public CDevObjPropRefBacVal(CDevObjPropRefBacVal bacVal) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, bacVal.isValid, false)
 		{
             log.Warn("[CBacVal1.cpp] CDevObjPropRefBacVal::CDevObjPropRefBacVal(CDevObjPropRefBacVal ");
 			Init();
 			Set(bacVal);
 		}
-		public CDevObjPropRefBacVal(CObjIdentifierBacVal objectIdentifier, CPropIdentifierBacVal propertyIdentifier, CUnsignedBacVal propertyArrayIndex, CObjIdentifierBacVal deviceIdentifier) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BAC_DEV_OBJ_PROP_REF_VAL, true, false)
+		public CDevObjPropRefBacVal(CObjIdentifierBacVal objectIdentifier, CPropIdentifierBacVal propertyIdentifier, CUnsignedBacVal propertyArrayIndex, CObjIdentifierBacVal deviceIdentifier) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, true, false)
         {
             log.Warn("[CBacVal1.cpp] CDevObjPropRefBacVal::CDevObjPropRefBacVal(CObjIdentifierBacVal ,CPropIdentifierBacVal ,CUnsignedBacVal ,CObjIdentifierBacVal ");
 			if (null == objectIdentifier)
@@ -71,7 +71,7 @@ namespace BACnetModel
 		/// This overload does no null checks, and it leaves both optional fields invalid as Init
 		/// set them.
 		/// </summary>
-		public CDevObjPropRefBacVal(CObjIdentifierBacVal _objectIdentifier, CPropIdentifierBacVal _propertyIdentifier) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BAC_DEV_OBJ_PROP_REF_VAL, true, false)
+		public CDevObjPropRefBacVal(CObjIdentifierBacVal _objectIdentifier, CPropIdentifierBacVal _propertyIdentifier) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, true, false)
         {
             log.Warn("[CBacVal1.cpp] CDevObjPropRefBacVal::CDevObjPropRefBacVal(CObjIdentifierBacVal ,CPropIdentifierBacVal ");
             this.Init();
@@ -79,7 +79,7 @@ namespace BACnetModel
 			this[iPropertyIdent].Set(_propertyIdentifier);
 		}
 		//empty constructor needed for XMLSerialize
-		public CDevObjPropRefBacVal() : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BAC_DEV_OBJ_PROP_REF_VAL, true, false)
+		public CDevObjPropRefBacVal() : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, true, false)
         {
             log.Warn("[CBacVal1.cpp] CDevObjPropRefBacVal::CDevObjPropRefBacVal( ");
 			Init();
@@ -97,11 +97,11 @@ namespace BACnetModel
             AddChildVal(new CPropIdentifierBacVal(), (uint)iPropertyIdent);
             ((CEnumeratedBacVal)((CPropIdentifierBacVal)this[1])).Set((object)E_PROPS.PROP_PRESENT_VALUE);
             AddChildVal(new CUnsignedBacVal(), (uint)iPropertyArray);
-            ((CUnsignedBacVal)((CUnsignedBacVal)this[2])).isOptional = true;
+            ((CUnsignedBacVal)((CUnsignedBacVal)this[2])).IsOptional = true;
             ((CUnsignedBacVal)((CUnsignedBacVal)this[2])).MarkInvalid();
             AddChildVal(new CObjIdentifierBacVal(), (uint)iDeviceIdent);
             ((CEnumeratedBacVal)((CObjTypeBacVal)(((CObjIdentifierBacVal)this[3]))[0])).Set((object)E_OBJS.DEVICE);
-            ((CObjIdentifierBacVal)((CObjIdentifierBacVal)this[3])).isOptional = true;
+            ((CObjIdentifierBacVal)((CObjIdentifierBacVal)this[3])).IsOptional = true;
             ((CObjIdentifierBacVal)((CObjIdentifierBacVal)this[3])).IsValid = false;
 
 		} 
@@ -111,7 +111,7 @@ namespace BACnetModel
         /// allocated is freed and null is returned. Layout: type at 0, data pointer at 4, data
         /// length 28 at 8, count 1 at 12.
         /// </summary>
-        public override unsafe tagBACSTAC_PROPERTY_CONTENTS* PropContents { get { log.Warn("[CBacVal1.cpp] CDevObjPropRefBacVal::PropContents::get(void "); tagBACSTAC_PROPERTY_CONTENTS* propertyContents = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16u); tagBACSTAC_DEV_OBJ_PROP_REF* pPropVal = (tagBACSTAC_DEV_OBJ_PROP_REF*)Module1.@new(28u); //0x1C
+        public override unsafe tagBACSTAC_PROPERTY_CONTENTS* PropContents { get { log.Warn("[CBacVal1.cpp] CDevObjPropRefBacVal::PropContents::get(void "); tagBACSTAC_PROPERTY_CONTENTS* propertyContents = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS)); tagBACSTAC_DEV_OBJ_PROP_REF* pPropVal = (tagBACSTAC_DEV_OBJ_PROP_REF*)Module1.@new(28u); //0x1C
                 if (propertyContents != null)
                 {
                     if (pPropVal != null)
@@ -314,7 +314,7 @@ namespace BACnetModel
 			// Throws if the "t" attribute is missing or is not an integer.
 			BACSTAC_DATA_TYPE type = ( BACSTAC_DATA_TYPE)int.Parse(typeAtt.Value);
 
-			if (type != BACSTAC_DATA_TYPE.BAC_OBJECT_ID)
+			if (type != BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJECT_ID)
 			{
 				throw new OblerioXMLDeserializeException(String.Concat("invalid type for objectId: \n", node.OuterXml));
 			}
@@ -324,7 +324,7 @@ namespace BACnetModel
             _curNode = _curNode.NextSibling;  // read prop id
             typeAtt = (XmlAttribute)_curNode.Attributes.GetNamedItem("t");
             type = (BACSTAC_DATA_TYPE)int.Parse(typeAtt.Value);
-            if (type != BACSTAC_DATA_TYPE.BAC_ENUM)
+            if (type != BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED)
             {
                 throw new OblerioXMLDeserializeException(String.Concat("invalid type for propertyIdentifier:\n", node.OuterXml));
             }
@@ -335,7 +335,7 @@ namespace BACnetModel
                 //read array idx
                 typeAtt = (XmlAttribute)_curNode.Attributes.GetNamedItem("t");
                 type = (BACSTAC_DATA_TYPE)int.Parse(typeAtt.Value);
-                if (type == BACSTAC_DATA_TYPE.BAC_UNSIGNED_INT)
+                if (type == BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_UNSIGNED)
                 {
                     this.PropertyArrayIndex.Set(_curNode);
                     _curNode = _curNode.NextSibling;
@@ -348,7 +348,7 @@ namespace BACnetModel
                     type = (BACSTAC_DATA_TYPE)int.Parse(typeAtt.Value);
                 }
                 //read device ID
-                if (type == BACSTAC_DATA_TYPE.BAC_OBJECT_ID)
+                if (type == BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJECT_ID)
                 {
                     this.DeviceIdentifier.Set(_curNode);
                 }

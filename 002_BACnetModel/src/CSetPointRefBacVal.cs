@@ -79,7 +79,7 @@ namespace BACnetModel {
 
             // Because the child is optional, it may be invalid while the set-point reference as a
             // whole stays valid. WriteToLocation and XMLSerialize both skip an invalid child.
-            child.isOptional = true;
+            child.IsOptional = true;
         }
 
 
@@ -95,7 +95,7 @@ namespace BACnetModel {
                 // Same ownership rule as the prescale getter: the caller owns both blocks, and a
                 // partial allocation is freed before null is returned.
                 tagBACSTAC_PROPERTY_CONTENTS
-                * ret = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16);
+                * ret = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
                 tagBACSTAC_SETPOINT_REF * val
                 = (tagBACSTAC_SETPOINT_REF*)Module1.@new(20);
                 if (ret != null) {
@@ -106,7 +106,7 @@ namespace BACnetModel {
                             return (tagBACSTAC_PROPERTY_CONTENTS*)0;
                         }
                         ret->tag = (BACSTAC_DATA_TYPE)bacType;
-                        ret->val = val;
+                        ret->content = val;
                         // 20 bytes, the size allocated for the set-point block. WriteToLocation
                         // fills the child starting at offset 4.
                         ret->length = 20;
@@ -127,8 +127,8 @@ namespace BACnetModel {
                 if (value != null) {
                     tagBACSTAC_SETPOINT_REF * prt;
                     int num5;
-                    uint num4 = (uint)value->val;
-                    if ((num4 != 0) && (value->tag == BACSTAC_DATA_TYPE.BACSTAC_SETPOINT_REF_TAG)) {
+                    void* num4 = value->content;
+                    if ((num4 != null) && (value->tag == BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_SETPOINT_REF)) {
                         prt = (tagBACSTAC_SETPOINT_REF*)num4;
                         if (prt->isValid == 1) {
                             // The object type goes in the high 10 bits and the instance in the low
@@ -137,7 +137,7 @@ namespace BACnetModel {
                             uint ObjId = (uint)((prt->objectId.type << 22) | prt->objectId.instance);
                             ObjectPropertyIdentifier.ObjectIdentifier.Set(ObjId);
                             ObjectPropertyIdentifier.PropertyIdentifier.Set((int)prt->propId);
-                            num5 = prt->arrayIndex;
+                            num5 = (int)prt->arrayIndex;
                             // A negative array index means none was given, so the optional index
                             // is marked invalid rather than set.
                             if (num5 < 0) {
@@ -243,7 +243,7 @@ namespace BACnetModel {
             // A missing t attribute throws NullReferenceException here rather than the deserialize
             // exception.
             BACSTAC_DATA_TYPE bacDataType = (BACSTAC_DATA_TYPE)int.Parse(XMLAttr.Value);
-            if (bacDataType != BACSTAC_DATA_TYPE.BACSTAC_OBJECT_PROPERTY_REF_TAG) {
+            if (bacDataType != BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJ_PROP_REF) {
                 throw new OblerioXMLDeserializeException("invalid type for setpointReference: \n" + node.OuterXml);
             }
 
@@ -251,7 +251,7 @@ namespace BACnetModel {
             splItem = splItem.ChildNodes[0];
             XMLAttr = (XmlAttribute)splItem.Attributes.GetNamedItem("t");
             bacDataType = (BACSTAC_DATA_TYPE)int.Parse(XMLAttr.Value);
-            if (bacDataType != (BACSTAC_DATA_TYPE.BACSTAC_OBJECT_ID_TAG)) {
+            if (bacDataType != (BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJECT_ID)) {
                 throw new OblerioXMLDeserializeException("invalid type for objectId: \n" + node.OuterXml);
             }
 
@@ -262,7 +262,7 @@ namespace BACnetModel {
             splItem = splItem.NextSibling;
             XMLAttr = (XmlAttribute)splItem.Attributes.GetNamedItem("t");
             bacDataType = (BACSTAC_DATA_TYPE)int.Parse(XMLAttr.Value);
-            if (bacDataType != (BACSTAC_DATA_TYPE.BACSTAC_ENUMERATED_TAG)) {
+            if (bacDataType != (BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED)) {
                 throw new OblerioXMLDeserializeException("invalid type for propertyIdentifier:\n" + node.OuterXml);
             }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Runtime.InteropServices;
 using BACnetModel;
 using log4net;
 using System.IO;
@@ -526,12 +527,12 @@ namespace BACnetModel.EDE
             log.Warn("[CEdeParser.cpp] CEDEParser::IsStateTextType(BACnetModel::E_OBJS type");
             switch (type)
             {
-                case E_OBJS.BI:
-                case E_OBJS.BO:
-                case E_OBJS.BV:
-                case E_OBJS.MSI:
-                case E_OBJS.MSO:
-                case E_OBJS.MSV:
+                case E_OBJS.BINARY_INPUT:
+                case E_OBJS.BINARY_OUTPUT:
+                case E_OBJS.BINARY_VALUE:
+                case E_OBJS.MULTISTATE_INPUT:
+                case E_OBJS.MULTISTATE_OUTPUT:
+                case E_OBJS.MULTISTATE_VALUE:
                     return true;
                 default:
                     return false;
@@ -586,9 +587,9 @@ namespace BACnetModel.EDE
         private static byte _tc_quote = (byte)'"';
         private static byte _tc_backslash = (byte)'\x005C';
         private const uint CURRENT_LAYOUT_VERSION = 2;
-        internal unsafe static byte* DEFAULT_EDE_SUFFIX;
-        internal unsafe static byte* DEFAULT_STATE_TEXT_SUFFIX;
-        internal unsafe static byte* DEFAULT_UNIT_TEXT_SUFFIX;
-        internal unsafe static byte* DEFAULT_OBJECT_TYPE_SUFFIX;
+        internal unsafe static byte* DEFAULT_EDE_SUFFIX = (byte*)Marshal.StringToHGlobalAnsi("_EDE_file").ToPointer();
+        internal unsafe static byte* DEFAULT_STATE_TEXT_SUFFIX = (byte*)Marshal.StringToHGlobalAnsi("_EDE_state_texts").ToPointer();
+        internal unsafe static byte* DEFAULT_UNIT_TEXT_SUFFIX = (byte*)Marshal.StringToHGlobalAnsi("_EDE_unit_texts").ToPointer();
+        internal unsafe static byte* DEFAULT_OBJECT_TYPE_SUFFIX = (byte*)Marshal.StringToHGlobalAnsi("_EDE_object_types").ToPointer();
     }
 }
