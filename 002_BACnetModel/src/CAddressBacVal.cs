@@ -193,9 +193,9 @@ namespace BACnetModel
 							BACstac.delete(pPropCont);
 							return null;
 						}
-						pPropCont->type = (Int32)this.bacType;
+						pPropCont->datatype = this.bacType;
 						pPropCont->length = 12;
-						pPropCont->pContent = bacAddr;
+						pPropCont->content = bacAddr;
 						pPropCont->appTag = 1;
 						return pPropCont;
 					}
@@ -219,9 +219,9 @@ namespace BACnetModel
 					tagBACSTAC_ADDRESS * bacNetAddr;
 					byte[] macAddr;
 					byte enumLen;
-                    if (((uint)value->pContent != 0U) && (value->type == (Int32)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS))
+                    if (((uint)value->content != 0U) && (value->datatype == BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS))
 					{
-						bacNetAddr = (tagBACSTAC_ADDRESS*)value->pContent;
+						bacNetAddr = (tagBACSTAC_ADDRESS*)value->content;
                         // If netNumInd is not 1, the network number is stored as 0.
                         if (bacNetAddr->netNumInd == 1)
 						{

@@ -47,9 +47,9 @@ namespace BACnetModel
                             return null;
                         }
 
-                        pPropCont->type = (Int32)this.bacType;
+                        pPropCont->datatype = this.bacType;
                         pPropCont->length = 20;
-                        pPropCont->pContent = bacAddrBinding;
+                        pPropCont->content = bacAddrBinding;
                         pPropCont->appTag = 1;
                         return pPropCont;
                     }

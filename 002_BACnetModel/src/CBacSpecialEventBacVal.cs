@@ -47,12 +47,12 @@ namespace BACnetModel
                 {
                     if (value != null)
                     {
-                        contents->dataType = bacType;
-                        contents->bacnetValue = value;
-                        contents->bacnetValueSize = sizeof(tagBACSTAC_SPECIAL_EVENT);
+                        contents->datatype = bacType;
+                        contents->content = value;
+                        contents->length = (uint)sizeof(tagBACSTAC_SPECIAL_EVENT);
                         // A special event is one cell; the value block owns the time-value array
                         // allocated in WriteToLocation.
-                        contents->numOfCells = 1;
+                        contents->elements = 1;
                         if (!WriteToLocation((void*)value))
                         {
                             // FreePropContents releases the contents along with the value block it

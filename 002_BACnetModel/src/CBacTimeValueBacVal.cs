@@ -50,10 +50,10 @@ namespace BACnetModel
                 time_value = (tagBACSTAC_TIME_VALUE*)Marshal.AllocHGlobal(20).ToPointer();
                 if(pContents != null && time_value != null) {
                     WriteToLocation(time_value);
-                    pContents->Datatype = this.bacType;
-                    pContents->Data = time_value;
-                    pContents->Datalength = 20;
-                    pContents->Arraylength = 1;
+                    pContents->datatype = this.bacType;
+                    pContents->content = time_value;
+                    pContents->length = 20;
+                    pContents->elements = 1;
                     return (pContents);
                 }
                 return (null);
@@ -69,8 +69,8 @@ namespace BACnetModel
                 // The value stays invalid unless the datatype matches. A mismatched structure
                 // leaves both children untouched.
                 this.isValid = false;
-                if(value->Datatype == bacType) {
-                    time_value = (tagBACSTAC_TIME_VALUE*)value->Data;
+                if(value->datatype == bacType) {
+                    time_value = (tagBACSTAC_TIME_VALUE*)value->content;
                     ((CTimeBacVal)this[0]).Hour = time_value->time.hour;
                     ((CTimeBacVal)this[0]).Minute = time_value->time.minute;
                     ((CTimeBacVal)this[0]).Second = time_value->time.second;

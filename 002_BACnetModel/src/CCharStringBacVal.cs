@@ -29,8 +29,8 @@ namespace BACnetModel
             char* lpstrTo;
             int iNewLength;
             int iIndex;
-            byte* lpMultiByteStr = ((byte*)cont->baData);
-            int iMultiByteCount = (int)cont->lLength;
+            byte* lpMultiByteStr = ((byte*)cont->content);
+            int iMultiByteCount = (int)cont->length;
 
             if (iMultiByteCount <= 0)
             {
@@ -105,12 +105,12 @@ namespace BACnetModel
                         (byte*)lpMultiByteStr, iLength, null, null);
                     Module1.delete(baW);
                     
-                    baC->lVDType = (int)base.bacType;
-                    // The header owns the UTF-8 buffer, and lLength includes its terminating zero.
-                    // lFreeProp marks the block as one to be freed later.
-                    baC->baData = lpMultiByteStr;
-                    baC->lLength = iLength;
-                    baC->lFreeProp = true;
+                    baC->datatype = base.bacType;
+                    // The header owns the UTF-8 buffer, and length includes its terminating zero.
+                    // It holds one element, the string.
+                    baC->content = lpMultiByteStr;
+                    baC->length = (uint)iLength;
+                    baC->elements = 1;
                     return baC;
                     
 
@@ -160,13 +160,13 @@ namespace BACnetModel
                  );
             if (cont != null)
             {
-                int baDataType = cont->lVDType;
+                int baDataType = (int)cont->datatype;
                 // Releases the block only for the char-string type code or type 7. Any other type,
                 // or a null block, returns false and leaves it alone.
                 if ( (baDataType == (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CHAR_STRING)
                         || (baDataType == 7) )
                 {
-                    void* bData = cont->baData;
+                    void* bData = cont->content;
                     // When baData is zero, nothing is freed but true is still returned, so the
                     // header block is left allocated.
                     if ( bData != null )

@@ -56,10 +56,10 @@ namespace BACnetModel
                             Module1.delete(tmp);
                             return (null);
                         }
-                        tmp->type = (int)bacType;
-                        tmp->data = (IntPtr)cov;
-                        tmp->dataLen = 8;
-                        tmp->contentsCount = 1;
+                        tmp->datatype = bacType;
+                        tmp->content = cov;
+                        tmp->length = 8;
+                        tmp->elements = 1;
                         return tmp;
                     }
                     Module1.delete(tmp);
@@ -80,11 +80,11 @@ namespace BACnetModel
                     int data_type;
                     IntPtr value_extract;
 
-                    value_extract = value->data;
+                    value_extract = (IntPtr)value->content;
 
                     // Both checks come before the cast, so the data pointer is only read as a
                     // client COV structure when the type says so.
-                    if (value_extract != IntPtr.Zero && value->type == (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CLIENT_COV)
+                    if (value_extract != IntPtr.Zero && value->datatype == BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CLIENT_COV)
                     {
                         tagBACSTAC_CLIENT_COV* cov = (tagBACSTAC_CLIENT_COV*)value_extract;
                         // click_here holds the choice tag, and increment is read only for the real

@@ -59,12 +59,12 @@ namespace BACnetModel
                         Marshal.FreeHGlobal(new IntPtr(pContents));
                         return (null);
                     }
-                    pContents->Datatype = this.bacType;
-                    pContents->Data = sched;
+                    pContents->datatype = this.bacType;
+                    pContents->content = sched;
                     // Length comes from BacStacSize rather than a fixed size, unlike the
                     // time/value and time stamp blocks.
-                    pContents->Datalength = this.BacStacSize;
-                    pContents->Arraylength = 1;
+                    pContents->length = this.BacStacSize;
+                    pContents->elements = 1;
                     return (pContents);
                 }
                 return (null);

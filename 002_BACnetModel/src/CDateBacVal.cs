@@ -51,11 +51,11 @@ namespace BACnetModel
 				if (ptr != null && ptr2 != null)
 				{
 					WriteToLocation(ptr2);
-					ptr->dataType = bacType;
-					ptr->value = ptr2;
+					ptr->datatype = bacType;
+					ptr->content = ptr2;
 					// This must match the 8-byte layout written by WriteToLocation.
-					ptr->valueLen = 8u;
-					ptr->itemCount = 1u;
+					ptr->length = 8u;
+					ptr->elements = 1u;
 					return ptr;
 				}
 				return null;
@@ -68,8 +68,8 @@ namespace BACnetModel
 				isValid = false;
 				if (value != null)
 				{
-					void* num = value->value;
-					if (num != null && value->dataType == bacType)
+					void* num = value->content;
+					if (num != null && value->datatype == bacType)
 					{
 						tagBACSTAC_DATE* ptr = (tagBACSTAC_DATE*)num;
 						year = ptr->year;

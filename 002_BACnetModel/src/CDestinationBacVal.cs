@@ -80,13 +80,13 @@ namespace BACnetModel
 						    return (null);
 						}
 
-						propCont->tag = bacType;
-						propCont->valueLocation = dest;
+						propCont->datatype = bacType;
+						propCont->content = dest;
 						// Must match BacStacSize and the second allocation; the length covers the
-						// whole destination block, with elementSize 1 meaning it is counted in
+						// whole destination block as one element, counted in
 						// bytes.
-						propCont->dataLength   = 52;
-						propCont->elementSize  = 1;				
+						propCont->length   = 52;
+						propCont->elements  = 1;				
 						
 						return (propCont);
 					}

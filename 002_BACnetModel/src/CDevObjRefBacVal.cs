@@ -84,11 +84,11 @@ namespace BACnetModel
                 }
 
                 Contents->datatype = bacType;
-                Contents->val.organized.buffer = devobjref;
+                Contents->content = devobjref;
                 // The length is the size of the single struct pointed to by the buffer, and
                 // numItems is 1 because a reference is one item, not an array.
-                Contents->val.organized.length = sizeof(tagBACSTAC_DEV_OBJ_REF);
-                Contents->val.organized.numItems = 1;
+                Contents->length = (uint)sizeof(tagBACSTAC_DEV_OBJ_REF);
+                Contents->elements = 1;
 
                 return (Contents);
             }//-------------------------------------------------------------

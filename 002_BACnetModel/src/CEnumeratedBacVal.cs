@@ -245,11 +245,11 @@ namespace BACnetModel
                 if (tmpRes != null && tmpVal != null)
                 {
                     WriteToLocation(tmpVal);
-                    tmpRes->apType = bacType;
+                    tmpRes->datatype = bacType;
                     // The value is always written as a single 32-bit integer.
-                    tmpRes->valueLen = ((uint)sizeof(uint));
-                    tmpRes->valueCount = 1;
-                    tmpRes->Value = tmpVal;
+                    tmpRes->length = ((uint)sizeof(uint));
+                    tmpRes->elements = 1;
+                    tmpRes->content = tmpVal;
                     isValid = true;
                     return tmpRes;
                 }

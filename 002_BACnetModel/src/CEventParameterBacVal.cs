@@ -37,12 +37,12 @@ namespace BACnetModel
                             Marshal.FreeHGlobal(new IntPtr(p));
                             return null;
                         }
-                        p->dataType = bacType;
-                        p->pValue = p_val;
+                        p->datatype = bacType;
+                        p->content = p_val;
                         // valLen must stay equal to the size passed to AllocHGlobal for p_val
                         // above.
-                        p->valLen = 56;
-                        p->nArrentries = 1;
+                        p->length = 56;
+                        p->elements = 1;
                         return p;
                     }
                     // This path only runs when the second allocation returned null, so only the

@@ -53,10 +53,10 @@ namespace BACnetModel
                             return null;
                         }
 
-                        baC->lVDType = (int)this.BacStacType;
-                        baC->lFreeProp = true;
-                        baC->baData = baA;
-                        baC->lLength = (int)strLen;
+                        baC->datatype = this.BacStacType;
+                        baC->elements = 1;
+                        baC->content = baA;
+                        baC->length = (uint)strLen;
                         return baC;
                     }
                     Module1.delete(baC);
@@ -86,11 +86,11 @@ namespace BACnetModel
 
                 if (value != null)
                 {
-                    void* baDataAddress = value->baData;
+                    void* baDataAddress = value->content;
                     if (baDataAddress != null)
                     {
                         byte* baStrOStart = (byte *)baDataAddress;
-                        int baMaxLength = value->lLength;
+                        int baMaxLength = (int)value->length;
                         int strLength = 0;
                         // Stops at the first zero byte or after lLength bytes, whichever comes
                         // first, so a buffer without a terminator is still bounded.

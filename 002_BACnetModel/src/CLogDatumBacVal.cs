@@ -173,7 +173,7 @@ namespace BACnetModel
                 log.Warn("[CBacVal2.cpp] CLogDatumBacVal::PropContents::set(BACSTAC_PROPERTY_CONTENTS * cont");
                 isValid = false;
 
-                switch ((BACSTAC_DATA_TYPE)value->tag)
+                switch ((BACSTAC_DATA_TYPE)value->datatype)
                 {
                     // NULL and BITSTRING both produce a null value here.
                     case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_NULL: // 0:

@@ -78,12 +78,12 @@ namespace BACnetModel {
                             Module1.delete(ret);
                             return (tagBACSTAC_PROPERTY_CONTENTS*)0;
                         }
-                        ret->tag = (BACSTAC_DATA_TYPE)bacType;
+                        ret->datatype = (BACSTAC_DATA_TYPE)bacType;
                         ret->content = val;
                         // The length of 8 is the size of the two-field prescale block allocated
                         // above.
                         ret->length = 8U;
-                        ret->struct_size = 1;
+                        ret->elements = 1;
                         return ret;
                     }
                     Module1.delete(ret);
@@ -100,7 +100,7 @@ namespace BACnetModel {
                 if (value != null) {
                     tagBACSTAC_PRESCALE * prt;
                     void* num4 = value->content;
-                    if ((num4 != null) && ((int)value->tag == 0x30)) {
+                    if ((num4 != null) && ((int)value->datatype == 0x30)) {
                         prt = (tagBACSTAC_PRESCALE*)num4;
                         ((CUnsignedBacVal)this[iMultiplier]).Set((uint)prt->multiplier);
                         ((CUnsignedBacVal)this[iModuloDivide]).Set((uint)prt->moduloDivide);

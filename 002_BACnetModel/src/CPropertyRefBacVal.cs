@@ -70,9 +70,9 @@ namespace BACnetModel
                         }
 
                         Contents->datatype = bacType;
-                        Contents->val.organized.buffer = devobjref;
-                        Contents->val.organized.length = sizeof(tagBACSTAC_PROPERTY_REF);
-                        Contents->val.organized.numItems = 1;
+                        Contents->content = devobjref;
+                        Contents->length = (uint)sizeof(tagBACSTAC_PROPERTY_REF);
+                        Contents->elements = 1;
 
                         return Contents;
                     }
@@ -99,11 +99,11 @@ namespace BACnetModel
                 isValid = false;
 
                 if ((null != value) &&
-                    ((int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PROP_REF == (int)value->type) &&
-                    (null != value->val.organized.buffer))
+                    ((int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PROP_REF == (int)value->datatype) &&
+                    (null != value->content))
                 {
                     tagBACSTAC_PROPERTY_REF* pref;
-                    pref = (tagBACSTAC_PROPERTY_REF*)value->val.organized.buffer;
+                    pref = (tagBACSTAC_PROPERTY_REF*)value->content;
                     ((CPropIdentifierBacVal)this[iPropId]).Set((int)pref->propId);
 
                     if (pref->index != uint.MaxValue)

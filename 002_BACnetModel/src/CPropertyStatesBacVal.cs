@@ -34,10 +34,10 @@ namespace BACnetModel
                             Marshal.FreeHGlobal(new IntPtr(p));
                             return null;
                         }
-                        p->dataType = bacType;
-                        p->pValue = p_val;
-                        p->valLen = 8;
-                        p->nArrentries = 1;
+                        p->datatype = bacType;
+                        p->content = p_val;
+                        p->length = 8;
+                        p->elements = 1;
                         return p;
                     }
                     Marshal.FreeHGlobal(new IntPtr(p));

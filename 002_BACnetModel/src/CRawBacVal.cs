@@ -59,7 +59,7 @@ namespace BACnetModel
         /// so that child 0 exists before the contents are assigned.
         /// </summary>
         public unsafe CRawBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base((BACSTAC_DATA_TYPE)(int)contents->type, false, false)
+            : base((BACSTAC_DATA_TYPE)(int)contents->datatype, false, false)
         {
             Init();
             PropContents = contents;
@@ -94,10 +94,10 @@ namespace BACnetModel
                 tmp = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
                 d = (byte*)Module1.@new(length);
                 WriteToLocation(d);
-                tmp->type = (int)BacStacType;
-                tmp->contentsCount = 1;
-                tmp->dataLen = length;
-                tmp->data = (IntPtr)d;
+                tmp->datatype = BacStacType;
+                tmp->elements = 1;
+                tmp->length = length;
+                tmp->content = d;
 
                 return tmp;
             }

@@ -69,9 +69,9 @@ namespace BACnetModel
                 }
 
                 Contents->datatype = bacType;
-                Contents->val.organized.buffer = accessSpec;
-                Contents->val.organized.length = sizeof(tagBACSTAC_READ_ACCESS_SPEC);
-                Contents->val.organized.numItems = 1;
+                Contents->content = accessSpec;
+                Contents->length = (uint)sizeof(tagBACSTAC_READ_ACCESS_SPEC);
+                Contents->elements = 1;
 
                 return Contents;
             }//-------------------------------------------------------------
@@ -89,16 +89,16 @@ namespace BACnetModel
             }
 
             //Who knows what this attempted to free if it wasn't this type
-            if ((int)cont->type != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_READ_ACCESS_SPEC)
+            if ((int)cont->datatype != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_READ_ACCESS_SPEC)
             {
                 return false;
             }
 
             //Now do the deallocations that we needed for this guy
-            if (cont->val.organized.numItems != 0)
+            if (cont->elements != 0)
             {
                 tagBACSTAC_READ_ACCESS_SPEC* accessSpec =
-                    (tagBACSTAC_READ_ACCESS_SPEC*)(cont->val.organized.buffer);
+                    (tagBACSTAC_READ_ACCESS_SPEC*)(cont->content);
                 if (accessSpec->numItems != 0)
                 {
                     // Deallocate the reference array

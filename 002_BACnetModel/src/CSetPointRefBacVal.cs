@@ -105,12 +105,12 @@ namespace BACnetModel {
                             Module1.delete(ret);
                             return (tagBACSTAC_PROPERTY_CONTENTS*)0;
                         }
-                        ret->tag = (BACSTAC_DATA_TYPE)bacType;
+                        ret->datatype = (BACSTAC_DATA_TYPE)bacType;
                         ret->content = val;
                         // 20 bytes, the size allocated for the set-point block. WriteToLocation
                         // fills the child starting at offset 4.
                         ret->length = 20;
-                        ret->struct_size = 1;
+                        ret->elements = 1;
                         return ret;
                     }
                     Module1.delete(ret);
@@ -128,7 +128,7 @@ namespace BACnetModel {
                     tagBACSTAC_SETPOINT_REF * prt;
                     int num5;
                     void* num4 = value->content;
-                    if ((num4 != null) && (value->tag == BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_SETPOINT_REF)) {
+                    if ((num4 != null) && (value->datatype == BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_SETPOINT_REF)) {
                         prt = (tagBACSTAC_SETPOINT_REF*)num4;
                         if (prt->isValid == 1) {
                             // The object type goes in the high 10 bits and the instance in the low

@@ -50,10 +50,10 @@ namespace BACnetModel
                         Marshal.FreeHGlobal(new IntPtr(pContents));
                         return (null);
                     }
-                    pContents->Datatype = this.bacType;
-                    pContents->Data = time_stamp;
-                    pContents->Datalength = 16;
-                    pContents->Arraylength = 1;
+                    pContents->datatype = this.bacType;
+                    pContents->content = time_stamp;
+                    pContents->length = 16;
+                    pContents->elements = 1;
                     return (pContents);
                 }
                 return (null);

@@ -74,10 +74,10 @@ namespace BACnetModel
                              Module1.delete(baC);
                              return null;
                          }
-                         baC->lVDType = (int)BacStacType;
-                         baC->lFreeProp = true;
-                         baC->baData = baA;
-                         baC->lLength = (int)strLen;
+                         baC->datatype = BacStacType;
+                         baC->elements = 1;
+                         baC->content = baA;
+                         baC->length = (uint)strLen;
                          return baC;
                      }
                      Module1.delete(baC);

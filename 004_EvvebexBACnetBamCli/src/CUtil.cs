@@ -17,12 +17,12 @@ namespace Evvebex.BACnet.BamCli
 
             if (cont != null)
             {
-                if (((sbyte*)cont->pValue) != null)
+                if (((sbyte*)cont->content) != null)
                 {
-                    sbyte* pos = ((sbyte*)cont->pValue);
+                    sbyte* pos = ((sbyte*)cont->content);
                     Encoding enc;
 
-                    switch ((int)cont->type)
+                    switch ((int)cont->datatype)
                     {
                         case 13:
                             enc = Encoding.ASCII;
@@ -32,13 +32,13 @@ namespace Evvebex.BACnet.BamCli
                             {
                                 pos++;
                             }
-                            len = (uint)(pos - ((sbyte*)cont->pValue));
+                            len = (uint)(pos - ((sbyte*)cont->content));
                             break;
 
                         case 14:
                             // For this type the value points to a structure whose own charset
                             // field picks the code page.
-                            tagBACSTAC_DBCS_STRING* dbcs = (tagBACSTAC_DBCS_STRING*)((sbyte*)cont->pValue);
+                            tagBACSTAC_DBCS_STRING* dbcs = (tagBACSTAC_DBCS_STRING*)((sbyte*)cont->content);
                             // Throws if the charset number is not a code page known to .NET.
                             enc = Encoding.GetEncoding((int)dbcs->charset);
                             pos = dbcs->str;
@@ -51,17 +51,17 @@ namespace Evvebex.BACnet.BamCli
 
                         case 15:
                             enc = Encoding.GetEncoding("EUC-JP");
-                            pos = ((sbyte*)cont->pValue);
+                            pos = ((sbyte*)cont->content);
                             while (*pos != '\0')
                             {
                                 pos++;
                             }
-                            len = (uint)(pos - ((sbyte*)cont->pValue));
+                            len = (uint)(pos - ((sbyte*)cont->content));
                             break;
 
                         case 16:
                             enc = Encoding.UTF32;
-                            pos = ((sbyte*)cont->pValue);
+                            pos = ((sbyte*)cont->content);
                             // Wide encodings may contain zero bytes inside characters, so the
                             // length is found in whole units within the reported buffer size
                             // rather than by scanning for a single zero byte.
@@ -83,7 +83,7 @@ namespace Evvebex.BACnet.BamCli
 
                         case 17:
                             enc = Encoding.Unicode;
-                            pos = ((sbyte*)cont->pValue);
+                            pos = ((sbyte*)cont->content);
                             bufferSize = cont->length;
                             uint i;
                             if (2 <= bufferSize)
@@ -103,19 +103,19 @@ namespace Evvebex.BACnet.BamCli
 
                         case 21:
                             enc = Encoding.GetEncoding("iso-8859-1");
-                            pos = ((sbyte*)cont->pValue);
+                            pos = ((sbyte*)cont->content);
                             while ((*pos) != '\0')
                             {
                                 pos++;
                             }
-                            len = (uint)(pos - ((sbyte*)cont->pValue));
+                            len = (uint)(pos - ((sbyte*)cont->content));
                             break;
 
                         default:
                             return null;
                     }
                     // len is a byte count, not a character count.
-                    return new String(((sbyte*)cont->pValue), 0, (int)len, enc);
+                    return new String(((sbyte*)cont->content), 0, (int)len, enc);
                 }
             }
 

@@ -92,7 +92,6 @@ public enum bacdef_alts_id_e : int { }
 
 public enum BACSTAC_STATUS : uint
 {
-    BACSTAC_STATUS_OK = 0,
     // the statuses 004 names (numbers as CTSMStatus.E_CODE where it has them)
     BACSTAC_STATUS_SUCCESS = 0,
     BACSTAC_STATUS_ACK = 1,
@@ -142,63 +141,16 @@ public static class BACNETOBJENUM
 
 /// <summary>
 /// The contents of a property value: data type, pointer to the data, its length and the number of
-/// elements. Callers name the fields in several ways; the names at one offset are one field.
+/// elements.
 /// </summary>
 [StructLayout(LayoutKind.Explicit, Size = 24)]
 public unsafe struct tagBACSTAC_PROPERTY_CONTENTS
 {
     [FieldOffset(0)] public BACSTAC_DATA_TYPE datatype;
-    [FieldOffset(0)] public BACSTAC_DATA_TYPE dataType;
-    [FieldOffset(0)] public BACSTAC_DATA_TYPE Datatype;
-    [FieldOffset(0)] public int type;
-    [FieldOffset(0)] public BACSTAC_DATA_TYPE tag;
-    [FieldOffset(0)] public int lVDType;
-    [FieldOffset(0)] public BACSTAC_DATA_TYPE apType;
     [FieldOffset(4)] public int appTag;
     [FieldOffset(8)] public void* content;
-    [FieldOffset(8)] public void* pContent;
-    [FieldOffset(8)] public void* Data;
-    [FieldOffset(8)] public void* bacnetValue;
-    [FieldOffset(8)] public void* pValue;
-    [FieldOffset(8)] public void* valueLocation;
-    [FieldOffset(8)] public void* baData;
-    [FieldOffset(8)] public IntPtr data;
-    [FieldOffset(8)] public void* Value;
-    [FieldOffset(8)] public void* value;
-    [FieldOffset(8)] public BACSTAC_VALUE val;
     [FieldOffset(16)] public uint length;
-    [FieldOffset(16)] public int lLength;
-    [FieldOffset(16)] public uint Datalength;
-    [FieldOffset(16)] public uint valueLen;
-    [FieldOffset(16)] public uint valLen;
-    [FieldOffset(16)] public uint dataLen;
-    [FieldOffset(16)] public uint dataLength;
-    [FieldOffset(16)] public int bacnetValueSize;
-    [FieldOffset(16)] public uint elementSize;
     [FieldOffset(20)] public uint elements;
-    [FieldOffset(20)] public uint struct_size;
-    [FieldOffset(20)] public uint Arraylength;
-    [FieldOffset(20)] public uint nArrentries;
-    [FieldOffset(20)] public uint contentsCount;
-    [FieldOffset(20)] public uint valueCount;
-    [FieldOffset(20)] public uint numOfCells;
-    [FieldOffset(20)] public uint itemCount;
-    [FieldOffset(20)] public bool lFreeProp;
-}
-
-/// <summary>The data part of the contents seen as an organized buffer.</summary>
-[StructLayout(LayoutKind.Sequential)]
-public unsafe struct BACSTAC_VALUE
-{
-    public BACSTAC_ORGANIZED organized;
-}
-
-[StructLayout(LayoutKind.Sequential)]
-public unsafe struct BACSTAC_ORGANIZED
-{
-    public void* buffer;
-    public int length;
-    public uint numItems;
 }
 
 public struct tagBACSTAC_OBJECT_ID
