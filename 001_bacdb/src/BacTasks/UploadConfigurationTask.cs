@@ -149,13 +149,13 @@ namespace bacdb.BacTasks
 
                         memstr.Seek(0, SeekOrigin.Begin);
 
-                        //update device
-                        string source1 = Device.DeviceInfo.Address + @"/etc/OVERRIDE.XML";
-                        Device.OverrideSource = source1;
-
                         // Parse XML File
                         CConfigBacDev overrides = m_overrideParser.ParseFileSync(memstr);
                         BacDev.MergeOverrideFile(Device, overrides, m_removePrefix);
+
+                        //update device (after the merge, which sets the device from the merged one)
+                        string source1 = Device.DeviceInfo.Address + @"/etc/OVERRIDE.XML";
+                        Device.OverrideSource = source1;
                         // Completion of the whole upload is tied to the override file, so a device
                         // without one never reaches FINISHED here.
                         LoadState = E_LOADSTATE.IDLE;
