@@ -185,5 +185,63 @@ namespace bacdb.Tests
             Assert.IsType<CGenericBacDev>(BacDB.BacNet.DatabasePool[1001]);
             Assert.NotNull(BacDB.BacNet.DatabasePool[1001].GetObjectByName("Temp"));
         }
-    }
+    
+        [Fact]
+        public void FileTasksInABatchAndAbort()
+        {
+            CBacDev dev = ScanPlant();
+            AddTemp(dev);
+            CBacObj f3 = dev.GetObjectByName("OVERRIDE.XML");
+            var s3 = new MemoryStream(); var s4 = new MemoryStream(); var progress = new List<int>();
+            BacReadFileTask read3 = new BacReadFileTask(f3, s3, null);
+            read3.ProcessUpdated += (o, e) => { if (read3.IsValidProgress) progress.Add(read3.Progress); };
+            BatchTask batch = new BatchTask("read", null);
+            batch.AddTask(read3);
+            batch.AddTask(new BacReadFileTask(f3, 4, s4, null));
+            batch.Start();
+            WaitFor(() => batch.IsDone());
+            Assert.True(batch.IsFinished);
+            Assert.Equal(sim.Files[3], s3.ToArray());
+            Assert.Equal(sim.Files[4], s4.ToArray());
+            Assert.Equal(100, progress.Last());
+
+            sim.ResponseDelayMs = 50;
+            BacReadFileTask slow = new BacReadFileTask(f3, new MemoryStream(), null);
+            slow.Start();
+            slow.Abort();
+            WaitFor(() => slow.IsDone());
+            Assert.True(slow.IsError);
+        }
+
+        [Fact]
+        public void AbortScanOfADevice()
+        {
+            CBacDev dev = ScanPlant();
+            sim.ResponseDelayMs = 100;
+            BacScanner.ScanDevice(dev, true);
+            Assert.True(BacScanner.IsScanActive(dev));
+            BacScanner.AbortScan(dev);
+            WaitFor(() => !BacScanner.IsScanActive(dev));
+            Assert.False(dev.DevGuiInfo.IsDeepScanned);
+            Assert.False(dev.DevGuiInfo.IsDeepScanActive);
+        }
+
+        [Fact]
+        public void BackupRestoreHolder()
+        {
+            CBRClient client = BacBR.Init();
+            Assert.True(BacBR.IsInit);
+            Assert.Throws<OblerioAppException>(() => BacBR.Init());
+            var saved = new MemoryStream(); bool done = false; Evvebex.BACnet.BamCli.CProgress end = null;
+            var backup = new CBackup(client) { Progress = (p, c, pr) => { if (pr.IsCompletion) { end = pr; done = true; } } };
+            Assert.True(backup.ReadWithAdressbindíng(new CDevAddrBinding(new VInstNum(1001), new CAddressBacVal(Addr)),
+                new CStringBacVal("secret"), 10, new VObjectId(E_OBJS.FILE, new VInstNum(3)), saved));
+            WaitFor(() => done);
+            Assert.True(end.Result.IsOk);
+            Assert.Equal(sim.Files[3], saved.ToArray());
+            backup.Dispose();
+            BacBR.Close();
+            Assert.Throws<OblerioAppException>(() => BacBR.Close());
+        }
+}
 }
