@@ -21,5 +21,17 @@ namespace Galtarel.Gui.Tests
                 }
             }
         }
+
+        [Fact]
+        public void ProgramIdDialogSetsManufacturerFromSpidData()
+        {
+            using (var dialog = new ProgramIdDialog { ProgramId = "90:00:00:00:00:00:04:00" })
+            {
+                var manufacturers = (System.Windows.Forms.ComboBox)typeof(ProgramIdDialog)
+                    .GetField("manufacturerComboBox", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog);
+                manufacturers.SelectedItem = manufacturers.Items.Cast<object>().Single(m => m.ToString().StartsWith("Example manufacturer"));
+                Assert.Equal("90:00:01:00:00:00:04:00", dialog.ProgramId);
+            }
+        }
     }
 }
