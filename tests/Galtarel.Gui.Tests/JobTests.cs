@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Galtarel.Gui.Tests
+{
+    /// <summary>
+    /// The control's jobs as a host and a user run them: the control is shown in a form, the test
+    /// selects, types and clicks, and answers the control's GsMessages as the IDE does.
+    /// </summary>
+    public class JobTests : IDisposable
+    {
+        private readonly Form form = new Form { Width = 1100, Height = 760 };
+        private readonly MainControl control;
+        private readonly List<string> commands = new List<string>();
+        private readonly List<string> imported = new List<string>();
+
+        public JobTests()
+        {
+            HostConfiguration.UseStandInCatalogue();
+            control = new MainControl(9, HostConfiguration.Build()) { Dock = DockStyle.Fill, ElreViaHandle = new IntPtr(1) };
+            control.GsMessageReceived += (s, e) => Answer(e.Message);
+            form.Controls.Add(control);
+            form.Show();
+            Application.DoEvents();
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+        }
+
+        private void Answer(GsMessage message)
+        {
+            var data = message.RawData;
+            var file = data.GetType().GetField("szFile")?.GetValue(data) as string;
+            if (message.Type == GsMessageType.GsExecuteCommand)
+            {
+                var command = (string)data.GetType().GetField("szCommand").GetValue(data);
+                commands.Add(command);
+                if (command.StartsWith("project import"))
+                    imported.Add(File.ReadAllText(command.Substring("project import".Length).Trim().Trim('"')));
+            }
+            else if (file != null && message.Type != GsMessageType.GsWriteObject)
+                File.WriteAllText(file, "");
+        }
+
+        private T Get<T>(string name)
+        {
+            return (T)typeof(MainControl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+        }
+
+        private object Call(string name, params object[] args)
+        {
+            return typeof(MainControl).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, args.Select(a => a.GetType()).ToArray(), null).Invoke(control, args);
+        }
+
+        private static object Prop(object o, string name)
+        {
+            return o.GetType().GetProperty(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
+        }
+
+        private static IEnumerable<TreeNode> All(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
+        }
+
+        private LonInterface Interface { get { return (LonInterface)Prop(control, "LonInterface"); } }
+
+        private NetworkVariable AddTemperatureToVirtualBlock()
+        {
+            var interfaceTree = Get<TreeView>("interfaceTreeView");
+            interfaceTree.SelectedNode = interfaceTree.Nodes.Cast<TreeNode>().First(n => n.Text.StartsWith("Virtual"));
+            var resources = Get<TreeView>("resourceTreeView");
+            resources.SelectedNode = All(resources.Nodes).First(n => n.Text.StartsWith("SNVT_temp_f"));
+            Get<Button>("moveRightButton").PerformClick();
+            return Interface.LonMarkObjects.Single(o => o.Name.StartsWith("Virtual")).NetworkVariables.Single();
+        }
+
+        [Fact]
+        public void BrowsesCatalogueWithFilter()
+        {
+            Assert.Contains(All(Get<TreeView>("resourceTreeView").Nodes), n => n.Text == "SFPTnodeObject (0)");
+            Get<TextBox>("filterTextBox").Text = "obj_req";
+            var shown = Get<TreeView>("filteredResourceTreeView").Nodes.Cast<TreeNode>().Select(n => n.Text).ToList();
+            Assert.Equal(new[] { "SNVT_obj_request (92)" }, shown);
+        }
+
+        [Fact]
+        public void AddsRenamesAndRemovesNetworkVariableWithWarning()
+        {
+            var nv = AddTemperatureToVirtualBlock();
+            Assert.Equal("SNVT_temp_f", nv.TemplateName);
+
+            var interfaceTree = Get<TreeView>("interfaceTreeView");
+            interfaceTree.SelectedNode = All(interfaceTree.Nodes).First(n => Prop(n, "Object") == nv);
+            Get<TextBox>("coNameTextBox").Text = "nvoTemperatureOfTheRoom";
+            interfaceTree.SelectedNode = interfaceTree.Nodes[0];
+            Assert.Equal("nvoTemperatureOfTheRoom", nv.Name);
+
+            Call("warningsTimer_Tick", this, EventArgs.Empty);
+            Call("warningLabel_Click", this, EventArgs.Empty);
+            var warnings = Get<ListView>("warningsList");
+            Assert.True(warnings.Visible);
+            var item = warnings.Items.Cast<ListViewItem>().Single(i => i.Tag is NameTooLongWarning);
+            item.Selected = true;
+            Call("warningsList_ItemActivate", this, EventArgs.Empty);
+            Assert.Same(nv, Prop(interfaceTree.SelectedNode, "Object"));
+
+            Get<Button>("moveLeftButton").PerformClick();
+            Assert.Empty(Interface.LonMarkObjects.Single(o => o.Name.StartsWith("Virtual")).NetworkVariables);
+        }
+
+        [Fact]
+        public void EditsDefaultValueOfConfigurationProperty()
+        {
+            var profile = Interface.Catalog.GetFptFile(Interface.ProgramId, 0).FunctionalProfiles.Single();
+            var template = profile.ConfigurationProperties.Single(c => c.ProgrammaticName == "nciMaxSendT");
+            var cp = new ConfigurationProperty(template);
+            cp.UpdateDefaultValueLines(template.Type, null, 1);
+            using (var dialog = new SelectDefaultValueDialog { ConfigurationProperty = cp })
+            {
+                dialog.Editors.Single().Text = "12.5";
+                Assert.True(dialog.Apply());
+            }
+            Assert.Equal(125d, Convert.ToDouble(cp.DefaultValues[0].Lines.Single().Value), 6);
+        }
+
+        [Fact]
+        public void ExportsAndImportsInterface()
+        {
+            AddTemperatureToVirtualBlock();
+            string xml = Interface.ToXml();
+            using (var other = new MainControl(9, HostConfiguration.Build()))
+            {
+                typeof(MainControl).GetMethod("GenerateInterface", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(other, new object[] { xml, false });
+                var imported = (LonInterface)Prop(other, "LonInterface");
+                Assert.Equal("SNVT_temp_f", imported.LonMarkObjects.Single(o => o.Name.StartsWith("Virtual")).NetworkVariables.Single().TemplateName);
+            }
+        }
+
+        [Fact]
+        public void GeneratesXifAndPlcCode()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "galtarel-gen-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                Get<TextBox>("xifLocationTextBox").Text = dir;
+                Get<TextBox>("xifNameTextBox").Text = "Room";
+                Get<TextBox>("sdStringCommentTextBox").Text = "Room controller";
+                Get<TextBox>("moduleNumberTextBox").Text = "3";
+                Get<Button>("generateCodeButton").PerformClick();
+
+                var xif = who.LonMark.Xif.File.Load(Path.Combine(dir, "Room.xif"));
+                Assert.Equal(new[] { "nviRequest", "nvoStatus", "nviFileReq", "nvoFileStat", "nviFilePos" }, xif.NvSections.Select(s => s.Name));
+                Assert.EndsWith(";Room controller", xif.Header.SelfDocumentationLine.Value);
+                Assert.Contains("library add LON_01.lib", commands);
+                string code = imported.Single();
+                Assert.Contains("FUNCTION_BLOCK Module_3_SFPTnodeObject", code);
+                Assert.Contains("abInterface_Module_3", code);
+                Assert.Contains("InData_LON AT %IW100", code);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void DownloadButtonFollowsRegisteredProgram()
+        {
+            Assert.False(Get<Button>("downloadViaLonButton").Visible);
+            const string key = "HKEY_CLASSES_ROOT\\CLSID\\{62959702-EB22-4FC1-AAC7-007CCEB6953C}\\LocalServer32";
+            string marker = Path.GetTempFileName();
+            string script = marker + ".sh";
+            File.WriteAllText(script, "#!/bin/sh\necho downloaded > " + marker + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + script).WaitForExit();
+            Registry.SetValue(key, "", script);
+            try
+            {
+                using (var hosted = new Form())
+                using (var other = new MainControl(9, HostConfiguration.Build()))
+                {
+                    hosted.Controls.Add(other);
+                    hosted.Show();
+                    var button = (Button)typeof(MainControl).GetField("downloadViaLonButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(other);
+                    Assert.True(button.Visible);
+                    button.PerformClick();
+                }
+                Assert.Equal("downloaded", File.ReadAllText(marker).Trim());
+            }
+            finally
+            {
+                Registry.ClassesRoot.DeleteSubKeyTree("CLSID\\{62959702-EB22-4FC1-AAC7-007CCEB6953C}", false);
+                File.Delete(script);
+                File.Delete(marker);
+            }
+        }
+    }
+}
