@@ -19,6 +19,7 @@ namespace Galtarel.Gui.Tests
         private readonly MainControl control;
         private readonly List<string> commands = new List<string>();
         private readonly List<string> imported = new List<string>();
+        private readonly Dictionary<string, string> programs = new Dictionary<string, string>();
 
         public JobTests()
         {
@@ -46,8 +47,12 @@ namespace Galtarel.Gui.Tests
                 if (command.StartsWith("project import"))
                     imported.Add(File.ReadAllText(command.Substring("project import".Length).Trim().Trim('"')));
             }
-            else if (file != null && message.Type != GsMessageType.GsWriteObject)
-                File.WriteAllText(file, "");
+            else if (message.Type == GsMessageType.GsReadObjectList)
+                File.WriteAllText(file, string.Join("\n", programs.Keys));
+            else if (message.Type == GsMessageType.GsReadObject)
+                File.WriteAllText(file, programs[(string)data.GetType().GetField("szPOUName").GetValue(data)]);
+            else if (message.Type == GsMessageType.GsWriteObject)
+                programs[(string)data.GetType().GetField("szPOUName").GetValue(data)] = File.ReadAllText(file);
         }
 
         private T Get<T>(string name)
@@ -165,6 +170,14 @@ namespace Galtarel.Gui.Tests
                 Assert.Contains("FUNCTION_BLOCK Module_3_SFPTnodeObject", code);
                 Assert.Contains("abInterface_Module_3", code);
                 Assert.Contains("InData_LON AT %IW100", code);
+
+                // A second run merges into the program the user has changed in the IDE.
+                programs["Module_3_PRG"] = "PROGRAM Module_3_PRG\nVAR\n\tmyCounter : INT;\n(* Automatic added code, do not change! *)\n(***** End of automatic added code. *****)\nEND_VAR\nmyCounter := myCounter + 1;";
+                Get<Button>("generateCodeButton").PerformClick();
+                string merged = programs["Module_3_PRG"];
+                Assert.Contains("myCounter := myCounter + 1;", merged);
+                Assert.Contains("LonMaster : Module_3_LonMaster;", merged);
+                Assert.Contains("SFPTnodeObject : Module_3_SFPTnodeObject;", merged);
             }
             finally
             {
