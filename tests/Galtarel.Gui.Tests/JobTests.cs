@@ -137,6 +137,33 @@ namespace Galtarel.Gui.Tests
         }
 
         [Fact]
+        public void AddsOptionalPropertyFromContextMenuAndGeneratesItsCode()
+        {
+            var tree = Get<TreeView>("interfaceTreeView");
+            Call("interfaceTreeView_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0], MouseButtons.Right, 1, 5, 5));
+            var item = Get<ToolStripMenuItem>("addOptionalCpMenuItem").DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "nciMaxSendT");
+            Assert.True(item.Enabled);
+            item.PerformClick();
+            Get<ContextMenuStrip>("interfaceContextMenu").Close();
+            var status = Interface.LonMarkObjects[0].NetworkVariables.Single(nv => nv.Name == "nvoStatus");
+            Assert.Equal("nciMaxSendT", status.ConfigurationProperties.Single().Name);
+
+            string dir = Path.Combine(Path.GetTempPath(), "galtarel-cp-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                Get<TextBox>("xifLocationTextBox").Text = dir;
+                Get<TextBox>("moduleNumberTextBox").Text = "2";
+                Get<Button>("generateCodeButton").PerformClick();
+                Assert.Contains("FuDoCpUpdate_Module_2(ADR(abNew), ADR(abOld), 2, wCpStartIndex", imported.Single());
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void ExportsAndImportsInterface()
         {
             AddTemperatureToVirtualBlock();
