@@ -15,9 +15,9 @@ namespace BACnetModel
         /// <param name="err">Pointer on data</param>
         public unsafe CAbortReason(tagBACSTAC_ERROR* err)
         {
-            // This reads the code field of the same error structure that CRejectReason uses. A
+            // This reads the errorClass field of the same error structure that CRejectReason uses. A
             // value with no member, such as 5, is kept as cast.
-            this.reason = (E_REASON)err->code;
+            this.reason = (E_REASON)err->errorClass;
         }
 
         /// <summary>

@@ -208,7 +208,7 @@ namespace BACnetModel
         {
             CConfigBacDev dev;
             if (scanned != null && scanned.get_ObjectById(E_OBJS.DEVICE) != null)
-                dev = new CConfigBacDev(scanned, false);
+                dev = new CConfigBacDev(scanned, true);
             else
             {
                 dev = new CConfigBacDev();

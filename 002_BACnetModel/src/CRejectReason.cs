@@ -15,9 +15,9 @@ namespace BACnetModel
         /// <param name="err">Pointer on data</param>
         public unsafe CRejectReason(tagBACSTAC_ERROR* err)
         {
-            // This reads the single code field of the error structure, unlike CErrorType, which
-            // reads errorClass and errorCode. Numbers without a member are kept as cast.
-            this.reason = (E_REASON)err->code;
+            // This reads the first field of the error structure, errorClass, which CErrorType
+            // reads with errorCode. Numbers without a member are kept as cast.
+            this.reason = (E_REASON)err->errorClass;
         }
 
         /// <summary>

@@ -244,7 +244,6 @@ public struct tagBACSTAC_ERROR
 {
     public uint errorClass;
     public uint errorCode;
-    public uint code;
 }
 
 public unsafe struct tagBACSTAC_ADDRESS

@@ -100,6 +100,9 @@ namespace bacdb.Tests
             Assert.NotNull(cdev.GetObjectByName("PLC.Temp"));
             Assert.NotNull(cdev.GetObjectByName("Extra"));
             Assert.EndsWith("/etc/OVERRIDE.XML", cdev.OverrideSource);
+            // the merged device keeps the scanned file objects 3 and 4 for the next upload
+            Assert.NotNull(cdev.GetObject(new CObjIdentifierBacVal(E_OBJS.FILE, 3)));
+            Assert.NotNull(cdev.GetObject(new CObjIdentifierBacVal(E_OBJS.FILE, 4)));
 
             BacDB.ShutDown();
             WaitFor(() => BacDB.State == BacDB.ServiceState.Offline);
