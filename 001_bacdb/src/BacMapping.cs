@@ -184,9 +184,7 @@ namespace bacdb
                     {
                         // Check IExtractionValue BACnet types for compatible types in symTyp.GetSupportedDataTypes
                         CBacVal val = (CBacVal)Activator.CreateInstance(remVal.AllowedType);
-                        // An array maps through the datatypes of its element type.
-                        CSymTypeSimple elemTyp = symTyp.BaseType as CSymTypeSimple;
-                        foreach (E_DATATYPES typ in elemTyp != null ? elemTyp.GetSupportedDataTypes() : new List<E_DATATYPES> { symTyp.BACnetDatatype })
+                        foreach (E_DATATYPES typ in symTyp.GetSupportedDataTypes())
                         {
                             if (typ == (E_DATATYPES)CConfigBacProp.NewDatatypeToXMLType(val.BacStacType))
                             {

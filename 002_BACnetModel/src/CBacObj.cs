@@ -287,11 +287,6 @@ namespace BACnetModel
 			return this[id];
 		}
 
-		public CBacProp get_PropertyById(E_PROPS id)
-		{
-			return this[id];
-		}
-
 		/// <summary>Adds a property; false when the object already has one with this id.</summary>
 		public bool Add(CBacProp prop)
 		{

@@ -113,6 +113,13 @@ namespace BACnetModel.SymXml
             get { return m_dimUpper; }
             set { m_dimUpper = value; }
         }
+
+        /// <summary>The BACnet datatypes an element of the array can be mapped to (those of its base type).</summary>
+        public List<E_DATATYPES> GetSupportedDataTypes()
+        {
+            CSymTypeSimple elemTyp = m_baseType as CSymTypeSimple;
+            return elemTyp != null ? elemTyp.GetSupportedDataTypes() : new List<E_DATATYPES> { m_bacType };
+        }
     }
 
     /// <summary>A PLC user type standing for a BACnet object: its members are the properties.</summary>

@@ -53,7 +53,6 @@ namespace Evvebex.BACnet.Bam
     public unsafe struct CMonDev
     {
         internal IntPtr h;
-        public uint GetInstNum() { return H.Get<MonState>(h).DevInst; }
         public string GetAddress() { return H.Get<MonState>(h).Address; }
     }
 
