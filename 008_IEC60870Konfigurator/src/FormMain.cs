@@ -38,13 +38,10 @@ namespace IEC60870_Konfigurator
             CIniFile.ReadIni();
             this.Icon = CGlobal.GetMyIcon();
 
+            // blank placeholders for the node images 0 (configuration) to 4 (feedback object) the nodes set
             ImageList ilTree = new ImageList();
-            foreach (Color c in new Color[] { Color.SteelBlue, Color.SeaGreen, Color.DarkOrange, Color.Gray })
-            {
-                Bitmap bmp = new Bitmap(16, 16);
-                using (Graphics g = Graphics.FromImage(bmp)) g.FillRectangle(new SolidBrush(c), 3, 3, 10, 10);
-                ilTree.Images.Add(bmp);
-            }
+            for (int i = 0; i <= 4; i++)
+                ilTree.Images.Add(new Bitmap(16, 16));
             tvKonfig.ImageList = ilTree;
             tvKonfig.Dock = DockStyle.Fill;
             tvKonfig.HideSelection = false;

@@ -88,7 +88,8 @@ namespace IEC60870_Konfigurator.Tests
             CTreeBase cObj = _fMain.AddObject(tnConfig.Nodes[0], "IObj01M_SP_NA");
             Assert.IsType<CObjectServer>(cObj);
             Assert.IsType<CObjectClient>(_fMain.AddObject(cConn104, "IObj45C_SC_NA"));
-            Assert.IsType<CObjectClient103>(_fMain.AddObject(tnConfig.Nodes[3].Nodes[0], "ASDU01_TimeTagged"));
+            CTreeBase c103 = _fMain.AddObject(tnConfig.Nodes[3].Nodes[0], "ASDU01_TimeTagged");
+            Assert.IsType<CObjectClient103>(c103);
 
             // many at once: FormMultiObject copies the selected object with the next addresses
             _fMain.tvKonfig.SelectedNode = cObj;
@@ -98,12 +99,20 @@ namespace IEC60870_Konfigurator.Tests
             Assert.Equal(4, tnConfig.Nodes[0].Nodes.Count);
             Assert.Equal("4", ((ITreeNode)tnConfig.Nodes[0].Nodes[3]).GetPropertyValueByName("InfoObjAdr1"));
 
+            // FormMultiObject103 copies the 103 object with the next info numbers
+            _fMain.tvKonfig.SelectedNode = c103;
+            FormMultiObject103 fMulti103 = new FormMultiObject103(_fMain.tvKonfig);
+            ((NumericUpDown)Field(fMulti103, "tbxTotal")).Value = 7;
+            ((NumericUpDown)Field(fMulti103, "tbxCount")).Value = 2;
+            Click(fMulti103, "Button_Click", "btnMain_Ok");
+            Assert.Equal(new[] { "7", "8" }, c103.Parent.Nodes.Cast<ITreeNode>().Skip(1).Select(x => x.GetPropertyValueByName("InfoNumber")));
+
             _fMain.tvKonfig.SelectedNode = tnConfig.Nodes[0].Nodes[1];
             _fMain.DeleteNode();
             Assert.Equal(3, tnConfig.Nodes[0].Nodes.Count);
         }
         [Fact]
-        public void Job2_PropertyBox_TypeCheckRejectsOutOfRange_HelpFormsLoad()
+        public void Job2_PropertyBox_TypeCheckRejectsOutOfRange_HelpButtonOpensHelp()
         {
             CServer104 cServer = ServerWithObjects();
             _fMain.pbProperties.ShowProperties(cServer.Properties);
@@ -118,13 +127,22 @@ namespace IEC60870_Konfigurator.Tests
             miLeave.Invoke(_fMain.pbProperties, new object[] { tbx, EventArgs.Empty });
             Assert.Equal("2500", cPort.gtyValue.sValue);
 
-            // the help dialogs behind the help buttons load with their resources
-            foreach (Form f in new Form[] { new Help.FormHelp_DISignal(), new Help.FormHelp_Hysterese(), new Help.FormHelp_COTStruct(), new Help.FormHelp_GroupTrig(),
-                                            new Help.FormHelp_Object31(), new Help.FormHelp_Object46(), new Help.FormHelp_Archive(), new Help.FormHelp_103Feedback(), new Help.FormHelp_103MeasureValue() })
+            // the help button of a measured value opens the hysteresis help with its texts
+            CTreeBase cObj = _fMain.AddObject(cServer, "IObj09M_ME_NA");
+            _fMain.pbProperties.ShowProperties(cObj.Properties);
+            string sHelpText = null;
+            Timer t = new Timer { Interval = 50 };
+            t.Tick += (s, e) =>
             {
-                Assert.NotEqual("", f.Text);
-                f.Dispose();
-            }
+                Form f = Application.OpenForms.OfType<Help.FormHelp_Hysterese>().FirstOrDefault();
+                if (f != null) { t.Stop(); sHelpText = f.Controls["lblHelpHysterese_Desc"].Text; f.Close(); }
+            };
+            t.Start();
+            // a click as the user gives it (PerformClick needs the window on screen)
+            typeof(Button).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(cObj.Properties.Find(x => x.gsName == "HelpButtonHysterese").gWindowsFormRef, new object[] { EventArgs.Empty });
+            Assert.Equal(CGlobal.cLanguageModel.GetElementText("lblHelpHysterese_Desc"), sHelpText);
+            Assert.NotEqual("", sHelpText);
         }
 
         [Fact]

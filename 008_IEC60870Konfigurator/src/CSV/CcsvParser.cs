@@ -1,6 +1,5 @@
 using IEC60870_Konfigurator.CSV;
 using IEC60870_Konfigurator.IEC60870;
-using IEC60870_Konfigurator.Configuration;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
