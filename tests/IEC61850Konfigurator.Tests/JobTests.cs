@@ -98,6 +98,161 @@ namespace IEC61850Konfigurator.Tests
             Assert.Equal(new[] { "LLN0", "LPHD1" }, tnLD.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
             TreeNode tnGGIO = Add(tnLD, "GGIO");
             Assert.Equal("GGIO1", tnGGIO.Text);
+            TreeNode tnInd = Add(tnGGIO, "Ind1");
+            Assert.IsType<CdataObject>(tnInd);
+            Assert.Contains(tnInd.Nodes.Cast<CdataAttribute>(), a => a.sName == "stVal");
+
+            // LLN0 and a mandatory data object stay, an optional object and a node go
+            Project.SelectedNode = tnLD.Nodes[0];
+            Find<Button>(Main, "btnKonfig_ToLeft").PerformClick();
+            Project.SelectedNode = tnGGIO.Nodes.Cast<CdataObject>().First(d => d.sName == "Mod");
+            Find<Button>(Main, "btnKonfig_ToLeft").PerformClick();
+            Project.SelectedNode = tnInd;
+            Find<Button>(Main, "btnKonfig_ToLeft").PerformClick();
+            Assert.Equal("LLN0", tnLD.Nodes[0].Text);
+            Assert.Contains(tnGGIO.Nodes.Cast<CdataObject>(), d => d.sName == "Mod");
+            Assert.DoesNotContain(tnGGIO.Nodes.Cast<CdataObject>(), d => d.sName == "Ind1");
+
+            // the device name is edited in the property box
+            Project.SelectedNode = tnLD;
+            PropertyBox pb = Find<PropertyBox>(Main, "pbFormMain_Properties");
+            TextBox tbx = Find<TextBox>(pb, "tbxPB_Property_H1_V2");
+            tbx.Text = "Feeder";
+            Call(pb, "Event_TextboxLeave", tbx, EventArgs.Empty);
+            Assert.Equal("Feeder", ((ClogicalDevice)tnLD).lProperties.Find(p => p.gtyXMLSave.sName == "sDeviceName").gtyValue.sValue);
+
+            // sort puts MMXU1 before XCBR1, behind LLN0 and LPHD1
+            Add(tnLD, "XCBR");
+            Add(tnLD, "MMXU");
+            Main.TreeView_SortLN();
+            Assert.Equal(new[] { "LLN0", "LPHD1", "GGIO1", "MMXU1", "XCBR1" }, tnLD.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
+        }
+
+        [Fact]
+        public void Job3_ServerMaxClients_ShowsOneAllowedIPPerClient()
+        {
+            CServer srv = (CServer)Project.Nodes[0];
+            Project.SelectedNode = srv;
+            PropertyBox pb = Find<PropertyBox>(Main, "pbFormMain_Properties");
+            TextBox tbx = Find<TextBox>(pb, "tbxPB_Property_H3_V2");
+            tbx.Text = "3";
+            Call(pb, "Event_TextboxLeave", tbx, EventArgs.Empty);
+            Assert.Equal(new[] { "sAllowedIP_01", "sAllowedIP_02", "sAllowedIP_03" },
+                         srv.lProperties.Select(p => p.gtyXMLSave.sName).Where(n => n.StartsWith("sAllowedIP_0")).OrderBy(n => n).ToArray());
+        }
+
+        /// <summary>
+        /// A device with GGIO1.Ind1 and a data set DataSet_0 holding GGIO1.Ind1.stVal (DataSet tab as a user fills it).
+        /// </summary>
+        uiTabDataSet ProjectWithDataSet()
+        {
+            TreeNode tnLD = Add(Project.Nodes[0], "LogicalDevice");
+            Add(Add(tnLD, "GGIO"), "Ind1");
+            Add(tnLD.Nodes[2], "Ind2");
+            ((TabControl)Field(_fMain, "tcTabControl")).SelectedIndex = 1;
+            uiTabDataSet ds = (uiTabDataSet)Field(_fMain, "uiDataSet");
+            Find<Button>(ds, "btnDataSet_Neu").PerformClick();
+            Find<ListBox>(ds, "lbxDSDataSets").SelectedIndex = 0;
+            TreeView tvSource = Find<TreeView>(ds, "tvDSKonigTreeView");
+            foreach (string sDO in new[] { "Ind1", "Ind2" })
+            {
+                tvSource.SelectedNode = All(tvSource.Nodes).First(n => n is CdataAttribute && ((CdataAttribute)n).sName == "stVal" && n.Parent.Text.StartsWith(sDO));
+                Find<Button>(ds, "btnDataSet_ToRight").PerformClick();
+            }
+            return ds;
+        }
+
+        [Fact]
+        public void Job4_DataSet_NewAddRenameMoveDelete()
+        {
+            uiTabDataSet ds = ProjectWithDataSet();
+            TreeView tvDataSet = Find<TreeView>(ds, "tvDSDataSet");
+            Assert.Equal(2, tvDataSet.Nodes.Count);
+            Assert.Contains("Ind1", tvDataSet.Nodes[0].Text);
+
+            tvDataSet.SelectedNode = tvDataSet.Nodes[1];
+            Find<Button>(ds, "btnDataSet_EntryUp").PerformClick();
+            Assert.Contains("Ind2", tvDataSet.Nodes[0].Text);
+
+            TextBox tbxName = Find<TextBox>(ds, "tbxDataSet_Name");
+            tbxName.Text = "Meas";
+            Call(ds, "tbxDataSet_Name_Leave", null, null);
+            Assert.Equal("LLN0.Meas", CGlobal.glDataSet[0].sFullName);
+
+            Find<Button>(ds, "btnDataSet_Loeschen").PerformClick();
+            Assert.Empty(CGlobal.glDataSet);
+        }
+
+        [Fact]
+        public void Job5_Reporting_NewFieldsKeptPerBlock()
+        {
+            ProjectWithDataSet();
+            ((TabControl)Field(_fMain, "tcTabControl")).SelectedIndex = 2;
+            uiTabReport rp = (uiTabReport)Field(_fMain, "uiReport");
+            Find<Button>(rp, "btnReport_Neu").PerformClick();
+            Find<ComboBox>(rp, "cbxReport_DataSet").SelectedIndex = 0;
+            Find<TextBox>(rp, "tbxReport_IntgPd").Text = "1000";
+            Find<CheckBox>(rp, "chbxReport_Buffered").Checked = true;
+            Find<CheckBox>(rp, "chbxReport_TrgOpt_gi").Checked = false;
+            Find<Button>(rp, "btnReport_Neu").PerformClick();
+            Assert.Equal(new[] { "RCB_0", "RCB_1" }, CGlobal.glReportBlock.Select(r => r.sName).ToArray());
+            CreportBlock rcb = CGlobal.glReportBlock[0];
+            Assert.Equal("LLN0.DataSet_0", rcb.sDataSet);
+            Assert.Equal("1000", rcb.sIntgPd);
+            Assert.True(rcb.xBuffered);
+            Assert.Equal(2 + 4 + 8 + 16, rcb.nTrgOpt);
+            Assert.False(CGlobal.glReportBlock[1].xBuffered);
+
+            Find<ListBox>(rp, "lbxReport_List").SelectedIndex = 0;
+            Assert.Equal("1000", Find<TextBox>(rp, "tbxReport_IntgPd").Text);
+            Find<Button>(rp, "btnReport_Loeschen").PerformClick();
+            Assert.Equal("RCB_1", CGlobal.glReportBlock.Single().sName);
+        }
+
+        [Fact]
+        public void Job6_Goose_BlockWithMacAppIdVlanTimes()
+        {
+            ProjectWithDataSet();
+            ((TabControl)Field(_fMain, "tcTabControl")).SelectedIndex = 3;
+            uiTabGoose gs = (uiTabGoose)Field(_fMain, "uiGoose");
+            Find<Button>(gs, "btnGoose_Neu").PerformClick();
+            ComboBox cbx = Find<ComboBox>(gs, "cbxGoose_DataSet");
+            cbx.SelectedIndex = 0;
+            Call(gs, "cbxGoose_DataSet_SelectionChangeCommitted", cbx, EventArgs.Empty);
+            Find<TextBox>(gs, "tbxGoose_MAC").Text = "01-0C-CD-01-00-05";
+            Find<TextBox>(gs, "tbxGoose_ApplID").Text = "4";
+            Find<CheckBox>(gs, "chbxGoose_VLANActive").Checked = true;
+            Find<TextBox>(gs, "tbxGoose_VLAN_ID").Text = "10";
+            Find<TextBox>(gs, "tbxGoose_MinTime").Text = "4";
+            Find<TextBox>(gs, "tbxGoose_MaxTime").Text = "2000";
+            Find<CheckBox>(gs, "chbxGoose_Publisher").Checked = true;
+            gs.ChangeGOOSEParameters();
+            CgooseBlock gcb = CGlobal.glGooseBlock.Single();
+            Assert.Equal("GCB_0", gcb.sName);
+            Assert.Equal("LLN0.DataSet_0", gcb.sDataSet);
+            Assert.Equal("01-0C-CD-01-00-05", gcb.sMAC);
+            Assert.Equal("4", gcb.sAppl_ID);
+            Assert.True(gcb.xVLANActive);
+            Assert.Equal("10", gcb.sVLAN_ID);
+            Assert.Equal("2000", gcb.sMaxTime);
+            Assert.True(gcb.xEnabled);
+            Assert.Equal(2, gcb.glSubsNameList.Count);
+        }
+
+        [Fact]
+        public void Job7_OptionsShowTypeAndInfo()
+        {
+            TreeNode tnInd = Add(Add(Add(Project.Nodes[0], "LogicalDevice"), "GGIO"), "Ind1");
+            CGlobal.gframeOptions.chbxfrmOptions_ShowTypeAttribute.Checked = true;
+            Call(CGlobal.gframeOptions, "btnfrmOptions_OK_Click", null, EventArgs.Empty);
+            Assert.Contains(tnInd.Nodes.Cast<CdataAttribute>(), a => a.Text.Contains("BOOLEAN"));
+            CGlobal.gframeOptions.chbxfrmOptions_ShowTypeAttribute.Checked = false;
+
+            using (FormInfo fInfo = new FormInfo())
+            {
+                Assert.Contains(CGlobal.C_VERSION, fInfo.lblInfo_Text.Text);
+                Assert.Contains(CGlobal.gsXMLDevDescVersion, fInfo.lblInfo_Text.Text);
+            }
         }
     }
 }
