@@ -162,6 +162,46 @@ namespace IEC61850Konfigurator.Tests
             return ds;
         }
 
+        void SaveAs(string sFile)
+        {
+            ((SaveFileDialog)Field(_fMain, "SaveProjectDialog")).FileName = sFile;
+            Call(_fMain, "SaveProjectDialog_FileOk", null, new System.ComponentModel.CancelEventArgs());
+        }
+
+        void Open(string sFile)
+        {
+            Call(_fMain, "MenuItem1_Neu_Click", null, EventArgs.Empty);
+            ((OpenFileDialog)Field(_fMain, "OpenProjectDialog")).FileName = sFile;
+            Call(_fMain, "OpenProjectDialog_FileOk", null, new System.ComponentModel.CancelEventArgs());
+        }
+
+        [Fact]
+        public void Job2_SaveAsAndOpen_XmlAndScl()
+        {
+            ProjectWithDataSet();
+            ((TabControl)Field(_fMain, "tcTabControl")).SelectedIndex = 2;
+            Find<Button>((uiTabReport)Field(_fMain, "uiReport"), "btnReport_Neu").PerformClick();
+            Find<ComboBox>((uiTabReport)Field(_fMain, "uiReport"), "cbxReport_DataSet").SelectedIndex = 0;
+            ((TabControl)Field(_fMain, "tcTabControl")).SelectedIndex = 0;
+            string sXml = Path.Combine(_sDir, "prj.xml"), sIcd = Path.Combine(_sDir, "prj.icd");
+            SaveAs(sXml);
+            SaveAs(sIcd);
+
+            Open(sXml);
+            Assert.Equal("prj.xml", CGlobal.gsProjectName);
+            Assert.Equal(new[] { "LLN0", "LPHD1", "GGIO1" }, Project.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
+            Assert.Equal(2, CGlobal.glDataSet.Single().glGooseRxNameList.Count);
+            Assert.Equal("LLN0.DataSet_0", CGlobal.glReportBlock.Single().sDataSet);
+
+            // an SCL file of version 3.0 selects edition 2
+            File.WriteAllText(sIcd, File.ReadAllText(sIcd).Replace("<SCL ", "<SCL version=\"3.0\" "));
+            Open(sIcd);
+            Assert.Equal(1, CGlobal.gnCurrentNormEdition);
+            Assert.Equal(CGlobal.C_EDITION_V2, CGlobal.gsCurrentEdition);
+            Assert.Contains(Project.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>(), n => n.Text == "GGIO1");
+            Assert.Equal("LLN0.DataSet_0", CGlobal.glReportBlock.Single().sDataSet);
+        }
+
         [Fact]
         public void Job4_DataSet_NewAddRenameMoveDelete()
         {
