@@ -52,7 +52,8 @@ namespace IEC61850Konfigurator.Tests
             return (T)c.Controls.Find(sName, true).Single();
         }
 
-        uiTabMain Main { get { return (uiTabMain)Field(_fMain, "uiMainKonfiguration"); } }
+        frmMain _fCurrent;
+        uiTabMain Main { get { return (uiTabMain)Field(_fCurrent ?? _fMain, "uiMainKonfiguration"); } }
         TreeView Project { get { return Main.tvAuswahlTreeView; } }
 
         /// <summary>
@@ -293,6 +294,92 @@ namespace IEC61850Konfigurator.Tests
                 Assert.Contains(CGlobal.C_VERSION, fInfo.lblInfo_Text.Text);
                 Assert.Contains(CGlobal.gsXMLDevDescVersion, fInfo.lblInfo_Text.Text);
             }
+        }
+
+        /// <summary>
+        /// Runs the IDE's end of the pipe (stubs/ElreViaPipe) with TMPDIR as the program's.
+        /// </summary>
+        string Pipe(string sCommand)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ElreViaPipe"), "IEC61850Pipe " + sCommand)
+            { UseShellExecute = false, RedirectStandardOutput = true };
+            psi.EnvironmentVariables["TMPDIR"] = _sDir;
+            using (Process p = Process.Start(psi))
+            {
+                string sOut = p.StandardOutput.ReadToEnd().Trim('\0', '\n', '\r', ' ');
+                p.WaitForExit();
+                return sOut;
+            }
+        }
+
+        [Fact]
+        public void Job8_OkThroughPipe_OpenGencodeStatusClose()
+        {
+            string sPrj = Path.Combine(_sDir, "prj");
+            Directory.CreateDirectory(sPrj);
+            ProjectWithDataSet();
+            SaveAs(Path.Combine(_sDir, "prj.xml"));
+            File.Copy(Path.Combine(_sDir, "prj.xml"), Path.Combine(sPrj, "IEC61850.exp"));
+
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "IEC61850Konfigurator.exe en")
+            { UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
+            psi.EnvironmentVariables["TMPDIR"] = _sDir;
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process pConfigurator = Process.Start(psi))
+            {
+                try
+                {
+                    Assert.Equal("ok", Pipe("open " + sPrj));
+                    Thread.Sleep(1000);
+                    Assert.Equal("ack", Pipe("gencode"));
+                    string sStatus = "";
+                    for (int i = 0; i < 50 && sStatus != "code"; i++)
+                    {
+                        Thread.Sleep(200);
+                        sStatus = Pipe("status");
+                    }
+                    Assert.Equal("code", sStatus);
+                    // the project read from the folder was generated into <folder>\IEC61850.exp
+                    string sCode = File.ReadAllText(Path.Combine(sPrj, "IEC61850.exp"));
+                    Assert.Contains("GGIO1", sCode);
+                    Assert.Contains("TASK IEC61850Task1", sCode);
+                    Assert.Equal("ok", Pipe("close"));
+                    Assert.True(pConfigurator.WaitForExit(20000));
+                }
+                finally
+                {
+                    if (!pConfigurator.HasExited)
+                        pConfigurator.Kill();
+                }
+            }
+        }
+
+        [Fact]
+        public void Job9_DebugMenu_TestCodeWhenDebugTxtBesideProgram()
+        {
+            string sDebug = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Debug.txt");
+            File.WriteAllText(sDebug, "");
+            try
+            {
+                using (frmMain fDebug = new frmMain())
+                {
+                    fDebug.Show();
+                    _fCurrent = fDebug;
+                    Call(fDebug, "MenuItem1_Neu_Click", null, EventArgs.Empty);
+                    Add(Add(Project.Nodes[0], "LogicalDevice"), "GGIO");
+                    MenuStrip ms = (MenuStrip)Field(fDebug, "MainMenu");
+                    ToolStripMenuItem miDebug = ms.Items.Cast<ToolStripItem>().OfType<ToolStripMenuItem>().Single(m => m.Text == "DEBUG");
+                    CGlobal.tyPipeDataExchange.sReadFilePath = _sDir;
+                    miDebug.DropDownItems[0].PerformClick();
+                    Assert.Contains("PROGRAM IEC61850_PerformanceTest", File.ReadAllText(Path.Combine(_sDir, "IEC61850.exp")));
+                    CGlobal.gxProjectWasChanged = false;
+                }
+            }
+            finally
+            {
+                File.Delete(sDebug);
+            }
+            Assert.DoesNotContain(((MenuStrip)Field(_fMain, "MainMenu")).Items.Cast<ToolStripItem>(), m => m.Text == "DEBUG");
         }
     }
 }
