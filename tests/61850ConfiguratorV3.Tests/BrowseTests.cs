@@ -3,10 +3,13 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using _61850ConfiguratorV3.Browsing;
+using _61850ConfiguratorV3.Engine;
 using _61850ConfiguratorV3.GUI.UserInterface;
 using _61850ConfiguratorV3.IEC61850;
 using _61850ConfiguratorV3.IEC61850.Class;
@@ -44,7 +47,7 @@ namespace _61850ConfiguratorV3.Tests
             CGlobal.ilMainImageList = CGlobal.ilMainImageList ?? new ImageList();
             var form = new FormBrowse();
             form.Show();
-            Field<uiStatusBox>(form, "uiStatusBox").EventNewStatusMessage += m => messages.Add(m.sMessage);
+            Field<uiStatusBox>(form, "uiStatusBox").EventNewStatusMessage += m => messages.Add(m.eType + " " + m.sMessage);
             Field<ComboBox>(form, "cobxBrowse_ServerIP").Text = "127.0.0.1";
             var browse = Field<Button>(form, "btnBrowse_Browse");
             browse.PerformClick();
@@ -86,6 +89,29 @@ namespace _61850ConfiguratorV3.Tests
             finally
             {
                 ied.Kill();
+            }
+        }
+    
+        [Fact]
+        public void Browse_NothingAnswers_EndsInTimeoutMessage()
+        {
+            var messages = new List<string>();
+            var form = Browse(messages);
+            Assert.Contains("ENUM_MSG_ERROR " + CLanguageModel.GetText("sBrowse_ServerTimeout"), messages);
+            Assert.Null(form.BrowsedProject);
+            Assert.Empty(Field<TreeView>(form, "tvProject").Nodes);
+
+            // after its timeout the browser stops trying to connect
+            var listener = new TcpListener(IPAddress.Loopback, 102);
+            listener.Start();
+            try
+            {
+                Thread.Sleep(1000);
+                Assert.False(listener.Pending());
+            }
+            finally
+            {
+                listener.Stop();
             }
         }
     }

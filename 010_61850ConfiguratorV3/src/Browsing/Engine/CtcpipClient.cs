@@ -25,6 +25,9 @@ namespace _61850ConfiguratorV3.Browsing.Engine
         
         public bool ClientIsConnected { get; set; }
 
+        // Set by CloseConnection(false): no further connect attempts after the caller gave up.
+        private bool _xStopped;
+
         public CtcpipClient()
         { 
                         
@@ -41,6 +44,7 @@ namespace _61850ConfiguratorV3.Browsing.Engine
 
         public void Connect(string sHost, int iPort)
         {
+            _xStopped = false;
             _iPort = iPort;
             this._tcpClient = new TcpClient(AddressFamily.InterNetwork);
             sHost = Regex.Replace(sHost, @"0*([0-9]+)", "${1}");      // remove leading 0 from address
@@ -91,7 +95,8 @@ namespace _61850ConfiguratorV3.Browsing.Engine
                     if (_tcpClient.Connected)
                     {
                         // EndConnect is reached only when the socket reports connected; otherwise
-                        // a new attempt starts at once, so an unreachable host keeps retrying.
+                        // a new attempt starts at once, so an unreachable host keeps retrying
+                        // until CloseConnection(false) stops it.
                         _tcpClient.EndConnect(ar);
                         ClientIsConnected = true;
                         StartRead(); // Call Start Read!
@@ -112,6 +117,8 @@ namespace _61850ConfiguratorV3.Browsing.Engine
 
         private void ConnectToClient()
         {
+            if (_xStopped)
+                return;
             // A fresh TcpClient is created on every attempt because a closed or failed client
             // cannot be connected again; the one passed as state is what the callback later picks
             // up.
@@ -206,6 +213,7 @@ namespace _61850ConfiguratorV3.Browsing.Engine
 
         public void CloseConnection(bool xReconnect)
         {
+            _xStopped = !xReconnect;
             try
             {
                 // Close is only called while marked connected, so a repeated call does not close
