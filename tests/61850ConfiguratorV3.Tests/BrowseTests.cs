@@ -8,11 +8,14 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using _61850ConfiguratorV3.Browsing;
 using _61850ConfiguratorV3.Engine;
+using _61850ConfiguratorV3.GUI;
 using _61850ConfiguratorV3.GUI.UserInterface;
 using _61850ConfiguratorV3.IEC61850;
 using _61850ConfiguratorV3.IEC61850.Class;
+using _61850ConfiguratorV3.IEC61850.Class.Basic;
 using Xunit;
 
 namespace _61850ConfiguratorV3.Tests
@@ -27,13 +30,20 @@ namespace _61850ConfiguratorV3.Tests
 
         static Process StartIed(string icd)
         {
+            icd = Path.Combine(Here, "Browse", icd);
             string config = new DirectoryInfo(Here).Parent.Name;
             string exe = Path.GetFullPath(Path.Combine(Here, "..", "..", "..", "..", "..", "stubs", "Ied61850", "bin", config, "net48", "Ied61850.exe"));
-            var p = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"" + Path.Combine(Here, "Browse", icd) + "\" 102")
+            var p = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"" + icd + "\" 102")
             { UseShellExecute = false, RedirectStandardOutput = true });
             string line = p.StandardOutput.ReadLine();
             Assert.StartsWith("Ied61850:", line);
             return p;
+        }
+
+        static void Stop(Process ied)
+        {
+            ied.Kill();
+            ied.WaitForExit();
         }
 
         static T Field<T>(object o, string name)
@@ -88,7 +98,7 @@ namespace _61850ConfiguratorV3.Tests
             }
             finally
             {
-                ied.Kill();
+                Stop(ied);
             }
         }
     
@@ -113,6 +123,90 @@ namespace _61850ConfiguratorV3.Tests
             {
                 listener.Stop();
             }
+        }
+    
+        [Fact]
+        public void Update_ComparesNewBrowseWithProjectAndMerges()
+        {
+            // the client project as first browsed
+            C61850Project first;
+            var ied = StartIed("ied1.icd");
+            try
+            {
+                var form = Browse(new List<string>());
+                Field<Button>(form, "btnOk").PerformClick();
+                first = form.BrowsedProject;
+            }
+            finally
+            {
+                Stop(ied);
+            }
+            CGlobal.cClientProject.Clear();
+            AddTree(first, first[0]);
+
+            // the device now: one report control block less, a new configuration revision, one data object more
+            XNamespace ns = "http://www.iec.ch/61850/2003/SCL";
+            var doc = XDocument.Load(Path.Combine(Here, "Browse", "ied1.icd"));
+            doc.Descendants(ns + "ReportControl").Single(x => (string)x.Attribute("name") == "urcbA").Remove();
+            doc.Descendants(ns + "ReportControl").Single(x => (string)x.Attribute("name") == "brcb").SetAttributeValue("confRev", "3");
+            doc.Descendants(ns + "LNodeType").Single(x => (string)x.Attribute("id") == "GGIO_T")
+                .Add(new XElement(ns + "DO", new XAttribute("name", "Ind2"), new XAttribute("type", "SPS_T")));
+            string changed = Path.Combine(Path.GetTempPath(), "ied1_" + Guid.NewGuid().ToString("N") + ".icd");
+            doc.Save(changed);
+
+            ied = StartIed(changed);
+            try
+            {
+                var update = new FormUpdate { SelectedServer = CGlobal.cClientProject[0] };
+                update.Show();
+                // Browse opens FormBrowse as a dialog: a timer plays the user there
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                bool clicked = false;
+                var until = DateTime.Now.AddSeconds(40);
+                timer.Tick += (s, e) =>
+                {
+                    var dialog = Application.OpenForms.OfType<FormBrowse>().FirstOrDefault();
+                    if (dialog == null)
+                        return;
+                    var browse = Field<Button>(dialog, "btnBrowse_Browse");
+                    if (!clicked)
+                    {
+                        Field<ComboBox>(dialog, "cobxBrowse_ServerIP").Text = "127.0.0.1";
+                        browse.PerformClick();
+                        clicked = true;
+                    }
+                    else if (browse.Enabled || DateTime.Now > until)
+                    {
+                        timer.Stop();
+                        Field<Button>(dialog, "btnOk").PerformClick();
+                    }
+                };
+                timer.Start();
+                Field<Button>(update, "btnUpdate_Browse").PerformClick();
+
+                Assert.Equal(1, Field<int>(update, "_iCntObjectsRemoved"));
+                Assert.True(Field<int>(update, "_iCntObjectsAdd") >= 1);
+                Assert.Contains(Field<List<TreeNode>>(update, "_ListOfChangedNodes"), n => n.Text == "brcb");
+
+                Field<Button>(update, "btnOk").PerformClick();
+                var merged = CGlobal.cClientProject;
+                Assert.DoesNotContain(merged.OfType<CReport>(), x => x.Name == "urcbA");
+                Assert.Equal("3", merged.OfType<CReport>().Single().ConfigRevision);
+                Assert.Contains(merged.OfType<CDataObject>(), x => x.Name == "Ind2");
+                Assert.Single(merged.OfType<CServer>());
+            }
+            finally
+            {
+                Stop(ied);
+                File.Delete(changed);
+            }
+        }
+
+        static void AddTree(C61850Project from, IBaseElement element)
+        {
+            CGlobal.cClientProject.Add(element);
+            foreach (var child in from.FindAll(x => x.IDParent == element.ID))
+                AddTree(from, child);
         }
     }
 }

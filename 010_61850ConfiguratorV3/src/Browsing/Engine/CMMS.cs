@@ -114,12 +114,12 @@ namespace _61850ConfiguratorV3.Browsing.Engine
                                 // The invoke ID is made only when the job is sent, so IDs follow
                                 // the order of sending, not the order of queueing.
                                 byte[] aRequest = JobList[0].Request(GetInvokeID);
-                                _cTcpIpClient.SendData(aRequest);
 
                                 JobList[0].Status = CServiceBase.ENUM_STATUS.SENT;
                                 // The SENT status must be set before the reply arrives; the
                                 // receive handler ignores data unless the head job is in SENT.
                                 _tTimeNowReq = System.DateTime.Now.Ticks;
+                                _cTcpIpClient.SendData(aRequest);
                                 break;
                             case CServiceBase.ENUM_STATUS.SENT:
                                 // Example: 10 s with no received bytes after the send closes the
