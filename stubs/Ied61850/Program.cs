@@ -273,7 +273,7 @@ namespace Ied61850
                 Ber.Int(0x83, Math.Min(10, req.Kid(2, 3) == null ? 10 : req.Kid(2, 3).Int)),
                 Ber.Enc(0xa4,
                     Ber.Int(0x80, 1),
-                    Ber.Enc(0x81, new byte[] { 0x05, 0xf1, 0x00 }),       // str1 str2 vnam valt vlis, real
+                    Ber.Enc(0x81, new byte[] { 0x05, 0xf1, 0x00 }),       // str1 str2 vnam valt vlis
                     Ber.Enc(0x82, new byte[] { 0x03 }.Concat(services).ToArray())));
         }
 
