@@ -106,7 +106,10 @@ namespace _61850ConfiguratorV3.Tests
         public void Browse_NothingAnswers_EndsInTimeoutMessage()
         {
             var messages = new List<string>();
+            var started = DateTime.Now;
             var form = Browse(messages);
+            // the ping of 127.0.0.1 answers, the connect waits the browser's 10 s
+            Assert.True(DateTime.Now - started >= TimeSpan.FromSeconds(9));
             Assert.Contains("ENUM_MSG_ERROR " + CLanguageModel.GetText("sBrowse_ServerTimeout"), messages);
             Assert.Null(form.BrowsedProject);
             Assert.Empty(Field<TreeView>(form, "tvProject").Nodes);
