@@ -3,7 +3,8 @@
 // ACSE (ISO 8650) and MMS (ISO 9506: Initiate, GetNameList, GetVariableAccessAttributes,
 // GetNamedVariableListAttributes, Read, Conclude) and answers from the model of an SCL file.
 // Written from the standards, not from any product.
-// Start: mono Ied61850.exe <file.icd> [port]   (port 102 by default, as the browser connects there)
+// Start: mono Ied61850.exe <file.icd> [port] [pid]   (port 102 by default, as the browser connects there;
+// with a pid, the stand-in ends when that process has ended, e.g. a test run that was killed)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,13 +21,18 @@ namespace Ied61850
         {
             if (args.Length < 1)
             {
-                Console.Error.WriteLine("usage: Ied61850 <file.icd> [port]");
+                Console.Error.WriteLine("usage: Ied61850 <file.icd> [port] [pid]");
                 return 2;
             }
             var model = SclModel.Load(args[0]);
             int port = args.Length > 1 ? int.Parse(args[1]) : 102;
             var listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
+            if (args.Length > 2)
+            {
+                var owner = System.Diagnostics.Process.GetProcessById(int.Parse(args[2]));
+                new Thread(() => { owner.WaitForExit(); Environment.Exit(0); }) { IsBackground = true }.Start();
+            }
             Console.WriteLine("Ied61850: " + string.Join(", ", model.Domains.Select(d => d.Name)) + " on 127.0.0.1:" + port);
             while (true)
             {

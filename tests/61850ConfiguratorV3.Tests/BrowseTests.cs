@@ -33,7 +33,7 @@ namespace _61850ConfiguratorV3.Tests
             icd = Path.Combine(Here, "Browse", icd);
             string config = new DirectoryInfo(Here).Parent.Name;
             string exe = Path.GetFullPath(Path.Combine(Here, "..", "..", "..", "..", "..", "stubs", "Ied61850", "bin", config, "net48", "Ied61850.exe"));
-            var p = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"" + icd + "\" 102")
+            var p = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"" + icd + "\" 102 " + Process.GetCurrentProcess().Id)
             { UseShellExecute = false, RedirectStandardOutput = true });
             string line = p.StandardOutput.ReadLine();
             Assert.StartsWith("Ied61850:", line);
