@@ -30,8 +30,14 @@ namespace Ied61850
             listener.Start();
             if (args.Length > 2)
             {
-                var owner = System.Diagnostics.Process.GetProcessById(int.Parse(args[2]));
-                new Thread(() => { owner.WaitForExit(); Environment.Exit(0); }) { IsBackground = true }.Start();
+                int owner = int.Parse(args[2]);
+                new Thread(() =>
+                {
+                    // polls /proc: Mono waits only for its own children and keeps seeing a process it once looked up
+                    while (Directory.Exists("/proc/" + owner))
+                        Thread.Sleep(500);
+                    Environment.Exit(0);
+                }) { IsBackground = true }.Start();
             }
             Console.WriteLine("Ied61850: " + string.Join(", ", model.Domains.Select(d => d.Name)) + " on 127.0.0.1:" + port);
             while (true)
