@@ -55,6 +55,11 @@ namespace _61850ConfiguratorV3.Tests
         static FormBrowse Browse(List<string> messages)
         {
             CGlobal.ilMainImageList = CGlobal.ilMainImageList ?? new ImageList();
+            if (CPropertyModel._lSupportedLanguages.Count == 0)
+            {
+                CPropertyModel.ReadPropertyModel();
+                C61850Model.Read61850Model();
+            }
             var form = new FormBrowse();
             form.Show();
             Field<uiStatusBox>(form, "uiStatusBox").EventNewStatusMessage += m => messages.Add(m.eType + " " + m.sMessage);
@@ -95,6 +100,13 @@ namespace _61850ConfiguratorV3.Tests
                 Assert.Equal("IED1_GOOSE1", goose.AppID);
                 Assert.Equal(2, project.OfType<CDataSetEntry>().Count());
                 Assert.Equal("IED1", tree.Nodes[0].Text);
+                // Save as SCL, as the form's Save button does after its file dialog
+                string file = Path.Combine(Path.GetTempPath(), "browse_" + Guid.NewGuid().ToString("N") + ".icd");
+                new _61850ConfiguratorV3.IEC61850.SCL.Client.CsclExport { uiStatusBoxMain = Field<uiStatusBox>(form, "uiStatusBox") }.Export(project, project[0], file);
+                var scl = XDocument.Load(file);
+                File.Delete(file);
+                Assert.Equal(new[] { "LD0", "PROT" }, scl.Descendants().Where(x => x.Name.LocalName == "LDevice").Select(x => (string)x.Attribute("inst")));
+                Assert.Contains(scl.Descendants().Where(x => x.Name.LocalName == "ReportControl"), x => (string)x.Attribute("name") == "brcb");
             }
             finally
             {
@@ -110,7 +122,9 @@ namespace _61850ConfiguratorV3.Tests
             var form = Browse(messages);
             // the ping of 127.0.0.1 answers, the connect waits the browser's 10 s
             Assert.True(DateTime.Now - started >= TimeSpan.FromSeconds(9));
-            Assert.Contains("ENUM_MSG_ERROR " + CLanguageModel.GetText("sBrowse_ServerTimeout"), messages);
+            string timeout = CLanguageModel.GetText("sBrowse_ServerTimeout").Replace("###1", "").Replace("###2", "").Replace("###3", "");
+            Assert.NotEqual("", timeout);
+            Assert.Contains("ENUM_MSG_ERROR " + timeout, messages);
             Assert.Null(form.BrowsedProject);
             Assert.Empty(Field<TreeView>(form, "tvProject").Nodes);
 
