@@ -66,8 +66,8 @@ namespace BACnetModel
                 // The 16-byte header and 52-byte destination block are allocated separately;
                 // whichever succeeded is released if the other allocation or the write fails, so a
                 // null return never leaves native memory behind.
-                BACSTAC_PROPERTY_CONTENTS * propCont = (BACSTAC_PROPERTY_CONTENTS*)BACnetModel.CHeap.new_(16);
-	            BACSTAC_DESTINATION* dest  = (BACSTAC_DESTINATION*)BACnetModel.CHeap.new_(52);
+                BACSTAC_PROPERTY_CONTENTS * propCont = (BACSTAC_PROPERTY_CONTENTS*)CHeap.new_((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
+	            BACSTAC_DESTINATION* dest  = (BACSTAC_DESTINATION*)CHeap.new_(52);
 
                 if(propCont != null)
                 {
@@ -75,27 +75,25 @@ namespace BACnetModel
 					{
 						if(!WriteToLocation((void*)dest)) 
 						{
-						    BACnetModel.CHeap.delete((void*)dest);
-						    BACnetModel.CHeap.delete(propCont);
+						    CHeap.delete((void*)dest);
+						    CHeap.delete(propCont);
 						    return (null);
 						}
 
-						propCont->tag = (int)bacType;
-						// The native address is stored in an int field, so this assumes a 32-bit
-						// process where a pointer fits in 32 bits.
-						propCont->valueLocation = (int)dest;
+						propCont->datatype = bacType;
+						propCont->content = dest;
 						// Must match BacStacSize and the second allocation; the length covers the
-						// whole destination block, with elementSize 1 meaning it is counted in
+						// whole destination block as one element, counted in
 						// bytes.
-						propCont->dataLength   = 52;
-						propCont->elementSize  = 1;				
+						propCont->length   = 52;
+						propCont->elements  = 1;				
 						
 						return (propCont);
 					}
-                    BACnetModel.CHeap.delete((void*)propCont);
+                    CHeap.delete((void*)propCont);
                 }
                 else if(dest != null)
-                    BACnetModel.CHeap.delete((void*)dest);
+                    CHeap.delete((void*)dest);
 
                 return (null);
             }
@@ -248,7 +246,7 @@ namespace BACnetModel
             }
             // int.Parse throws a FormatException, not the deserialize exception, when the type
             // attribute is not a number.
-            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_TYPE_BITSTRING)
+            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING)
             {
                 throw new OblerioXMLDeserializeException("Invalid Type for validDays:\n" + node.OuterXml);
             }
@@ -262,7 +260,7 @@ namespace BACnetModel
                 throw new OblerioXMLDeserializeException("Missing type for toTime:\n" + node.OuterXml);
             }
 
-            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_TYPE_TIME)
+            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME)
             {
                 throw new OblerioXMLDeserializeException("Invalid Type for fromTime:\n" + node.OuterXml);
             }
@@ -275,7 +273,7 @@ namespace BACnetModel
             {
                 throw new OblerioXMLDeserializeException("Missing type for toTime:\n" + node.OuterXml);
             }
-            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_TYPE_TIME)
+            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME)
             {
                 throw new OblerioXMLDeserializeException("Invalid Type for toTime:\n" + node.OuterXml);
             }
@@ -289,7 +287,7 @@ namespace BACnetModel
                 throw new OblerioXMLDeserializeException("Missing type for toTime:\n" + node.OuterXml);
             }
 
-            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_TYPE_RECIPIENT)
+            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_RECIPIENT)
             {
                 throw new OblerioXMLDeserializeException("Invalid Type for recipeint:\n" + node.OuterXml);
             }
@@ -303,7 +301,7 @@ namespace BACnetModel
                 throw new OblerioXMLDeserializeException("Missing type for toTime:\n" + node.OuterXml);
             }
 
-            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_TYPE_UNSIGNED32)
+            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_UNSIGNED)
             {
                 throw new OblerioXMLDeserializeException("Invalid Type for processId:\n" + node.OuterXml);
             }
@@ -316,7 +314,7 @@ namespace BACnetModel
             {
                 throw new OblerioXMLDeserializeException("Missing type for toTime:\n" + node.OuterXml);
             }
-            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_TYPE_LOGICAL)
+            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BOOLEAN)
             {
                 throw new OblerioXMLDeserializeException("Invalid Type for issueConfNotification:\n" + node.OuterXml);
             }
@@ -329,7 +327,7 @@ namespace BACnetModel
             {
                 throw new OblerioXMLDeserializeException("Missing type for toTime:\n" + node.OuterXml);
             }
-            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_TYPE_BITSTRING)
+            if (int.Parse(att.Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING)
             {
                 throw new OblerioXMLDeserializeException("Invalid Type for transitions:\n" + node.OuterXml);
             }
@@ -468,7 +466,7 @@ namespace BACnetModel
 
         public unsafe CDestinationBacVal(BACSTAC_PROPERTY_CONTENTS *contents)
             :
-            base(BACSTAC_DATA_TYPE.BACSTAC_TYPE_DESTINATION, false, false)
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DESTINATION, false, false)
         {
             Init();
 
@@ -477,7 +475,7 @@ namespace BACnetModel
 
         public CDestinationBacVal(CDestinationBacVal bacVal)
             :
-            base(BACSTAC_DATA_TYPE.BACSTAC_TYPE_DESTINATION, true, false)
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DESTINATION, true, false)
         {
             Init();
             Set(bacVal);
@@ -485,7 +483,7 @@ namespace BACnetModel
 
         public CDestinationBacVal()
             :
-            base(BACSTAC_DATA_TYPE.BACSTAC_TYPE_DESTINATION, true, false)
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DESTINATION, true, false)
         {
 			log.Warn("[CBacVal2.cpp] CDestinationBacVal::CDestinationBacVal( ");
             Init();

@@ -41,7 +41,7 @@ namespace BACnetModel
             // so a reference built without one serialises and writes as "no device".
             AddChildVal(new CObjIdentifierBacVal(), (uint)iObjectID);
             ((CObjTypeBacVal)((CObjIdentifierBacVal)this[iDeviceID])[0]).Set((object)E_OBJS.DEVICE);
-            ((CObjIdentifierBacVal)this[iDeviceID]).isOptional = true;
+            ((CObjIdentifierBacVal)this[iDeviceID]).IsOptional = true;
             ((CObjIdentifierBacVal)this[iDeviceID]).MarkInvalid();	// preset to invalid
         }//----------------------------------------------------------------------------
 
@@ -83,12 +83,12 @@ namespace BACnetModel
                     return (null);
                 }
 
-                Contents->type = (tagBACSTAC_DATATYPES)bacType;
-                Contents->val.organized.buffer = devobjref;
+                Contents->datatype = bacType;
+                Contents->content = devobjref;
                 // The length is the size of the single struct pointed to by the buffer, and
                 // numItems is 1 because a reference is one item, not an array.
-                Contents->val.organized.length = sizeof(tagBACSTAC_DEV_OBJ_REF);
-                Contents->val.organized.numItems = 1;
+                Contents->length = (uint)sizeof(tagBACSTAC_DEV_OBJ_REF);
+                Contents->elements = 1;
 
                 return (Contents);
             }//-------------------------------------------------------------
@@ -192,7 +192,7 @@ namespace BACnetModel
                 // earlier value.
                 if (currNode.NextSibling != null)
                 {
-                    if (Int32.Parse(typeAttr.Value) != ((int)BACSTAC_DATA_TYPE.BAC_OBJECT_ID))
+                    if (Int32.Parse(typeAttr.Value) != ((int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJECT_ID))
                     {
                         throw (new OblerioXMLDeserializeException
                             ("Invalid Type for deviceID:\n" + node.OuterXml));
@@ -208,7 +208,7 @@ namespace BACnetModel
 
                 // This compares the type attribute read from the first child. The second child's
                 // own "t" attribute is never read.
-                if (Int32.Parse(typeAttr.Value) != ((int)BACSTAC_DATA_TYPE.BAC_OBJECT_ID))
+                if (Int32.Parse(typeAttr.Value) != ((int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJECT_ID))
                 {
                     throw (new OblerioXMLDeserializeException
                         ("Invalid Type for objectID:\n" + node.OuterXml));
@@ -377,8 +377,8 @@ namespace BACnetModel
         #region Constructors
         //--------------------------------------------------------------------
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
-        public CDevObjRefBacVal(TSPS.tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.BAC_DEV_OBJ_REF, false, false)
+        public CDevObjRefBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_REF, false, false)
         {
             Init();
             // The object is initialised from native contents through the PropContents setter. This
@@ -389,7 +389,7 @@ namespace BACnetModel
 
         //--------------------------------------------------------------------
         public CDevObjRefBacVal(CDevObjRefBacVal bacVal)
-            : base(BACSTAC_DATA_TYPE.BAC_DEV_OBJ_REF, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_REF, true, false)
         {
             Init();
             Set(bacVal);
@@ -397,7 +397,7 @@ namespace BACnetModel
 
         //--------------------------------------------------------------------
         public CDevObjRefBacVal()
-            : base(BACSTAC_DATA_TYPE.BAC_DEV_OBJ_REF, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_REF, true, false)
         {
             log.Warn("[CBacVal2.cpp] CDevObjRefBacVal::CDevObjRefBacVal( ");
             Init();

@@ -16,22 +16,22 @@ namespace BACnetModel
         /// <summary>
         /// Copies enum class and state only; the copy's validity is not taken from the source.
         /// </summary>
-        public CEnumeratedBacVal(CEnumeratedBacVal bval) : base(BACSTAC_DATA_TYPE.BACSTAC_TYPE_ENUMERATED, true, true)
+        public CEnumeratedBacVal(CEnumeratedBacVal bval) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, true, true)
         {
             log.Warn("[CBacVal.cpp] CEnumeratedBacVal::CEnumeratedBacVal(BACnetModel::CEnumeratedBacVal ");
             this.enumClass = bval.enumClass;
             this.enumState = bval.enumState;
         }
-        public CEnumeratedBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_TYPE_ENUMERATED, true, true)
+        public CEnumeratedBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, true, true)
         {
         }
         /// <summary>
         /// The given data type is ignored; the base always receives the enumerated type code.
         /// </summary>
-        public CEnumeratedBacVal(BACSTAC_DATA_TYPE bdt) : base(BACSTAC_DATA_TYPE.BACSTAC_TYPE_ENUMERATED, true, true)
+        public CEnumeratedBacVal(BACSTAC_DATA_TYPE bdt) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, true, true)
         {
         }
-        protected CEnumeratedBacVal(BACSTAC_DATA_TYPE bdt, System.Type _enumClass) : base(BACSTAC_DATA_TYPE.BACSTAC_TYPE_ENUMERATED, true, true)
+        protected CEnumeratedBacVal(BACSTAC_DATA_TYPE bdt, System.Type _enumClass) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, true, true)
         {
             this.enumClass = _enumClass;
         }
@@ -245,11 +245,11 @@ namespace BACnetModel
                 if (tmpRes != null && tmpVal != null)
                 {
                     WriteToLocation(tmpVal);
-                    tmpRes->apType = bacType;
+                    tmpRes->datatype = bacType;
                     // The value is always written as a single 32-bit integer.
-                    tmpRes->valueLen = ((uint)sizeof(uint));
-                    tmpRes->valueCount = 1;
-                    tmpRes->Value = tmpVal;
+                    tmpRes->length = ((uint)sizeof(uint));
+                    tmpRes->elements = 1;
+                    tmpRes->content = tmpVal;
                     isValid = true;
                     return tmpRes;
                 }

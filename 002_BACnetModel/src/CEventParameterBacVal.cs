@@ -23,7 +23,7 @@ namespace BACnetModel
                 log.Warn("[CBacVal3.cpp] CEventParameterBacVal::PropContents::get( ");
                 // The sizes 16 and 56 are fixed here and must match the native structures, because
                 // WriteToLocation writes at byte offset 8 of the 56-byte block.
-                tagBACSTAC_PROPERTY_CONTENTS* p = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(16).ToPointer();
+                tagBACSTAC_PROPERTY_CONTENTS* p = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(sizeof(tagBACSTAC_PROPERTY_CONTENTS)).ToPointer();
                 tagBACSTAC_EVENT_PARAMETER2* p_val = (tagBACSTAC_EVENT_PARAMETER2*)Marshal.AllocHGlobal(56).ToPointer();
                 if (p != null)
                 {
@@ -37,12 +37,12 @@ namespace BACnetModel
                             Marshal.FreeHGlobal(new IntPtr(p));
                             return null;
                         }
-                        p->dataType = bacType;
-                        p->pValue = p_val;
+                        p->datatype = bacType;
+                        p->content = p_val;
                         // valLen must stay equal to the size passed to AllocHGlobal for p_val
                         // above.
-                        p->valLen = 56;
-                        p->nArrentries = 1;
+                        p->length = 56;
+                        p->elements = 1;
                         return p;
                     }
                     // This path only runs when the second allocation returned null, so only the
@@ -73,7 +73,7 @@ namespace BACnetModel
 
             // A first child that is not tagged enumerated is ignored silently, and the current
             // value is kept.
-            if (Int32.Parse(xn.Attributes.GetNamedItem("t").Value) != (int)BACSTAC_DATA_TYPE.BAC_DT_9_ENUMERATED)
+            if (Int32.Parse(xn.Attributes.GetNamedItem("t").Value) != (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED)
                 return;
             int i = Int32.Parse(xn.Attributes.GetNamedItem("v").Value);
 
@@ -133,7 +133,7 @@ namespace BACnetModel
             XmlNode xn_outer = doc.CreateElement("list");
             XmlNode xn = doc.CreateElement("n");
             XmlAttribute xa = doc.CreateAttribute("t");
-            xa.Value = ((int)BACSTAC_DATA_TYPE.BAC_DT_CHOICE).ToString();
+            xa.Value = ((int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2).ToString();
             xn.Attributes.Append(xa);
             // Only the inner value's first node is wrapped in an "n" element tagged as a choice.
             // Unlike the property-states form, no separate enumerated tag node is written here.
@@ -201,7 +201,7 @@ namespace BACnetModel
         /// <param name="contents">BACSTAC_PROPERTY_CONTENTS structure with all enitries needed to create instance</param>
         public unsafe CEventParameterBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_CHOICE, typeof(E_PARAMETER_ENTRY))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, typeof(E_PARAMETER_ENTRY))
         {
             PropContents = contents;
         }
@@ -212,7 +212,7 @@ namespace BACnetModel
         /// <param name="calval">CEventParameterBacVal</param>
         public CEventParameterBacVal(CEventParameterBacVal calval)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_CHOICE, typeof(E_PARAMETER_ENTRY))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, typeof(E_PARAMETER_ENTRY))
         {
             // This copies only the inner value of the source. If the source has no child, null is
             // passed to Set.
@@ -225,7 +225,7 @@ namespace BACnetModel
         /// <param name="bval">CBacVal</param>
         public CEventParameterBacVal(CBacVal bval)
             :
-            base(BACSTAC_DATA_TYPE.BAC_DT_CHOICE, typeof(E_PARAMETER_ENTRY))
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, typeof(E_PARAMETER_ENTRY))
         {
             this.Set((Object)bval);
         }
@@ -234,7 +234,7 @@ namespace BACnetModel
         /// Constructor
         /// </summary>
         public CEventParameterBacVal() :
-            base(BACSTAC_DATA_TYPE.BAC_DT_CHOICE, typeof(E_PARAMETER_ENTRY)) { }
+            base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, typeof(E_PARAMETER_ENTRY)) { }
 
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace BACnetModel
                 uint strLen = (uint)(value.Length + 1);
 
                 
-                tagBACSTAC_PROPERTY_CONTENTS* baC = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16u);
+                tagBACSTAC_PROPERTY_CONTENTS* baC = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
                 byte* baA = (byte *)Module1.@new(strLen);
 
                 // On every failure path, whichever of the two blocks was allocated is deleted
@@ -53,10 +53,10 @@ namespace BACnetModel
                             return null;
                         }
 
-                        baC->lVDType = (int)this.BacStacType;
-                        baC->lFreeProp = true;
-                        baC->baData = (int)baA;
-                        baC->lLength = (int)strLen;
+                        baC->datatype = this.BacStacType;
+                        baC->elements = 1;
+                        baC->content = baA;
+                        baC->length = (uint)strLen;
                         return baC;
                     }
                     Module1.delete(baC);
@@ -86,11 +86,11 @@ namespace BACnetModel
 
                 if (value != null)
                 {
-                    uint baDataAddress = (uint)value->baData;
-                    if (baDataAddress != 0u)
+                    void* baDataAddress = value->content;
+                    if (baDataAddress != null)
                     {
                         byte* baStrOStart = (byte *)baDataAddress;
-                        int baMaxLength = value->lLength;
+                        int baMaxLength = (int)value->length;
                         int strLength = 0;
                         // Stops at the first zero byte or after lLength bytes, whichever comes
                         // first, so a buffer without a terminator is still bounded.
@@ -290,26 +290,26 @@ namespace BACnetModel
         }
         //=============================================================
         public unsafe CISO8859StringBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.baIso8859String, false, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ISO_8859_1_STRING, false, true)
         {
             this.PropContents = contents;
         }
         //==========================================================
         public CISO8859StringBacVal(CISO8859StringBacVal bacVal)
-            : base(BACSTAC_DATA_TYPE.baIso8859String, bacVal.isValid, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ISO_8859_1_STRING, bacVal.isValid, true)
         {
             this.value = bacVal.value;
         }
 
         //=======================================================
         public CISO8859StringBacVal(string str)
-            : base(BACSTAC_DATA_TYPE.baIso8859String, true, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ISO_8859_1_STRING, true, true)
         {
              value = str;
         }
         //===========================================================
         public CISO8859StringBacVal()
-            : base(BACSTAC_DATA_TYPE.baIso8859String, true, true)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ISO_8859_1_STRING, true, true)
             {
                 this.value = String.Empty;
             }

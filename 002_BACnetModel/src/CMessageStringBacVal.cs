@@ -56,7 +56,7 @@ namespace BACnetModel
 		}
 
 		public unsafe CMessageStringBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-			: base((BACSTAC_DATA_TYPE)13, customValueCompareAllowed: false, subjectToChange: false)
+			: base((BACSTAC_DATA_TYPE)13, false, false)
 		{
 			AddChildVal(new CCharStringBacVal(), 0u);
 			AddChildVal(new CCharStringBacVal(), 1u);
@@ -65,7 +65,7 @@ namespace BACnetModel
 		}
 
 		public CMessageStringBacVal(CMessageStringBacVal bacVal)
-			: base((BACSTAC_DATA_TYPE)13, bacVal.isValid, subjectToChange: false)
+			: base((BACSTAC_DATA_TYPE)13, bacVal.isValid, false)
 		{
 			CCharStringBacVal val = (CCharStringBacVal)bacVal[0];
 			AddChildVal(new CCharStringBacVal(val), 0u);
@@ -76,7 +76,7 @@ namespace BACnetModel
 		}
 
 		public CMessageStringBacVal()
-			: base((BACSTAC_DATA_TYPE)13, customValueCompareAllowed: true, subjectToChange: false)
+			: base((BACSTAC_DATA_TYPE)13, true, false)
 		{
 			AddChildVal(new CCharStringBacVal(), 0u);
 			AddChildVal(new CCharStringBacVal(), 1u);
@@ -207,7 +207,7 @@ namespace BACnetModel
 				// Returns a newly allocated 16-byte contents struct and data buffer; the caller
 				// receives both allocations. Layout: type, buffer pointer, total length, part
 				// count 3.
-				tagBACSTAC_PROPERTY_CONTENTS* ptr = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16u);
+				tagBACSTAC_PROPERTY_CONTENTS* ptr = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
 				// Total length is the sum of the three children's lengths, read from offset 8 of
 				// each child's contents.
 				int num = 0;

@@ -68,7 +68,7 @@ namespace BACnetModel {
                 // any failure, whatever was already allocated is released and a null pointer is
                 // returned.
                 tagBACSTAC_PROPERTY_CONTENTS
-                * ret = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(16);
+                * ret = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
                 tagBACSTAC_PRESCALE * val
                 = (tagBACSTAC_PRESCALE*)Module1.@new(8);
                 if (ret != null) {
@@ -78,12 +78,12 @@ namespace BACnetModel {
                             Module1.delete(ret);
                             return (tagBACSTAC_PROPERTY_CONTENTS*)0;
                         }
-                        ret->tag = (BACSTAC_DATA_TYPE)bacType;
-                        ret->val = val;
+                        ret->datatype = (BACSTAC_DATA_TYPE)bacType;
+                        ret->content = val;
                         // The length of 8 is the size of the two-field prescale block allocated
                         // above.
                         ret->length = 8U;
-                        ret->struct_size = 1;
+                        ret->elements = 1;
                         return ret;
                     }
                     Module1.delete(ret);
@@ -99,10 +99,8 @@ namespace BACnetModel {
                 isValid = false;
                 if (value != null) {
                     tagBACSTAC_PRESCALE * prt;
-                    // The pointer goes through a 32-bit uint here, so this conversion assumes a
-                    // 32-bit process.
-                    uint num4 = (uint)value->val;
-                    if ((num4 != 0) && ((int)value->tag == 0x30)) {
+                    void* num4 = value->content;
+                    if ((num4 != null) && ((int)value->datatype == 0x30)) {
                         prt = (tagBACSTAC_PRESCALE*)num4;
                         ((CUnsignedBacVal)this[iMultiplier]).Set((uint)prt->multiplier);
                         ((CUnsignedBacVal)this[iModuloDivide]).Set((uint)prt->moduloDivide);

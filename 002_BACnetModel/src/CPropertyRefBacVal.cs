@@ -37,7 +37,7 @@ namespace BACnetModel
             // invalid, and uint.MaxValue is also the native marker for "no index".
             AddChildVal(new CPropIdentifierBacVal(85), (uint)iPropId);
             AddChildVal(new CUnsignedBacVal(uint.MaxValue), (uint)iIndex);
-            ((CUnsignedBacVal)this[iIndex]).isOptional = true;
+            ((CUnsignedBacVal)this[iIndex]).IsOptional = true;
             ((CUnsignedBacVal)this[iIndex]).MarkInvalid();
             
         }//----------------------------------------------------------------------------
@@ -69,10 +69,10 @@ namespace BACnetModel
                             return null;
                         }
 
-                        Contents->type = (tagBACSTAC_DATATYPES)bacType;
-                        Contents->val.organized.buffer = devobjref;
-                        Contents->val.organized.length = sizeof(tagBACSTAC_PROPERTY_REF);
-                        Contents->val.organized.numItems = 1;
+                        Contents->datatype = bacType;
+                        Contents->content = devobjref;
+                        Contents->length = (uint)sizeof(tagBACSTAC_PROPERTY_REF);
+                        Contents->elements = 1;
 
                         return Contents;
                     }
@@ -99,11 +99,11 @@ namespace BACnetModel
                 isValid = false;
 
                 if ((null != value) &&
-                    ((int)BACSTAC_DATA_TYPE.BAC_PROPERTY_REF == (int)value->type) &&
-                    (null != value->val.organized.buffer))
+                    ((int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PROP_REF == (int)value->datatype) &&
+                    (null != value->content))
                 {
                     tagBACSTAC_PROPERTY_REF* pref;
-                    pref = (tagBACSTAC_PROPERTY_REF*)value->val.organized.buffer;
+                    pref = (tagBACSTAC_PROPERTY_REF*)value->content;
                     ((CPropIdentifierBacVal)this[iPropId]).Set((int)pref->propId);
 
                     if (pref->index != uint.MaxValue)
@@ -238,7 +238,7 @@ namespace BACnetModel
                         ("Missing type attribute\n" + node.OuterXml));
                 }
 
-                if (Int32.Parse(typeAttr.Value) != ((int)BACSTAC_DATA_TYPE.BAC_PROP_ID))
+                if (Int32.Parse(typeAttr.Value) != ((int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED))
                 {
                     throw (new OblerioXMLDeserializeException
                         ("Invalid Type for propID:\n" + node.OuterXml));
@@ -384,15 +384,15 @@ namespace BACnetModel
         #region CONSTRUCTORS
         //--------------------------------------------------------------------
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
-        public CPropertyRefBacVal(TSPS.tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.BAC_PROPERTY_REF, true, false)
+        public CPropertyRefBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PROP_REF, true, false)
         {
             Init();
             PropContents = contents;
         }//-------------------------------(end of-ctor)----------------------
 
         //--------------------------------------------------------------------
-        public CPropertyRefBacVal(CPropertyRefBacVal bacVal) : base(BACSTAC_DATA_TYPE.BAC_PROPERTY_REF, true, false)
+        public CPropertyRefBacVal(CPropertyRefBacVal bacVal) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PROP_REF, true, false)
         {
             Init();
             Set(bacVal);
@@ -400,7 +400,7 @@ namespace BACnetModel
 
         //--------------------------------------------------------------------
         public CPropertyRefBacVal()
-            : base(BACSTAC_DATA_TYPE.BAC_PROPERTY_REF, true, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PROP_REF, true, false)
         {
             Init();
         }//-------------------------------(end of ctor)-----------------------

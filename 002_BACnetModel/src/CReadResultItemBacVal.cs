@@ -30,7 +30,7 @@ namespace BACnetModel
 			get
 			{
 				CReadResultItemBacVal.log.Warn("[CBacVal2.cpp] CReadResultItemBacVal::PropContents::get( ");
-				tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(16).ToPointer();
+				tagBACSTAC_PROPERTY_CONTENTS* contents = (tagBACSTAC_PROPERTY_CONTENTS*)Marshal.AllocHGlobal(sizeof(tagBACSTAC_PROPERTY_CONTENTS)).ToPointer();
 				tagBACSTAC_READ_RESULT_ITEM* item = (tagBACSTAC_READ_RESULT_ITEM*)Marshal.AllocHGlobal(36).ToPointer();
 				if (contents != null)
 				{
@@ -208,7 +208,7 @@ namespace BACnetModel
 			this.AddChildVal(new CPropIdentifierBacVal(), 0);
 			this.AddChildVal(new CUnsignedBacVal(), 1);
 			this.AddChildVal(new CReadResultBacVal(), 2);
-			((CUnsignedBacVal)(this[1])).isOptional=true;
+			((CUnsignedBacVal)(this[1])).IsOptional=true;
 			((CUnsignedBacVal)(this[1])).MarkInvalid();
 		}
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using IEC60870_Konfigurator.Configuration;
 using IEC60870_Konfigurator.CSV;
@@ -37,13 +38,10 @@ namespace IEC60870_Konfigurator
             CIniFile.ReadIni();
             this.Icon = CGlobal.GetMyIcon();
 
+            // blank placeholders for the node images 0 (configuration) to 4 (feedback object) the nodes set
             ImageList ilTree = new ImageList();
-            foreach (Color c in new Color[] { Color.SteelBlue, Color.SeaGreen, Color.DarkOrange, Color.Gray })
-            {
-                Bitmap bmp = new Bitmap(16, 16);
-                using (Graphics g = Graphics.FromImage(bmp)) g.FillRectangle(new SolidBrush(c), 3, 3, 10, 10);
-                ilTree.Images.Add(bmp);
-            }
+            for (int i = 0; i <= 4; i++)
+                ilTree.Images.Add(new Bitmap(16, 16));
             tvKonfig.ImageList = ilTree;
             tvKonfig.Dock = DockStyle.Fill;
             tvKonfig.HideSelection = false;
@@ -56,6 +54,9 @@ namespace IEC60870_Konfigurator
             pbProperties.Dock = DockStyle.Fill;
             uiStatus.Dock = DockStyle.Fill;
             uiStatus.tnTreeviewRef = tvKonfig;
+            // Mono draws no cell text where the padding of the status cells leaves less than a line
+            foreach (DataGridView dgv in uiStatus.Controls.OfType<DataGridView>())
+                dgv.RowTemplate.Height = 30;
 
             scRight.Dock = DockStyle.Fill;
             scRight.Orientation = Orientation.Horizontal;
