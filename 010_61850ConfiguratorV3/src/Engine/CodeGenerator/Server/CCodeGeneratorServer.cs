@@ -369,7 +369,7 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator.Server
                 swCodeWriter.WriteLine(sGoCB + ".DstAddress.Addr := '" + cGoose.DstAddress + "';");
                 swCodeWriter.WriteLine(sGoCB + ".DstAddress.PRIORITY := " + cGoose.PRIORITY + ";");
                 swCodeWriter.WriteLine(sGoCB + ".DstAddress.VID := " + cGoose.VID + ";");
-                swCodeWriter.WriteLine(sGoCB + ".DstAddress.APPID := 16#" + cGoose.APPID + ";");
+                swCodeWriter.WriteLine(sGoCB + ".DstAddress.APPID := " + cGoose.APPID + ";");
                 if (CGlobal.eServerEdition == CGlobal.ENUM_61850_STANDARD.E2)
                 {
                     swCodeWriter.WriteLine(sGoCB + ".MinTime := " + cGoose.MinTime + ";");
