@@ -85,12 +85,16 @@ namespace _61850ConfiguratorV3.Tests
                 cOper)), _cDevice);
         }
 
-        /// <summary>Measured value with a deadband.</summary>
+        /// <summary>Measured values with deadbands: a plain one and a phase of type CMV (a CDC attribute).</summary>
         IBaseElement AddMeter()
         {
-            return _cViewModel.NodeAdd(Node("MMXU", false, Object("TotW",
-                Attribute("mag", "AnalogueValue", "MX", Attribute("f", "FLOAT32", "MX")),
-                Attribute("db", "INT32U", "CF"))), _cDevice);
+            CDataAttribute cPhsA = Attribute("phsA", "CMV", "",
+                Attribute("cVal", "Vector", "MX", Attribute("mag", "AnalogueValue", "MX", Attribute("f", "FLOAT32", "MX"))),
+                Attribute("db", "INT32U", "CF"));
+            cPhsA.IsCDC = true;
+            return _cViewModel.NodeAdd(Node("MMXU", false,
+                Object("TotW", Attribute("mag", "AnalogueValue", "MX", Attribute("f", "FLOAT32", "MX")), Attribute("db", "INT32U", "CF")),
+                Object("A", cPhsA)), _cDevice);
         }
 
         /// <summary>Data set of LLN0 with the switch's position, picked from the FC-sorted tree as the tab does.</summary>
@@ -321,6 +325,16 @@ namespace _61850ConfiguratorV3.Tests
             string sExp = Generate();
 
             Assert.Contains("aMeasures[1] := funIEC61850_InitMeasure(ADR(MMXU1.TotW.db), ADR(MMXU1.TotW.mag.f), 0, 0, 0);    (* LD1.MMXU.TotW.db *)", sExp);
+            // The phase is a block of its own inside the data object; its deadband watches cVal.
+            Assert.Contains("aMeasures[2] := funIEC61850_InitMeasure(ADR(MMXU1.A.phsA.db), ADR(MMXU1.A.phsA.cVal.mag.f), 0, 0, 0);", sExp);
+            Assert.Contains("\tphsA" + CGlobal.GetBlank("phsA", 40) + ": fbLD1_MMXU1_A_phsA;", sExp);
+            Assert.Contains("FUNCTION_BLOCK fbLD1_MMXU1_A_phsA", sExp);
+            Assert.Contains("funIEC61850_InitDatapoint(e61850_DATAPOINT_STRUCT_START, 'phsA', IEC61850_MMS_TYPE_STRUCTURE, IEC61850_MMS_FC_NONE, IEC61850_TRGOPT_NONE, FALSE, 0, 0, 0, 0);", sExp);
+            Assert.Contains("funIEC61850_InitDatapoint(e61850_DATAPOINT_ATTRIBUTE, 'f', IEC61850_MMS_TYPE_FLOAT, IEC61850_MMS_FC_MX, IEC61850_TRGOPT_NONE, FALSE, 3, ADR(MMXU1.A.phsA.cVal.mag.f), SIZEOF(MMXU1.A.phsA.cVal.mag.f), 0);", sExp);
+            // mag {f} is one type, used by TotW.mag and by the vector's mag.
+            Assert.Contains("TYPE tyIEC61850_AT_CustomType1 :", sExp);
+            Assert.Contains("\tmag" + CGlobal.GetBlank("mag", 40) + ": tyIEC61850_AT_CustomType1;", sExp);
+            Assert.DoesNotContain("tyIEC61850_AT_CustomType3", sExp);
             Assert.DoesNotContain("aControls", sExp);
         }
 
