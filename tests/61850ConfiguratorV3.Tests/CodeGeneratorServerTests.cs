@@ -339,6 +339,36 @@ namespace _61850ConfiguratorV3.Tests
         }
 
         [Fact]
+        public void Libraries_OfTheTargetAndOfTheObjectsUsed()
+        {
+            // The libraries as the property model lists them (Libraries of IEC61850ConfV3Properties.xml).
+            var fLibraries = typeof(CPropertyModel).GetField("_lLibraries", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            object oKept = fLibraries.GetValue(null);
+            fLibraries.SetValue(null, new System.Collections.Generic.List<CPropertyModel.CLibrary>()
+            {
+                new CPropertyModel.CLibrary() { Name = "IEC61850Server.lib", Target = "Server", Condition = new System.Collections.Generic.List<string>(), UsingDevice = new System.Collections.Generic.List<string>() { "8xx", "PFC200" } },
+                new CPropertyModel.CLibrary() { Name = "IEC61850Goose.lib", Target = "Server", Condition = new System.Collections.Generic.List<string>() { "CGoose" }, UsingDevice = new System.Collections.Generic.List<string>() { "8xx" } },
+                new CPropertyModel.CLibrary() { Name = "IEC61850ServerIPC.lib", Target = "Server", Condition = new System.Collections.Generic.List<string>(), UsingDevice = new System.Collections.Generic.List<string>() { "IPC" } },
+                new CPropertyModel.CLibrary() { Name = "IEC61850Client.lib", Target = "Client", Condition = new System.Collections.Generic.List<string>(), UsingDevice = new System.Collections.Generic.List<string>() { "8xx" } },
+            });
+            try
+            {
+                string sExp = Generate();
+                Assert.Matches(@"LIBRARY\r?\nIEC61850Server.lib\r?\n", sExp);
+                Assert.DoesNotContain("IEC61850Goose.lib", sExp);
+                Assert.DoesNotContain("IEC61850ServerIPC.lib", sExp);
+                Assert.DoesNotContain("IEC61850Client.lib", sExp);
+
+                AddGoose();
+                Assert.Matches(@"LIBRARY\r?\nIEC61850Goose.lib\r?\n", Generate());
+            }
+            finally
+            {
+                fLibraries.SetValue(null, oKept);
+            }
+        }
+
+        [Fact]
         public void UserVariables_DeclaredOrCopiedThroughTheProcessImage()
         {
             AddSwitch();
