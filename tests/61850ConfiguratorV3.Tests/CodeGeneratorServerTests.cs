@@ -369,6 +369,44 @@ namespace _61850ConfiguratorV3.Tests
         }
 
         [Fact]
+        public void Arrays_OfValuesAndOfStructures()
+        {
+            CDataAttribute cValues = Attribute("hstVal", "INT32", "ST");
+            cValues.AttributeType = CGlobal.ENUM_ATTRIBUTE_TYPE.Array;
+            cValues.InitValue = "3";
+            CDataAttribute cPoints = Attribute("pts", "Point", "SP", Attribute("xVal", "FLOAT32", "SP"), Attribute("yVal", "FLOAT32", "SP"));
+            cPoints.AttributeType = CGlobal.ENUM_ATTRIBUTE_TYPE.Array;
+            cPoints.InitValue = "2";
+            cPoints.ArrayMin = 1;
+            _cViewModel.NodeAdd(Node("GGIO", false, Object("Hst", cValues), Object("Crv", cPoints)), _cDevice);
+
+            string sExp = Generate();
+
+            Assert.Contains("\thstVal" + CGlobal.GetBlank("hstVal", 40) + ": ARRAY[0..3] OF tyIEC61850_AT_INT32;", sExp);
+            Assert.Contains("\thstValCnt" + CGlobal.GetBlank("hstValCnt", 40) + ": tyIEC61850_AT_INT32U := 3;", sExp);
+            Assert.Contains("funIEC61850_InitDatapoint(e61850_DATAPOINT_ARRAY_START, 'hstVal', IEC61850_MMS_TYPE_STRUCTURE, IEC61850_MMS_FC_ST, IEC61850_TRGOPT_NONE, FALSE, 0, ADR(GGIO1.Hst.hstValCnt), SIZEOF(GGIO1.Hst.hstValCnt), 0);", sExp);
+            Assert.Contains("ADR(GGIO1.Hst.hstVal[2]), SIZEOF(GGIO1.Hst.hstVal[2]), 0);", sExp);
+            // Elements of a structure type: an array of the custom type of the first element's members.
+            Assert.Contains("\tpts" + CGlobal.GetBlank("pts", 40) + ": ARRAY[1..2] OF tyIEC61850_AT_CustomType1;", sExp);
+            Assert.Contains("\tyVal" + CGlobal.GetBlank("yVal", 40) + ": tyIEC61850_AT_FLOAT32;", sExp);
+            Assert.Contains("ADR(GGIO1.Crv.pts[2].yVal), SIZEOF(GGIO1.Crv.pts[2].yVal), 0);", sExp);
+        }
+
+        [Fact]
+        public void Declarations_InitialValues()
+        {
+            _cViewModel.NodeAdd(Node("LPHD", false, Object("PhyNam", Attribute("vendor", "VisString255", "DC"), Attribute("hwRev", "INT32", "DC"))), _cDevice);
+            IBaseElement cPhyNam = Child(Child(_cDevice, "LPHD"), "PhyNam");
+            Child(cPhyNam, "vendor").SetProperty("Server_Attribute_Initvalue", "ACME");
+            Child(cPhyNam, "hwRev").SetProperty("Server_Attribute_Initvalue", "7");
+
+            string sExp = Generate();
+
+            Assert.Contains("\tvendor" + CGlobal.GetBlank("vendor", 40) + ": tyIEC61850_AT_VisString255 := 'ACME';", sExp);
+            Assert.Contains("\thwRev" + CGlobal.GetBlank("hwRev", 40) + ": tyIEC61850_AT_INT32 := 7;", sExp);
+        }
+
+        [Fact]
         public void UserVariables_DeclaredOrCopiedThroughTheProcessImage()
         {
             AddSwitch();

@@ -206,6 +206,12 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator.Server
                         if (cDA.DataPointType == "e61850_DATAPOINT_ARRAY_START")
                         {
                             sType = cDA.PrefixFunctionBlockName + GetArrayElementType(cElement);
+                            // An array that no other attribute counts has its own count variable,
+                            // which its datapoint points at.
+                            if (!string.IsNullOrEmpty(cDA.ArrayCountName))
+                            {
+                                swCodeWriter.WriteLine("\t" + cDA.ArrayCountName + CGlobal.GetBlank(cDA.ArrayCountName, 40) + ": tyIEC61850_AT_INT32U := " + CGlobal.cServerProject.GetChildNodes(cElement.ID).Count + ";");
+                            }
                         }
                         else if (cElement.IsCDC)
                         {
