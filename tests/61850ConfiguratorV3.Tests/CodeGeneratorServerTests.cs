@@ -417,6 +417,7 @@ namespace _61850ConfiguratorV3.Tests
             Child(cPos, "ctlModel").SetProperty("Server_ObjectVariable", "nCtlModel");
             CProperty cVar = Child(cPos, "ctlModel").GetPropertyByName("Server_ObjectVariable");
             cVar.IsVisible = cVar.Value.Varname = cVar.Value.AutoDeclare = cVar.Value.AutoDeclareValue = true;
+            Child(cPos, "ctlModel").SetProperty("Server_Attribute_Initvalue", "1");
 
             string sExp = Generate();
 
@@ -426,7 +427,7 @@ namespace _61850ConfiguratorV3.Tests
             Assert.Contains("%QX1.2 := gxIEC61850_QX_001_02;", sExp);
             Assert.Contains("ADR(gxIEC61850_QX_001_02), SIZEOF(gxIEC61850_QX_001_02)", sExp);
             // The auto-declared variable is declared in the GVL and not in the data object.
-            Assert.Contains("\tnCtlModel" + CGlobal.GetBlank("nCtlModel", 40) + ": tyIEC61850_AT_INT8;", sExp);
+            Assert.Contains("\tnCtlModel" + CGlobal.GetBlank("nCtlModel", 40) + ": tyIEC61850_AT_INT8 := 1;", sExp);
             Assert.Contains("ADR(nCtlModel), SIZEOF(nCtlModel)", sExp);
             Assert.DoesNotContain("\tctlModel" + CGlobal.GetBlank("ctlModel", 40) + ":", sExp);
         }

@@ -130,7 +130,8 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator.Server
                     !ListOfNames.Contains(cProp.Value.Value))
                 {
                     ListOfNames.Add(cProp.Value.Value);
-                    swCodeWriter.WriteLine("\t" + cProp.Value.Value + CGlobal.GetBlank(cProp.Value.Value, 40) + ": " + CGlobal.GetDatapointTypeWithEnum(cDA.BasicType) + ";");
+                    swCodeWriter.WriteLine("\t" + cProp.Value.Value + CGlobal.GetBlank(cProp.Value.Value, 40) + ": " + CGlobal.GetDatapointTypeWithEnum(cDA.BasicType) +
+                                           GetInitValue(cDA.GetPropertyValueByName("Server_Attribute_Initvalue"), CGlobal.GetMMSTypeServer(cDA.BasicType)) + ";");
                 }
             }
 
@@ -198,7 +199,7 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator.Server
                         if (!cDA.UserVariable && !string.IsNullOrEmpty(cDA.FunctionBlockName))
                         {
                             sType = cDA.FunctionBlockName;
-                            sInit = GetInitValue(cDA);
+                            sInit = GetInitValue(cDA.InitValue, cDA.MMSType);
                         }
                     }
                     else if (cDA.Type == CObjectDA.ENUM_Type.Struct_Start && cElement != null)
@@ -620,13 +621,13 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator.Server
         /// <summary>
         /// Initial value of a declaration; strings are quoted.
         /// </summary>
-        private static string GetInitValue(CObjectDA cDA)
+        private static string GetInitValue(string sValue, string sMMSType)
         {
-            if (string.IsNullOrEmpty(cDA.InitValue))
+            if (string.IsNullOrEmpty(sValue))
                 return string.Empty;
-            if (cDA.MMSType == "IEC61850_MMS_TYPE_VISSTRING" || cDA.MMSType == "IEC61850_MMS_TYPE_OCTSTRING" || cDA.MMSType == "IEC61850_MMS_TYPE_MMSSTRING")
-                return " := '" + cDA.InitValue + "'";
-            return " := " + cDA.InitValue;
+            if (sMMSType == "IEC61850_MMS_TYPE_VISSTRING" || sMMSType == "IEC61850_MMS_TYPE_OCTSTRING" || sMMSType == "IEC61850_MMS_TYPE_MMSSTRING")
+                return " := '" + sValue + "'";
+            return " := " + sValue;
         }
 
         /// <summary>
