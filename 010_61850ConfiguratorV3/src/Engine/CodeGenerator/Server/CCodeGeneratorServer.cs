@@ -18,7 +18,6 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator.Server
     class CCodeGeneratorServer
     {
         private const string C_PRG_NAME = "prgIEC61850_DeviceManager";
-        private const string C_TAB = "\t";
 
         private CCustomTypeList _cCustomTypeList = new CCustomTypeList();
 
