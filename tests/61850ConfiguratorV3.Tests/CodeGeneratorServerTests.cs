@@ -17,14 +17,33 @@ namespace _61850ConfiguratorV3.Tests
     /// in the form C61850Model and the property model hand them to the view model.
     /// </summary>
     [Collection("CGlobal")]
-    public class CodeGeneratorServerTests
+    public class CodeGeneratorServerTests : IDisposable
     {
         CServer_ViewModel _cViewModel = new CServer_ViewModel();
         CServer _cServer;
         IBaseElement _cDevice;
 
+        // The catalogue and property model loaded by other tests are put aside, so the entries made
+        // here are the only ones.
+        static readonly System.Reflection.FieldInfo[] _aModelLists =
+        {
+            typeof(CPropertyModel).GetField("_lObjectDescriptions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static),
+            typeof(C61850Model).GetField("_ListOfLogicalNodes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static),
+            typeof(C61850Model).GetField("_ListOfCDCs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static),
+            typeof(C61850Model).GetField("_ListOfEnums", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static),
+        };
+        readonly object[] _aKeptLists = _aModelLists.Select(x => x.GetValue(null)).ToArray();
+
+        public void Dispose()
+        {
+            for (int i = 0; i < _aModelLists.Length; i++)
+                _aModelLists[i].SetValue(null, _aKeptLists[i]);
+        }
+
         public CodeGeneratorServerTests()
         {
+            foreach (var fList in _aModelLists)
+                fList.SetValue(null, Activator.CreateInstance(fList.FieldType));
             CGlobal.ilMainImageList = CGlobal.ilMainImageList ?? new ImageList();
             CGlobal.sServerEdition = "E1";
             CGlobal.cServerProject.Clear();
