@@ -43,9 +43,6 @@ namespace Galtarel.Gui
             }
         }
 
-        /// <summary>The editor of each line, in line order; tests and the form fill them as a user would.</summary>
-        public IList<Control> Editors { get { return editors.Select(x => x.Value).ToList(); } }
-
         private void Fill()
         {
             valuesPanel.Controls.Clear();

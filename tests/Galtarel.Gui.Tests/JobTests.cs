@@ -20,6 +20,9 @@ namespace Galtarel.Gui.Tests
         private readonly List<string> commands = new List<string>();
         private readonly List<string> imported = new List<string>();
         private readonly Dictionary<string, string> programs = new Dictionary<string, string>();
+        // Generating stores the XIF folder for the user; the user's own folder is put back afterwards.
+        private const string SavePathKey = "HKEY_CURRENT_USER\\Software\\OBLERIO Software\\Galtarel";
+        private readonly object savedPath = Registry.GetValue(SavePathKey, "SavePath", "");
 
         public JobTests()
         {
@@ -34,6 +37,7 @@ namespace Galtarel.Gui.Tests
         public void Dispose()
         {
             form.Dispose();
+            Registry.SetValue(SavePathKey, "SavePath", savedPath ?? "");
         }
 
         private void Answer(GsMessage message)
@@ -130,7 +134,8 @@ namespace Galtarel.Gui.Tests
             cp.UpdateDefaultValueLines(template.Type, null, 1);
             using (var dialog = new SelectDefaultValueDialog { ConfigurationProperty = cp })
             {
-                dialog.Editors.Single().Text = "12.5";
+                var editors = (List<KeyValuePair<DefaultValueLine, Control>>)typeof(SelectDefaultValueDialog).GetField("editors", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                editors.Single().Value.Text = "12.5";
                 Assert.True(dialog.Apply());
             }
             Assert.Equal(125d, Convert.ToDouble(cp.DefaultValues[0].Lines.Single().Value), 6);
