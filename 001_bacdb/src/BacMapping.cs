@@ -186,7 +186,7 @@ namespace bacdb
                         CBacVal val = (CBacVal)Activator.CreateInstance(remVal.AllowedType);
                         foreach (E_DATATYPES typ in symTyp.GetSupportedDataTypes())
                         {
-                            if (typ == val.BacStacType)
+                            if (typ == (E_DATATYPES)CConfigBacProp.NewDatatypeToXMLType(val.BacStacType))
                             {
                                 return true;
                             }
@@ -201,7 +201,7 @@ namespace bacdb
 
                 foreach (E_DATATYPES typ in symTyp.GetSupportedDataTypes())
                 {
-                    if (typ == remote.Value.BacStacType)
+                    if (typ == (E_DATATYPES)CConfigBacProp.NewDatatypeToXMLType(remote.Value.BacStacType))
                     {
                         return true;
                     }

@@ -181,7 +181,7 @@ namespace BACnetModel
 			get
 			{
 				log.Warn("[CBacVal1.cpp] CAddressBacVal::PropContents::get(void ");
-				tagBACSTAC_PROPERTY_CONTENTS* pPropCont = (tagBACSTAC_PROPERTY_CONTENTS *)BACstac.@new(16U);
+				tagBACSTAC_PROPERTY_CONTENTS* pPropCont = (tagBACSTAC_PROPERTY_CONTENTS*)BACstac.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
 				tagBACSTAC_ADDRESS * bacAddr = (tagBACSTAC_ADDRESS *)BACstac.@new(12U);
 				if (pPropCont != null)
 				{
@@ -193,9 +193,9 @@ namespace BACnetModel
 							BACstac.delete(pPropCont);
 							return null;
 						}
-						pPropCont->type = (Int32)this.bacType;
+						pPropCont->datatype = this.bacType;
 						pPropCont->length = 12;
-						pPropCont->pContent = bacAddr;
+						pPropCont->content = bacAddr;
 						pPropCont->appTag = 1;
 						return pPropCont;
 					}
@@ -219,9 +219,9 @@ namespace BACnetModel
 					tagBACSTAC_ADDRESS * bacNetAddr;
 					byte[] macAddr;
 					byte enumLen;
-                    if (((uint)value->pContent != 0U) && (value->type == (Int32)BACSTAC_DATA_TYPE.BACSTAC_ADDRESS))
+                    if (((uint)value->content != 0U) && (value->datatype == BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS))
 					{
-						bacNetAddr = (tagBACSTAC_ADDRESS*)value->pContent;
+						bacNetAddr = (tagBACSTAC_ADDRESS*)value->content;
                         // If netNumInd is not 1, the network number is stored as 0.
                         if (bacNetAddr->netNumInd == 1)
 						{
@@ -313,12 +313,12 @@ namespace BACnetModel
 			}
 			XmlNode childNode = node.ChildNodes[0];
 			XmlAttribute typeAttrib = (XmlAttribute)childNode.Attributes.GetNamedItem("t");
-			if (typeAttrib != null && Int32.Parse(typeAttrib.Value) == (Int32)BACSTAC_DATA_TYPE.BACSTAC_UNSIGNED)
+			if (typeAttrib != null && Int32.Parse(typeAttrib.Value) == (Int32)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_UNSIGNED)
 			{
 				((CUnsignedBacVal)this[0]).Set(childNode);
 				childNode = childNode.NextSibling;
 				typeAttrib = (XmlAttribute)childNode.Attributes.GetNamedItem("t");
-				if (typeAttrib != null && Int32.Parse(typeAttrib.Value) == (Int32)BACSTAC_DATA_TYPE.BACSTAC_OCTET_WOMAXLENGTH)
+				if (typeAttrib != null && Int32.Parse(typeAttrib.Value) == (Int32)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OCTET_STRING)
 				{
 					this.Mac.Set(childNode);
 					this.isValid = true;
@@ -605,32 +605,32 @@ namespace BACnetModel
 		/// Reads the pointer as property contents; the value stays invalid if they are not an
 		/// address.
 		/// </summary>
-		public unsafe CAddressBacVal(IntPtr cont) : base( BACSTAC_DATA_TYPE.BACSTAC_ADDRESS, false, false)
+		public unsafe CAddressBacVal(IntPtr cont) : base( BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS, false, false)
 		{
 			this.Init();
 			this.PropContents = (tagBACSTAC_PROPERTY_CONTENTS*)(void*)cont;
 		}
 
         public unsafe CAddressBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base(BACSTAC_DATA_TYPE.BACSTAC_ADDRESS, false, false)
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS, false, false)
         {
             Init();
             PropContents = contents;
         }
-        public CAddressBacVal(string str) : base(BACSTAC_DATA_TYPE.BACSTAC_ADDRESS, false, false)
+        public CAddressBacVal(string str) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS, false, false)
 		{
 			log.Warn("[CBacVal1.cpp] CAddressBacVal::CAddressBacVal(String ");
 			this.Init();
 			this.Set(str);
 		}
 
-		public CAddressBacVal(CAddressBacVal bacVal) : base( BACSTAC_DATA_TYPE.BACSTAC_ADDRESS, bacVal.isValid, false)
+		public CAddressBacVal(CAddressBacVal bacVal) : base( BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS, bacVal.isValid, false)
 		{
 			log.Warn("[CBacVal1.cpp] CAddressBacVal::CAddressBacVal(CAddressBacVal ");
 			this.Init();
 			this.Set(bacVal);
 		}
-		public CAddressBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_ADDRESS, true, false)
+		public CAddressBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ADDRESS, true, false)
 		{
 			log.Warn("[CBacVal1.cpp] CAddressBacVal::CAddressBacVal( ");
 			 this.Init();

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BACnetModel.Interfaces;
 using log4net;
 using System.Xml;
 
@@ -113,7 +112,7 @@ namespace BACnetModel {
         public void FinishObjects() {
             log.Warn("[CBacDev.cpp] CGenericBacDev::FinishObjects( ");
             foreach (CGenericBacObj bo in m_bacobjs) {
-                bo.FinishObject();
+                bo.Finish();
             }
         }
 

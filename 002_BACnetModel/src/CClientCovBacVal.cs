@@ -40,11 +40,11 @@ namespace BACnetModel
                 // Both blocks are allocated before either is checked. Whichever one succeeded is
                 // freed on every failure path, so the getter returns either a complete structure
                 // or null.
-                tagBACSTAC_PROPERTY_CONTENTS* tmp = (tagBACSTAC_PROPERTY_CONTENTS*)new_nothrow(16);
+                tagBACSTAC_PROPERTY_CONTENTS* tmp = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
 
                 // Eight bytes are allocated for the client COV structure. The dataLen set below
                 // repeats this size and must change with it.
-                tagBACSTAC_CLIENT_COV* cov = (tagBACSTAC_CLIENT_COV*)new_nothrow(8);
+                tagBACSTAC_CLIENT_COV* cov = (tagBACSTAC_CLIENT_COV*)Module1.@new(8);
 
                 if (tmp != null)
                 {
@@ -52,20 +52,20 @@ namespace BACnetModel
                     {
                         if (!WriteToLocation(cov))
                         {
-                            delete(cov);
-                            delete(tmp);
+                            Module1.delete(cov);
+                            Module1.delete(tmp);
                             return (null);
                         }
-                        tmp->type = (int)bacType;
-                        tmp->data = (IntPtr)cov;
-                        tmp->dataLen = 8;
-                        tmp->contentsCount = 1;
+                        tmp->datatype = bacType;
+                        tmp->content = cov;
+                        tmp->length = 8;
+                        tmp->elements = 1;
                         return tmp;
                     }
-                    delete(tmp);
+                    Module1.delete(tmp);
                 }
                 else if (cov != null)
-                    delete(cov);
+                    Module1.delete(cov);
                 return null;
             }
             internal set
@@ -80,11 +80,11 @@ namespace BACnetModel
                     int data_type;
                     IntPtr value_extract;
 
-                    value_extract = value->data;
+                    value_extract = (IntPtr)value->content;
 
                     // Both checks come before the cast, so the data pointer is only read as a
                     // client COV structure when the type says so.
-                    if (value_extract != IntPtr.Zero && value->type == (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CLIENT_COV)
+                    if (value_extract != IntPtr.Zero && value->datatype == BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CLIENT_COV)
                     {
                         tagBACSTAC_CLIENT_COV* cov = (tagBACSTAC_CLIENT_COV*)value_extract;
                         // click_here holds the choice tag, and increment is read only for the real
