@@ -753,7 +753,7 @@ namespace _61850ConfiguratorV3.GUI
                         if (_cViewModel.NodeRemove((IBaseElement)tvProject.SelectedNode.Tag))
                         {  
                             tvProject.BeginUpdate();
-                            tvProject.Nodes.Remove(tvProject.SelectedNode);
+                            tvProject.SelectedNode.Remove();   // Mono's Nodes.Remove only finds root nodes
                             tvProject.EndUpdate();
 
                             foreach (IBaseElement iEle in coll_ReUpdate)
