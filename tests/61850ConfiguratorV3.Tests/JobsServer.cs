@@ -41,8 +41,22 @@ namespace _61850ConfiguratorV3.Tests
         static T Add<T>(IBaseElement iParent, string sName) where T : IBaseElement
         {
             IBaseElement[] aBefore = CGlobal.cServerProject.ToArray();
+            Ui.ExpandNode(iParent.ID);
             App.AddOnServerTab(iParent, tn => tn.Tag is T && ((T)tn.Tag).Name == sName);
             return CGlobal.cServerProject.Except(aBefore).OfType<T>().Single(x => x.IDParent == iParent.ID);
+        }
+        /// <summary>Picks in the catalogue the first node that f accepts, expanding the levels on the way.</summary>
+        static TreeNode FindInCatalogue(TreeNodeCollection nodes, Func<TreeNode, bool> f)
+        {
+            foreach (TreeNode tn in nodes.Cast<TreeNode>().ToArray())
+            {
+                if (f(tn)) return tn;
+                if (tn.Tag == null || tn.Tag is CDataAttribute) continue;
+                tn.Expand();    // as a click on [+]: its BeforeExpand loads the level
+                TreeNode r = FindInCatalogue(tn.Nodes, f);
+                if (r != null) return r;
+            }
+            return null;
         }
         static void Click(string sButton) => App.Call(Ui, "Button_Click", App.Field<Button>(Ui, sButton), EventArgs.Empty);
 
@@ -82,6 +96,47 @@ namespace _61850ConfiguratorV3.Tests
             Assert.True(fAsked());
             Assert.DoesNotContain(ln, CGlobal.cServerProject);
             Assert.Contains(ggio, CGlobal.cServerProject);
+        }
+    
+        [Fact]
+        public void ServerTab_DataSetEntries_MoveUpAndDown()
+        {
+            CLogicalNode ggio = App.ServerWithGGIO();
+            IBaseElement device = CGlobal.cServerProject.GetParentByType(ggio.ID, typeof(CLogicalDevice));
+            // LLN0 (optional in the catalogue) brings the DataSets folder
+            IBaseElement lln0 = CGlobal.cServerProject.FirstOrDefault(x => x.IDParent == device.ID && x is CLogicalNode && ((CLogicalNode)x).IsLLN0)
+                ?? Add<CLogicalNode>(device, "LLN0");
+            IBaseElement folder = CGlobal.cServerProject.First(x => x.IDParent == lln0.ID && x is CFolderDataSet);
+            CDataSet ds = Add<CDataSet>(folder, "DataSet");
+
+            TreeView tvChoosing = App.Field<TreeView>(Ui, "tvChoosing");
+            foreach (string sDO in new[] { "Ind1", "AnIn1", "IntIn1" })
+            {
+                Select(ds);
+                tvChoosing.SelectedNode = FindInCatalogue(tvChoosing.Nodes, tn => tn.Tag is CDataObject && ((CDataObject)tn.Tag).Name == sDO
+                    && CGlobal.cServerProjectFCSort.GetParentByType(((IBaseElement)tn.Tag).ID, typeof(CLogicalNode)).Name == "GGIO");
+                Assert.NotNull(tvChoosing.SelectedNode);
+                Click("btnServer_Add");
+            }
+            Func<string[]> fModel = () => CGlobal.cServerProject.Where(x => x.IDParent == ds.ID).Cast<CDataSetEntry>().Select(x => x.DOName).ToArray();
+            TreeNode tnDS = App.Find(Project.Nodes, n => n.Tag == ds);
+            Func<string[]> fTree = () => tnDS.Nodes.Cast<TreeNode>().Select(n => ((CDataSetEntry)n.Tag).DOName).ToArray();
+            string[] aStart = fModel();
+            Assert.Equal(3, aStart.Length);
+            Assert.Equal(aStart, fTree());
+
+            Select(tnDS.Nodes[1].Tag as IBaseElement);
+            Click("btnServer_DSEntryUp");
+            Assert.Equal(new[] { aStart[1], aStart[0], aStart[2] }, fModel());
+            Assert.Equal(fModel(), fTree());
+            Assert.Same(tnDS.Nodes[0], Project.SelectedNode);
+
+            Click("btnServer_DSEntryDown");
+            Click("btnServer_DSEntryDown");
+            Assert.Equal(new[] { aStart[0], aStart[2], aStart[1] }, fModel());
+            Assert.Equal(fModel(), fTree());
+            Click("btnServer_DSEntryDown");     // the last one stays
+            Assert.Equal(new[] { aStart[0], aStart[2], aStart[1] }, fModel());
         }
     }
 }
