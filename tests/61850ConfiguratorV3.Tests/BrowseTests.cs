@@ -24,6 +24,7 @@ namespace _61850ConfiguratorV3.Tests
     /// Browse and update against the stand-in IED (stubs/Ied61850) on 127.0.0.1:102, the port the browser connects to.
     /// One class, so its tests never run at the same time.
     /// </summary>
+    [Collection("CGlobal")]
     public class BrowseTests
     {
         static string Here { get { return AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar); } }

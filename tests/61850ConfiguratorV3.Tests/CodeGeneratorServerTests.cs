@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using _61850ConfiguratorV3.Engine;
 using _61850ConfiguratorV3.Engine.CodeGenerator;
+using _61850ConfiguratorV3.IEC61850;
 using _61850ConfiguratorV3.IEC61850.Class;
 using _61850ConfiguratorV3.IEC61850.Class.Basic;
 using Xunit;
@@ -33,11 +34,21 @@ namespace _61850ConfiguratorV3.Tests
             typeof(C61850Model).GetField("_ListOfEnums", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static),
         };
         readonly object[] _aKeptLists = _aModelLists.Select(x => x.GetValue(null)).ToArray();
+        // The projects and edition of the other tests (their main window shows them) come back after each test.
+        static C61850Project[] Projects => new[] { CGlobal.cServerProject, CGlobal.cServerProjectFCSort, CGlobal.cClientProject, CGlobal.cSubscriberProject };
+        readonly IBaseElement[][] _aKeptProjects = Projects.Select(x => x.ToArray()).ToArray();
+        readonly string _sKeptEdition = CGlobal.sServerEdition;
 
         public void Dispose()
         {
             for (int i = 0; i < _aModelLists.Length; i++)
                 _aModelLists[i].SetValue(null, _aKeptLists[i]);
+            for (int i = 0; i < _aKeptProjects.Length; i++)
+            {
+                Projects[i].Clear();
+                Projects[i].AddRange(_aKeptProjects[i]);
+            }
+            CGlobal.sServerEdition = _sKeptEdition;
         }
 
         public CodeGeneratorServerTests()

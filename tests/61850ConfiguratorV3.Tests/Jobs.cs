@@ -79,6 +79,7 @@ namespace _61850ConfiguratorV3.Tests
         }
     }
 
+    [Collection("CGlobal")]
     public class Jobs
     {
         [Fact]
