@@ -127,5 +127,26 @@ namespace _61850ConfiguratorV3.Tests
             Assert.Contains("<html", sText.ToLower());
             Assert.Contains("GGIO", sText);
         }
+    
+        static string Pipe(params string[] args)
+        {
+            var psi = new System.Diagnostics.ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ElreViaPipe"), "IEC61850V3Pipe " + string.Join(" ", args))
+            { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var p = System.Diagnostics.Process.Start(psi))
+            {
+                string sOut = p.StandardOutput.ReadToEnd();
+                Assert.True(p.WaitForExit(20000));
+                Assert.Equal(0, p.ExitCode);
+                return sOut.Trim();
+            }
+        }
+
+        [Fact]
+        public void IdePipe_AnswersImportOkAndStatus()
+        {
+            MainForm form = App.Form;
+            Assert.Equal("ack", Pipe("importok"));
+            Assert.Equal("busy", Pipe("status"));
+        }
     }
 }
