@@ -148,5 +148,33 @@ namespace _61850ConfiguratorV3.Tests
             Assert.Equal("ack", Pipe("importok"));
             Assert.Equal("busy", Pipe("status"));
         }
+    
+        [Fact]
+        public void ClientTab_OpenScl_ShowsTheServerInTheImportDialog()
+        {
+            MainForm form = App.Form;
+            App.ServerWithGGIO();
+            string sIcd = App.Temp("client.icd");
+            new CAsyncLoadSave().SaveSCL_Client(App.Status, sIcd, form);
+
+            CAsyncLoadSave cLoad = new CAsyncLoadSave();
+            cLoad.LoadSCL_ClientOverview(App.Status, sIcd, form);
+            Assert.True(cLoad.LoadValid);
+            FormImport formImport = new FormImport(CGlobal.ENUM_61850_TARGET.Client, cLoad.SCLImportClient, sIcd);
+            formImport.ShowConfiguration(!cLoad.LoadValid);
+            TreeView tv = App.Field<TreeView>(formImport, "tvProject");
+            Assert.NotEmpty(tv.Nodes);
+        }
+
+        [Fact]
+        public void HelpDialogs_ShowTheirTextsFromThePropertyFile()
+        {
+            MainForm form = App.Form;
+            var help = new _61850ConfiguratorV3.GUI.Help.FormHelp_DISignal();
+            Assert.Equal(CLanguageModel.GetText("lblHelpDISignal_Desc"), App.Field<Label>(help, "lblHelpDISignal_Desc").Text);
+            Assert.NotEqual("", help.Text);
+            var hyst = new _61850ConfiguratorV3.GUI.Help.FormHelp_Hysterese();
+            Assert.Equal(CLanguageModel.GetText("lblHelpHysterese_Desc"), App.Field<Label>(hyst, "lblHelpHysterese_Desc").Text);
+        }
     }
 }
