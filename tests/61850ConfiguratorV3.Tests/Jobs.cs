@@ -176,5 +176,22 @@ namespace _61850ConfiguratorV3.Tests
             var hyst = new _61850ConfiguratorV3.GUI.Help.FormHelp_Hysterese();
             Assert.Equal(CLanguageModel.GetText("lblHelpHysterese_Desc"), App.Field<Label>(hyst, "lblHelpHysterese_Desc").Text);
         }
+    
+        [Fact]
+        public void Options_Ok_StoresTaskPrioritiesAndIntervals()
+        {
+            MainForm form = App.Form;
+            FormOptions dlg = new FormOptions();
+            NumericUpDown numClient = App.Field<NumericUpDown>(dlg, "numFormParameter_ClientPrio");
+            NumericUpDown numServer = App.Field<NumericUpDown>(dlg, "numFormParameter_ServerPrio");
+            NumericUpDown numSubs = App.Field<NumericUpDown>(dlg, "numFormParameter_SubscriberPrio");
+            decimal dNew = Enumerable.Range((int)numServer.Minimum, (int)(numServer.Maximum - numServer.Minimum) + 1)
+                .Select(i => (decimal)i).First(d => d != numClient.Value && d != numSubs.Value && d != numServer.Value);
+            numServer.Value = dNew;
+            App.Field<TextBox>(dlg, "tbxFormParameter_ServerInterval").Text = "T#20ms";
+            App.Call(dlg, "btnOk_Click", App.Field<Button>(dlg, "btnOk"), EventArgs.Empty);
+            Assert.Equal((int)dNew, CGlobal.ListOfTasks.Find(x => x.Name == "Server").Priority);
+            Assert.Equal("T#20ms", CGlobal.ListOfTasks.Find(x => x.Name == "Server").Interval);
+        }
     }
 }
