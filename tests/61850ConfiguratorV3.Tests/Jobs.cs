@@ -128,5 +128,71 @@ namespace _61850ConfiguratorV3.Tests
             Assert.Contains("<html", sText.ToLower());
             Assert.Contains("GGIO", sText);
         }
+    
+        static string Pipe(params string[] args)
+        {
+            var psi = new System.Diagnostics.ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ElreViaPipe"), "IEC61850V3Pipe " + string.Join(" ", args))
+            { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var p = System.Diagnostics.Process.Start(psi))
+            {
+                string sOut = p.StandardOutput.ReadToEnd();
+                Assert.True(p.WaitForExit(20000));
+                Assert.Equal(0, p.ExitCode);
+                return sOut.Trim();
+            }
+        }
+
+        [Fact]
+        public void IdePipe_AnswersImportOkAndStatus()
+        {
+            MainForm form = App.Form;
+            Assert.Equal("ack", Pipe("importok"));
+            Assert.Equal("busy", Pipe("status"));
+        }
+    
+        [Fact]
+        public void ClientTab_OpenScl_ShowsTheServerInTheImportDialog()
+        {
+            MainForm form = App.Form;
+            App.ServerWithGGIO();
+            string sIcd = App.Temp("client.icd");
+            new CAsyncLoadSave().SaveSCL_Client(App.Status, sIcd, form);
+
+            CAsyncLoadSave cLoad = new CAsyncLoadSave();
+            cLoad.LoadSCL_ClientOverview(App.Status, sIcd, form);
+            Assert.True(cLoad.LoadValid);
+            FormImport formImport = new FormImport(CGlobal.ENUM_61850_TARGET.Client, cLoad.SCLImportClient, sIcd);
+            formImport.ShowConfiguration(!cLoad.LoadValid);
+            TreeView tv = App.Field<TreeView>(formImport, "tvProject");
+            Assert.NotEmpty(tv.Nodes);
+        }
+
+        [Fact]
+        public void HelpDialogs_ShowTheirTextsFromThePropertyFile()
+        {
+            MainForm form = App.Form;
+            var help = new _61850ConfiguratorV3.GUI.Help.FormHelp_DISignal();
+            Assert.Equal(CLanguageModel.GetText("lblHelpDISignal_Desc"), App.Field<Label>(help, "lblHelpDISignal_Desc").Text);
+            Assert.NotEqual("", help.Text);
+            var hyst = new _61850ConfiguratorV3.GUI.Help.FormHelp_Hysterese();
+            Assert.Equal(CLanguageModel.GetText("lblHelpHysterese_Desc"), App.Field<Label>(hyst, "lblHelpHysterese_Desc").Text);
+        }
+    
+        [Fact]
+        public void Options_Ok_StoresTaskPrioritiesAndIntervals()
+        {
+            MainForm form = App.Form;
+            FormOptions dlg = new FormOptions();
+            NumericUpDown numClient = App.Field<NumericUpDown>(dlg, "numFormParameter_ClientPrio");
+            NumericUpDown numServer = App.Field<NumericUpDown>(dlg, "numFormParameter_ServerPrio");
+            NumericUpDown numSubs = App.Field<NumericUpDown>(dlg, "numFormParameter_SubscriberPrio");
+            decimal dNew = Enumerable.Range((int)numServer.Minimum, (int)(numServer.Maximum - numServer.Minimum) + 1)
+                .Select(i => (decimal)i).First(d => d != numClient.Value && d != numSubs.Value && d != numServer.Value);
+            numServer.Value = dNew;
+            App.Field<TextBox>(dlg, "tbxFormParameter_ServerInterval").Text = "T#20ms";
+            App.Call(dlg, "btnOk_Click", App.Field<Button>(dlg, "btnOk"), EventArgs.Empty);
+            Assert.Equal((int)dNew, CGlobal.ListOfTasks.Find(x => x.Name == "Server").Priority);
+            Assert.Equal("T#20ms", CGlobal.ListOfTasks.Find(x => x.Name == "Server").Interval);
+        }
     }
 }
