@@ -14,6 +14,13 @@ namespace _61850ConfiguratorV3.Tests
     [Collection("CGlobal")]
     public class JobsServer
     {
+        // Other tests load or swap the projects: the tab shows the current server as after an open.
+        public JobsServer()
+        {
+            if (CGlobal.cServerProject.Any(x => x is CServer)) Ui.ShowConfiguration();
+            else Ui.Clear();
+        }
+
         static uiServer Ui => App.Field<uiServer>(App.Form, "uiServer");
         static TreeView Project => App.Field<TreeView>(Ui, "tvProject");
 
@@ -75,7 +82,7 @@ namespace _61850ConfiguratorV3.Tests
             foreach (string sDO in sDOs)
             {
                 Select(ds);
-                tvChoosing.SelectedNode = FindInCatalogue(tvChoosing.Nodes, tn => tn.Tag is CDataObject && ((CDataObject)tn.Tag).Name == sDO
+                tvChoosing.SelectedNode = FindInCatalogue(tvChoosing.Nodes, tn => tn.Tag is CDataObject && ((CDataObject)tn.Tag).GetName().StartsWith(sDO)
                     && CGlobal.cServerProjectFCSort.GetParentByType(((IBaseElement)tn.Tag).ID, typeof(CLogicalNode)).Name == "GGIO");
                 Assert.NotNull(tvChoosing.SelectedNode);
                 Click("btnServer_Add");
@@ -162,7 +169,7 @@ namespace _61850ConfiguratorV3.Tests
             foreach (var help in new[] { Tuple.Create("Ind1", "Server_SignalPreprocessBool_Help", "FormHelp_DISignal"),
                                          Tuple.Create("AnIn1", "Server_SignalPreprocessHysteresis_Help", "FormHelp_Hysterese") })
             {
-                CDataSetEntry entry = CGlobal.cServerProject.Where(x => x.IDParent == ds.ID).Cast<CDataSetEntry>().Single(x => x.DOName == help.Item1);
+                CDataSetEntry entry = CGlobal.cServerProject.Where(x => x.IDParent == ds.ID).Cast<CDataSetEntry>().Single(x => x.DOName.StartsWith(help.Item1));
                 Select(entry);
                 string sTitle = null;
                 Func<bool> fShown = Answer(help.Item3, f => { sTitle = f.Text; f.Close(); });
