@@ -386,6 +386,9 @@ namespace IEC61850Konfigurator
 							case "period":
 								SetBit(ref nTrgOpt,4,MyAttr.InnerText=="true"?true:false);
 								break;
+							case "gi":
+								SetBit(ref nTrgOpt,5,MyAttr.InnerText=="true"?true:false);
+								break;
 							default:
 								break;
 						}

@@ -381,5 +381,30 @@ namespace IEC61850Konfigurator.Tests
             }
             Assert.DoesNotContain(((MenuStrip)Field(_fMain, "MainMenu")).Items.Cast<ToolStripItem>(), m => m.Text == "DEBUG");
         }
+
+        [Fact]
+        public void ReportBlock_SclEdition2_KeepsTriggerAndOptionalFields()
+        {
+            string sEdition = CGlobal.gsCurrentEdition;
+            CGlobal.gsCurrentEdition = CGlobal.C_EDITION_V2;
+            try
+            {
+                CreportBlock rcb = new CreportBlock("RCB") { sDataSet = "LLN0.DS1", nTrgOpt = 2 + 32, nOptFields = 2 + 64 };
+                System.Text.StringBuilder sb = new System.Text.StringBuilder();
+                using (System.Xml.XmlWriter w = System.Xml.XmlWriter.Create(sb))
+                    rcb.SaveDataToSCL(w);
+                System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+                doc.LoadXml(sb.ToString());
+                CreportBlock rcbRead = new CreportBlock("x");
+                rcbRead.LoadDataFromSCL(doc.DocumentElement);
+                Assert.Equal("LLN0.DS1", rcbRead.sDataSet);
+                Assert.Equal(rcb.nTrgOpt, rcbRead.nTrgOpt);
+                Assert.Equal(rcb.nOptFields, rcbRead.nOptFields);
+            }
+            finally
+            {
+                CGlobal.gsCurrentEdition = sEdition;
+            }
+        }
     }
 }
