@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Diagnostics;
+using System.Drawing;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -127,6 +128,20 @@ namespace IEC61850Konfigurator.Tests
             Add(tnLD, "MMXU");
             Main.TreeView_SortLN();
             Assert.Equal(new[] { "LLN0", "LPHD1", "GGIO1", "MMXU1", "XCBR1" }, tnLD.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
+        }
+
+        [Fact]
+        public void Job3_DragLogicalNodeOntoSelectedDevice()
+        {
+            TreeNode tnLD = Add(Project.Nodes[0], "LogicalDevice");
+            Project.SelectedNode = tnLD;
+            TreeNode tnEntry = All(Main.tvKonfigTreeView.Nodes).First(n => n.Text.StartsWith("XCBR"));
+            Point pt = Project.PointToScreen(new Point(tnLD.Bounds.X + 2, tnLD.Bounds.Y + 2));
+            DragEventArgs e = new DragEventArgs(new DataObject(tnEntry), 0, pt.X, pt.Y, DragDropEffects.Copy | DragDropEffects.Move, DragDropEffects.None);
+            Call(Main, "KonfigTreeView_DragEnter", Project, e);
+            Assert.Equal(DragDropEffects.Move, e.Effect);
+            Call(Main, "KonfigTreeView_DragDrop", Project, e);
+            Assert.Contains(tnLD.Nodes.Cast<TreeNode>(), n => n.Text == "XCBR1");
         }
 
         [Fact]

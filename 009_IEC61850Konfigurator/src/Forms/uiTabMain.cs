@@ -221,7 +221,9 @@ namespace IEC61850Konfigurator.Forms
             {
             if ((e.Data.GetDataPresent(typeof(TreeNode)))
               | (e.Data.GetDataPresent(typeof(CdataAttribute)))
-              | (e.Data.GetDataPresent(typeof(CdataObject))))
+              | (e.Data.GetDataPresent(typeof(CdataObject)))
+              | (e.Data.GetDataPresent(typeof(ClogicalDevice)))
+              | (e.Data.GetDataPresent(typeof(ClogicalNode))))
                 {
                 e.Effect = DragDropEffects.Move;
                 }
