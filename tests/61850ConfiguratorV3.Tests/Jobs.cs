@@ -99,6 +99,10 @@ namespace _61850ConfiguratorV3.Tests
             CAsyncLoadSave cLoad = new CAsyncLoadSave();
             cLoad.LoadXML(App.Status, sFile, form);
             Assert.True(cLoad.LoadValid);
+            // The tabs show the loaded project, as Open does after the load.
+            App.Field<uiServer>(form, "uiServer").ShowConfiguration();
+            App.Field<uiClient>(form, "uiClient").ShowConfiguration();
+            App.Field<uiSubscriber>(form, "uiSubscriber").ShowConfiguration();
         }
     
         [Fact]

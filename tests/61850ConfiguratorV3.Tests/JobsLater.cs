@@ -2,6 +2,11 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using _61850ConfiguratorV3.Engine;
+using _61850ConfiguratorV3.GUI;
+using _61850ConfiguratorV3.IEC61850.Class;
 using Xunit;
 
 namespace _61850ConfiguratorV3.Tests
@@ -47,6 +52,92 @@ namespace _61850ConfiguratorV3.Tests
                 {
                     if (!p.HasExited) p.Kill();
                 }
+            }
+        }
+
+        /// <summary>The IDE's end of the pipe; the window's messages are pumped meanwhile, as the pipe thread hands its commands to it.</summary>
+        static string Pipe(string sCommand)
+        {
+            var psi = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ElreViaPipe"), "IEC61850V3Pipe " + sCommand)
+            { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var p = Process.Start(psi))
+            {
+                DateTime until = DateTime.Now.AddSeconds(20);
+                while (!p.HasExited && DateTime.Now < until)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+                Assert.True(p.HasExited);
+                return p.StandardOutput.ReadToEnd().Trim();
+            }
+        }
+
+        /// <summary>Client tab: opens the SCL file and takes its server into the client project (FormImport, OK).</summary>
+        internal static void ClientFromScl()
+        {
+            MainForm form = App.Form;
+            App.ServerWithGGIO();
+            string sIcd = App.Temp("client.icd");
+            new CAsyncLoadSave().SaveSCL_Client(App.Status, sIcd, form);
+            CAsyncLoadSave cLoad = new CAsyncLoadSave();
+            cLoad.LoadSCL_ClientOverview(App.Status, sIcd, form);
+            FormImport formImport = new FormImport(CGlobal.ENUM_61850_TARGET.Client, cLoad.SCLImportClient, sIcd);
+            formImport.ShowConfiguration(!cLoad.LoadValid);
+            TreeView tv = App.Field<TreeView>(formImport, "tvProject");
+            TreeNode tnServer = tv.Nodes.Cast<TreeNode>().First(x => x.Tag is CServer);
+            tnServer.Checked = true;
+            App.Call(formImport, "Button_Click", App.Field<Button>(formImport, "btnOk"), EventArgs.Empty);
+            Assert.Contains(CGlobal.cClientProject, x => x is CServer);
+        }
+
+        [Fact]
+        public void IdeGencode_GeneratesTheClientCodeAndAnswersCodeDa()
+        {
+            MainForm form = App.Form;
+            // The server check asks for an LPHD in the server.
+            CLogicalNode ggio = App.ServerWithGGIO();
+            if (!CGlobal.cServerProject.Exists(x => x is CLogicalNode && ((CLogicalNode)x).Name == "LPHD"))
+                App.AddOnServerTab(CGlobal.cServerProject.Find(x => x.ID == ggio.IDParent), tn => tn.Tag is CLogicalNode && ((CLogicalNode)tn.Tag).Name == "LPHD");
+            // New on the client tab (below its Yes/No question): the client project starts empty.
+            CGlobal.cClientProject.Clear();
+            App.Field<uiClient>(form, "uiClient").Clear();
+            ClientFromScl();
+            // The name the client program gets in the PLC, typed into the server's properties.
+            CServer cServer = (CServer)CGlobal.cClientProject.Last(x => x is CServer);
+            cServer.SetProperty("ServerELREVIAName", "IED1");
+            string sKeptTemp = CGlobal.sTempDirectory;
+            // The IDE's "open <dir>" names the folder of the export file.
+            CGlobal.sTempDirectory = Directory.CreateDirectory(App.Temp("ide")).FullName;
+            string sExp = Path.Combine(CGlobal.sTempDirectory, "IEC61850C.exp");
+            var messages = new System.Collections.Generic.List<string>();
+            App.Status.EventNewStatusMessage += m => messages.Add(m.eType + " " + m.sMessage);
+            try
+            {
+                IntPtr h = form.Handle;
+                App.Call(form, "MainForm_Shown", form, EventArgs.Empty);
+                Assert.Equal("ack", Pipe("importok"));
+                Assert.Equal("ack", Pipe("gencode"));
+                // The pipe thread hands "gencode" to the window, which runs OK.
+                DateTime until = DateTime.Now.AddSeconds(20);
+                while (!File.Exists(sExp) && DateTime.Now < until)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(20);
+                }
+                for (int i = 0; i < 20; i++) { Application.DoEvents(); Thread.Sleep(10); }
+                Assert.True(File.Exists(sExp), string.Join("\n", messages));
+                Assert.Equal("codeda", Pipe("status"));
+                Assert.Equal("busy", Pipe("status"));
+                string sText = File.ReadAllText(sExp);
+                // The client program of the server, called from the client task, and the project itself.
+                Assert.Contains("PROGRAM prgIEC61850C_IED1", sText);
+                Assert.Matches(@"TASK IEC61850ClientTask[^\n]*\r?\n(.*\r?\n)*?prgIEC61850C_IED1\(\)", sText);
+                Assert.Contains("<IEC61850CProjectDescription", sText);
+            }
+            finally
+            {
+                CGlobal.sTempDirectory = sKeptTemp;
             }
         }
     }
