@@ -140,5 +140,20 @@ namespace _61850ConfiguratorV3.Tests
                 CGlobal.sTempDirectory = sKeptTemp;
             }
         }
+
+        [Fact]
+        public void IdeCancel_AnswersAbortInsteadOfClosing()
+        {
+            MainForm form = App.Form;
+            IntPtr h = form.Handle;
+            App.Call(form, "MainForm_Shown", form, EventArgs.Empty);
+            Assert.Equal("ack", Pipe("importok"));
+            // Nothing changed since the last save: no question, and with the IDE connected Cancel leaves closing to it.
+            App.Field<uiServer>(form, "uiServer").ProjectChanged = false;
+            App.Field<uiClient>(form, "uiClient").ProjectChanged = false;
+            App.Call(form, "Button_Click", App.Field<Button>(form, "btnMain_Cancel"), EventArgs.Empty);
+            Assert.False(form.IsDisposed);
+            Assert.Equal("abort", Pipe("status"));
+        }
     }
 }
