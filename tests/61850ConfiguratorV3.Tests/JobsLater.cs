@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using _61850ConfiguratorV3.Engine;
 using _61850ConfiguratorV3.GUI;
 using _61850ConfiguratorV3.IEC61850.Class;
+using _61850ConfiguratorV3.IEC61850.Class.Basic;
 using Xunit;
 
 namespace _61850ConfiguratorV3.Tests
@@ -154,6 +155,122 @@ namespace _61850ConfiguratorV3.Tests
             App.Call(form, "Button_Click", App.Field<Button>(form, "btnMain_Cancel"), EventArgs.Empty);
             Assert.False(form.IsDisposed);
             Assert.Equal("abort", Pipe("status"));
+        }
+
+        /// <summary>A new client project holding the server of the SCL file, shown on the client tab (in front).</summary>
+        static CServer NewClientWithServer(MainForm form)
+        {
+            CGlobal.cClientProject.Clear();
+            App.Field<uiClient>(form, "uiClient").Clear();
+            ClientFromScl();
+            App.Field<uiClient>(form, "uiClient").ShowConfiguration();
+            App.Field<TabControl>(form, "tcTabControl").SelectedTab = App.Field<TabPage>(form, "tpClient");
+            return (CServer)CGlobal.cClientProject.Last(x => x is CServer);
+        }
+
+        static TreeNode SelectOnClientTab(MainForm form, IBaseElement iElement)
+        {
+            TreeView tv = App.Field<TreeView>(App.Field<uiClient>(form, "uiClient"), "tvProject");
+            tv.SelectedNode = App.Find(tv.Nodes, tn => tn.Tag == iElement);
+            Assert.NotNull(tv.SelectedNode);
+            return tv.SelectedNode;
+        }
+
+        [Fact]
+        public void AutoVariableNames_ClientTab_NamesTheCheckedAttributes()
+        {
+            MainForm form = App.Form;
+            CServer cServer = NewClientWithServer(form);
+            cServer.SetProperty("ServerELREVIAName", "S1");
+            TreeNode tnServer = SelectOnClientTab(form, cServer);
+            tnServer.ExpandAll();
+            // The user ticks one attribute in the tree.
+            TreeNode tnDA = App.Find(tnServer.Nodes, tn => tn.Tag is CDataAttribute && tn.Nodes.Count == 0);
+            tnDA.Checked = true;
+            CDataAttribute cDA = (CDataAttribute)tnDA.Tag;
+            Assert.Equal("", cDA.GetPropertyValueByName("ObjectVariable"));
+            SelectOnClientTab(form, cServer);
+            App.Call(form, "MenuItem_Click", App.Field<ToolStripButton>(form, "tsTreeVarAutoGen"), EventArgs.Empty);
+            Assert.Equal(CGlobal.cClientProject.GetPathOfVarnames(cDA.ID, "_", typeof(CServer)) + "_Read", cDA.GetPropertyValueByName("ObjectVariable"));
+        }
+
+        [Fact]
+        public void TreeKeys_ExpandAndCollapseTheSelectedClientNode()
+        {
+            MainForm form = App.Form;
+            CServer cServer = NewClientWithServer(form);
+            TreeNode tn = SelectOnClientTab(form, cServer);
+            App.Call(form, "MainForm_KeyDown", form, new KeyEventArgs(Keys.Multiply));
+            Assert.True(tn.IsExpanded);
+            Assert.True(tn.Nodes.Cast<TreeNode>().All(x => x.Nodes.Count == 0 || x.IsExpanded));
+            App.Call(form, "MainForm_KeyDown", form, new KeyEventArgs(Keys.Divide));
+            Assert.False(tn.IsExpanded);
+        }
+
+        [Fact]
+        public void F11_ChecksTheProject_TwoServersOnOneAddress()
+        {
+            MainForm form = App.Form;
+            NewClientWithServer(form);
+            ClientFromScl();
+            var messages = new System.Collections.Generic.List<string>();
+            App.Status.EventNewStatusMessage += m => messages.Add(m.sMessage);
+            App.Call(form, "MainForm_KeyDown", form, new KeyEventArgs(Keys.F11));
+            Assert.Contains(CLanguageModel.GetText("sMsg_PCheck_ServerIP"), messages);
+        }
+
+        [Fact]
+        public void CleanUp_KeepsOnlyTheCheckedPathsOfTheClient()
+        {
+            MainForm form = App.Form;
+            CServer cServer = NewClientWithServer(form);
+            CDataAttribute cKeep = CGlobal.cClientProject.OfType<CDataAttribute>().First();
+            cKeep.Checked = true;
+            int iBefore = CGlobal.cClientProject.Count;
+            // What Clean-up does after its Yes/No question.
+            CGlobal.cClientProject.RemoveUnchecked(cServer.ID);
+            Assert.True(CGlobal.cClientProject.Count < iBefore);
+            Assert.Contains(cKeep, CGlobal.cClientProject);
+            Assert.Contains(CGlobal.cClientProject, x => x.ID == cKeep.IDParent);
+        }
+
+        [Fact]
+        public void EditionCombo_SetsTheServerEdition()
+        {
+            MainForm form = App.Form;
+            // An empty server project (only its root): the edition changes without a question.
+            IBaseElement[] aKept = CGlobal.cServerProject.ToArray();
+            string sKept = CGlobal.sServerEdition;
+            ToolStripComboBox cobx = App.Field<ToolStripComboBox>(form, "tsCobxServerStandard");
+            try
+            {
+                CGlobal.cServerProject.RemoveAll(x => x.IDParent != Guid.Empty);
+                cobx.SelectedIndex = 1;
+                Assert.Equal("E2", CGlobal.sServerEdition);
+                cobx.SelectedIndex = 0;
+                Assert.Equal("E1", CGlobal.sServerEdition);
+            }
+            finally
+            {
+                CGlobal.cServerProject.Clear();
+                CGlobal.cServerProject.AddRange(aKept);
+                CGlobal.sServerEdition = sKept;
+                cobx.SelectedItem = CGlobal.GetEditionText();
+            }
+        }
+
+        [Fact]
+        public void Info_ShowsProgramVersionAndNodeCounts()
+        {
+            MainForm form = App.Form;
+            using (FormInfo dlg = new FormInfo())
+            {
+                dlg.Show();
+                Assert.Equal(CLanguageModel.GetText("MainForm"), App.Field<Label>(dlg, "lblFormInfo_PRGName").Text);
+                Assert.NotEqual("", App.Field<Label>(dlg, "lblFormInfo_PRGVersion_Val").Text);
+                Assert.Equal(CGlobal.cServerProject.Count.ToString(), App.Field<Label>(dlg, "lblFormInfo_ServerNodeCnt_Val").Text);
+                Assert.Equal(CGlobal.cClientProject.Count.ToString(), App.Field<Label>(dlg, "lblFormInfo_ClientNodeCnt_Val").Text);
+            }
         }
     }
 }
