@@ -272,5 +272,59 @@ namespace _61850ConfiguratorV3.Tests
                 Assert.Equal(CGlobal.cClientProject.Count.ToString(), App.Field<Label>(dlg, "lblFormInfo_ClientNodeCnt_Val").Text);
             }
         }
+
+        [Fact]
+        public void SubscriberTab_ImportGoose_DefaultNames_CheckUncheck_Delete()
+        {
+            MainForm form = App.Form;
+            uiSubscriber ui = App.Field<uiSubscriber>(form, "uiSubscriber");
+            ui.Clear();
+            // Import: the SCL file read as the tab does after its file dialog, the GOOSE block picked in FormGooseImport.
+            string sIcd = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Browse", "ied1.icd");
+            var cImport = new _61850ConfiguratorV3.IEC61850.SCL.Client.CsclImport();
+            bool xOk = cImport.Import(sIcd, CGlobal.ENUM_61850_TARGET.Subscriber, null);
+            using (FormGooseImport dlg = new FormGooseImport())
+            {
+                dlg.cSCLImportClass = cImport;
+                dlg.ShowConfiguration(xOk, "ied1.icd");
+                dlg.Show();
+                TreeView tv = App.Field<TreeView>(dlg, "tvProject");
+                tv.SelectedNode = App.Find(tv.Nodes, tn => tn.Tag is CServer);
+                App.Call(dlg, "tvProject_AfterSelect", tv, new TreeViewEventArgs(tv.SelectedNode));
+                DataGridView dgv = App.Field<DataGridView>(dlg, "dgvGooseList");
+                DataGridViewRow row = dgv.Rows.Cast<DataGridViewRow>().First(r => r.Tag is CGoose);
+                dgv.ClearSelection();
+                row.Selected = true;
+                App.Call(dlg, "Button_Click", App.Field<Button>(dlg, "btnOk"), EventArgs.Empty);
+                Assert.Equal(DialogResult.OK, dlg.DialogResult);
+                ui.CheckName(dlg.ListOfSelNodes);
+            }
+            ui.ShowConfiguration();
+            CGoose cGoose = CGlobal.cSubscriberProject.OfType<CGoose>().Single();
+            var lEntries = CGlobal.cSubscriberProject.OfType<CSubscriberEntry>().ToList();
+            Assert.NotEmpty(lEntries);
+
+            // The block chosen in the tree shows its entries; default names, then auto-declare on and off.
+            TreeView tvSub = App.Field<TreeView>(ui, "tvSubscriber");
+            tvSub.SelectedNode = App.Find(tvSub.Nodes, tn => tn.Tag is IBaseElement && ((IBaseElement)tn.Tag).ID == cGoose.ID);
+            Assert.NotNull(tvSub.SelectedNode);
+            App.Call(ui, "tvSubscriber_AfterSelect", tvSub, new TreeViewEventArgs(tvSub.SelectedNode));
+            App.Call(ui, "Button_Click", App.Field<Button>(ui, "btnSubscriber_CreateDefaultName"), EventArgs.Empty);
+            // Every referenced entry in the grid gets a name of its own.
+            var lShown = App.Field<DataGridView>(ui, "dgvSubscriberDataList").Rows.Cast<DataGridViewRow>()
+                .Where(r => !string.IsNullOrEmpty((string)r.Cells[1].Value)).Select(r => (CSubscriberEntry)r.Cells[3].Tag).ToList();
+            Assert.NotEmpty(lShown);
+            Assert.All(lShown, x => Assert.False(string.IsNullOrEmpty(x.Varname)));
+            Assert.Equal(lShown.Count, lShown.Select(x => x.Varname).Distinct().Count());
+            App.Call(ui, "Button_Click", App.Field<Button>(ui, "btnSubscriber_Check"), EventArgs.Empty);
+            Assert.All(lShown, x => Assert.True(x.AutoDeclare));
+            App.Call(ui, "Button_Click", App.Field<Button>(ui, "btnSubscriber_UnCheck"), EventArgs.Empty);
+            Assert.All(lShown, x => Assert.False(x.AutoDeclare));
+
+            // Delete (below its Yes/No question): the block goes with its entries.
+            CGlobal.cSubscriberProject.DeleteConfElement(cGoose.ID, true);
+            Assert.Empty(CGlobal.cSubscriberProject.OfType<CSubscriberEntry>());
+            ui.Clear();
+        }
     }
 }
