@@ -75,12 +75,15 @@ namespace _61850ConfiguratorV3.Tests
         }
 
         /// <summary>Client tab: opens the SCL file and takes its server into the client project (FormImport, OK).</summary>
-        internal static void ClientFromScl()
+        internal static void ClientFromScl(string sIcd = null)
         {
             MainForm form = App.Form;
-            App.ServerWithGGIO();
-            string sIcd = App.Temp("client.icd");
-            new CAsyncLoadSave().SaveSCL_Client(App.Status, sIcd, form);
+            if (sIcd == null)
+            {
+                App.ServerWithGGIO();
+                sIcd = App.Temp("client.icd");
+                new CAsyncLoadSave().SaveSCL_Client(App.Status, sIcd, form);
+            }
             CAsyncLoadSave cLoad = new CAsyncLoadSave();
             cLoad.LoadSCL_ClientOverview(App.Status, sIcd, form);
             FormImport formImport = new FormImport(CGlobal.ENUM_61850_TARGET.Client, cLoad.SCLImportClient, sIcd);
@@ -158,11 +161,11 @@ namespace _61850ConfiguratorV3.Tests
         }
 
         /// <summary>A new client project holding the server of the SCL file, shown on the client tab (in front).</summary>
-        static CServer NewClientWithServer(MainForm form)
+        static CServer NewClientWithServer(MainForm form, string sIcd = null)
         {
             CGlobal.cClientProject.Clear();
             App.Field<uiClient>(form, "uiClient").Clear();
-            ClientFromScl();
+            ClientFromScl(sIcd);
             App.Field<uiClient>(form, "uiClient").ShowConfiguration();
             App.Field<TabControl>(form, "tcTabControl").SelectedTab = App.Field<TabPage>(form, "tpClient");
             return (CServer)CGlobal.cClientProject.Last(x => x is CServer);
@@ -325,6 +328,39 @@ namespace _61850ConfiguratorV3.Tests
             CGlobal.cSubscriberProject.DeleteConfElement(cGoose.ID, true);
             Assert.Empty(CGlobal.cSubscriberProject.OfType<CSubscriberEntry>());
             ui.Clear();
+        }
+
+        [Fact]
+        public void ClientTab_CheckAttribute_ThenAddDynamicDataSet()
+        {
+            MainForm form = App.Form;
+            // A server with data sets, reports and GOOSE (the browse tests' SCL file).
+            CServer cServer = NewClientWithServer(form, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Browse", "ied1.icd"));
+            TreeNode tnServer = SelectOnClientTab(form, cServer);
+            tnServer.ExpandAll();
+            // A tick in the tree selects the attribute for the client, with the properties of a selected one.
+            TreeNode tnDA = App.Find(tnServer.Nodes, tn => tn.Tag is CDataAttribute && tn.Nodes.Count == 0);
+            tnDA.Checked = true;
+            Assert.True(((CDataAttribute)tnDA.Tag).Checked);
+            Assert.Contains(((CDataAttribute)tnDA.Tag).Properties, x => x.Name == "ObjectVariable");
+
+            // New dynamic data set in the data set folder of a node: name, one item, OK.
+            CFolderDataSet cFolder = CGlobal.cClientProject.OfType<CFolderDataSet>().First(x => CGlobal.cClientProject.GetParentByType(x.ID, typeof(CServer)) == cServer);
+            IBaseElement iLN = CGlobal.cClientProject.GetParentByType(cFolder.ID, typeof(CLogicalNode));
+            using (FormAddDataSet dlg = new FormAddDataSet(iLN.Name, cServer, cFolder))
+            {
+                dlg.Show();
+                App.Field<TextBox>(dlg, "tbxFromAddDataSet_DataSetName").Text = "DynDS1";
+                App.Call(dlg, "tbxFromAddDataSet_DataSetName_Leave", dlg, EventArgs.Empty);
+                TreeView tv = App.Field<TreeView>(dlg, "tvProject");
+                tv.ExpandAll();
+                tv.SelectedNode = App.Find(tv.Nodes, tn => tn.Tag is CDataObject);
+                Assert.NotNull(tv.SelectedNode);
+                App.Call(dlg, "Button_Click", App.Field<Button>(dlg, "btnItem_Add"), EventArgs.Empty);
+                App.Call(dlg, "Button_Click", App.Field<Button>(dlg, "btnOk"), EventArgs.Empty);
+            }
+            CDynDataSet cDS = CGlobal.cClientProject.OfType<CDynDataSet>().Single(x => x.Name == "DynDS1");
+            Assert.Contains(CGlobal.cClientProject, x => x.IDParent == cDS.ID && x is CDataSetEntry);
         }
     }
 }
