@@ -138,6 +138,18 @@ namespace _61850ConfiguratorV3.Tests
                 Assert.Contains("PROGRAM prgIEC61850C_IED1", sText);
                 Assert.Matches(@"TASK IEC61850ClientTask[^\n]*\r?\n(.*\r?\n)*?prgIEC61850C_IED1\(\)", sText);
                 Assert.Contains("<IEC61850CProjectDescription", sText);
+
+                // The IDE opens the configurator on that folder again: the project comes back from the .exp.
+                CGlobal.cClientProject.Clear();
+                Assert.Equal("ok", Pipe("open " + CGlobal.sTempDirectory));
+                until = DateTime.Now.AddSeconds(20);
+                while (!CGlobal.cClientProject.Exists(x => x is CServer && x.GetPropertyValueByName("ServerELREVIAName") == "IED1") && DateTime.Now < until)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(20);
+                }
+                for (int i = 0; i < 20; i++) { Application.DoEvents(); Thread.Sleep(10); }
+                Assert.Equal("IED1", CGlobal.cClientProject.First(x => x is CServer).GetPropertyValueByName("ServerELREVIAName"));
             }
             finally
             {
