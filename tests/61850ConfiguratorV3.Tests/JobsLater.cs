@@ -231,7 +231,7 @@ namespace _61850ConfiguratorV3.Tests
             var messages = new System.Collections.Generic.List<string>();
             App.Status.EventNewStatusMessage += m => messages.Add(m.sMessage);
             App.Call(form, "MainForm_KeyDown", form, new KeyEventArgs(Keys.F11));
-            Assert.Contains(CLanguageModel.GetText("sMsg_PCheck_ServerIP"), messages);
+            Assert.Contains(CLanguageModel.GetText("sMsg_PCheck_ServerIP").Replace("###1", "127.0.0.1"), messages);
         }
 
         [Fact]
