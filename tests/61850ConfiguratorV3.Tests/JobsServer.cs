@@ -14,11 +14,11 @@ namespace _61850ConfiguratorV3.Tests
     [Collection("CGlobal")]
     public class JobsServer
     {
-        // Other tests load or swap the projects: the tab shows the current server as after an open.
+        // Other tests load or swap the projects: each test starts on a new server, as after New.
         public JobsServer()
         {
-            if (CGlobal.cServerProject.Any(x => x is CServer)) Ui.ShowConfiguration();
-            else Ui.Clear();
+            CGlobal.cServerProject.Clear();
+            Ui.Clear();
         }
 
         static uiServer Ui => App.Field<uiServer>(App.Form, "uiServer");
