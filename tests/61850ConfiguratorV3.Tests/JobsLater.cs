@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using _61850ConfiguratorV3.Engine;
@@ -170,6 +171,48 @@ namespace _61850ConfiguratorV3.Tests
             App.Call(form, "Button_Click", App.Field<Button>(form, "btnMain_Cancel"), EventArgs.Empty);
             Assert.False(form.IsDisposed);
             Assert.Equal("abort", Pipe("status"));
+        }
+
+        /// <summary>A second program window in its own application domain: "close" closes it, not the window the other tests share.</summary>
+        public class SecondWindow : MarshalByRefObject
+        {
+            MainForm _form;
+            public void Start()
+            {
+                CGlobal.sCurrentLanguage = "en";
+                _form = new MainForm();
+                IntPtr h = _form.Handle;
+                App.Call(_form, "MainForm_Shown", _form, EventArgs.Empty);
+                // Its pipe thread has taken the pipe's name once it holds a handle.
+                FieldInfo fPipe = typeof(CDataExchange).GetField("_hPipe", BindingFlags.NonPublic | BindingFlags.Static);
+                while ((IntPtr)fPipe.GetValue(null) == IntPtr.Zero) Thread.Sleep(20);
+            }
+            public bool WaitClosed()
+            {
+                DateTime until = DateTime.Now.AddSeconds(10);
+                while (!_form.IsDisposed && DateTime.Now < until) { Application.DoEvents(); Thread.Sleep(20); }
+                return _form.IsDisposed;
+            }
+        }
+
+        [Fact]
+        public void IdeClose_ClosesTheWindow()
+        {
+            MainForm form = App.Form;
+            AppDomain domain = AppDomain.CreateDomain("IdeClose", null, AppDomain.CurrentDomain.SetupInformation);
+            var second = (SecondWindow)domain.CreateInstanceAndUnwrap(typeof(SecondWindow).Assembly.FullName, typeof(SecondWindow).FullName);
+            try
+            {
+                second.Start();
+                Assert.Equal("ok", Pipe("close"));
+                Assert.True(second.WaitClosed());
+            }
+            finally
+            {
+                // The shared window listens again.
+                CDataExchange.ThreadAbort();
+                CDataExchange.Init();
+            }
         }
 
         /// <summary>A new client project holding the server of the SCL file, shown on the client tab (in front).</summary>
