@@ -120,6 +120,18 @@ namespace _61850ConfiguratorV3.Tests
             cLoad.LoadSCL_ServerOverview(App.Status, sIcd, form);
             Assert.True(cLoad.LoadValid);
             Assert.Contains(cLoad.SCLImportServer.ImportedProject, x => x is CServer);
+
+            // The import dialog's OK replaces the server project with the checked server.
+            string sEdition = CGlobal.sServerEdition;
+            FormImport formImport = new FormImport(CGlobal.ENUM_61850_TARGET.Server, cLoad.SCLImportServer, sIcd);
+            formImport.ShowConfiguration(!cLoad.LoadValid);
+            App.Field<TreeView>(formImport, "tvProject").Nodes[0].Checked = true;
+            App.Call(formImport, "Button_Click", App.Field<Button>(formImport, "btnOk"), EventArgs.Empty);
+            Assert.Equal(DialogResult.OK, formImport.DialogResult);
+            Assert.Equal(sEdition, formImport.ImportedEdition);
+            CLogicalNode ggio = Assert.Single(CGlobal.cServerProject.OfType<CLogicalNode>(), x => x.Name == "GGIO");
+            Assert.Contains(CGlobal.cServerProject, x => x.IDParent == ggio.ID && x.Name == "Ind1");
+            App.Field<uiServer>(form, "uiServer").ShowConfiguration();
         }
 
         [Fact]
