@@ -32,6 +32,14 @@ namespace _61850ConfiguratorV3.Tests
                 return _form;
             }
         }
+        /// <summary>After the window closed: the next test gets a new one, with empty projects as at a new start.</summary>
+        internal static void Forget()
+        {
+            _form = null;
+            CGlobal.cServerProject.Clear();
+            CGlobal.cClientProject.Clear();
+            CGlobal.cSubscriberProject.Clear();
+        }
         public static T Field<T>(object o, string sName) =>
             (T)o.GetType().GetField(sName, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(o);
         public static void Call(object o, string sName, params object[] args) =>

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using _61850ConfiguratorV3.Engine;
@@ -173,45 +172,30 @@ namespace _61850ConfiguratorV3.Tests
             Assert.Equal("abort", Pipe("status"));
         }
 
-        /// <summary>A second program window in its own application domain: "close" closes it, not the window the other tests share.</summary>
-        public class SecondWindow : MarshalByRefObject
-        {
-            MainForm _form;
-            public void Start()
-            {
-                CGlobal.sCurrentLanguage = "en";
-                _form = new MainForm();
-                IntPtr h = _form.Handle;
-                App.Call(_form, "MainForm_Shown", _form, EventArgs.Empty);
-                // Its pipe thread has taken the pipe's name once it holds a handle.
-                FieldInfo fPipe = typeof(CDataExchange).GetField("_hPipe", BindingFlags.NonPublic | BindingFlags.Static);
-                while ((IntPtr)fPipe.GetValue(null) == IntPtr.Zero) Thread.Sleep(20);
-            }
-            public bool WaitClosed()
-            {
-                DateTime until = DateTime.Now.AddSeconds(10);
-                while (!_form.IsDisposed && DateTime.Now < until) { Application.DoEvents(); Thread.Sleep(20); }
-                return _form.IsDisposed;
-            }
-        }
-
         [Fact]
         public void IdeClose_ClosesTheWindow()
         {
             MainForm form = App.Form;
-            AppDomain domain = AppDomain.CreateDomain("IdeClose", null, AppDomain.CurrentDomain.SetupInformation);
-            var second = (SecondWindow)domain.CreateInstanceAndUnwrap(typeof(SecondWindow).Assembly.FullName, typeof(SecondWindow).FullName);
+            IntPtr h = form.Handle;
+            App.Call(form, "MainForm_Shown", form, EventArgs.Empty);
+            App.Field<uiServer>(form, "uiServer").ProjectChanged = false;
+            App.Field<uiClient>(form, "uiClient").ProjectChanged = false;
+            bool xClosed = false;
+            form.FormClosed += (s, e) => xClosed = true;
             try
             {
-                second.Start();
                 Assert.Equal("ok", Pipe("close"));
-                Assert.True(second.WaitClosed());
+                DateTime until = DateTime.Now.AddSeconds(10);
+                while (!xClosed && DateTime.Now < until) { Application.DoEvents(); Thread.Sleep(20); }
+                Assert.True(xClosed);
             }
             finally
             {
-                // The shared window listens again.
-                CDataExchange.ThreadAbort();
-                CDataExchange.Init();
+                // The program ends after "close": the next test starts a new window and pipe, as the IDE starts the program again.
+                CDataExchange.NewState -= (CDataExchange.NewStateEventHandler)Delegate.CreateDelegate(typeof(CDataExchange.NewStateEventHandler), form, "CDataExchange_NewState");
+                typeof(CDataExchange).GetField("_eRxPipeState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                    .SetValue(null, CDataExchange.ENUM_PIPE_RX_STATE.IDLE);
+                App.Forget();
             }
         }
 

@@ -24,7 +24,8 @@ namespace _61850ConfiguratorV3.Tests
         static uiServer Ui => App.Field<uiServer>(App.Form, "uiServer");
         static TreeView Project => App.Field<TreeView>(Ui, "tvProject");
 
-        /// <summary>Answers the next modal window of the given type name (a MessageBox: Mono's MessageBoxForm) with rAnswer.</summary>
+        /// <summary>Answers the modal window of the given type name (a MessageBox: Mono's MessageBoxForm) with aAnswer
+        /// while it is shown: Mono's timers can tick while the window is being shown, and an answer given before its modal loop starts is lost.</summary>
         static Func<bool> Answer(string sTypeName, Action<Form> aAnswer)
         {
             bool xSeen = false;
@@ -32,7 +33,7 @@ namespace _61850ConfiguratorV3.Tests
             t.Tick += (s, e) =>
             {
                 Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == sTypeName && x.Visible);
-                if (f != null) { t.Stop(); xSeen = true; aAnswer(f); }
+                if (f != null) { xSeen = true; aAnswer(f); }
             };
             t.Start();
             return () => { t.Stop(); return xSeen; };
