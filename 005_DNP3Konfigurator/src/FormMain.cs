@@ -183,13 +183,15 @@ namespace DNP3Konfigurator
 
         private void cmsTree_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            IBaseConfElement elem = tvProject.SelectedNode == null ? null : tvProject.SelectedNode.Tag as IBaseConfElement;
+            // Mono opens the menu before NodeMouseClick selects the node: the menu is for the node under the mouse.
+            TreeNode tnNode = tvProject.GetNodeAt(tvProject.PointToClient(Cursor.Position)) ?? tvProject.SelectedNode;
+            IBaseConfElement elem = tnNode == null ? null : tnNode.Tag as IBaseConfElement;
 
             miContext_AddEthernet.Visible = elem is CLinkLayer;
             miContext_AddSerial.Visible = elem is CLinkLayer;
             miContext_AddObject.Visible = elem != null && _dGroupObjects.ContainsKey(elem.GetType());
             miContext_Delete.Visible = elem is IObject || elem is CServerEthernet || elem is CServerSerial;
-            e.Cancel = !(miContext_AddEthernet.Visible || miContext_AddObject.Visible || miContext_Delete.Visible);
+            e.Cancel = !(miContext_AddEthernet.Available || miContext_AddObject.Available || miContext_Delete.Available);
         }
 
         /// <summary>
@@ -278,7 +280,8 @@ namespace DNP3Konfigurator
             if (xOk)
             {
                 sProjectPath = sPath;
-                Cglobal.ReadTarget();
+                Cglobal.stcTargetSetting cTarget = Cglobal.ListOfTargetSettings.Find(x => x.eTarget == Cglobal.eCurrentTarget);
+                ((CConfiguration)Cglobal.DNP3Project.Find(x => x is CConfiguration)).GetPropertyByName("EventBufferSize").Value.Max = cTarget.iMaxEvents.ToString();
             }
             ShowProject();
             return xOk;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -43,6 +44,24 @@ namespace DNP3Konfigurator.Tests
         static void Click(FormMain f, string sItem)
         {
             f.GetType().GetMethod("MenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new[] { Field(f, sItem), EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// Right-clicks the element's node (the mouse over it, button down and up as the tree gets them)
+        /// and clicks the item of the context menu that opens.
+        /// </summary>
+        static void ContextClick(FormMain f, IBaseConfElement elem, string sItem)
+        {
+            Point p = elem.ReferenceNode.Bounds.Location + new Size(5, 5);
+            Cursor.Position = f.tvProject.PointToScreen(p);
+            foreach (int iMsg in new[] { 0x204, 0x205 })   // WM_RBUTTONDOWN, WM_RBUTTONUP
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(f.tvProject, new object[] { Message.Create(f.tvProject.Handle, iMsg, (IntPtr)(iMsg == 0x204 ? 2 : 0), (IntPtr)(p.Y << 16 | p.X)) });
+            Assert.Same(elem.ReferenceNode, f.tvProject.SelectedNode);
+            ToolStripItem miItem = (ToolStripItem)Field(f, sItem);
+            Assert.True(miItem.Visible, sItem);
+            miItem.PerformClick();
+            f.tvProject.ContextMenuStrip.Close();
         }
 
         static List<string> Messages(FormMain f)
@@ -136,6 +155,15 @@ namespace DNP3Konfigurator.Tests
                 ((Button)cConf.GetPropertyByName("SecAuth_Dlg").Control).PerformClick();
                 Assert.NotNull(fSecAuth());
                 Assert.IsType<ComboBox>(cConf.GetPropertyByName("SecAuthVar").Control);
+
+                // a refused value, then another node: the error mark shows and the program goes on
+                TextBox tbxTask = (TextBox)cConf.GetPropertyByName("TaskTime").Control;
+                tbxTask.Focus();
+                tbxTask.Text = "abc";
+                f.tvProject.Focus();
+                Assert.NotEmpty(((ErrorProvider)Field(f.uiPropertyBox, "epErrorProvider")).GetError(tbxTask));
+                f.tvProject.SelectedNode = cSerial.ReferenceNode;
+                for (int i = 0; i < 20; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
             });
         }
 
@@ -144,23 +172,23 @@ namespace DNP3Konfigurator.Tests
         {
             UiThread.Run(f =>
             {
-                Assert.NotNull(f.AddServer(typeof(CServerEthernet)));
+                ContextClick(f, Elem<CLinkLayer>(), "miContext_AddEthernet");
+                Assert.NotNull(Elem<CServerEthernet>());
                 Assert.Null(f.AddServer(typeof(CServerEthernet)));
                 for (int i = 0; i < 3; i++)
-                    Assert.NotNull(f.AddServer(typeof(CServerSerial)));
+                    ContextClick(f, Elem<CLinkLayer>(), "miContext_AddSerial");
+                Assert.Equal(3, All<CServerSerial>().Count);
                 Assert.Null(f.AddServer(typeof(CServerSerial)));   // Ethernet with one client + 3 serial = 4 connectors
 
                 IBaseConfElement cGroup = Elem<CGrpBinaryInput>();
                 for (int i = 0; i < 3; i++)
                 {
-                    f.tvProject.SelectedNode = cGroup.ReferenceNode;
-                    Click(f, "miContext_AddObject");
+                    ContextClick(f, cGroup, "miContext_AddObject");
                 }
                 List<CBinaryInput> lPoints = All<CBinaryInput>();
                 Assert.Equal(new[] { 0, 1, 2 }, lPoints.Select(x => x.Index));
 
-                f.tvProject.SelectedNode = lPoints[0].ReferenceNode;
-                Click(f, "miContext_Delete");
+                ContextClick(f, lPoints[0], "miContext_Delete");
                 Assert.Equal(new[] { 0, 1 }, All<CBinaryInput>().Select(x => x.Index));
                 Assert.Equal(2, cGroup.ReferenceNode.Nodes.Count);
                 Assert.StartsWith("[000]", cGroup.ReferenceNode.Nodes[0].Text);
@@ -377,9 +405,12 @@ namespace DNP3Konfigurator.Tests
         {
             UiThread.Run(f =>
             {
+                string sProject = Path.Combine(TestDir.Create(), "project.xml");
+                f.SaveProject(sProject);
                 string sFile = Cglobal.sTempDirectory + @"\TargetSettings.xml";
                 File.WriteAllText(sFile, "<target-settings><configuration-id>11990</configuration-id></target-settings>");
                 Cglobal.ReadTarget();
+                f.OpenProject(sProject);   // as at the start with a project file
                 Assert.Equal(Cglobal.ENUM_TARGET_SYSTEM.ENUM_TARGET_87x, Cglobal.eCurrentTarget);
                 Assert.Equal("8000", Elem<CConfiguration>().GetPropertyByName("EventBufferSize").Value.Max);
                 Assert.False(File.Exists(sFile));

@@ -1268,6 +1268,7 @@ namespace DNP3Konfigurator.UserInterface
             this.lblHeader.TextAlign = ContentAlignment.MiddleLeft;
             // epErrorProvider
             this.epErrorProvider.ContainerControl = this;
+            this.epErrorProvider.BlinkStyle = ErrorBlinkStyle.NeverBlink;
             // uiFormPropertyBox
             this.AutoScaleDimensions = new SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
