@@ -345,7 +345,11 @@ namespace IEC60870_Konfigurator
                     return false;
                 sPath = dlg.FileName;
             }
-            new CCodeGenerator().GenerateCode(tvKonfig.Nodes, _lLastFBNames, sPath ?? "");
+            if (!new CCodeGenerator().GenerateCode(tvKonfig.Nodes, _lLastFBNames, sPath ?? ""))
+            {
+                CGlobal.SetNewStatusMsg(CGlobal.ENUM_MSG_TYPE.ENUM_MSG_ERROR, CGlobal.cLanguageModel.GetElementText("sMsg_CodeNotGenerated"), sPath ?? CGlobal.sDLLTempPath + C_EXP_FILE);
+                return false;
+            }
             _lLastFBNames = new CCodeGenerator().GetElreViaNames(tvKonfig.Nodes[0]);
             CGlobal.SetNewStatusMsg(CGlobal.ENUM_MSG_TYPE.ENUM_MSG_INFO, CGlobal.cLanguageModel.GetElementText("sMsg_CodeGenerated"), sPath ?? CGlobal.sDLLTempPath + C_EXP_FILE);
             return true;

@@ -127,22 +127,55 @@ namespace IEC60870_Konfigurator.Tests
             miLeave.Invoke(_fMain.pbProperties, new object[] { tbx, EventArgs.Empty });
             Assert.Equal("2500", cPort.gtyValue.sValue);
 
-            // the help button of a measured value opens the hysteresis help with its texts
+            // an address typed as "#1000" is split over both ASDU bytes and reaches the generated code
+            tbx = (TextBox)cServer.GetPropertyByName("ASDUAdr1").gWindowsFormRef;
+            tbx.Text = "#1000";
+            miLeave.Invoke(_fMain.pbProperties, new object[] { tbx, EventArgs.Empty });
+            Assert.Equal("3", cServer.GetPropertyValueByName("ASDUAdr2"));
+            Assert.True(_fMain.GenerateCode(Path.Combine(_sDir, "IEC60870.exp")));
+            Assert.Contains("wAsduAdr := 1000", File.ReadAllText(Path.Combine(_sDir, "IEC60870.exp")));
+
+            // so is an information object address, over its three bytes
             CTreeBase cObj = _fMain.AddObject(cServer, "IObj09M_ME_NA");
             _fMain.pbProperties.ShowProperties(cObj.Properties);
-            string sHelpText = null;
+            tbx = (TextBox)cObj.GetPropertyByName("InfoObjAdr1").gWindowsFormRef;
+            tbx.Text = "#70000";
+            miLeave.Invoke(_fMain.pbProperties, new object[] { tbx, EventArgs.Empty });
+            Assert.Equal(new[] { "112", "17", "1" }, new[] { "InfoObjAdr1", "InfoObjAdr2", "InfoObjAdr3" }.Select(x => cObj.GetPropertyValueByName(x)));
+
+            // the help buttons of a measured value open the hysteresis help with its texts and the archive help
+            Form fHelp = ClickHelp(cObj, "HelpButtonHysterese");
+            Assert.Equal(CGlobal.cLanguageModel.GetElementText("lblHelpHysterese_Desc"), fHelp.Controls["lblHelpHysterese_Desc"].Text);
+            Assert.NotEqual("", fHelp.Controls["lblHelpHysterese_Desc"].Text);
+            Assert.IsType<Help.FormHelp_Archive>(ClickHelp(cObj, "SignalPreprocessArchive_Help"));
+
+            // those of 103 objects open the command feedback and the measured value help
+            _fMain.tvKonfig.SelectedNode = _fMain.AddStation(CGlobal.C_NODENAME_Client103);
+            CTreeBase cConn103 = _fMain.AddConnection();
+            Assert.IsType<Help.FormHelp_103Feedback>(ClickHelp(_fMain.AddObject(cConn103, "ASDU20_Command"), "CtlState_Label"));
+            Assert.IsType<Help.FormHelp_103MeasureValue>(ClickHelp(_fMain.AddObject(cConn103, "ASDU09_Measurands"), "HelpButtonDataProcess"));
+        }
+
+        /// <summary>
+        /// Clicks the help button of a node's property as the user gives it and returns the help window it opened (closed again).
+        /// </summary>
+        Form ClickHelp(CTreeBase cNode, string sHelp)
+        {
+            _fMain.pbProperties.ShowProperties(cNode.Properties);
+            CProperty cHelp = cNode.Properties.Find(x => x.gsName == sHelp);
+            Assert.NotNull(cHelp);
+            Form fHelp = null;
             Timer t = new Timer { Interval = 50 };
             t.Tick += (s, e) =>
             {
-                Form f = Application.OpenForms.OfType<Help.FormHelp_Hysterese>().FirstOrDefault();
-                if (f != null) { t.Stop(); sHelpText = f.Controls["lblHelpHysterese_Desc"].Text; f.Close(); }
+                fHelp = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Namespace == typeof(Help.FormHelp_Archive).Namespace);
+                if (fHelp != null) { t.Stop(); fHelp.Close(); }
             };
             t.Start();
-            // a click as the user gives it (PerformClick needs the window on screen)
-            typeof(Button).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(cObj.Properties.Find(x => x.gsName == "HelpButtonHysterese").gWindowsFormRef, new object[] { EventArgs.Empty });
-            Assert.Equal(CGlobal.cLanguageModel.GetElementText("lblHelpHysterese_Desc"), sHelpText);
-            Assert.NotEqual("", sHelpText);
+            // PerformClick needs the window on screen
+            typeof(Button).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cHelp.gWindowsFormRef, new object[] { EventArgs.Empty });
+            t.Stop();
+            return fHelp;
         }
 
         [Fact]
@@ -331,6 +364,19 @@ namespace IEC60870_Konfigurator.Tests
                     Assert.Contains("PROGRAM IEC60870_ServerPRG_1_104", sCode);
                     Assert.Contains("ENUM870_TARGET_PFC200", sCode);
                     Assert.False(File.Exists(Path.Combine(sPrj, "TargetSettings.xml")));
+
+                    // gencode into a folder that doesn't exist writes nothing and never answers code
+                    string sMissing = Path.Combine(_sDir, "missing");
+                    Assert.Equal("ok", Pipe("open " + sMissing));
+                    Assert.Equal("ack", Pipe("gencode"));
+                    sStatus = "";
+                    for (int i = 0; i < 10 && sStatus != "code"; i++)
+                    {
+                        Thread.Sleep(200);
+                        sStatus = Pipe("status");
+                    }
+                    Assert.Equal("busy", sStatus);
+                    Assert.False(Directory.Exists(sMissing));
                     Assert.Equal("ok", Pipe("close"));
                     Assert.True(pConfigurator.WaitForExit(20000));
                 }

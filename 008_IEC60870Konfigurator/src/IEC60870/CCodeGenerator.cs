@@ -21,7 +21,7 @@ namespace IEC60870_Konfigurator.IEC60870
         /// <summary>
         /// Erzeugt für einen Node und alle unteren Nodes den ProgrammCode
         /// </summary>
-        public void GenerateCode(TreeNodeCollection tcNodes, List<string> lLastFBNameList, string sSavePath = "")
+        public bool GenerateCode(TreeNodeCollection tcNodes, List<string> lLastFBNameList, string sSavePath = "")
         {
             bool XComHandshakePOU = false;
             bool XCOM0_Used = false;
@@ -33,8 +33,8 @@ namespace IEC60870_Konfigurator.IEC60870
             // stations, each of which becomes one program.
             _tnMainNodeRef = tcNodes[0];
 
-            // Any exception only closes the writer and is then swallowed, so a failed run leaves a
-            // partly written file and the caller is not told.
+            // Any exception only closes the writer, so a failed run leaves a partly written file
+            // (none when the file can't be created) and returns false.
             try
             {
                 // An empty path means the default export file in the DLL temp directory.
@@ -124,7 +124,9 @@ namespace IEC60870_Konfigurator.IEC60870
                 {
                     swCodeWriter.Close();
                 }
+                return false;
             }
+            return true;
         }
 
         /// <summary>
