@@ -1,6 +1,6 @@
 // Stand-in for the PLC IDE (ElreVia in the code), which creates 006's MainControl, answers its
-// GsMessages and saves the module configuration with GetAppliedXml. It keeps the imported .exp text
-// and the written objects in memory and prints each command to its log box and to stdout.
+// GsMessages and saves the module configuration with GetAppliedXml. It keeps the imported .exp text,
+// the POUs it imports and the written objects in memory and prints each command to its log box and to stdout.
 // Start: ElreViaHost.exe [--lonworks <dir holding types/>] [--lang 7] [<module configuration file>]
 using System;
 using System.Collections.Generic;
@@ -8,6 +8,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Galtarel.Gui;
 using Microsoft.Win32;
@@ -19,7 +20,7 @@ namespace ElreViaHost
         private readonly TextBox log = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Bottom, Height = 110 };
         private readonly string configPath;
 
-        /// <summary>Objects written by the control, by type and name.</summary>
+        /// <summary>Objects written or imported (POUs) by the control, by type and name.</summary>
         public Dictionary<string, string> Objects { get; } = new Dictionary<string, string>();
         /// <summary>Text of every "project import" file.</summary>
         public List<string> Imported { get; } = new List<string>();
@@ -80,7 +81,16 @@ namespace ElreViaHost
                     string command = (string)Field(data, "szCommand");
                     Print("command: " + command);
                     if (command.StartsWith("project import"))
+                    {
                         Imported.Add(File.ReadAllText(command.Substring("project import".Length).Trim().Trim('"')));
+                        // The IDE lists each imported POU as an object; its text is what a read returns.
+                        foreach (string unit in Regex.Split(Imported.Last(), @"(?=\(\* @NESTEDCOMMENTS)"))
+                        {
+                            Match pou = Regex.Match(unit, @"^(?:PROGRAM|FUNCTION_BLOCK|FUNCTION) (\w+)", RegexOptions.Multiline);
+                            if (pou.Success)
+                                Objects[string.Format("{0}:{1}", (int)GsObjectType.Pou, pou.Groups[1].Value)] = unit;
+                        }
+                    }
                     break;
                 case GsMessageType.GsReadObjectList:
                     var type = Field(data, "iObjectType") + ":";

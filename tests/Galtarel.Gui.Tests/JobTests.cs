@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -10,16 +11,14 @@ using Xunit;
 namespace Galtarel.Gui.Tests
 {
     /// <summary>
-    /// The control's jobs as a host and a user run them: the control is shown in a form, the test
-    /// selects, types and clicks, and answers the control's GsMessages as the IDE does.
+    /// The control's jobs as a host and a user run them: the control is shown in the host stand-in,
+    /// which answers its GsMessages as the IDE does; the test selects, types and clicks.
     /// </summary>
     public class JobTests : IDisposable
     {
-        private readonly Form form = new Form { Width = 1100, Height = 760 };
+        private readonly ElreViaHost.HostForm form;
         private readonly MainControl control;
         private readonly List<string> commands = new List<string>();
-        private readonly List<string> imported = new List<string>();
-        private readonly Dictionary<string, string> programs = new Dictionary<string, string>();
         // Generating stores the XIF folder for the user; the user's own folder is put back afterwards.
         private const string SavePathKey = "HKEY_CURRENT_USER\\Software\\OBLERIO Software\\Galtarel";
         private readonly object savedPath = Registry.GetValue(SavePathKey, "SavePath", "");
@@ -27,9 +26,9 @@ namespace Galtarel.Gui.Tests
         public JobTests()
         {
             HostConfiguration.UseStandInCatalogue();
-            control = new MainControl(9, HostConfiguration.Build()) { Dock = DockStyle.Fill, ElreViaHandle = new IntPtr(1) };
+            form = new ElreViaHost.HostForm(9, "");
+            control = form.Control;
             control.GsMessageReceived += (s, e) => Answer(e.Message);
-            form.Controls.Add(control);
             form.Show();
             Application.DoEvents();
         }
@@ -42,21 +41,8 @@ namespace Galtarel.Gui.Tests
 
         private void Answer(GsMessage message)
         {
-            var data = message.RawData;
-            var file = data.GetType().GetField("szFile")?.GetValue(data) as string;
             if (message.Type == GsMessageType.GsExecuteCommand)
-            {
-                var command = (string)data.GetType().GetField("szCommand").GetValue(data);
-                commands.Add(command);
-                if (command.StartsWith("project import"))
-                    imported.Add(File.ReadAllText(command.Substring("project import".Length).Trim().Trim('"')));
-            }
-            else if (message.Type == GsMessageType.GsReadObjectList)
-                File.WriteAllText(file, string.Join("\n", programs.Keys));
-            else if (message.Type == GsMessageType.GsReadObject)
-                File.WriteAllText(file, programs[(string)data.GetType().GetField("szPOUName").GetValue(data)]);
-            else if (message.Type == GsMessageType.GsWriteObject)
-                programs[(string)data.GetType().GetField("szPOUName").GetValue(data)] = File.ReadAllText(file);
+                commands.Add((string)message.RawData.GetType().GetField("szCommand").GetValue(message.RawData));
         }
 
         private T Get<T>(string name)
@@ -77,6 +63,12 @@ namespace Galtarel.Gui.Tests
         private static IEnumerable<TreeNode> All(TreeNodeCollection nodes)
         {
             return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
+        }
+
+        private static Control At(Control parent, Point screen)
+        {
+            var child = parent.GetChildAtPoint(parent.PointToClient(screen), GetChildAtPointSkip.Invisible);
+            return child == null ? parent : At(child, screen);
         }
 
         private LonInterface Interface { get { return (LonInterface)Prop(control, "LonInterface"); } }
@@ -128,10 +120,25 @@ namespace Galtarel.Gui.Tests
         [Fact]
         public void EditsDefaultValueOfConfigurationProperty()
         {
-            var profile = Interface.Catalog.GetFptFile(Interface.ProgramId, 0).FunctionalProfiles.Single();
-            var template = profile.ConfigurationProperties.Single(c => c.ProgrammaticName == "nciMaxSendT");
-            var cp = new ConfigurationProperty(template);
-            cp.UpdateDefaultValueLines(template.Type, null, 1);
+            var tree = Get<TreeView>("interfaceTreeView");
+            tree.SelectedNode = tree.Nodes.Cast<TreeNode>().First(n => n.Text.StartsWith("Virtual"));
+            var resources = Get<TreeView>("resourceTreeView");
+            resources.SelectedNode = All(resources.Nodes).First(n => n.Text.StartsWith("SCPTmaxSendTime"));
+            Get<Button>("moveRightButton").PerformClick();
+            var cp = (ConfigurationProperty)Prop(tree.SelectedNode, "Object");
+            Application.DoEvents();
+            // "Implement as NV" and the six flags are shown, nothing covers them, and they can be ticked.
+            foreach (var box in Get<TableLayoutPanel>("cpPropertiesTopPanel").Controls.Cast<CheckBox>())
+            {
+                Assert.True(box.Visible);
+                Assert.Same(box, At(form, box.PointToScreen(new Point(box.Width / 2, box.Height / 2))));
+                box.Checked = true;
+            }
+            tree.SelectedNode = tree.Nodes[0];
+            Assert.True(cp.ImplementAsNv);
+            Assert.All(Enum.GetValues(typeof(CpRestrictionFlags)).Cast<CpRestrictionFlags>(), f => Assert.Equal(f, cp.Restrictions & f));
+
+            cp.UpdateDefaultValueLines((ResourceData.NetworkVariableType)Prop(resources.SelectedNode, "ResourceObject"), null, 1);
             using (var dialog = new SelectDefaultValueDialog { ConfigurationProperty = cp })
             {
                 var editors = (List<KeyValuePair<DefaultValueLine, Control>>)typeof(SelectDefaultValueDialog).GetField("editors", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
@@ -160,7 +167,7 @@ namespace Galtarel.Gui.Tests
                 Get<TextBox>("xifLocationTextBox").Text = dir;
                 Get<TextBox>("moduleNumberTextBox").Text = "2";
                 Get<Button>("generateCodeButton").PerformClick();
-                Assert.Contains("FuDoCpUpdate_Module_2(ADR(abNew), ADR(abOld), 2, wCpStartIndex", imported.Single());
+                Assert.Contains("FuDoCpUpdate_Module_2(ADR(abNew), ADR(abOld), 2, wCpStartIndex", form.Imported.Single());
             }
             finally
             {
@@ -198,15 +205,15 @@ namespace Galtarel.Gui.Tests
                 Assert.Equal(new[] { "nviRequest", "nvoStatus", "nviFileReq", "nvoFileStat", "nviFilePos" }, xif.NvSections.Select(s => s.Name));
                 Assert.EndsWith(";Room controller", xif.Header.SelfDocumentationLine.Value);
                 Assert.Contains("library add LON_01.lib", commands);
-                string code = imported.Single();
+                string code = form.Imported.Single();
                 Assert.Contains("FUNCTION_BLOCK Module_3_SFPTnodeObject", code);
                 Assert.Contains("abInterface_Module_3", code);
                 Assert.Contains("InData_LON AT %IW100", code);
 
-                // A second run merges into the program the user has changed in the IDE.
-                programs["Module_3_PRG"] = "PROGRAM Module_3_PRG\nVAR\n\tmyCounter : INT;\n(* Automatic added code, do not change! *)\n(***** End of automatic added code. *****)\nEND_VAR\nmyCounter := myCounter + 1;";
+                // The user adds a line to the imported program in the IDE; a second run reads it and merges.
+                form.Objects["0:Module_3_PRG"] = form.Objects["0:Module_3_PRG"].Replace("END_PROGRAM", "myCounter := myCounter + 1;\nEND_PROGRAM");
                 Get<Button>("generateCodeButton").PerformClick();
-                string merged = programs["Module_3_PRG"];
+                string merged = form.Objects["0:Module_3_PRG"];
                 Assert.Contains("myCounter := myCounter + 1;", merged);
                 Assert.Contains("LonMaster : Module_3_LonMaster;", merged);
                 Assert.Contains("SFPTnodeObject : Module_3_SFPTnodeObject;", merged);
