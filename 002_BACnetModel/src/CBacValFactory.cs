@@ -326,7 +326,7 @@ namespace BACnetModel
 				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CHAR_STRING:
 					byte[] bytes = new byte[contents->length];
 					Marshal.Copy((IntPtr)data, bytes, 0, bytes.Length);
-					text = Encoding.UTF8.GetString(bytes);
+					text = Encoding.UTF8.GetString(bytes).TrimEnd('\0');
 					break;
 				default:
 					return;

@@ -145,14 +145,15 @@ namespace BACnetModel
                             if (obj == null)
                                 continue;
                             string cat = GetAttr(objNode, "cat");
-                            if (cat != null)
-                                obj.ObjectCategory = (CBacObj.E_OBJ_CATEGORY)Enum.Parse(typeof(CBacObj.E_OBJ_CATEGORY), cat);
                             string sym = GetAttr(objNode, "sym");
-                            if (sym != null)
-                                obj.SymXmlName = sym;
+                            if (cat != null && sym == null)
+                                obj.ObjectCategory = (CBacObj.E_OBJ_CATEGORY)Enum.Parse(typeof(CBacObj.E_OBJ_CATEGORY), cat);
                             if (dev.get_ObjectById(obj.Type) != null && obj.Type == E_OBJS.DEVICE)
                                 dev.Remove(dev.get_ObjectById(E_OBJS.DEVICE));
                             dev.Add(obj);
+                            // An object of a symbol is an override object linked to that symbol.
+                            if (sym != null)
+                                dev.LinkSymXmlObject(obj, sym);
                         }
                         break;
                     case "ip":
@@ -228,7 +229,6 @@ namespace BACnetModel
 
             if (sym != null)
             {
-                dev.m_symXmlInfo = sym.SymXmlInfo == null ? null : new SymXml.CSymXmlInfo(sym.SymXmlInfo, dev, false);
                 foreach (CBacObj obj in sym)
                 {
                     if (obj.Type == E_OBJS.DEVICE)
@@ -241,6 +241,7 @@ namespace BACnetModel
                     else
                         dev.Add(copy);
                 }
+                dev.m_symXmlInfo = sym.SymXmlInfo == null ? null : new SymXml.CSymXmlInfo(sym.SymXmlInfo, dev, false);
                 if (dev.get_ObjectById(E_OBJS.DEVICE) == null && sym.get_ObjectById(E_OBJS.DEVICE) != null)
                     dev.Add(new CConfigBacObj(sym.get_ObjectById(E_OBJS.DEVICE)));
             }

@@ -12,7 +12,7 @@ namespace BACnetModel.Tests
         {
             CSymXmlParser parser = new CSymXmlParser(false);
             parser.LoadSymbolFile(Path.Combine("Data", "plant.symxml"));
-            CConfigBacDev dev = parser.CreateDevice();
+            CConfigBacDev dev = CConfigBacDev.CreateDevice(null, parser.CreateDevice(), null);
 
             CBacObj temp = dev.GetObjectByName("PLC.Temp");
             CBacObj pump = dev.GetObjectByName("PLC.Pump");
@@ -20,6 +20,7 @@ namespace BACnetModel.Tests
             Assert.NotNull(pump);
             Assert.Equal(E_OBJS.ANALOG_VALUE, temp.Type);
             Assert.Equal(E_OBJS.BINARY_VALUE, pump.Type);
+            Assert.Equal(E_OBJS.LOOP, dev.GetObjectByName("PLC.Loop")?.Type);
             Assert.Equal(CBacObj.E_OBJ_CATEGORY.SYMXML_OBJECT, temp.ObjectCategory);
 
             CConfigBacProp pv = (CConfigBacProp)temp[E_PROPS.PROP_PRESENT_VALUE];

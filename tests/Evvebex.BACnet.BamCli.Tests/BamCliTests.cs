@@ -75,11 +75,13 @@ namespace Evvebex.BACnet.BamCli.Tests
             Assert.Equal(1u, temp.InstNr);
             plant.Add(temp);
 
+            dev1.SetValue(dev1.Find((uint)E_OBJS.ANALOG_VALUE, 1), (uint)E_PROPS.PROP_OBJECT_NAME, new CStringBacVal("Supply temp").WrappedPropContents);
             done.Reset(); List<CBacProp> props = null;
             Assert.Equal(CRequest.E_STATUS.OK, new CScanObjReq(scanner, temp, (r, l, s) => { props = l; done.Set(); }).Send());
             Wait(done);
             CBacProp oos = props.Single(p => p.Id == E_PROPS.PROP_OUT_OF_SERVICE);
             Assert.True(((CBoolBacVal)oos.Value).Get());
+            Assert.Equal("Supply temp", props.Single(p => p.Id == E_PROPS.PROP_OBJECT_NAME).Value.ToString());
         }
 
         [Fact]

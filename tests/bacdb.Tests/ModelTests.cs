@@ -54,6 +54,8 @@ namespace bacdb.Tests
             CConfigBacDev cfg = BacDev.GenerateConfigDevice(dev, true, false);
             Assert.Same(cfg, BacPool.GetPool(CBacPool.E_POOL.POOL_CONFIG)[cfg.InstNr]);
             Assert.NotNull(cfg.GetObjectByName("PLC.Temp"));
+            BacDev.RemoveSymXML(new[] { cfg }, false);
+            Assert.Null(cfg.GetObjectByName("PLC.Temp"));
             BacPool.Clear(BacPool.GetPool(CBacPool.E_POOL.POOL_CONFIG));
         }
 

@@ -47,15 +47,16 @@ log.Warn("[CSymXMLParser.cpp] CSymXmlInfo::CSymXmlInfo(BACnetModel::SymXml::CSym
 
 		/// <summary>
 		/// Copies the symbol information for another device: same symbol file, and the mappings
-		/// moved to the properties of dev with the same object identifier and property id.
+		/// and hardwired properties moved to the properties of dev with the same object
+		/// identifier and property id.
 		/// </summary>
 		public CSymXmlInfo(CSymXmlInfo info, CConfigBacDev dev, bool bRemovePrefix)
 		{
 			m_parser = info.m_parser;
 			m_propVarHash = new Dictionary<CBacProp, CSymVar>();
 			m_refOffIndex = info.m_refOffIndex;
-			m_hardwireProps = info.m_hardwireProps;
-			m_hardwireVars = info.m_hardwireVars;
+			m_hardwireProps = new Dictionary<CConfigBacProp, CSymVar>();
+			m_hardwireVars = new Dictionary<CSymVar, CConfigBacProp>();
 			m_IntMapRefNameMap = info.m_IntMapRefNameMap;
 			foreach (KeyValuePair<CBacProp, CSymVar> mapping in info.m_propVarHash)
 			{
@@ -65,6 +66,17 @@ log.Warn("[CSymXMLParser.cpp] CSymXmlInfo::CSymXmlInfo(BACnetModel::SymXml::CSym
 				if (prop != null)
 				{
 					m_propVarHash[prop] = mapping.Value;
+				}
+			}
+			foreach (KeyValuePair<CConfigBacProp, CSymVar> hardwire in info.m_hardwireProps)
+			{
+				CBacObj srcObj = hardwire.Key.Parent;
+				CBacObj obj = srcObj == null ? null : dev[srcObj.Identifier];
+				CConfigBacProp prop = obj == null ? null : obj[hardwire.Key.Id] as CConfigBacProp;
+				if (prop != null)
+				{
+					m_hardwireProps[prop] = hardwire.Value;
+					m_hardwireVars[hardwire.Value] = prop;
 				}
 			}
 		}
