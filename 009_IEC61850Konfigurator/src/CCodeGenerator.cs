@@ -77,6 +77,8 @@ namespace IEC61850Konfigurator
 
                 glGlovalVarProperties = new List<CiecClassProperty>();
 
+                glGlobalVarList = new List<CGlobal.stcAttributeValue>();
+
                 foreach (CiecClassProperty tySub in GeneratingServer.lProperties)
                 {
                     if (tySub.gtyXMLSave.sName == "sMaxClients")

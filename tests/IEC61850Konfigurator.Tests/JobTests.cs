@@ -100,7 +100,7 @@ namespace IEC61850Konfigurator.Tests
             Assert.Equal(new[] { "LLN0", "LPHD1" }, tnLD.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
             TreeNode tnGGIO = Add(tnLD, "GGIO");
             Assert.Equal("GGIO1", tnGGIO.Text);
-            TreeNode tnInd = Add(tnGGIO, "Ind1");
+            TreeNode tnInd = Add(tnGGIO, "Ind");
             Assert.IsType<CdataObject>(tnInd);
             Assert.Contains(tnInd.Nodes.Cast<CdataAttribute>(), a => a.sName == "stVal");
 
@@ -113,7 +113,7 @@ namespace IEC61850Konfigurator.Tests
             Find<Button>(Main, "btnKonfig_ToLeft").PerformClick();
             Assert.Equal("LLN0", tnLD.Nodes[0].Text);
             Assert.Contains(tnGGIO.Nodes.Cast<CdataObject>(), d => d.sName == "Mod");
-            Assert.DoesNotContain(tnGGIO.Nodes.Cast<CdataObject>(), d => d.sName == "Ind1");
+            Assert.DoesNotContain(tnGGIO.Nodes.Cast<CdataObject>(), d => d.sName == "Ind");
 
             // the device name is edited in the property box
             Project.SelectedNode = tnLD;
@@ -163,8 +163,8 @@ namespace IEC61850Konfigurator.Tests
         uiTabDataSet ProjectWithDataSet()
         {
             TreeNode tnLD = Add(Project.Nodes[0], "LogicalDevice");
-            Add(Add(tnLD, "GGIO"), "Ind1");
-            Add(tnLD.Nodes[2], "Ind2");
+            Add(Add(tnLD, "GGIO"), "Ind");
+            Add(tnLD.Nodes[2], "Ind");
             ((TabControl)Field(_fMain, "tcTabControl")).SelectedIndex = 1;
             uiTabDataSet ds = (uiTabDataSet)Field(_fMain, "uiDataSet");
             Find<Button>(ds, "btnDataSet_Neu").PerformClick();
@@ -208,6 +208,11 @@ namespace IEC61850Konfigurator.Tests
             Assert.Equal(new[] { "LLN0", "LPHD1", "GGIO1" }, Project.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
             Assert.Equal(2, CGlobal.glDataSet.Single().glGooseRxNameList.Count);
             Assert.Equal("LLN0.DataSet_0", CGlobal.glReportBlock.Single().sDataSet);
+
+            // the numbered data objects and the data set on them come back from the SCL file
+            Open(sIcd);
+            Assert.Equal(new[] { "Ind1", "Ind2" }, Project.Nodes[0].Nodes[0].Nodes[2].Nodes.Cast<TreeNode>().Select(n => n.Text).Where(t => t.StartsWith("Ind")).ToArray());
+            Assert.Equal(2, CGlobal.glDataSet.Single().gaDataSetEntries.Count);
 
             // an SCL file of version 3.0 selects edition 2
             File.WriteAllText(sIcd, File.ReadAllText(sIcd).Replace("<SCL ", "<SCL version=\"3.0\" "));
@@ -261,8 +266,42 @@ namespace IEC61850Konfigurator.Tests
 
             Find<ListBox>(rp, "lbxReport_List").SelectedIndex = 0;
             Assert.Equal("1000", Find<TextBox>(rp, "tbxReport_IntgPd").Text);
+            // the new block took no data set from the one shown before it
+            Assert.Equal("", CGlobal.glReportBlock[1].sDataSet);
+
+            // the check names a data set used twice and a GOOSE reference that is too long
+            CGlobal.glReportBlock[1].sDataSet = rcb.sDataSet;
+            CGlobal.glGooseBlock.Add(new CgooseBlock { sName = new string('G', 40), sDataSet = "x" });
+            CplausibilityCheck chk = new CplausibilityCheck(Project);
+            Call(chk, "CheckDataSets", true);
+            Call(chk, "CheckGoose", true);
+            Assert.Equal("- Data set DataSet_0 is used by more than one report or GOOSE block.\r- GOOSE block " + new string('G', 40) + ": reference ServerLogicalDevice/LLN0.GO."
+                         + new string('G', 40) + " is longer than 64 (edition 1) or 128 (edition 2) characters.\r", Field(chk, "_sMsgboxText"));
+            // deleting the data set asks, naming the report block that uses it
+            ((TabControl)Field(_fMain, "tcTabControl")).SelectedIndex = 1;
+            Assert.Equal("Data set is used by report block RCB_0. Delete it anyway?", AnswerNo(Find<Button>(_fMain, "btnDataSet_Loeschen").PerformClick));
+            ((TabControl)Field(_fMain, "tcTabControl")).SelectedIndex = 2;
             Find<Button>(rp, "btnReport_Loeschen").PerformClick();
             Assert.Equal("RCB_1", CGlobal.glReportBlock.Single().sName);
+        }
+
+        /// <summary>
+        /// Clicks and answers the MessageBox it shows (Mono's MessageBoxForm) with No from a timer that ticks in its modal loop; returns its text.
+        /// </summary>
+        string AnswerNo(Action aClick)
+        {
+            string sText = null;
+            using (System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                t.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "MessageBoxForm");
+                    if (f != null) { sText = (string)Field(f, "msgbox_text"); f.DialogResult = DialogResult.No; }
+                };
+                t.Start();
+                aClick();
+            }
+            return sText;
         }
 
         [Fact]
@@ -298,7 +337,7 @@ namespace IEC61850Konfigurator.Tests
         [Fact]
         public void Job7_OptionsShowTypeAndInfo()
         {
-            TreeNode tnInd = Add(Add(Add(Project.Nodes[0], "LogicalDevice"), "GGIO"), "Ind1");
+            TreeNode tnInd = Add(Add(Add(Project.Nodes[0], "LogicalDevice"), "GGIO"), "Ind");
             CGlobal.gframeOptions.chbxfrmOptions_ShowTypeAttribute.Checked = true;
             Call(CGlobal.gframeOptions, "btnfrmOptions_OK_Click", null, EventArgs.Empty);
             Assert.Contains(tnInd.Nodes.Cast<CdataAttribute>(), a => a.Text.Contains("BOOLEAN"));
@@ -346,18 +385,24 @@ namespace IEC61850Konfigurator.Tests
                 {
                     Assert.Equal("ok", Pipe("open " + sPrj));
                     Thread.Sleep(1000);
-                    Assert.Equal("ack", Pipe("gencode"));
-                    string sStatus = "";
-                    for (int i = 0; i < 50 && sStatus != "code"; i++)
+                    Func<string> fGencode = () =>
                     {
-                        Thread.Sleep(200);
-                        sStatus = Pipe("status");
-                    }
-                    Assert.Equal("code", sStatus);
+                        Assert.Equal("ack", Pipe("gencode"));
+                        string sStatus = "";
+                        for (int i = 0; i < 50 && sStatus != "code"; i++)
+                        {
+                            Thread.Sleep(200);
+                            sStatus = Pipe("status");
+                        }
+                        Assert.Equal("code", sStatus);
+                        return File.ReadAllText(Path.Combine(sPrj, "IEC61850.exp"));
+                    };
                     // the project read from the folder was generated into <folder>\IEC61850.exp
-                    string sCode = File.ReadAllText(Path.Combine(sPrj, "IEC61850.exp"));
+                    string sCode = fGencode();
                     Assert.Contains("GGIO1", sCode);
                     Assert.Contains("TASK IEC61850Task1", sCode);
+                    // a second generation in the same run writes the same file
+                    Assert.Equal(sCode, fGencode());
                     Assert.Equal("ok", Pipe("close"));
                     Assert.True(pConfigurator.WaitForExit(20000));
                 }

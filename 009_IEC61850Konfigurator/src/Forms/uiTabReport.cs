@@ -210,7 +210,7 @@ namespace IEC61850Konfigurator.Forms
         {
             tbxReport_Name.Text = "";
             tbxReport_Description.Text = "";
-            cbxReport_DataSet.Text = "";
+            cbxReport_DataSet.SelectedIndex = -1;
             tbxReport_IntgPd.Text = "";
             tbxReport_BufferTime.Text = "";
             tbxReport_ConfigRev.Text = "";
@@ -240,7 +240,7 @@ namespace IEC61850Konfigurator.Forms
         {
             tbxReport_Name.Text = clsReportBlock.sName;
             tbxReport_Description.Text = clsReportBlock.sDescription;
-            cbxReport_DataSet.Text = clsReportBlock.sDataSet;
+            cbxReport_DataSet.SelectedIndex = cbxReport_DataSet.Items.IndexOf(clsReportBlock.sDataSet);
             tbxReport_IntgPd.Text = clsReportBlock.sIntgPd;
             tbxReport_BufferTime.Text = clsReportBlock.sBufferTime;
             tbxReport_ConfigRev.Text = clsReportBlock.sConfigRev;
