@@ -858,6 +858,10 @@ namespace IEC61850Konfigurator
                 {
                     cDO.Option = tnEbene2.InnerText;
                 }
+                else if (tnEbene2.Name == "IsInstantiatable")
+                {
+                    cDO.IsInstantiatable = Convert.ToBoolean(tnEbene2.InnerText);
+                }
             }
 
             //Read Descritpion

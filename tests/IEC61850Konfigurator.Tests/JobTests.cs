@@ -219,7 +219,8 @@ namespace IEC61850Konfigurator.Tests
             Open(sIcd);
             Assert.Equal(1, CGlobal.gnCurrentNormEdition);
             Assert.Equal(CGlobal.C_EDITION_V2, CGlobal.gsCurrentEdition);
-            Assert.Contains(Project.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>(), n => n.Text == "GGIO1");
+            Assert.Equal(new[] { "Ind1", "Ind2" }, Project.Nodes[0].Nodes[0].Nodes[2].Nodes.Cast<TreeNode>().Select(n => n.Text).Where(t => t.StartsWith("Ind")).ToArray());
+            Assert.Equal(2, CGlobal.glDataSet.Single().gaDataSetEntries.Count);
             Assert.Equal("LLN0.DataSet_0", CGlobal.glReportBlock.Single().sDataSet);
         }
 
@@ -401,8 +402,8 @@ namespace IEC61850Konfigurator.Tests
                     string sCode = fGencode();
                     Assert.Contains("GGIO1", sCode);
                     Assert.Contains("TASK IEC61850Task1", sCode);
-                    // a second generation in the same run writes the same file
-                    Assert.Equal(sCode, fGencode());
+                    // a second generation in the same run writes the same lines but for the time it was generated
+                    Assert.Equal(sCode.Split('\n').Where(l => !l.Contains("Generated")), fGencode().Split('\n').Where(l => !l.Contains("Generated")));
                     Assert.Equal("ok", Pipe("close"));
                     Assert.True(pConfigurator.WaitForExit(20000));
                 }
