@@ -161,6 +161,11 @@ namespace _61850ConfiguratorV3.Tests
             }
             CGlobal.cClientProject.Clear();
             AddTree(first, first[0]);
+            // The client tab shows it, its server selected
+            var client = new uiClient();
+            client.Init(new uiStatusBox());
+            client.CreateControl();
+            client.ShowConfiguration();
 
             // the device now: one report control block less, a new configuration revision, one data object more
             XNamespace ns = "http://www.iec.ch/61850/2003/SCL";
@@ -175,9 +180,24 @@ namespace _61850ConfiguratorV3.Tests
             ied = StartIed(changed);
             try
             {
-                var update = new FormUpdate { SelectedServer = CGlobal.cClientProject[0] };
-                update.Show();
-                // Browse opens FormBrowse as a dialog: a timer plays the user there
+                // Update opens FormUpdate as a dialog: a timer plays the user there (Browse, then OK)
+                var timerUpdate = new System.Windows.Forms.Timer { Interval = 100 };
+                int iRemoved = 0, iAdded = 0;
+                List<TreeNode> lChanged = null;
+                timerUpdate.Tick += (s, e) =>
+                {
+                    var update = Application.OpenForms.OfType<FormUpdate>().FirstOrDefault(x => x.Visible);
+                    if (update == null)
+                        return;
+                    timerUpdate.Stop();
+                    Field<Button>(update, "btnUpdate_Browse").PerformClick();
+                    iRemoved = Field<int>(update, "_iCntObjectsRemoved");
+                    iAdded = Field<int>(update, "_iCntObjectsAdd");
+                    lChanged = Field<List<TreeNode>>(update, "_ListOfChangedNodes");
+                    Field<Button>(update, "btnOk").PerformClick();
+                };
+                timerUpdate.Start();
+                // Browse opens FormBrowse as a dialog: another timer plays the user there
                 var timer = new System.Windows.Forms.Timer { Interval = 100 };
                 bool clicked = false;
                 var until = DateTime.Now.AddSeconds(40);
@@ -200,18 +220,18 @@ namespace _61850ConfiguratorV3.Tests
                     }
                 };
                 timer.Start();
-                Field<Button>(update, "btnUpdate_Browse").PerformClick();
+                client.MenuItem_Click(null, EventArgs.Empty, uiClient.ENUM_MENU_COMMAND.Update);
 
-                Assert.Equal(1, Field<int>(update, "_iCntObjectsRemoved"));
-                Assert.True(Field<int>(update, "_iCntObjectsAdd") >= 1);
-                Assert.Contains(Field<List<TreeNode>>(update, "_ListOfChangedNodes"), n => n.Text == "brcb");
-
-                Field<Button>(update, "btnOk").PerformClick();
+                Assert.Equal(1, iRemoved);
+                Assert.True(iAdded >= 1);
+                Assert.Contains(lChanged, n => n.Text == "brcb");
                 var merged = CGlobal.cClientProject;
                 Assert.DoesNotContain(merged.OfType<CReport>(), x => x.Name == "urcbA");
                 Assert.Equal("3", merged.OfType<CReport>().Single().ConfigRevision);
                 Assert.Contains(merged.OfType<CDataObject>(), x => x.Name == "Ind2");
                 Assert.Single(merged.OfType<CServer>());
+                // the client tab shows the merged server again
+                Assert.Same(merged.OfType<CServer>().Single(), Field<TreeView>(client, "tvProject").Nodes.Cast<TreeNode>().Single().Tag);
             }
             finally
             {

@@ -106,7 +106,8 @@ namespace _61850ConfiguratorV3.Tests
             // New on the client tab (below its Yes/No question): the client project starts empty.
             CGlobal.cClientProject.Clear();
             App.Field<uiClient>(form, "uiClient").Clear();
-            ClientFromScl();
+            // A server from an SCL file without an OSI-AP-Title: it keeps the default AP title.
+            ClientFromScl(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Browse", "ied1.icd"));
             // The name the client program gets in the PLC, typed into the server's properties.
             CServer cServer = (CServer)CGlobal.cClientProject.Last(x => x is CServer);
             cServer.SetProperty("ServerELREVIAName", "IED1");
@@ -116,8 +117,12 @@ namespace _61850ConfiguratorV3.Tests
             string sExp = Path.Combine(CGlobal.sTempDirectory, "IEC61850C.exp");
             var messages = new System.Collections.Generic.List<string>();
             App.Status.EventNewStatusMessage += m => messages.Add(m.eType + " " + m.sMessage);
+            // A generation that dies on its thread leaves the progress window up: closed after 20 s, the test fails instead of waiting for ever.
+            var tDead = new System.Windows.Forms.Timer { Interval = 20000 };
+            tDead.Tick += (s, e) => { tDead.Stop(); Application.OpenForms.OfType<FormLoad>().ToList().ForEach(f => f.Close()); };
             try
             {
+                tDead.Start();
                 IntPtr h = form.Handle;
                 App.Call(form, "MainForm_Shown", form, EventArgs.Empty);
                 Assert.Equal("ack", Pipe("importok"));
@@ -136,6 +141,7 @@ namespace _61850ConfiguratorV3.Tests
                 string sText = File.ReadAllText(sExp);
                 // The client program of the server, called from the client task, and the project itself.
                 Assert.Contains("PROGRAM prgIEC61850C_IED1", sText);
+                Assert.Contains("aAPTitle := 16#29, 16#01, 16#87, 16#67, 16#01, byAPTitleLen := 5,", sText);
                 Assert.Matches(@"TASK IEC61850ClientTask[^\n]*\r?\n(.*\r?\n)*?prgIEC61850C_IED1\(\)", sText);
                 Assert.Contains("<IEC61850CProjectDescription", sText);
 
@@ -153,6 +159,7 @@ namespace _61850ConfiguratorV3.Tests
             }
             finally
             {
+                tDead.Stop();
                 CGlobal.sTempDirectory = sKeptTemp;
             }
         }
@@ -269,8 +276,12 @@ namespace _61850ConfiguratorV3.Tests
             CDataAttribute cKeep = CGlobal.cClientProject.OfType<CDataAttribute>().First();
             cKeep.Checked = true;
             int iBefore = CGlobal.cClientProject.Count;
-            // What Clean-up does after its Yes/No question.
-            CGlobal.cClientProject.RemoveUnchecked(cServer.ID);
+            // The server selected, Clean-up answered Yes: the tree shows the pruned project.
+            SelectOnClientTab(form, cServer);
+            Func<bool> fAsked = JobsServer.AnswerBox(DialogResult.Yes);
+            App.Call(form, "MenuItem_Click", App.Field<ToolStripMenuItem>(form, "miMenuItem2_CleanUp"), EventArgs.Empty);
+            Assert.True(fAsked());
+            Assert.Same(cServer, App.Field<TreeView>(App.Field<uiClient>(form, "uiClient"), "tvProject").Nodes.Cast<TreeNode>().Single().Tag);
             Assert.True(CGlobal.cClientProject.Count < iBefore);
             Assert.Contains(cKeep, CGlobal.cClientProject);
             Assert.Contains(CGlobal.cClientProject, x => x.ID == cKeep.IDParent);

@@ -38,7 +38,7 @@ namespace _61850ConfiguratorV3.Tests
             t.Start();
             return () => { t.Stop(); return xSeen; };
         }
-        static Func<bool> AnswerBox(DialogResult r) => Answer("MessageBoxForm", f => f.DialogResult = r);
+        internal static Func<bool> AnswerBox(DialogResult r) => Answer("MessageBoxForm", f => f.DialogResult = r);
 
         static void Select(IBaseElement iEle)
         {
@@ -95,6 +95,13 @@ namespace _61850ConfiguratorV3.Tests
         [Fact]
         public void ServerTab_AddAndRemove_LN_DO_DA_FromTheCatalogue()
         {
+            // The window shown as the user sees it (the test sets the licence flag itself): it paints while the questions are up.
+            CGlobal.xLicensed = true;
+            var lThrown = new System.Collections.Generic.List<Exception>();
+            System.Threading.ThreadExceptionEventHandler h = (s, e) => lThrown.Add(e.Exception);
+            Application.ThreadException += h;
+            App.Form.Show();
+            App.Field<TabControl>(App.Form, "tcTabControl").SelectedTab = App.Field<TabPage>(App.Form, "tpServer");
             CLogicalNode ggio = App.ServerWithGGIO();
             IBaseElement device = CGlobal.cServerProject.GetParentByType(ggio.ID, typeof(CLogicalDevice));
             CLogicalNode ln = Add<CLogicalNode>(device, "GGIO");
@@ -128,6 +135,10 @@ namespace _61850ConfiguratorV3.Tests
             Assert.True(fAsked());
             Assert.DoesNotContain(ln, CGlobal.cServerProject);
             Assert.Contains(ggio, CGlobal.cServerProject);
+            Application.DoEvents();
+            Application.ThreadException -= h;
+            App.Form.Hide();
+            Assert.Empty(lThrown);
         }
     
         [Fact]

@@ -425,6 +425,7 @@ namespace _61850ConfiguratorV3.GUI
                 tvProject.Nodes.Add(tnH);
                 CGlobal.HideCheckBox(tnH);
             }
+            tvProject.SelectedNode = null;
             tvProject.Nodes.Clear();
 
             // Suche die zeigbaren Server-Objecte

@@ -11,6 +11,7 @@ namespace _61850ConfiguratorV3.GUI.Controls
         /// </summary>
         protected override void OnPaint(PaintEventArgs e)
         {
+            if (Parent == null) return;
             base.OnPaint(e); 
 
             // The cleared area is sized from the measured text, so longer captions clear more.
