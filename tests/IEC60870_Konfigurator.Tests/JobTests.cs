@@ -350,15 +350,20 @@ namespace IEC60870_Konfigurator.Tests
             {
                 try
                 {
-                    Assert.Equal("ok", Pipe("open " + sPrj));
-                    Assert.Equal("ack", Pipe("gencode"));
-                    string sStatus = "";
-                    for (int i = 0; i < 50 && sStatus != "code"; i++)
+                    // gencode, then the status as soon as it is code, or after that many polls
+                    Func<int, string> fGencode = iPolls =>
                     {
-                        Thread.Sleep(200);
-                        sStatus = Pipe("status");
-                    }
-                    Assert.Equal("code", sStatus);
+                        Assert.Equal("ack", Pipe("gencode"));
+                        string sStatus = "";
+                        for (int i = 0; i < iPolls && sStatus != "code"; i++)
+                        {
+                            Thread.Sleep(200);
+                            sStatus = Pipe("status");
+                        }
+                        return sStatus;
+                    };
+                    Assert.Equal("ok", Pipe("open " + sPrj));
+                    Assert.Equal("code", fGencode(50));
                     // the project read from the .exp was generated again, for the target of TargetSettings.xml
                     string sCode = File.ReadAllText(Path.Combine(sPrj, "IEC60870.exp"));
                     Assert.Contains("PROGRAM IEC60870_ServerPRG_1_104", sCode);
@@ -368,14 +373,7 @@ namespace IEC60870_Konfigurator.Tests
                     // gencode into a folder that doesn't exist writes nothing and never answers code
                     string sMissing = Path.Combine(_sDir, "missing");
                     Assert.Equal("ok", Pipe("open " + sMissing));
-                    Assert.Equal("ack", Pipe("gencode"));
-                    sStatus = "";
-                    for (int i = 0; i < 10 && sStatus != "code"; i++)
-                    {
-                        Thread.Sleep(200);
-                        sStatus = Pipe("status");
-                    }
-                    Assert.Equal("busy", sStatus);
+                    Assert.Equal("busy", fGencode(10));
                     Assert.False(Directory.Exists(sMissing));
                     Assert.Equal("ok", Pipe("close"));
                     Assert.True(pConfigurator.WaitForExit(20000));
