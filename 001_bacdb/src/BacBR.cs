@@ -19,11 +19,11 @@ namespace bacdb
     }
 
     /// <summary>
-    /// Reads Instance without a null check, so calling this before Init dereferences null.
+    /// True when Init has run and Close has not been called since.
     /// </summary>
     public static bool IsInit
     {
-      get { return (Instance.BRClient != null); }
+      get { return (Instance != null && Instance.BRClient != null); }
     }
 
     private BacBR(BamClient bam)
