@@ -179,9 +179,12 @@ namespace bacdb
             m_sState = ServiceState.GoingOffline;
 
             // Monitor must be stopped and disposed before the client, since it was built on m_bam.
-            BacMon.Monitor.Stop();
-            BacMon.Monitor.Dispose();
-            BacMon.Monitor = null;
+            if (BacMon.Monitor != null)
+            {
+                BacMon.Monitor.Stop();
+                BacMon.Monitor.Dispose();
+                BacMon.Monitor = null;
+            }
 
             BacScanner.Online = false;
 
