@@ -41,13 +41,12 @@ namespace bacdb {
             return bacTask;
         }
         /// <summary>
-        /// Same download without a reset. The built task is discarded here and never started by
-        /// this overload.
+        /// Same download without a reset. The built task is started here by this overload.
         /// </summary>
         public static void DownloadConfiguration(CConfigBacDev cdev, CAddressBacVal dest, uint destInstNr, BacTask.StatusUpdateDelegate statusUpdate, CBacDev DstDev, bool bRemovePrefix)
         {
             _log_auto.Info("BacTask.StatusUpdateDelegate statusUpdate, CBacDev DstDev)");
-            DownloadConfiguration(cdev, dest, destInstNr, false, null, statusUpdate, DstDev, bRemovePrefix);
+            DownloadConfiguration(cdev, dest, destInstNr, false, null, statusUpdate, DstDev, bRemovePrefix).Start();
         }
         public static void UploadConfiguration(CConfigBacDev cdev, CAddressBacVal dest, BacTask.StatusUpdateDelegate statusUpdate, bool bRemovePrefix)
         {

@@ -128,6 +128,13 @@ namespace bacdb.Tests
             CConfigBacDev written = new Helper.OverrideParser().ParseFileSync(new MemoryStream(sim.Files[3]));
             Assert.NotNull(written.GetObjectByName("PLC.Temp"));
             Assert.Contains("ElreViaSymbolTable", System.Text.Encoding.UTF8.GetString(sim.Files[4]));
+            // the overload without a reset starts the download itself
+            sim.Files[3] = new byte[0];
+            BacTask plain = null;
+            BacLoader.DownloadConfiguration(cdev, new CAddressBacVal(Addr), 1001, t => plain = t, dev, false);
+            WaitFor(() => plain != null && plain.IsDone());
+            Assert.True(plain.IsFinished, plain.Message);
+            Assert.NotEmpty(sim.Files[3]);
 
             // a wrong password ends the reset in an error
             ResetDeviceTask reset = new ResetDeviceTask(new CAddressBacVal(Addr), new CStringBacVal("guess"), null);
