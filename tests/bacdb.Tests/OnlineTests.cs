@@ -194,6 +194,10 @@ namespace bacdb.Tests
             Assert.True(BacPool.IsInDatabase(dev));
             Assert.IsType<CGenericBacDev>(BacDB.BacNet.DatabasePool[1001]);
             Assert.NotNull(BacDB.BacNet.DatabasePool[1001].GetObjectByName("Temp"));
+            // adding the now deep-scanned device again skips its scan and finishes at once
+            AddToDatabaseTask again = new AddToDatabaseTask(BacTools.GenList(dev), null, false);
+            again.Start();
+            Assert.True(again.IsFinished);
         }
     
         [Fact]

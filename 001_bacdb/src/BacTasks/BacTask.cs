@@ -311,10 +311,10 @@ namespace bacdb.BacTasks
             // the FINISHED check needs IsRunning.
             StartNextTask();
             
-            // Assigned to the field, bypassing the setter, so no status event fires. This also
-            // overwrites any state a sub-task's completion set during StartNextTask, such as
-            // FINISHED.
-            m_curState = E_STATES.RUNNING;
+            // Assigned to the field, bypassing the setter, so no status event fires. Only a task
+            // still WAITING is changed, so a state set during StartNextTask, such as FINISHED, is kept.
+            if (m_curState == E_STATES.WAITING)
+                m_curState = E_STATES.RUNNING;
         }
 
         /// <summary>
