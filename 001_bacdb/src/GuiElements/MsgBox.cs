@@ -23,7 +23,7 @@ namespace bacdb.GuiElements
         /// EM_GETLINECOUNT takes no parameters, so both wParam and lParam are passed as zero.
         /// </summary>
         [DllImport("user32.dll", EntryPoint = "SendMessageA")]
-        private static extern IntPtr SendMessageA(IntPtr hWnd, long Msg, IntPtr wParam, IntPtr lParam);
+        private static extern IntPtr SendMessageA(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
         /// <summary>
         /// log4net logger member.
         /// </summary>
@@ -527,7 +527,7 @@ namespace bacdb.GuiElements
         {
             _log_auto.Info("public static long GetTextBoxLength(TextBox tb)");
             // The line count comes back in the IntPtr result.
-            return (long) SendMessageA(tb.Handle, MsgBox.EM_GETLINECOUNT, IntPtr.Zero, IntPtr.Zero);
+            return (long) SendMessageA(tb.Handle, (uint) MsgBox.EM_GETLINECOUNT, IntPtr.Zero, IntPtr.Zero);
         }
         #region Show methods
         #region Full Show Method
