@@ -41,7 +41,7 @@ namespace bacdb.Helper
             reader_settings.IgnoreWhitespace = true;
 
             //configure Xml Writer
-            writer_settings.CloseOutput = true;
+            writer_settings.CloseOutput = false;
             writer_settings.ConformanceLevel = ConformanceLevel.Document;
             writer_settings.Indent = true;
             // UTF8Encoding(false) writes no byte order mark, so the output starts directly with
@@ -435,8 +435,10 @@ namespace bacdb.Helper
 			{
 				XmlDocument doc = BacDev.UpdateOverrideInformation(device , m_bRemovePrefix);
 
-				// Schema load and validation run outside the try block, so an exception there ends
-				// the thread without any OnWriteComplete call.
+                try
+                {
+				// Schema load and validation run inside the try block, so an exception there is
+				// reported through OnWriteComplete.
 				if (xis != null)
 				{
 					XmlReader reader = XmlReader.Create(xis);
@@ -447,8 +449,6 @@ namespace bacdb.Helper
 					doc.Validate(new ValidationEventHandler(OnValidation), doc.FirstChild);
 				}
 
-                try
-                {
                     writer = XmlWriter.Create(stream, parent.writer_settings);
                     doc.WriteTo(writer);
 
@@ -470,8 +470,8 @@ namespace bacdb.Helper
                     try
                     {
                         // writer is still null if XmlWriter.Create threw, so this call can fail,
-                        // and the empty catch swallows that. Closing also closes the MemoryStream,
-                        // because CloseOutput is true.
+                        // and the empty catch swallows that. Closing leaves the MemoryStream open,
+                        // because CloseOutput is false.
                         writer.Close();
                     }
                     catch (Exception)
