@@ -83,15 +83,16 @@ namespace BacNetObjectMerger
             }
             catch (Exception ex_all)
             {
-                // Only the message is printed and the exit code stays 0, so a failed import can
-                // still end in success.
+                // The message is printed and the partly loaded device is dropped, so a failed
+                // import writes nothing and returns -1.
                 System.Console.WriteLine("BACNetObjectMerger: " + ex_all.Message.ToString());
+                loadedDevice = null;
             }
             finally
             {
-                // Runs even after a caught exception, so a device that was only partly loaded or
-                // merged is still written out. Only when neither input file existed is nothing
-                // written and -1 returned.
+                // Runs even after a caught exception, which has already dropped the device. When
+                // neither input file existed or an exception was caught, nothing is written and
+                // -1 returned.
                 if (loadedDevice != null)
                 {
                     bool bOldTimeStmp = false;

@@ -71,6 +71,9 @@ namespace bacdb.Tests
             Assert.Equal(-1, Run("a", "b"));
             Assert.Equal(-1, Run("a", "b", Out, "UseOldUtcTime", "e"));
             Assert.Equal(-1, Run(Path.Combine(dir, "no.symxml"), Path.Combine(dir, "no.xml"), Out));
+            // an override file that fails to import writes no half-merged device
+            File.WriteAllText(Path.Combine(dir, "bad.xml"), "<?xml version=\"1.0\"?><other/>");
+            Assert.Equal(-1, Run(Path.Combine("Data", "plant.symxml"), Path.Combine(dir, "bad.xml"), Out));
             Assert.False(File.Exists(Out));
         }
     }
