@@ -539,9 +539,9 @@ namespace BACnetModel {
         }
 
         /// <summary>
-        /// Part 1 is the time delay; every later '{' group is read as one property state. At least
-        /// three parts are required, which means at least one state. Shorter input leaves the value
-        /// unchanged.
+        /// Part 1 is the time delay; every later pair of '{' groups (type, value) is read as one
+        /// property state, as CPropertyStatesBacVal exports it. At least three parts are required;
+        /// shorter input leaves the value unchanged.
         /// </summary>
         public override void ImportFromCSV(string str) {
             log.Warn("[CBacVal3.cpp] CChangeOfStateParamBacVal::ImportFromCSV(String ");
@@ -551,20 +551,20 @@ namespace BACnetModel {
             {
                 ((CUnsignedBacVal) this[0]).ImportFromCSV("{" + parts[1] + "}");
                 ((CCollectionBacVal) this[1]).ClearList();
-                if (2 < parts.Length)
+                if (3 < parts.Length)
                 {
                     int index = 2;
                     do
                     {
-                        text = text + "{";
+                        text = "{";
                         text = text + parts[index];
-                        text = text + "}";
+                        text = text + "}{" + parts[index + 1] + "}";
                         CPropertyStatesBacVal state = new CPropertyStatesBacVal();
                         state.ImportFromCSV(text);
                         ((CCollectionBacVal) this[1]).Add(state);
-                        index++;
+                        index += 2;
                     }
-                    while (index < parts.Length);
+                    while (index + 1 < parts.Length);
                 }
             }
         }
