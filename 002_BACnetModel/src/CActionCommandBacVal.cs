@@ -296,7 +296,9 @@ namespace BACnetModel
 				((CEnumeratedBacVal)PropertyID).Set((object)xmlNode2);
 				xmlNode2 = xmlNode2.NextSibling;
 				
-				if (int.Parse(((XmlAttribute)xmlNode2.Attributes.GetNamedItem("t")).Value) == (int)GetBacType(EBacStac.BAC_PROP_UNSIGNED))
+				XmlAttribute indexAttr = (XmlAttribute)xmlNode2.Attributes.GetNamedItem("i");
+				if (int.Parse(((XmlAttribute)xmlNode2.Attributes.GetNamedItem("t")).Value) == (int)GetBacType(EBacStac.BAC_PROP_UNSIGNED)
+					&& (indexAttr == null || int.Parse(indexAttr.Value) == CActionCommandBacVal.iArrayIndex))
 				{
 					Index.Set(xmlNode2);
 					xmlNode2 = xmlNode2.NextSibling;

@@ -68,5 +68,17 @@ namespace BACnetModel.Tests
             }
             Assert.Equal(1, clamps);
         }
+
+        [Fact]
+        public void ActionCommandWithAnUnsignedValueAndNoIndexLoadsItsValue()
+        {
+            CActionCommandBacVal cmd = new CActionCommandBacVal();
+            cmd.ObjectID.Set(CObjIdentifierBacVal.CreateIdentifier(E_OBJS.ANALOG_VALUE, 4));
+            cmd.Value = new CUnsignedBacVal(7);
+            CActionCommandBacVal back = new CActionCommandBacVal();
+            back.Set(cmd.XMLSerialize(new XmlDocument())[0]);
+            Assert.False(back.Index.IsValid);
+            Assert.Equal("7", back.Value.ToString());
+        }
     }
 }
