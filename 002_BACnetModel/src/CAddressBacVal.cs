@@ -79,7 +79,7 @@ namespace BACnetModel
 					octets++;
 					oct_shift += 8;
 				}
-				while ((macNum >> (int)oct_shift) != 0);
+				while ((oct_shift < 64) && ((macNum >> (int)oct_shift) != 0));
 			}
 			this.MACNumToBytes(macAddr, ref macAddrLen, macNum, octets);
 		}

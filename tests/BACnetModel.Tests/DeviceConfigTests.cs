@@ -1,4 +1,6 @@
+using System;
 using System.Net;
+using System.Threading.Tasks;
 using System.Xml;
 using BACnetModel;
 using Xunit;
@@ -79,6 +81,14 @@ namespace BACnetModel.Tests
             back.Set(cmd.XMLSerialize(new XmlDocument())[0]);
             Assert.False(back.Index.IsValid);
             Assert.Equal("7", back.Value.ToString());
+        }
+
+        [Fact]
+        public void MacNumberBeyondSixOctetsIsRejectedWithoutHanging()
+        {
+            Task<Exception> parse = Task.Run(() => Record.Exception(() => new CAddressBacVal("0:72057594037927936")));
+            Assert.True(parse.Wait(5000));
+            Assert.IsType<FormatException>(parse.Result);
         }
     }
 }
