@@ -286,7 +286,7 @@ namespace BACnetModel
 				// Set reads the port from character 8 onward, so the address part is assumed to be
 				// 8 characters long.
 				attr.Value = CIPSettings.IPToXml(bbmdSettingsEntry.GetAddress()) +
-						bbmdSettingsEntry.GetUdpPort();
+						bbmdSettingsEntry.GetUdpPort().PadLeft(4, '0');
 				entry.Attributes.Append(attr);
 				System.Net.IPAddress mask = bbmdSettingsEntry.GetMask();
 				if (mask.Address != 0xFFFFFFFF)

@@ -90,5 +90,15 @@ namespace BACnetModel.Tests
             Assert.True(parse.Wait(5000));
             Assert.IsType<FormatException>(parse.Result);
         }
+
+        [Fact]
+        public void BroadcastEntryWithALowUdpPortKeepsItsPort()
+        {
+            CConfigBacDev dev = new CConfigBacDev(1, "Dev");
+            dev.BroadcastTable.BroadcastList.Add(new CBBMDSettings(IPAddress.Parse("127.0.0.1"), 0x50, IPAddress.Parse("255.255.255.255")));
+            CBroadcastTable back = new CBroadcastTable(dev);
+            back.Set(dev.BroadcastTable.XmlSerialize(new XmlDocument()));
+            Assert.Equal("127.0.0.1:50", Assert.Single(back.BroadcastList).Address);
+        }
     }
 }
