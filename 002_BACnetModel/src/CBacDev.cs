@@ -399,7 +399,7 @@ log.Warn("[CBacDev.cpp] CBacDev::FireChangeEvent(E_MODIFICATION reason");
 		/// <seealso cref="Count"/>
 		public int ObjCacheCount {
 			get {
-				return m_sortedEnumCache.Count;
+				return m_sortedEnumCache == null ? 0 : m_sortedEnumCache.Count;
 			}
 		}
 
@@ -1111,7 +1111,6 @@ try {
 				hcode = ((int)(short)this.Parent.PoolType).GetHashCode() + hcode * 23;
 			}
 			hcode = base.GetHashCode() + hcode * 23;
-			hcode = (int)GlobalDevCount + hcode * 23;
 			return hcode;
 		}
 
@@ -1500,7 +1499,6 @@ try {
 			{
 				m_IOClamps[i].m_ClampPosition--;
 				m_needClampResort = true;
-				break;
 			}
 		}
 		DeviceChgEventArgs args = new DeviceChgEventArgs(E_MODIFICATION.OBJECTS);
@@ -2387,6 +2385,7 @@ try {
 			CIO_Clamp pClamp;
 			CObjIdentifierBacVal pObjId1, pObjId2, pObjId3, pObjId4;
 			uint nInst1, nInst2, nInst3, nInst4, nInst5;
+			bool freeShifted = false;
 
 			foreach (CIO_Clamp clitLoopVariable in (List<CIO_Clamp>)this.m_IOClamps)
 			{
@@ -2456,10 +2455,12 @@ try {
 					}
 					// Unassigned objects of the device are shifted by the same counts, so they
 					// stay behind the clamp ranges.
+					bool shiftFree = !freeShifted;
+					freeShifted = true;
 					foreach (CBacObj bit2Loopvariable in (List<CBacObj>)this.m_bacobjs)
 					{
 						Bo = bit2Loopvariable;
-						if (!Bo.TerminalAssigned)
+						if (shiftFree && !Bo.TerminalAssigned)
 						{
 							if (Bo.Type == E_OBJS.ANALOG_INPUT && nAICount > 0)
 							{

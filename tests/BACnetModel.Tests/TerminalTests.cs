@@ -49,5 +49,19 @@ namespace BACnetModel.Tests
             Assert.True(dev.MoveTerminalDown(0));
             Assert.Equal(new List<uint> { 0, 1, 2, 3 }, HardwareIds(a));
         }
+
+        [Fact]
+        public void RemovingATerminalMovesEveryFollowingTerminalUp()
+        {
+            CConfigBacDev dev = new CConfigBacDev(1, "Dev");
+            CIO_Clamp a = Clamp("750-430", 0, 2);
+            CIO_Clamp b = Clamp("750-430", 1, 2);
+            CIO_Clamp c = Clamp("750-430", 2, 2);
+            Assert.True(dev.Insert(a, true) && dev.Insert(b, true) && dev.Insert(c, true));
+
+            Assert.True(dev.Remove(a, true));
+            Assert.Equal(0u, b.ClampPosition);
+            Assert.Equal(1u, c.ClampPosition);
+        }
     }
 }
