@@ -97,6 +97,7 @@ namespace BACnetModel
         private unsafe void FreeContents()
         {
             Module1.free(m_contents);
+            m_contents = null;
         }
 
         private void TraceDestruction()
@@ -157,7 +158,7 @@ namespace BACnetModel
             // Only the per-call default is released. m_contents stays owned by this object.
             if (copiedValue)
             {
-                Module1.delete(configValue);
+                Module1.free(configValue);
             }
             return bacProp;
         }
@@ -432,13 +433,14 @@ namespace BACnetModel
         }
 
         /// <summary>
-        /// Contents are freed only when b is false. The true path only traces.
+        /// Contents are freed on both paths. The true path also traces.
         /// </summary>
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool b)
         {
             if (b)
             {
                 log.Warn("[CBacInfo.cpp] CBacInfoProp::~CBacInfoProp( ");
+                FreeContents();
             }
             else
             {
