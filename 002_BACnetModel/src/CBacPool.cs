@@ -380,6 +380,8 @@ namespace BACnetModel
                 {
                     // A device belongs to one pool at a time, so it is detached from its old pool
                     // first.
+                    if ((addopts == E_ADDOPTS.IGNORE) && (FindDeviceInPool(bacdev) != null))
+                        return false;
                     if (bacdev.Parent != null)
                         bacdev.Parent.Remove(bacdev);
 
@@ -388,19 +390,17 @@ namespace BACnetModel
                     {
                         removedDevices = new List<CBacDev>();
                         // Loops because several devices may share the instance number; each is
-                        // removed until none is left.
+                        // removed until none is left or one cannot be removed.
                         while (true)
                         {
                             CBacDev dev = FindDeviceInPool(bacdev);
                             if (dev == null)
                                 break;
-                            Remove(dev);
+                            if (!Remove(dev))
+                                break;
                             removedDevices.Add(dev);
                         }
                     }
-
-                    if ((addopts == E_ADDOPTS.IGNORE) && (FindDeviceInPool(bacdev) != null))
-                        return false;
 
                     // Conflicts are recorded before the new device is appended, so it is never
                     // compared with itself. The first match creates the entry seeded with the old
@@ -461,12 +461,11 @@ namespace BACnetModel
             SuspendUpdate();
             try
             {
-                // Always removes devs[0]; this loop ends only if each Remove takes the device out
-                // of devs, as happens when devs is the pool's own list. A device that stays, such
-                // as one being configured, keeps it running.
-                while (devs.Count > 0)
+                // Works on a copy, so devs may be the pool's own list. A device that cannot be
+                // removed, such as one being configured, stays in the pool.
+                foreach (CBacDev dev in new List<CBacDev>(devs))
                 {
-                    Remove(devs[0]);
+                    Remove(dev);
                 }
             }
             finally
