@@ -362,21 +362,24 @@ namespace BACnetModel
                 pr += sSplit[2];
                 pr += "}";
                 (this[2] as CUnsignedBacVal).ImportFromCSV(pr);
-                // Count comes from the text; time values are imported into existing list slots at
-                // index i, so the list must already hold n entries.
+                // Count comes from the text; the list is cleared and n new time values are
+                // imported and added in order.
                 int n = (System.Int32.Parse(sSplit[3]));
+                (this[1] as CCollectionBacVal).ClearList();
                 s = "";
                 int i = 0;
                 if (0 < n)
                 {
                     do
                     {
-                        s += "{";
+                        s = "{";
                         // Each time value reads one field, so a time value spanning several braces
                         // would shift the following entries.
                         s += sSplit[i + 4];
                         s += "}";
-                        (this[1] as CCollectionBacVal)[i].ImportFromCSV(s);
+                        CBacTimeValueBacVal timeValue = new CBacTimeValueBacVal();
+                        timeValue.ImportFromCSV(s);
+                        (this[1] as CCollectionBacVal).Add(timeValue);
                         i++;
                     }
                     while (i < n);
