@@ -490,14 +490,12 @@ namespace BACnetModel
         {
             log.Warn("[CBacVal.cpp] CBacVal::CompareTo(Object ");
 
-            // Only exact CBacVal or CCollectionBacVal arguments are accepted; any other subclass
-            // throws, and a null argument throws from GetType.
-            if ((obj.GetType() != typeof(CBacVal)) && (obj.GetType() != typeof(CCollectionBacVal)))
+            // Any CBacVal (including subclasses) is accepted; other types and null throw.
+            if (!(obj is CBacVal))
                 throw new System.ArgumentException("object is not a CBacVal");
 
-            // Returns 1 when the other value has a real type and 0 for the -1 marker; this value's
-            // own state is not compared, so the ordering is not symmetric.
-            return ((obj as CBacVal).bacType != (BACSTAC_DATA_TYPE)(-1) ? 1 : 0);
+            // Orders by the BACSTAC type code of both values, so the ordering is consistent.
+            return (((int)this.bacType).CompareTo((int)(obj as CBacVal).bacType));
         }
         #endregion
 
