@@ -32,6 +32,14 @@ namespace BACnetModel
             return enumState;
         }
 
+        private static ulong ToBits(Object val)
+        {
+            Type t = val.GetType();
+            if (t == typeof(ulong) || (t.IsEnum && Enum.GetUnderlyingType(t) == typeof(ulong)))
+                return (ulong)val;
+            return (ulong)Convert.ToInt64(val);
+        }
+
         public void Set(Object val, bool set)
         {
             log.Warn("[CBacVal.cpp] CBitStringBacVal::Set(Object ,bool set");
@@ -141,9 +149,8 @@ namespace BACnetModel
             type = val.GetType();
             if (type == typeof(ulong) || type.IsEnum)
             {
-                // Unboxing an enum value to ulong works only when its underlying type is ulong;
-                // other enum bases throw InvalidCastException here.
-                ulong intVal = (ulong)val;
+                // Enum values are converted according to their underlying type.
+                ulong intVal = ToBits(val);
                 enumState = intVal;
                 isValid = true;
                 Object oldVal = oldState;
@@ -161,7 +168,7 @@ namespace BACnetModel
             else if (type == typeof(string))
             {
                 // Name lookup ignores case here, unlike Set(Object, bool) and IsSet.
-                enumState = (ulong)(int)Enum.Parse(enumClass, val.ToString(), true);
+                enumState = ToBits(Enum.Parse(enumClass, val.ToString(), true));
                 isValid = true;
                 SetModified(oldState);
             }
@@ -198,11 +205,11 @@ namespace BACnetModel
             }
             else if (type == typeof(ulong) || type == typeof(int))
             {
-                intVal = (ulong)val;
+                intVal = ToBits(val);
             }
             else if (type == enumClass)
             {
-                intVal = (ulong)val;
+                intVal = ToBits(val);
             }
             else
             {
