@@ -100,7 +100,7 @@ namespace BACnetModel
                     // iLength covers the trailing zero byte.
                     int iLength = Module1.WideCharToMultiByte(65001, 0, baW, -1, null, 0, null, null);
 
-                    byte *lpMultiByteStr = (byte*)Module1.calloc(1u, (uint)iLength);
+                    byte *lpMultiByteStr = (byte*)Module1.@new((uint)iLength);
                     Module1.WideCharToMultiByte(65001, 0, baW, -1,
                         (byte*)lpMultiByteStr, iLength, null, null);
                     Module1.delete(baW);
