@@ -165,7 +165,7 @@ namespace BACnetModel
                 else if (ty == this.GetType())
                 {
                     CChoiceBacVal c = (CChoiceBacVal)val;
-                    this.Value = c.Value.Copy();
+                    this.Value = c.Value != null ? c.Value.Copy() : null;
                 }
                 else if (ty == typeof(string) && this.Value != null)
                 {
@@ -252,6 +252,8 @@ namespace BACnetModel
             if (enumClass.GetFields().Length >= index && index >= 0)
             {
                 System.Object enumObj = System.Enum.ToObject(enumClass, index);
+                if (!System.Enum.IsDefined(enumClass, enumObj))
+                    return null;
                 return GetDatatypefromEnum((Enum)enumObj);
             }
 
@@ -268,11 +270,10 @@ namespace BACnetModel
                 objectEnumCache = new Dictionary<Type, Object>();
 
             // Results are cached per data type in a static dictionary shared by all choice
-            // classes, so the first enum class to resolve a type fixes the answer for every other
-            // class.
+            // classes; a cached entry is used only when it belongs to this enum class.
             if (dtype != null)
             {                
-                if (objectEnumCache.TryGetValue(dtype, out enumRetVal))
+                if (objectEnumCache.TryGetValue(dtype, out enumRetVal) && enumRetVal != null && enumRetVal.GetType() == enumClass)
                     return enumRetVal;
             
 
@@ -291,7 +292,7 @@ namespace BACnetModel
                         if (t[0].DataType == dtype)
                         {
                             enumRetVal = fi.GetValue(0);
-                            objectEnumCache.Add(dtype, enumRetVal);
+                            objectEnumCache[dtype] = enumRetVal;
                             return enumRetVal; //best match
                         }
                     }
@@ -306,7 +307,7 @@ namespace BACnetModel
                     if (t.Length > 0 && dtype.IsSubclassOf(t[0].DataType) )                    
                     {
                         enumRetVal = fi.GetValue(0);
-                        objectEnumCache.Add(dtype, enumRetVal);
+                        objectEnumCache[dtype] = enumRetVal;
                         return enumRetVal; //best match
                     }
                 }                
