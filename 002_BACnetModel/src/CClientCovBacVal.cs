@@ -123,6 +123,9 @@ namespace BACnetModel
             else
                 val = null;
 
+            if (val == null)
+                return false;
+
             Type type = val.GetType();
             // This is an exact type match, so a subclass of CRealBacVal or CNullBacVal falls
             // through to false.
