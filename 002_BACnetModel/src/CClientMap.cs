@@ -784,10 +784,9 @@ namespace BACnetModel
                 attr = doc.CreateAttribute("t");
                 attr.Value = ((int)map.m_type).ToString();
                 groupNode.Attributes.Append(attr);
-                // The checks here and below test this instance's remote reference, not the item
-                // being written, so the instance this is called on decides whether any "r" is
-                // written.
-                if (this.m_RemotePropRef != null)
+                // The checks here and below test the remote reference of the map being written,
+                // so a map without one gets no "r".
+                if (map.m_RemotePropRef != null)
                 {
                     attr = doc.CreateAttribute("r");
                     var rDev = (CUnsignedBacVal)((CObjIdentifierBacVal)map.m_RemotePropRef[3])[1];
@@ -825,7 +824,7 @@ namespace BACnetModel
                         default:
                             throw new OblerioAppException("The ClientMapping is not initialized");
                     }
-                    if (this.m_RemotePropRef != null)
+                    if (item.m_RemotePropRef != null)
                     {
                         attr = doc.CreateAttribute("r");
                         var rProp = (CPropIdentifierBacVal)item.m_RemotePropRef[1];
@@ -1153,10 +1152,9 @@ namespace BACnetModel
             }
             else
             {
-                // Reached only for unsolicited maps without "r", which always come from the
-                // local-property path. For a "m" (SymVar) map m_LocalPropRef is null here and this
-                // line would throw.
-                map.LocalPropRef.MarkInvalid();
+                // Reached only for unsolicited maps without "r". A "m" (SymVar) map has no local
+                // property reference to mark.
+                if (map.LocalPropRef != null) map.LocalPropRef.MarkInvalid();
             }
             map.MappingType = type;
             map.Solicited = solicited;
@@ -1387,8 +1385,20 @@ namespace BACnetModel
             }
             // Ordering is by type, local reference, remote reference, then the remaining settings
             // in a fixed sequence. Maps with the same type and references therefore sort next to
-            // each other. A null local reference on this instance (SymVar maps) throws here.
-            int retOrder = this.m_LocalPropRef.CompareTo(cMap.m_LocalPropRef);
+            // each other. Maps without a local reference (SymVar maps) sort first, by SymRef.
+            int retOrder;
+            if (this.m_LocalPropRef == null || cMap.m_LocalPropRef == null)
+            {
+                retOrder = (this.m_LocalPropRef == null ? 0 : 1) - (cMap.m_LocalPropRef == null ? 0 : 1);
+                if (retOrder == 0)
+                {
+                    retOrder = string.CompareOrdinal(this.SymRef, cMap.SymRef);
+                }
+            }
+            else
+            {
+                retOrder = this.m_LocalPropRef.CompareTo(cMap.m_LocalPropRef);
+            }
             if (retOrder != 0)
             {
                 return retOrder;
