@@ -454,12 +454,14 @@ namespace BACnetModel
 
             if (node != null && node.Name == "DeviceTerminals")
             {
+                if (nativeDev == null)
+                    nativeDev = new CConfigBacDev();
                 for (XmlNode clampNode = node.FirstChild; clampNode != null; clampNode = clampNode.NextSibling)
                 {
                     CIO_Clamp clamp = new CIO_Clamp();
                     clamp.XMLDeserialize(clampNode);
-                    // nativeDev is null when no nativeDevice element came first, so in that case
-                    // the terminals cannot be attached to it.
+                    // When no nativeDevice element came first, an empty native device holds the
+                    // terminals.
                     nativeDev.Add(clamp);
                 }
             }
