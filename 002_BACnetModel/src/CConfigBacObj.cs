@@ -373,16 +373,17 @@ namespace BACnetModel
 				return Add(prop);
 			}
 
-			// Each early false return below happens after SuspendUpdate and skips ResumeUpdate and
-			// the ADDED event.
+			// Each early false return below resumes updates first and skips the ADDED event.
 			SuspendUpdate();
 			COblerioBacInfo info = CBacStatic.OblerioInfo;
 			CBacInfoObj objInfo = info.GetObjInfo(this.Type);
 			if(objInfo==null) {
+				ResumeUpdate();
 				return false;
 			}
 			CBacInfoProp bip = objInfo[prop.Id];
 			if(bip == null) {
+				ResumeUpdate();
 				return false;
 			}
 			CBacProp toAdd = bip.ToBacProp(InstNr);
@@ -391,6 +392,7 @@ namespace BACnetModel
 				toAdd.Value = prop.Value;
 			}
 			if(!Add(toAdd)) {
+				ResumeUpdate();
 				return false;
 			}
 			if(bip.IsOptional) {
