@@ -792,17 +792,16 @@ public class CConfigBacProp : CBacProp, IOblerioXMLConfig
 			// Getting the node type:
 			xmlAttr = (System.Xml.XmlAttribute)
 					  xNodeList[i].Attributes.GetNamedItem("t");
-			// Each child is converted here and then recursed into, and the recursion converts the
-			// node it is given first. A child that has children of its own is therefore converted
-			// twice: for example 16 → 1 → 16 is not affected, but 112 → 13 → 13 does stay, while a
-			// code such as 257 → 20 → 20 only holds because 20 has no entry of its own. Check for
-			// double mapping before adding cases.
+			// A child that has children of its own is converted by the recursion, which converts
+			// the node it is given first; only leaf children are converted here, so every node
+			// is converted exactly once.
 			BACSTAC_DATA_TYPE childNode = (BACSTAC_DATA_TYPE) Int32.Parse(xmlAttr.Value);
 			// Replacing the types:
 			int newType = (int)CConfigBacProp.XMLTypeToNewDatatype(childNode);
-			xmlAttr.Value = newType.ToString();
 			if(xNodeList[i].ChildNodes.Count > 0)
 				ChangeOldTypesToNew(xNodeList[i]); // Recursion
+			else
+				xmlAttr.Value = newType.ToString();
 		}
 	} // CConfigBacProp.ChangeOldTypesToNew()...
 
