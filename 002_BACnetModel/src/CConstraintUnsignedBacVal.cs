@@ -30,9 +30,11 @@ namespace BACnetModel
         public CConstraintUnsignedBacVal(CConstraintUnsignedBacVal bacVal)
             : base(bacVal)
         {
-            // Bounds are not copied from the source. Init resets them to 0..0, so the copy keeps
-            // the source's value and validity but not its range.
+            // Init resets the bounds to 0..0, then the source's range is copied, so the copy keeps
+            // the source's value, validity and range.
             Init();
+            m_minimum = bacVal.m_minimum;
+            m_maximum = bacVal.m_maximum;
         }
 
         public CConstraintUnsignedBacVal(String str)
