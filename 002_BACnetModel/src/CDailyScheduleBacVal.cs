@@ -212,7 +212,7 @@ namespace BACnetModel
 
         public override void ImportFromCSV(string str) {
             log.Warn("[CBacVal1.cpp] CDailyScheduleBacVal::ImportFromCSV(String ");
-            String sTrim, sRet;
+            String sTrim;
             int iLen, index;
             string [] sSplit;
 
@@ -224,15 +224,10 @@ namespace BACnetModel
                 // The count in piece 1 must not exceed the pieces that follow; a larger count
                 // indexes past the split array and throws.
                 iLen = int.Parse(sSplit[1]);
-                sRet = "";
-                // construct the rest of str so as to call the choices'ImportFromCSV
+                // each entry reads its own time and value pieces
                 for(index = 0; index < iLen; index++) {
-                    sRet = sRet + "{";
-                    sRet = sRet + sSplit[index + 2];
-                    sRet = sRet + "}";
-                    ((CCollectionBacVal)this[0])[index].ImportFromCSV(sRet);
+                    ((CCollectionBacVal)this[0])[index].ImportFromCSV("{" + sSplit[2 * index + 2] + "}{" + sSplit[2 * index + 3] + "}");
                 }
-                ((CCollectionBacVal)this[0]).ImportFromCSV(sRet);
             }
         }
 
