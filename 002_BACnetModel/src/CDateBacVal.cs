@@ -548,10 +548,10 @@ namespace BACnetModel
 				}
 				// Only a zero weekday reaches this point, so text4 is always "*".
 				string text = ((dayOfMonth == DAY_OF_MONTH_WILDCARD) ? "*" : string.Format("{0:D2}", dayOfMonth));
-				string text2 = ((month == MONTH_WILDCARD) ? "*" : CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(month));
+				string text2 = ((month == MONTH_WILDCARD) ? "*" : string.Format("{0:D2}", month));
 				string text3 = ((year == YEAR_WILDCARD) ? "*" : string.Format("{0:D4}", year));
 				string text4 = ((dayOfWeek == DAY_OF_WEEK_WILDCARD) ? "*" : string.Format("{0:D1}", dayOfWeek));
-				return string.Format("{0}, {1} {2}, {3}", text4, text2, text, text3);
+				return string.Format("{0}-{1}-{2}-{3}", text3, text2, text, text4);
 			}
 			// Without a concrete date, the output falls back to the XMLValue layout.
 			string text5 = ((dayOfMonth == DAY_OF_MONTH_WILDCARD) ? "*" : string.Format("{0:D2}", dayOfMonth));
