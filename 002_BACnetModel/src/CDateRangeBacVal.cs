@@ -91,8 +91,9 @@ namespace BACnetModel
         }
 
         /// <summary>
-        /// Expects "start/end", for example "1/2/2020 / 3/4/2020" only when the date text itself
-        /// has no '/'; the split takes part 0 and part 1 and ignores any further parts.
+        /// Expects "start / end" as ToString produces, for example "1/2/2020 / 3/4/2020", or
+        /// "start/end" when the date text itself has no '/'; the split takes part 0 and part 1
+        /// and ignores any further parts.
         /// </summary>
         public void Set(string str)
         {
@@ -102,7 +103,9 @@ namespace BACnetModel
             // message as a format error; a null string is reported the same way.
             try
             {
-                strparts = str.Split(new char[] { '/' });
+                strparts = str.Contains(" / ")
+                    ? str.Split(new string[] { " / " }, StringSplitOptions.None)
+                    : str.Split(new char[] { '/' });
                 Date1.Set(strparts[0].Trim());
                 Date2.Set(strparts[1].Trim());
             }
