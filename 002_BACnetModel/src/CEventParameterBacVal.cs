@@ -248,7 +248,7 @@ namespace BACnetModel
             str = str + "}";
             // The output format is "{choice}" followed by the inner value's own CSV. For example,
             // an Out_Of_Range choice gives "{0}" plus the inner text.
-            return str + (CountChilds > 0 ? this[0] : null).ExportToCSV();
+            return str + (CountChilds > 0 && this[0] != null ? this[0].ExportToCSV() : "");
         }
 
         /// <summary>
