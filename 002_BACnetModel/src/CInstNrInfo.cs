@@ -188,8 +188,10 @@ namespace BACnetModel
 		{
 			log.Warn("[CInstNrManager.cpp] CInstNrInfo::ChangeInstNr(unsigned int oldInst,unsigned int newInst,E_LIST list");
 			
-			// The old number is removed even if adding the new one fails because it already
-			// exists.
+			// The old number is kept if the new one already exists.
+			if (oldInst != newInst && HasInstNr(newInst, list)) {
+				return false;
+			}
 			RemoveInstNr(oldInst, list);
 			return AddInstNr(newInst, list);
 		}
