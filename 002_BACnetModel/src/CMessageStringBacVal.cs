@@ -49,7 +49,7 @@ namespace BACnetModel
 			// The terminator is written before the copy, so the string constructor stops at num
 			// characters.
 			ptr[num] = '\0';
-			Module1.MultiByteToWideChar(CodePageUtf8, 0u, cBuffer, -1, ptr, num);
+			Module1.MultiByteToWideChar(CodePageUtf8, 0u, cBuffer, length, ptr, num);
 			string result = new string(ptr);
 			Module1.delete((void*)ptr);
 			return result;
