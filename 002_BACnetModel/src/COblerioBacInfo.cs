@@ -70,8 +70,8 @@ namespace BACnetModel
         private void DisposeManaged()
         {
             log.Warn("[COblerioBacInfo.cpp] COblerioBacInfo::~COblerioBacInfo(void ");
-            // Calls the public Dispose, which re-enters Dispose(true).
-            Dispose();
+            // Releases the native buffer as part of explicit disposal.
+            ReleaseBuffer();
         }
 
         private unsafe void ReleaseBuffer()
