@@ -183,7 +183,7 @@ namespace BACnetModel
                 *(int*)location = (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_NULL;
                 *(int*)((byte*)location + 8) = 0;
 			}
-			else if( prioType.IsSubclassOf(typeof(CEnumeratedBacVal)) )
+			else if( prioType == typeof(CEnumeratedBacVal) || prioType.IsSubclassOf(typeof(CEnumeratedBacVal)) )
 			{
                 *(int*)location = (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED;
                 *(int*)((byte*)location + 8) = (int)((CEnumeratedBacVal)this.Value).Get();
