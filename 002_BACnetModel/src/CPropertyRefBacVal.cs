@@ -271,13 +271,13 @@ namespace BACnetModel
             log.Warn("[CBacVal2.cpp] CPropertyRefBacVal::Set(System::Object ");
             Type objType = val.GetType();
 
-            // Unlike the sibling classes, this forces the value valid after either accepted
+            // Unlike the sibling classes, this forces the value valid after the XmlElement
             // branch, whatever the inner Set left behind.
             isValid = false;
             if (objType == typeof(CPropertyRefBacVal))
             {
                 Set((CPropertyRefBacVal)val);
-                isValid = true;
+                isValid = ((CPropertyRefBacVal)val).IsValid;
             }
             else if (objType == typeof(XmlElement))
             {
