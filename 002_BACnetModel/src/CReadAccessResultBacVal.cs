@@ -147,7 +147,7 @@ namespace BACnetModel
 
 		/// <summary>
 		/// The object id is exported without surrounding braces, and each item is written in braces
-		/// using its ToString form, "prop / result".
+		/// using its CSV export form.
 		/// </summary>
 		public override string ExportToCSV()
 		{
@@ -162,7 +162,7 @@ namespace BACnetModel
 				{
 					text = string.Concat(text, "{");
 					CBacVal readResultItemBacVal = ((CCollectionBacVal)(this[1]))[num];
-					text = string.Concat(text, readResultItemBacVal.ToString());
+					text = string.Concat(text, readResultItemBacVal.ExportToCSV());
 					text = string.Concat(text, "}");
 					num++;
 					collectionBacVal = (CCollectionBacVal)(this[1]);
@@ -177,27 +177,26 @@ namespace BACnetModel
 			CReadAccessResultBacVal.log.Warn("[CBacVal2.cpp] CReadAccessResultBacVal::ImportFromCSV(String ");
 			string text = str.Replace("}", "");
 			string[] array = text.Split(new char[] { '{' });
-			// Only exactly three parts are accepted, so at most one result item is imported.
-			if ((int)array.Length == 3)
+			// The object id and at least one item's three parts are required, so at least one
+			// result item is imported.
+			if ((int)array.Length >= 5)
 			{
 				((CObjIdentifierBacVal)(this[0])).ImportFromCSV(string.Concat(string.Concat("{", array[1]), "}"));
 				((CCollectionBacVal)(this[1])).ClearList();
 				int num = 2;
-				if (2 < (int)array.Length)
+				if (4 < (int)array.Length)
 				{
 					do
 					{
-						// text still holds the input with the braces removed, so the item receives
-						// that whole string with "{item}" appended, not just the item part.
-						text = string.Concat(text, "{");
-						text = string.Concat(text, array[num]);
-						text = string.Concat(text, "}");
+						// An item exported as "{{prop}{result}}" leaves an empty part and then its
+						// two own parts, which it receives as "{prop}{result}".
+						text = string.Concat("{", array[num + 1], "}{", array[num + 2], "}");
 						CReadResultItemBacVal readResultItemBacVal = new CReadResultItemBacVal();
 						readResultItemBacVal.ImportFromCSV(text);
 						((CCollectionBacVal)(this[1])).Add(readResultItemBacVal);
-						num++;
+						num += 3;
 					}
-					while (num < (int)array.Length);
+					while (num + 2 < (int)array.Length);
 				}
 			}
 		}
