@@ -879,6 +879,8 @@ namespace BACnetModel
 			
 			log.Warn("[CStructuredModel.cpp] CStructuredNode::Reset( ");
 			
+			foreach(CStructuredNode child in m_children)
+				child.Reset();
 			m_children.Clear();
 			m_text = string.Empty;
 			m_description = string.Empty;
