@@ -65,7 +65,8 @@ namespace BACnetModel
                 if ((pBacVal != null) && (pVal != null))
                 {
                     // The return value is ignored. When the value is invalid, the payload is left
-                    // uninitialised but still handed out.
+                    // at zero but still handed out.
+                    *pVal = 0;
                     WriteToLocation(pVal);
                     (*pBacVal).datatype = this.bacType;
                     (*pBacVal).content = pVal;
@@ -206,21 +207,20 @@ namespace BACnetModel
                 throw new SetValueException("value attribute missing for <Unsigned> node");
             }
 
-            int value;
+            long value;
 
-            // Int32.Parse is used first only to spot a leading minus sign. Values above
-            // Int32.MaxValue overflow and become -1, so 3000000000 ends up invalid even though it
-            // fits in a UInt32.
+            // Int64.Parse is used first only to spot a leading minus sign. Values above
+            // Int64.MaxValue overflow and become -1; values above UInt32.MaxValue are invalid.
             try
             {
-                value = Int32.Parse(val_att.Value);
+                value = Int64.Parse(val_att.Value);
             }
             catch (OverflowException)
             {
                 value = -1;
             }
 
-            if (value < 0)
+            if (value < 0 || value > UInt32.MaxValue)
             {
                 // A negative or too-large value resets the value to 0 without firing a change
                 // event.

@@ -19,6 +19,10 @@ namespace BACnetModel.Tests
             ai.Name = "Flow temperature";
             ((CConfigBacProp)ai[E_PROPS.PROP_PRESENT_VALUE]).Value = new CRealBacVal(21.5);
             ai.SubscribeCOV = false;
+            CConfigBacObj acc = dev.NewObjectFromType(E_OBJS.ACCUMULATOR);
+            acc.Finish();
+            dev.Add(acc);
+            ((CConfigBacProp)acc[E_PROPS.PROP_MAX_PRES_VALUE]).Value = new CUnsignedBacVal(4000000000u);
             dev.IPSettings.IPMode = E_IP_MODE.STATIC_IP;
             dev.IPSettings.IPAddress = IPAddress.Parse("127.0.0.1");
             dev.MSTPSettings.MSTPAddress = 7;
@@ -49,6 +53,7 @@ namespace BACnetModel.Tests
             Assert.Equal(E_OBJS.ANALOG_VALUE, obj.Type);
             Assert.Equal(21.5, ((CRealBacVal)obj[E_PROPS.PROP_PRESENT_VALUE].Value).Get());
             Assert.False(((CConfigBacObj)obj).SubscribeCOV);
+            Assert.Equal(4000000000u, ((CUnsignedBacVal)back.GetObjectByName(acc.Name)[E_PROPS.PROP_MAX_PRES_VALUE].Value).Get());
             Assert.Equal(E_IP_MODE.STATIC_IP, back.IPSettings.IPMode);
             Assert.Equal("127.0.0.1", back.IPSettings.IPAddress.ToString());
             Assert.Equal(7, back.MSTPSettings.MSTPAddress);
