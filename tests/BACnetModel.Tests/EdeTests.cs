@@ -73,6 +73,17 @@ namespace BACnetModel.Tests
             Assert.Throws<BACnetModel.Terminal.OblerioTermException>(() => parser.CreateDevices());
             File.Delete(file);
         }
+
+        [Fact]
+        public void BlankLineAfterTheEdeHeaderIsAccepted()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, File.ReadAllText(Data("plant_EDE.csv")).Replace("VERSION_OF_LAYOUT;2\r\n", "VERSION_OF_LAYOUT;2\r\n\r\n"));
+            COblerioEdeParser parser = new COblerioEdeParser();
+            Assert.Equal(CEDEParser.E_ERROR_CODE.E_OK, parser.LoadDocuments(file, Data("plant_states.csv"), false));
+            Assert.NotNull(Assert.Single(parser.CreateDevices()).GetObjectByName("Setpoint"));
+            File.Delete(file);
+        }
     }
 }
 

@@ -367,7 +367,7 @@ namespace BACnetModel.EDE
             // m_doc.Header unset.
             if ((row.Length == 0) || (row[0] != "PROJECT_NAME"))
             {
-                Console.WriteLine("CEDEParser::ParseHeader: " + row[0] + " is not PROJECT_NAME.");
+                Console.WriteLine("CEDEParser::ParseHeader: " + (row.Length == 0 ? "" : row[0]) + " is not PROJECT_NAME.");
                 return E_ERROR_CODE.E_HEADER_PROJECT_NAME;
             }
             newdoc_header.ProjectName = row[1];
@@ -376,7 +376,7 @@ namespace BACnetModel.EDE
             row = this.SplitString(line);
             if ((row.Length == 0) || (row[0] != "VERSION_OF_REFERENCEFILE"))
             {
-                Console.WriteLine("CEDEParser::ParseHeader: " + row[0] + " is not VERSION_OF_REFERENCEFILE.");
+                Console.WriteLine("CEDEParser::ParseHeader: " + (row.Length == 0 ? "" : row[0]) + " is not VERSION_OF_REFERENCEFILE.");
                 return E_ERROR_CODE.E_HEADER_VERSION_REF;
             }
             newdoc_header.VersionRefFile = row[1];
@@ -384,7 +384,7 @@ namespace BACnetModel.EDE
             row = this.SplitString(line);
             if ((row.Length == 0) || (row[0] != "TIMESTAMP_OF_LAST_CHANGE"))
             {
-                Console.WriteLine("CEDEParser::ParseHeader: " + row[0] + " is not TIMESTAMP_OF_LAST_CHANGE.");
+                Console.WriteLine("CEDEParser::ParseHeader: " + (row.Length == 0 ? "" : row[0]) + " is not TIMESTAMP_OF_LAST_CHANGE.");
                 return E_ERROR_CODE.E_HEADER_TIMESTAMP;
             }
             newdoc_header.TimeStamp = row[1];
@@ -392,7 +392,7 @@ namespace BACnetModel.EDE
             row = this.SplitString(line);
             if ((row.Length == 0) || (row[0] != "AUTHOR_OF_LAST_CHANGE"))
             {
-                Console.WriteLine("CEDEParser::ParseHeader: " + row[0] + " is not AUTHOR_OF_LAST_CHANGE.");
+                Console.WriteLine("CEDEParser::ParseHeader: " + (row.Length == 0 ? "" : row[0]) + " is not AUTHOR_OF_LAST_CHANGE.");
                 return E_ERROR_CODE.E_HEADER_AUTHOR;
             }
             newdoc_header.Author = row[1];
@@ -400,7 +400,7 @@ namespace BACnetModel.EDE
             row = this.SplitString(line);
             if ((row.Length == 0) || (row[0] != "VERSION_OF_LAYOUT"))
             {
-                Console.WriteLine("CEDEParser::ParseHeader: " + row[0] + " is not VERSION_OF_LAYOUT.");
+                Console.WriteLine("CEDEParser::ParseHeader: " + (row.Length == 0 ? "" : row[0]) + " is not VERSION_OF_LAYOUT.");
                 return E_ERROR_CODE.E_HEADER_VERSION_LAYOUT;
             }
             newdoc_header.Version = row[1];
@@ -412,12 +412,15 @@ namespace BACnetModel.EDE
             {
                 line = ReadLine(reader);
                 row = this.SplitString(line);
-                if (row[0] != "LIMITED_RESOURCES")
+                if (row.Length != 0)
                 {
-                    Console.WriteLine("CEDEParser::ParseHeader: " + row[0] + " is not LIMITED_RESOURCES.");
-                    return E_ERROR_CODE.E_HEADER_LIMITED_RESOURCES;
+                    if (row[0] != "LIMITED_RESOURCES")
+                    {
+                        Console.WriteLine("CEDEParser::ParseHeader: " + row[0] + " is not LIMITED_RESOURCES.");
+                        return E_ERROR_CODE.E_HEADER_LIMITED_RESOURCES;
+                    }
+                    newdoc_header.Resources = row[1];
                 }
-                newdoc_header.Resources = row[1];
             }
             // The header is attached only after every required field has matched. On any earlier
             // return, Header stays null.
