@@ -354,6 +354,10 @@ namespace BACnetModel.EDE
                                           obj.VendorSpecificAddress + " (line " + obj.LineNumber + ").");
             }
             CreateOverrideObject(obj);
+            if (obj.CreatedObject == null)
+            { // Unsupported object type, the row is skipped
+                return;
+            }
             ((CConfigBacProp)((CConfigBacObj)obj.CreatedObject)[E_PROPS.PROP_OBJECT_NAME]).SetValueModified();
             m_ovrDevice.LinkSymXmlObject((CConfigBacObj)obj.CreatedObject, obj.VendorSpecificAddress);
         }
