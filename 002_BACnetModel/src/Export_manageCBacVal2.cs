@@ -94,6 +94,7 @@ namespace BACnetModel
 						{
 							this.PropertyArrayIndex.Set((uint) num);
 						}
+						this.isValid = true;
 					}
 				}
 			}
@@ -786,9 +787,12 @@ namespace BACnetModel
             {
                 return false;
             }
-            // The monitored property goes at offset 24, the confirmed flag at 40, the time
-            // remaining at 44 and the increment at 48. Nothing is written into offsets 4 to 23
-            // here.
+            // The recipient process goes at offset 4, the monitored property at offset 24, the
+            // confirmed flag at 40, the time remaining at 44 and the increment at 48.
+            if (!this.Recipient.WriteToLocation((void*)(((byte*)location) + 4)))
+            {
+                return false;
+            }
             if (!this.MonitoredProperty.WriteToLocation((void*)(((byte*)location) + 0x18)))
             {
                 return false;
