@@ -391,7 +391,7 @@ namespace BACnetModel.ObjLogicFramework
              
             /// <summary>
             /// For non-message types this reads m_msgProp and its parent, which only the message
-            /// constructor sets, so other changes throw NullReferenceException here.
+            /// constructor sets, so for other changes they are left out of the text.
             /// </summary>
             public override string ToString()
             {
@@ -405,7 +405,7 @@ namespace BACnetModel.ObjLogicFramework
 
                 if (m_type != E_CHANGE_TYPES.MESSAGE_ONLY)
                 {
-                    return m_type.ToString() + " " + o.ToString() + " " + m_msgProp.ToString();
+                    return m_type.ToString() + " " + o + " " + m_msgProp;
                 }
                 return Message;
             }
