@@ -40,9 +40,9 @@ namespace BACnetModel.ObjLogicFramework
                 if (member.ObjectId.Type.Get() != BACNETOBJENUM.OT_LIFE_SAFETY_POINT &&
                    member.ObjectId.Type.Get() != BACNETOBJENUM.OT_LIFE_SAFETY_ZONE) return false;
 
-                // Here a member counts as local purely by instance number, without testing whether
-                // the device id is valid.
-                if (member.DeviceId.InstanceNr.Get() == parent.InstNr &&
+                // Here a member counts as local when the device id is not valid or its instance
+                // number matches the parent device.
+                if ((!member.DeviceId.IsValid || member.DeviceId.InstanceNr.Get() == parent.InstNr) &&
                     parent[member.ObjectId.Get()] == null) return false;
             }
 
