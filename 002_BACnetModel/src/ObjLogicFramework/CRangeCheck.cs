@@ -100,8 +100,8 @@ namespace BACnetModel.ObjLogicFramework
             log.Warn("[CObjLogicFramework.cpp] CRangeCheck::CRangeCheck(System::Type ,System::Object ,System::Object ");
             Debug.Assert(valueType != null, "Type has to be either Int, Uint or Double.");
 
-            // Only int, uint and double are accepted; any other type falls back to double with
-            // both bounds NA, and m_fixedRange stays false.
+            // Only int, uint and double are accepted; any other type falls back to a fixed double
+            // range with both bounds NA.
             if (valueType == typeof(int))
             {
                 Debug.Assert(lower.GetType() == typeof(int));
@@ -126,6 +126,7 @@ namespace BACnetModel.ObjLogicFramework
                 m_valueType = typeof(double);
                 m_lower = NA_DOUBLE;
                 m_upper = NA_DOUBLE;
+                m_fixedRange = true;
                 return;
             }
 
@@ -217,7 +218,7 @@ namespace BACnetModel.ObjLogicFramework
             {
                 return checkInt(((CSignedBacVal) val).Get());
             }
-            else if (val.GetType() == typeof(CRealBacVal))
+            else if (val is CRealBacVal)
             {
                 return checkDouble(((CRealBacVal) val).Get());
             }
@@ -677,7 +678,7 @@ namespace BACnetModel.ObjLogicFramework
                 {
                     return false;
                 }
-            }else if(val.GetType() == typeof(CRealBacVal))
+            }else if(val is CRealBacVal)
 			{
                 if (lowerVal != null && ((CRealBacVal)lowerVal).Get() > ((CRealBacVal)val).Get())
                 {
@@ -688,7 +689,7 @@ namespace BACnetModel.ObjLogicFramework
                     return false;
                 }
 
-			}else if(val.GetType() == typeof(CDoubleBacVal))
+			}else if(val is CDoubleBacVal)
 			{
 
                 if (lowerVal != null && ((CDoubleBacVal)lowerVal).Get() > ((CDoubleBacVal)val).Get())
