@@ -69,9 +69,9 @@ namespace BACnetModel.ObjLogicFramework
                     index++;
                 } while (index < recipientCol.Size);
             }
-            // The result is always true; unresolved recipients show up only through
+            // The result is false if any recipient is unresolved; those are listed in
             // m_invalIndices.
-            return true;
+            return m_invalIndices.Count == 0;
         }
 
         public virtual Object GetBestValue(CBacVal val, CBacProp prop)
