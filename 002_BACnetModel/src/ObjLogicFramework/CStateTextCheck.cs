@@ -111,7 +111,7 @@ namespace BACnetModel.ObjLogicFramework
                 numStates = ((CUnsignedBacVal)val).Get();
                 // The same value has already been read as an unsigned value just above and is now
                 // also cast as a collection.
-                states = (CCollectionBacVal)val;
+                states = val as CCollectionBacVal;
                 if (states == null)
                 {
                     // Zero is not a usable count, so one is proposed instead.
