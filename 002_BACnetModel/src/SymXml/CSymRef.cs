@@ -24,7 +24,7 @@ namespace BACnetModel.SymXml
     public CSymRef(CSymRef _ref)
     {
       // copy constructor
-      m_handleRef = _ref.m_handleRef;
+      m_handleRef = (_ref.m_handleRef == null) ? null : (UInt32[])_ref.m_handleRef.Clone();
     }
     //=========================================================================
     /// <summary>
@@ -166,7 +166,7 @@ namespace BACnetModel.SymXml
         throw new NullReferenceException();
       }
 
-      // Copies the values into this array, so unlike the copy constructor the two objects stay
+      // Copies the values into this array, so like the copy constructor the two objects stay
       // independent; a null array on either side throws.
       Array.Copy(_ref.m_handleRef, m_handleRef, 3);
     }
