@@ -130,7 +130,7 @@ log.Warn("[CSymXMLParser.cpp] CSymXmlInfo::CSymXmlInfo(BACnetModel::SymXml::CSym
 			List<CSymVar> retVal = new List<CSymVar>( list.Count );
 			foreach( CSymVar var in list )
 			{
-				if( IsBound(var) )
+				if( !IsBound(var) )
 				{
 					retVal.Add(var);
 				}
