@@ -611,6 +611,7 @@ namespace BACnetModel.SymXml
                     }
                     
                     var type = symVar.TopLevelType.ObjectType;
+                    obj = null;
 
                     // 1. Check if this variable yields a supported Object
                     if (supOjb.BinarySearch(type) >= 0)                                // Object found and supported
