@@ -25,6 +25,7 @@ namespace DNP3Konfigurator
         private const int PIPE_READMODE_MESSAGE = 2;
         private const short INVALID_HANDLE_VALUE = -1;
         private const int PIPE_WAIT = 0;
+        private const int ERROR_PIPE_CONNECTED = 535;
         /// <summary>
         /// Not used for CreateNamedPipe, which is limited to 10 instances.
         /// </summary>
@@ -96,7 +97,7 @@ namespace DNP3Konfigurator
             IntPtr lpSecurityAttributes             // SD
             );
 
-        [DllImport("kernel32.dll")]
+        [DllImport("kernel32.dll", SetLastError = true)]
         public static extern bool ConnectNamedPipe(
            IntPtr hNamedPipe,                       // handle to named pipe
            IntPtr lpOverlapped                      // overlapped structure
@@ -235,7 +236,7 @@ namespace DNP3Konfigurator
                         // The single "|" evaluates both sides, so ConnectNamedPipe is always
                         // called, even when _xNewData is already true. With PIPE_WAIT the call
                         // blocks until a client connects.
-                        if ((_xNewData == true) | (ConnectNamedPipe(_hPipe, IntPtr.Zero) == true))
+                        if ((_xNewData == true) | (ConnectNamedPipe(_hPipe, IntPtr.Zero) == true) | (Marshal.GetLastWin32Error() == ERROR_PIPE_CONNECTED))
                         {
                             nState++;
                             Connected = true;
