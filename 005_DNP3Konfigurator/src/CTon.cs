@@ -31,9 +31,8 @@ namespace DNP3Konfigurator
                 //Reset IQ wenn PT erlaubt
                 if (!Q)
                 {
-                    // ET freezes once Q is true. The formula mixes dblPT, scaled by 1000 in
-                    // seconds, with a deadline built in milliseconds.
-                    ET = (-(dblStartTime - (dblPT * 1000) - dblPV)) / 1000;
+                    // ET freezes once Q is true. Like the deadline, it counts milliseconds.
+                    ET = -(dblStartTime - dblPT - dblPV);
                 }
                 // TimeOfDay wraps at midnight, which can move the deadline unpredictably.
                 Q = (dblPV >= dblStartTime) | ET < 0;
