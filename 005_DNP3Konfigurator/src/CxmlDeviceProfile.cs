@@ -630,10 +630,10 @@ namespace DNP3Konfigurator
                 {
                     if (node.Name.ToLower() == "currentValue".ToLower())
                     {
-                        // When currentValue holds "never" and no "periodically" child, this
-                        // produces "t##s"… more precisely "t#" plus an empty string plus "s",
-                        // which is "t#s".
-                        cProp.Value.Value = "t#" + GetElement_InnerText(docXmlDeviceProfile, new[] { "outstationConfig", "timeSyncRequired", "currentValue", "periodically" }) + "s";
+                        // When currentValue holds "never" and no "periodically" child, zero
+                        // seconds are used, which is "t#0s".
+                        string sSyncSeconds = GetElement_InnerText(docXmlDeviceProfile, new[] { "outstationConfig", "timeSyncRequired", "currentValue", "periodically" });
+                        cProp.Value.Value = "t#" + (string.IsNullOrEmpty(sSyncSeconds) ? "0" : sSyncSeconds) + "s";
                         break;
                     }
                     else
@@ -942,8 +942,8 @@ namespace DNP3Konfigurator
                 {
                     // The profile's user count becomes the Max of User1_USR after clamping to its
                     // own range. That maximum is then copied to User1 through User6.
-                    cProp.Value.Max = GetElement_InnerText(docXmlDeviceProfile, new[] { "securityConfig", "maxNumberUsers", "currentValue" });
-                    cProp.Value.Max = CheckValue(cProp, cProp.Value.Max, "maxNumberUsers");
+                    string sMaxUsers = GetElement_InnerText(docXmlDeviceProfile, new[] { "securityConfig", "maxNumberUsers", "currentValue" });
+                    cProp.Value.Max = CheckValue(cProp, sMaxUsers, "maxNumberUsers");
                     for (int i = 1; i <= 6; i++)
                     {
                         cUseavailable = itfConf.GetPropertyByName("User" + i + "_USR");

@@ -317,6 +317,7 @@ namespace DNP3Konfigurator.Tests
                 Click(f, "miMenuItem2_DevProfileImport");
                 Assert.Equal(new[] { "File profile.xml written." }, UiThread.Log);
                 Assert.Equal("Station 7", Elem<CConfiguration>().GetPropertyValueByName("UserOutstationName"));
+                Assert.Equal("t#0s", Elem<CConfiguration>().GetPropertyValueByName("TimeSync"));   // exported as "never"
                 Assert.Equal("Door", Elem<CBinaryInput>().GetPropertyValueByName("DatapointName"));
                 Assert.Equal("1", Elem<CGrpBinaryInput>().GetPropertyValueByName("BIGrpVariationStatic"));
                 Assert.NotNull(Elem<CServerSerial>());
