@@ -394,9 +394,9 @@ namespace DNP3Konfigurator.Data.DNP3.Basic
 								}
 								else if (cVisibleProp.VisibleCondition.Operator == CProperty.ENUM_Operator.AND)
 								{
-									// erste falsche condition beendet ...
+									// falsche condition, nächsten Wert prüfen ...
 									bIsInvisible = false;
-									break;
+									continue;
 								}
 								else
 								{
@@ -419,9 +419,9 @@ namespace DNP3Konfigurator.Data.DNP3.Basic
 									}
 									else if (cVisibleProp.VisibleCondition.Operator == CProperty.ENUM_Operator.AND)
 									{
-										// erste falsche condition beendet ...
+										// falsche condition, nächsten Wert prüfen ...
 										bIsInvisible = false;
-										break;
+										continue;
 									}
 									else
 									{
