@@ -245,6 +245,8 @@ namespace DNP3Konfigurator.Tests
                 Assert.Contains("aGr001                          : ARRAY[0..0] OF fbDNP3_Gr001", sCode);
                 Assert.Contains("fbCom := (COMPORT := 2, BAUDRATE := BAUD_9600", sCode);
                 Assert.Contains("</DNP3ProjectDescription>", sCode);
+                Assert.Contains("uDA_MaxBinI_Index\t\t\t:= 7,", sCode);   // the binary input's eight points, not the double bit input
+                Assert.EndsWith("END_FUNCTION", sCode.TrimEnd());
 
                 // the IDE hands the .exp back: the project is read from it again
                 f.NewProject();

@@ -263,7 +263,7 @@ namespace DNP3Konfigurator.Data.DNP3
             //Ethernet
             foreach (CServerEthernet cServerEthernet in lListEthernet)
             {
-                cServerEthernet.Index = iCurrentGenConnNum;
+                cServerEthernet.Index = iCurrentGenConnNum++;
                 cServerEthernet.Generate_ProgrammCode(swCodeWriter);
             }
 
@@ -387,6 +387,7 @@ namespace DNP3Konfigurator.Data.DNP3
             // The maxima default to "0" so that an empty group still writes a valid literal into
             // the Init call and into the >255 check.
             string sMaxBinIndex = "0";
+            string sMaxDBinIndex = "0";
             string sMaxBinOutputIdx = "0";
             string sMaxAnaInput = "0";
             string sMaxAnaIOutput = "0";
@@ -410,7 +411,7 @@ namespace DNP3Konfigurator.Data.DNP3
             }
             if (cSearchObject2 != null)
             {
-                sMaxBinIndex = ((cSearchObject2.Index)).ToString();
+                sMaxDBinIndex = ((cSearchObject2.Index)).ToString();
             }
             if (cSearchObject3 != null)
             {
@@ -432,6 +433,7 @@ namespace DNP3Konfigurator.Data.DNP3
             // The flag is TRUE when any maximum index exceeds 255, meaning object addresses no
             // longer fit in one byte. Example: a highest analog input index of 300 sets it.
             bool bDA_NumsOfAnaOxOver255 = Convert.ToInt32(sMaxBinIndex) > 255 ||
+                                          Convert.ToInt32(sMaxDBinIndex) > 255 ||
                                           Convert.ToInt32(sMaxBinOutputIdx) > 255 ||
                                           Convert.ToInt32(sMaxAnaInput) > 255 ||
                                           Convert.ToInt32(sMaxAnaIOutput) > 255 ||
@@ -1245,6 +1247,7 @@ namespace DNP3Konfigurator.Data.DNP3
                 swCodeWriter.WriteLine("END_VAR");
                 swCodeWriter.WriteLine("(* @END_DECLARATION := '0' *)");
                 swCodeWriter.WriteLine(";");
+                swCodeWriter.WriteLine("END_FUNCTION");
             }
         }
 

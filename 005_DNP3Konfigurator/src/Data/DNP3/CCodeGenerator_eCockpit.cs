@@ -730,6 +730,7 @@ namespace DNP3Konfigurator.Data.DNP3
                 swCodeWriter.WriteLine("END_VAR");
                 swCodeWriter.WriteLine("(* @END_DECLARATION := '0' *)");
                 swCodeWriter.WriteLine(";");
+                swCodeWriter.WriteLine("END_FUNCTION");
             }
 
         }
