@@ -43,6 +43,24 @@ namespace DNP3Konfigurator.Tests
         }
 
         [Fact]
+        public void Check_FractionalScalingPasses_AnalogInputOnABitAddressFails()
+        {
+            UiThread.Run(f =>
+            {
+                f.AddServer(typeof(CServerSerial));
+                IBaseConfElement cAI = f.AddObject(Elem<CGrpAnalogInput>());
+                cAI.SetPropertyValueByName("AnalogInput_ProcessVar_Label", "1");
+                cAI.SetPropertyValueByName("AnalogInput_ScalingProcess_Min", "0.5");
+                cAI.SetPropertyValueByName("AnalogInput_ScalingProcess_Max", "1");
+                Assert.True(f.CheckProject(), string.Join("|", UiThread.Log));
+
+                cAI.SetPropertyValueByName("AnalogInput_ProcessVar_Label", "0");
+                cAI.SetPropertyValueByName("AnalogInput_Var", "%IX0.1");
+                Assert.False(f.CheckProject());
+            });
+        }
+
+        [Fact]
         public void CsvImport_OldVersionGoesToTheV1Reader_TabsAreRefused()
         {
             UiThread.Run(f =>

@@ -265,8 +265,8 @@ namespace DNP3Konfigurator.Data.DNP3
                 //Nur Slave: Skalierungsbereich
                 if(cAO.GetPropertyValueByName("AnalogOutput_ProcessVar_Label") == "1")
                 {
-                    float iMin = Convert.ToSingle(cAO.GetPropertyValueByName("AnalogOutput_ScalingProcess_Min").Replace(".",","), new CultureInfo("en"));
-                    float iMax = Convert.ToSingle(cAO.GetPropertyValueByName("AnalogOutput_ScalingProcess_Max").Replace(".",","), new CultureInfo("en"));
+                    float iMin = Convert.ToSingle(cAO.GetPropertyValueByName("AnalogOutput_ScalingProcess_Min").Replace(",","."), new CultureInfo("en"));
+                    float iMax = Convert.ToSingle(cAO.GetPropertyValueByName("AnalogOutput_ScalingProcess_Max").Replace(",","."), new CultureInfo("en"));
                     // Equal bounds fail as well, because the process range must have a width above
                     // zero.
                     if (iMax <= iMin)
@@ -313,8 +313,8 @@ namespace DNP3Konfigurator.Data.DNP3
                 //Nur Slave: Skalierungsbereich
                 if (cAI.GetPropertyValueByName("AnalogInput_ProcessVar_Label") == "1")
                 {
-                    float iMin = Convert.ToSingle(cAI.GetPropertyValueByName("AnalogInput_ScalingProcess_Min").Replace(".",","), new CultureInfo("en"));
-                    float iMax = Convert.ToSingle(cAI.GetPropertyValueByName("AnalogInput_ScalingProcess_Max").Replace(".",","), new CultureInfo("en"));
+                    float iMin = Convert.ToSingle(cAI.GetPropertyValueByName("AnalogInput_ScalingProcess_Min").Replace(",","."), new CultureInfo("en"));
+                    float iMax = Convert.ToSingle(cAI.GetPropertyValueByName("AnalogInput_ScalingProcess_Max").Replace(",","."), new CultureInfo("en"));
                     if (iMax <= iMin)
                     {
                         uiStatusBox.SetNewStatusMsg(uiStatusBox.ENUM_MSG_TYPE.ENUM_MSG_ERROR, cAI.ReferenceNode, ClanguageModel.GetText("sMsg_PCheck_MinMax"), "");
@@ -332,6 +332,7 @@ namespace DNP3Konfigurator.Data.DNP3
                         case "x":
                             {
                                 uiStatusBox.SetNewStatusMsg(uiStatusBox.ENUM_MSG_TYPE.ENUM_MSG_ERROR, cAI.ReferenceNode, ClanguageModel.GetText("sMsg_PCheck_AIType"), cAI.GetPropertyValueByName("AnalogInput_Var"));
+                                xCheckOk = false;
                                 break;
                             }
                         case "b":
