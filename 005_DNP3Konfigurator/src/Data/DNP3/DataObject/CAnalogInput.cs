@@ -216,10 +216,10 @@ namespace DNP3Konfigurator.Data.DNP3.DataObject {
             }
             #endregion
 
-            // Convert.ToSingle uses the current culture here, unlike Event_Scaling. An offset
-            // stored with a dot may therefore parse differently on a comma-decimal system.
+            // The offset is read with a dot decimal independent of the current culture.
             Single fOffset =
-                Convert.ToSingle(GetPropertyValueByName("AnalogInput_Scaling_Offset"));
+                Convert.ToSingle(GetPropertyValueByName("AnalogInput_Scaling_Offset").Replace(",", "."),
+                CultureInfo.InvariantCulture);
             string sFactor = GetPropertyValueByName("AnalogInput_Scaling_Factor");
             string sRProcessVar = string.Empty;
             // When the offset is zero and the factor string is exactly "1", the process variable
@@ -515,26 +515,25 @@ namespace DNP3Konfigurator.Data.DNP3.DataObject {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void Event_Scaling(object sender, EventArgs e, CProperty cRaiseProperty) {
-            // The comma replacement followed by parsing with the "en" culture relies on how that
-            // culture treats commas. Changing either part alters how stored values such as "0.5"
-            // are read.
+            // The comma-to-dot replacement followed by parsing with the "en" culture reads
+            // stored values such as "0.5" with a dot decimal.
             float fOffset =
-                Convert.ToSingle(GetPropertyValueByName("AnalogInput_Scaling_Offset").Replace(".", ","),
+                Convert.ToSingle(GetPropertyValueByName("AnalogInput_Scaling_Offset").Replace(",", "."),
                 new CultureInfo("en"));
             float fFactor =
-                Convert.ToSingle(GetPropertyValueByName("AnalogInput_Scaling_Factor").Replace(".", ","),
+                Convert.ToSingle(GetPropertyValueByName("AnalogInput_Scaling_Factor").Replace(",", "."),
                 new CultureInfo("en"));
             float fRawMin =
-                  Convert.ToSingle(GetPropertyValueByName("AnalogInput_ScalingRaw_Min").Replace(".", ","),
+                  Convert.ToSingle(GetPropertyValueByName("AnalogInput_ScalingRaw_Min").Replace(",", "."),
                   new CultureInfo("en"));
             float fRawMax =
-                Convert.ToSingle(GetPropertyValueByName("AnalogInput_ScalingRaw_Max").Replace(".", ","),
+                Convert.ToSingle(GetPropertyValueByName("AnalogInput_ScalingRaw_Max").Replace(",", "."),
                   new CultureInfo("en"));
             float fProcessMin =
-                  Convert.ToSingle(GetPropertyValueByName("AnalogInput_ScalingProcess_Min").Replace(".", ","),
+                  Convert.ToSingle(GetPropertyValueByName("AnalogInput_ScalingProcess_Min").Replace(",", "."),
                   new CultureInfo("en"));
             float fProcessMax =
-                Convert.ToSingle(GetPropertyValueByName("AnalogInput_ScalingProcess_Max").Replace(".", ","),
+                Convert.ToSingle(GetPropertyValueByName("AnalogInput_ScalingProcess_Max").Replace(",", "."),
                   new CultureInfo("en"));
 
             // Factor here is raw span per process unit, e.g. raw 0..27648 over process 0..100
