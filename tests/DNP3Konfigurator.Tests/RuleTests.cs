@@ -97,6 +97,20 @@ namespace DNP3Konfigurator.Tests
         }
 
         [Fact]
+        public void CodeGenerator_OutputAfterATwoIndexOutput_ClosesTheDeclarationList()
+        {
+            UiThread.Run(f =>
+            {
+                string sExp = Path.Combine(TestDir.Create(), "bo.exp");
+                f.AddServer(typeof(CServerSerial));
+                f.AddObject(Elem<CGrpBinaryOutput>()).SetPropertyValueByName("BinaryOutput_CtlType", "2");
+                f.AddObject(Elem<CGrpBinaryOutput>());
+                new CCodeGenerator().GenerateCode(sExp);
+                Assert.Contains("16#0002, byTyp := C_DNP3_DATA_TYP_01BIT));", File.ReadAllText(sExp));
+            });
+        }
+
+        [Fact]
         public void Level2Conform_HidesTheFloatVariationsOfTheGroups()
         {
             UiThread.Run(f =>

@@ -101,9 +101,8 @@ namespace DNP3Konfigurator.Data.DNP3.DataObject
             else
             { swCodeWriter.Write("\t\t\t\t\t\t\t\t\t\t\t\t\t\t\t\t\t\t\t(tyIdent := (wObjIndex := 16#" + Cglobal.GetHexString(_Index) + ", byTyp := C_DNP3_DATA_TYP_01BIT))"); }
             // Unlike the input class, this closes the list with ";" whatever the project type. The
-            // test against the count of outputs only works when no output uses a second index,
-            // since indexes can then exceed count-1.
-            if (_Index == oList.Count - 1)
+            // output with the highest index closes the list.
+            if (_Index == oList.Max(x => x.Index))
             { swCodeWriter.Write(";\r\n"); }
             else
             { swCodeWriter.Write(",\r\n"); }
@@ -118,7 +117,7 @@ namespace DNP3Konfigurator.Data.DNP3.DataObject
             else
             { swCodeWriter.Write("\t\t\t\t\t\t\t\t\t\t\t\t\t\t\t\t\t\t\t(tyIdent := (wObjIndex := 16#" + Cglobal.GetHexString(_Index) + ", byTyp := DNP3.GCL_DNP3.C_DNP3_DATA_TYP_01BIT))"); }
             // The eCockpit form always closes the list with "]".
-            if (_Index == oList.Count - 1)
+            if (_Index == oList.Max(x => x.Index))
             { swCodeWriter.Write("];\r\n"); }
             else
             { swCodeWriter.Write(",\r\n"); }
