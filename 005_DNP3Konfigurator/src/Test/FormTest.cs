@@ -244,6 +244,7 @@ namespace DNP3Konfigurator.Test
 
         private void UpdateDGV()
         {
+            dgvProject.Rows.Clear();
             foreach (CTestCase cTestCase in _lListOfTestCases)
             {
                 int iIndex = dgvProject.Rows.Add(new DataGridViewRow());
@@ -398,7 +399,7 @@ namespace DNP3Konfigurator.Test
                     }
                     catch (Exception) { }
                 }
-                else Directory.CreateDirectory(_sTargetPath);
+                else if (_sTargetPath.Length > 0) Directory.CreateDirectory(_sTargetPath);
 
                 if (dgvProject.SelectedRows.Count > 0)
                 {
@@ -446,9 +447,22 @@ namespace DNP3Konfigurator.Test
 
                     //Read project
                     XmlDocument xmlProject = new XmlDocument();
-                    xmlProject.Load(cTestCase.Path);
-                    CxmlManager cxmlManager = new CxmlManager();
-                    cxmlManager.ReadProject(xmlProject);
+                    try
+                    {
+                        xmlProject.Load(cTestCase.Path);
+                        CxmlManager cxmlManager = new CxmlManager();
+                        cxmlManager.ReadProject(xmlProject);
+                    }
+                    catch (Exception ex)
+                    {
+                        cTestCase.Description = "Fehler beim Einlesen: " + ex.Message;
+                        cTestCase.Result = ENUM_STATUS.Error;
+                        iStep += (_LogInType == 1 ? 11 : 7);
+                        UpdateListOfClientDGV(cTestCase);
+                        UpdateGUIAsync(new CGUIUpdate("Result: Test abgeschlossen", cTestCase.Name, iStep++));
+
+                        continue;
+                    }
 
                     //Plausibility Check
                     DNP3Konfigurator.Data.DNP3.CPlausibilityCheck cPlausibilityCheck = new DNP3Konfigurator.Data.DNP3.CPlausibilityCheck();
@@ -470,7 +484,20 @@ namespace DNP3Konfigurator.Test
                     UpdateGUIAsync(new CGUIUpdate("Konfigurator: Exportdatei erstellen", cTestCase.Name, iStep++));
 
                     DNP3Konfigurator.Data.DNP3.CCodeGenerator cCodeGenerator = new DNP3Konfigurator.Data.DNP3.CCodeGenerator();
-                    cCodeGenerator.GenerateCode(targetFileName);
+                    try
+                    {
+                        cCodeGenerator.GenerateCode(targetFileName);
+                    }
+                    catch (Exception ex)
+                    {
+                        cTestCase.Description = "Fehler beim Erstellen der Exportdatei: " + ex.Message;
+                        cTestCase.Result = ENUM_STATUS.Error;
+                        iStep += (_LogInType == 1 ? 10 : 6);
+                        UpdateListOfClientDGV(cTestCase);
+                        UpdateGUIAsync(new CGUIUpdate("Result: Test abgeschlossen", cTestCase.Name, iStep++));
+
+                        continue;
+                    }
 
 
 
@@ -510,7 +537,7 @@ namespace DNP3Konfigurator.Test
 
                     if (_LogInType == 1)
                     {
-                        if (cTestCase.Description.IndexOf("0 Fehler") != -1)
+                        if (HasNoErrors(cTestCase.Description))
                         {
                             UpdateGUIAsync(new CGUIUpdate("ELREVIA: Kommunikationsparameter einstellen", cTestCase.Name, 
                                 iStep++));
@@ -565,12 +592,22 @@ namespace DNP3Konfigurator.Test
 
                     // A case counts as Done only if the summary line contains "0 Fehler". Anything
                     // else, including the message for a missing log file, marks it as Error.
-                    cTestCase.Result = (cTestCase.Description.IndexOf("0 Fehler") != -1) ? ENUM_STATUS.Done : 
+                    cTestCase.Result = HasNoErrors(cTestCase.Description) ? ENUM_STATUS.Done : 
                         ENUM_STATUS.Error;
                     UpdateListOfClientDGV(cTestCase);
                     UpdateGUIAsync(new CGUIUpdate("Result: Test abgeschlossen", cTestCase.Name, iStep++));
                 }
             }
+        }
+
+        private static bool HasNoErrors(string sLine)
+        {
+            if (sLine == null)
+                return false;
+            int i = sLine.IndexOf("0 Fehler");
+            while (i > 0 && char.IsDigit(sLine[i - 1]))
+                i = sLine.IndexOf("0 Fehler", i + 1);
+            return i != -1;
         }
 
         private void dgvProject_SelectionChanged(object sender, EventArgs e)
