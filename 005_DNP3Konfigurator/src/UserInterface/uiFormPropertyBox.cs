@@ -466,9 +466,8 @@ namespace DNP3Konfigurator.UserInterface
                         withBlock.Items.Add(cItem.Description);
 
                     }
-                    // Requires the stored value to match an entry ID, because Find returns null
-                    // otherwise.
-                    withBlock.SelectedItem = cEnum.Entries.Find(x => x.ID.ToString() == cProperty.Value.Value).Description;
+                    // A stored value that matches no entry ID leaves nothing selected.
+                    withBlock.SelectedItem = cEnum.Entries.Find(x => x.ID.ToString() == cProperty.Value.Value)?.Description;
                 }
 
                 cProperty.Control = withBlock;
@@ -658,11 +657,11 @@ namespace DNP3Konfigurator.UserInterface
 
         private void Event_CheckboxChecked(object sender, System.EventArgs e)
         {
-            var chbxSender = (CheckBox)sender;
+            var chbxSender = (Control)sender;
             var cProperty = (CProperty)chbxSender.Tag;
 
             // Always stored as "1" or "0", never as "true" or "false".
-            cProperty.Value.Value = System.Convert.ToInt16(chbxSender.Checked).ToString();
+            cProperty.Value.Value = System.Convert.ToInt16(sender is RadioButton ? ((RadioButton)sender).Checked : ((CheckBox)sender).Checked).ToString();
             if (cProperty.Event_PropertyChanged(sender, e))
                 CheckForInvisible();
 
@@ -849,7 +848,7 @@ namespace DNP3Konfigurator.UserInterface
                         case "IP":
                             // Four dot-separated values of 0–255 ending at the end of the text,
                             // leading zeros allowed. The literal "*.*.*.*" is also accepted.
-                            var r = new Regex(@"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
+                            var r = new Regex(@"^((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
                             bCheck = r.IsMatch(tbxSender.Text) || tbxSender.Text == "*.*.*.*";
                             if (!bCheck)
                                 sMessage = ClanguageModel.GetText("sMsg_IPStringError");
