@@ -86,7 +86,7 @@ namespace DNP3Konfigurator.UserInterface
         public uiStatusBox()
         {
             InitializeComponent();
-            // The events are static, so every status box that has been created adds every message
+            // The events are static, so every status box that has not been disposed adds every message
             // and clears on every ClearTableAll call.
             EventNewStatusMessage += uiStatusBox_EventNewStatusMessage;
             EventClearTable += uiStatusBox_Delete;
@@ -437,6 +437,8 @@ namespace DNP3Konfigurator.UserInterface
 
         protected override void Dispose(bool disposing)
         {
+            EventNewStatusMessage -= uiStatusBox_EventNewStatusMessage;
+            EventClearTable -= uiStatusBox_Delete;
             if (disposing && (components != null))
             {
                 components.Dispose();
