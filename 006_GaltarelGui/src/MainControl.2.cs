@@ -80,11 +80,11 @@ namespace Galtarel.Gui
             }
             // The hex string has two characters per compressed byte, so it must fit in
             // BlobBlockCount slots of BlobPerBlockLength characters each; when it is longer the
-            // message is shown but the loop below still writes every chunk, and chunks past the
-            // last slot find no parameter and are dropped by SetParameterValue.
+            // message is shown and no chunk is written, so the slots keep their earlier content.
             if (BlobString.Length > BlobBlockCount * BlobPerBlockLength)
             {
                 MessageBox.Show("Not enough space in project file for LON interface configuration.");
+                BlobString = null;
             }
 
             if (BlobString != null)
