@@ -234,12 +234,12 @@ namespace Galtarel.Gui
                         case NvtType.NVT_TYPE_REFERENCE:
                             try
                             {
-                                // A raw value of zero appends nothing for scaled lines. Unlike the
-                                // numeric cases, no space is added here, which the check after the
-                                // loop makes up for.
+                                // A raw value of zero appends nothing for scaled lines. Other
+                                // values are followed by a space, as in the numeric cases.
                                 if (line.Value.ToString() != "0")
                                 {
                                     sb.Append(line.ScaledValue);
+                                    sb.Append(" ");
                                 }
                             }
                             catch { }
@@ -489,7 +489,7 @@ namespace Galtarel.Gui
         {
             // The encoder replaces non-ASCII characters with nothing, so they are dropped rather
             // than turned into '?'.
-            Encoding ascii = Encoding.GetEncoding(Encoding.ASCII.EncodingName, new EncoderReplacementFallback(String.Empty), new DecoderExceptionFallback());
+            Encoding ascii = Encoding.GetEncoding(Encoding.ASCII.CodePage, new EncoderReplacementFallback(String.Empty), new DecoderExceptionFallback());
             return Encoding.ASCII.GetString(Encoding.Convert(Encoding.UTF8, ascii, Encoding.UTF8.GetBytes(s)));
         }
 
