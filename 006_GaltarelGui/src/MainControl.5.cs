@@ -145,22 +145,24 @@ namespace Galtarel.Gui
 
                     if (dropCt != null)
                     {
-                        if (lmo != null && dropCt != dragLmoNode)
+                        TreeNode dropLmoNode = dropCt;
+                        while (dropLmoNode.Parent != null) dropLmoNode = dropLmoNode.Parent;
+                        if (lmo != null && dropLmoNode != dragLmoNode)
                         {
 
                             // The dragged object always lands just before the target. This index
                             // is used on the list before the tree node is removed, so dropping
                             // below the dragged node needs -1. Example: A B C D, drag B (1) onto D
                             // (3): remove gives A C D, insert at 3-1=2 gives A C B D. The tree
-                            // below gets the same order because dropCt.Index has already shifted
+                            // below gets the same order because dropLmoNode.Index has already shifted
                             // after Nodes.RemoveAt.
-                            var switchIndex = (((dropCt.Index) > (dragLmoNode.Index)) ? -1 : 0); //0:before, -1:after
+                            var switchIndex = (((dropLmoNode.Index) > (dragLmoNode.Index)) ? -1 : 0); //0:before, -1:after
                             // This needs the model list and the top-level tree nodes in the same
                             // order, since node indices address the list.
                             LonInterface.LonMarkObjects.RemoveAt(dragLmoNode.Index);
-                            LonInterface.LonMarkObjects.Insert(dropCt.Index + switchIndex, lmo);
+                            LonInterface.LonMarkObjects.Insert(dropLmoNode.Index + switchIndex, lmo);
                             interfaceTreeView.Nodes.RemoveAt(dragLmoNode.Index);
-                            interfaceTreeView.Nodes.Insert(dropCt.Index, dragLmoNode); 
+                            interfaceTreeView.Nodes.Insert(dropLmoNode.Index, dragLmoNode); 
                             interfaceTreeView.SelectedNode = dragLmoNode;
 
                         }
@@ -222,6 +224,10 @@ namespace Galtarel.Gui
                                 // ConfigurationProperties[1].
                                 nvCount = parentLmo.NetworkVariables.Count;  // CPs nach NVs einreihen
                                 var changIndex = dropCt.Index;
+                                if (changIndex < nvCount)
+                                    changIndex = nvCount;
+                                else if (changIndex >= nvCount + parentLmo.ConfigurationProperties.Count)
+                                    changIndex = nvCount + parentLmo.ConfigurationProperties.Count - 1;
                                 parentLmo.ConfigurationProperties.RemoveAt((dragCpNode.Index)-nvCount);
                                 parentLmo.ConfigurationProperties.Insert((changIndex-nvCount), cp);
 

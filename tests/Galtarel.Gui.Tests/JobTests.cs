@@ -118,6 +118,22 @@ namespace Galtarel.Gui.Tests
         }
 
         [Fact]
+        public void DragsPropertyOntoVariableOfItsBlock()
+        {
+            var nv = AddTemperatureToVirtualBlock();
+            var tree = Get<TreeView>("interfaceTreeView");
+            tree.SelectedNode = tree.Nodes.Cast<TreeNode>().First(n => n.Text.StartsWith("Virtual"));
+            var resources = Get<TreeView>("resourceTreeView");
+            resources.SelectedNode = All(resources.Nodes).First(n => n.Text.StartsWith("SCPTmaxSendTime"));
+            Get<Button>("moveRightButton").PerformClick();
+            var target = All(tree.Nodes).First(n => Prop(n, "Object") == nv);
+            target.EnsureVisible();
+            var at = tree.PointToScreen(new Point(target.Bounds.X + 2, target.Bounds.Y + 2));
+            Call("interfaceTreeView_DragDrop", tree, new DragEventArgs(new DataObject(tree.SelectedNode), 0, at.X, at.Y, DragDropEffects.Move, DragDropEffects.Move));
+            Assert.Single(Interface.LonMarkObjects.Single(o => o.Name.StartsWith("Virtual")).ConfigurationProperties);
+        }
+
+        [Fact]
         public void EditsDefaultValueOfConfigurationProperty()
         {
             var tree = Get<TreeView>("interfaceTreeView");
