@@ -8,8 +8,13 @@ namespace Galtarel.Gui
         /// SendMessage returns only after the target window has handled the message. Any
         /// shared-memory data the message refers to must therefore be written before the call.
         /// </summary>
-        [DllImport("user32.dll")]
-        public static extern int SendMessage(int hWnd, uint Msg, long wParam, long lParam);
+        public static int SendMessage(int hWnd, uint Msg, long wParam, long lParam)
+        {
+            return SendMessageNative(new System.IntPtr(hWnd), Msg, new System.IntPtr(wParam), new System.IntPtr(lParam));
+        }
+
+        [DllImport("user32.dll", EntryPoint = "SendMessage")]
+        private static extern int SendMessageNative(System.IntPtr hWnd, uint Msg, System.IntPtr wParam, System.IntPtr lParam);
 
         // common structs
 
