@@ -43,7 +43,7 @@ namespace Galtarel.Gui.ResourceData
 
             // Keeps only the members that appear in needed, using the default object equality, and
             // copies each one into this profile; the principal index is still taken from the
-            // original and applies to the filtered list.
+            // original, while the principal is the copy of the original's principal.
             IEnumerable<NetworkVariable> nvs = original.NetworkVariables.Cast<object>().Intersect(needed).OfType<NetworkVariable>();
             List<NetworkVariable> nv = nvs.Select(x=>new NetworkVariable(this,x)).ToList();
             NetworkVariables = new ReadOnlyCollection<NetworkVariable>(nv);
@@ -57,10 +57,8 @@ namespace Galtarel.Gui.ResourceData
 			Key = original.Key;
 			Name = original.Name;
             PrincipalNetworkVariableIndex = original.PrincipalNetworkVariableIndex;
-            // The index refers to the filtered list, so it may now point to a different nv or fall
-            // outside it and give null.
-            PrincipalNetworkVariable = PrincipalNetworkVariableIndex >= 0 && PrincipalNetworkVariableIndex < NetworkVariables.Count
-                                     ? NetworkVariables[PrincipalNetworkVariableIndex] : null;
+            // The principal is null when the filter dropped it.
+            PrincipalNetworkVariable = nv.ElementAtOrDefault(nvs.ToList().IndexOf(original.PrincipalNetworkVariable));
 			ProgrammaticName = original.ProgrammaticName;
 			Inherits = original.Inherits;
 		}
