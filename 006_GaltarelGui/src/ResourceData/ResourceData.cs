@@ -318,10 +318,10 @@ namespace Galtarel.Gui.ResourceData
                     return fpt;
                 }
             }
-            else if (resourceIndex <= file.FunctionalProfiles.Count)
+            else if (resourceIndex > 0 && resourceIndex <= file.FunctionalProfiles.Count)
             {
-                // Unlike the type lookups there is no index-0 case here; index 0 makes this read
-                // element -1.
+                // Unlike the type lookups there is no index-0 case here; index 0 falls through to
+                // the warning.
                 return file.FunctionalProfiles[resourceIndex - 1];
             }
 
