@@ -6,7 +6,7 @@ namespace Galtarel.Gui {
 		public int Index { get; set;}
 
 		/// <summary>
-		/// Value equality over all four fields; GetHashCode is not overridden alongside.
+		/// Value equality over all four fields; GetHashCode is overridden alongside.
 		/// </summary>
 		public override bool Equals(object obj) {
 			if(object.ReferenceEquals(obj, null))
@@ -17,6 +17,16 @@ namespace Galtarel.Gui {
 				return false;
 			
 			return ProgId == rhs.ProgId && Scope == rhs.Scope && Key == rhs.Key && Index == rhs.Index;
+		}
+
+		public override int GetHashCode() {
+			unchecked {
+				int hash = ProgId == null ? 0 : ProgId.GetHashCode();
+				hash = hash * 31 + Scope;
+				hash = hash * 31 + Key;
+				hash = hash * 31 + Index;
+				return hash;
+			}
 		}
 	}
 }
