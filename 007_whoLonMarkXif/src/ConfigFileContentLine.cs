@@ -39,8 +39,11 @@ namespace who.LonMark.Xif
             // A single token is read as a packed hex string taken two characters at a time.
             if (bytes.Count == 1)
             {
-                // An odd-length token makes Substring run past the end and throw
-                // ArgumentOutOfRangeException.
+                // An odd-length token is given a leading zero so it splits into whole bytes.
+                if (bytes[0].Length % 2 != 0)
+                {
+                    bytes[0] = "0" + bytes[0];
+                }
                 BinaryValue = new byte[bytes[0].Length / 2];
                 for (int i = 0; i < bytes[0].Length; i += 2)
                 {
