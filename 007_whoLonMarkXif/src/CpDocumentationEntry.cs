@@ -50,7 +50,7 @@ namespace who.LonMark.Xif
 
             public override string ToString()
             {
-                return string.Format("{0}:{1}", (Minimum.HasValue ? Minimum.Value.ToString() : ""), (Maximum.HasValue ? Maximum.Value.ToString() : ""));
+                return string.Format("{0}:{1}", (Minimum.HasValue ? Minimum.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : ""), (Maximum.HasValue ? Maximum.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : ""));
             }
         }
 
