@@ -40,7 +40,9 @@ namespace who.LonMark.Xif
             }
 
             // Remove all comments (lines that start with #)
+            int commentsBeforeIndex = lines.GetRange(0, Math.Min(index, lines.Count)).FindAll(predicate).Count;
             lines.RemoveAll(predicate);
+            index -= commentsBeforeIndex;
             while (index < lines.Count)
             {
                 if (!IsContentLine(lines[index]))
@@ -48,17 +50,15 @@ namespace who.LonMark.Xif
                     index++;
                     continue;
                 }
-                // The keyword is the text before the first space, so a keyword without a space is
-                // skipped.
+                // The keyword is the text before the first space, or the whole line, as in the
+                // "NVVAL" line that starts a value section.
                 int space = lines[index].IndexOf(' ');
                 if (space < 0)
                 {
-                    index++;
-                    continue;
+                    space = lines[index].Length;
                 }
                 Section section = null;
-                // The "NVVAL" keyword is not matched here, so value sections are never created
-                // when loading.
+                // The "NVVAL" keyword creates value sections when loading.
                 switch (lines[index].Substring(0, space))
                 {
                     case NvSection.Start:
@@ -69,6 +69,9 @@ namespace who.LonMark.Xif
                         break;
                     case ConfigFileSection.Start:
                         section = new ConfigFileSection();
+                        break;
+                    case NciValueSection.Start:
+                        section = new NciValueSection();
                         break;
                 }
                 if (section != null)
