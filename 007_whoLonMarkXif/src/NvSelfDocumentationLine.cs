@@ -126,10 +126,13 @@ namespace who.LonMark.Xif
 
         public override void UpdateValue()
         {
-            // Requires CpDocumentationEntry to be set.
+            // Without a CpDocumentationEntry, the value as read is kept.
             if (IsConfigurationProperty)
             {
-                Value = CpStart + CpDocumentationEntry.ToString();
+                if (CpDocumentationEntry != null)
+                {
+                    Value = CpStart + CpDocumentationEntry.ToString();
+                }
             }
             else
             {
