@@ -450,6 +450,8 @@ namespace IEC60870_Konfigurator
             try
             {
                 //Time DT#2014-04-17-10:02:33.75
+                if (sElreViaTime.Length > 0 && !sElreViaTime.ToLower().StartsWith("t#"))
+                    sElreViaTime = "T#" + sElreViaTime;
                 if (sElreViaTime.Length > 3)
                 {
                     if (sElreViaTime.Substring(0, 2).ToLower() == "t#")
