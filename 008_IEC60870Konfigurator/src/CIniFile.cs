@@ -59,7 +59,7 @@ namespace IEC60870_Konfigurator
             if (!File.Exists(CGlobal.sDLLTempPath + "\\IEC60870Konfigurator.ini"))
                 return;
 
-            XmlReader reader;
+            XmlReader reader = null;
             string stest;
             try
             {
@@ -130,6 +130,11 @@ namespace IEC60870_Konfigurator
             }
             catch
             { }
+            finally
+            {
+                if (reader != null)
+                    reader.Close();
+            }
         }
 
         /// <summary>
