@@ -227,7 +227,7 @@ namespace IEC60870_Konfigurator
                     // Compares the raw property strings. Servers therefore clash only if their
                     // stored values match exactly.
                     List<CServer104> lSPort = lServer.FindAll(x => x != cServer && x.GetPropertyValueByName("Port104") == cServer.GetPropertyValueByName("Port104"));
-                    List<CServer104> lSAddrA = lServer.FindAll(x => x != cServer && x.GetPropertyValueByName("BindIP") == cServer.GetPropertyValueByName("BindIP") && x.GetPropertyValueByName("BindIP_Addr") == cServer.GetPropertyValueByName("BindIP_Addr"));
+                    List<CServer104> lSAddrA = lServer.FindAll(x => x != cServer && x.GetPropertyValueByName("Port104") == cServer.GetPropertyValueByName("Port104") && x.GetPropertyValueByName("BindIP") == cServer.GetPropertyValueByName("BindIP") && x.GetPropertyValueByName("BindIP_Addr") == cServer.GetPropertyValueByName("BindIP_Addr"));
                     if (lSPort.Count > 0 && !lFaults.Contains(cServer))
                     {
                         // With BindIP "0", any other server on the same port is a conflict,

@@ -404,10 +404,16 @@ namespace IEC60870_Konfigurator.Tests
         [Fact]
         public void Server104_TwoServersOnOnePort_IsAFault_OtherPortIsNot()
         {
-            ServerWithObjects();
+            CServer104 cFirst = ServerWithObjects();
             CServer104 cSecond = ServerWithObjects();
             Assert.True(_fMain.CheckProject() > 0);
             cSecond.GetPropertyByName("Port104").gtyValue.sValue = "2405";
+            Assert.Equal(0, _fMain.CheckProject());
+            // on one port other bind addresses are no fault, whatever a server on another port binds
+            CServer104 cThird = ServerWithObjects();
+            foreach (CServer104 c in new[] { cFirst, cSecond, cThird })
+                c.GetPropertyByName("BindIP").gtyValue.sValue = "1";
+            cFirst.GetPropertyByName("BindIP_Addr").gtyValue.sValue = "127.0.0.2";
             Assert.Equal(0, _fMain.CheckProject());
         }
     }
