@@ -399,6 +399,13 @@ namespace IEC60870_Konfigurator.Tests
             _fMain.CSVImport(sCsv);
             Assert.Empty(cConn.Nodes);
             Assert.Equal(CGlobal.ENUM_MSG_TYPE.ENUM_MSG_ERROR, CGlobal.qlMessageList.Single().eType);
+
+            // a V1 file of another class leaves the points in place that it was to replace
+            File.WriteAllLines(sCsv, new[] { "Version;V1.0.3;CClientConnection104;en-US", "Type;Adr1", "1;9" });
+            _fMain.tvKonfig.SelectedNode = cServer;
+            AnswerMessageBox(DialogResult.No);
+            _fMain.CSVImport(sCsv);
+            Assert.Single(cServer.Nodes.Cast<TreeNode>());
         }
 
         [Fact]

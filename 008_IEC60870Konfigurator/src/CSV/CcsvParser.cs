@@ -119,6 +119,7 @@ namespace IEC60870_Konfigurator.CSV
 
         public void LoadProject(string sPath, TreeNode tnMainNode, CConfiguration cConfiguration)
         {
+            int iOldCount = -1;
             try
             {
                 string[] sSplit;
@@ -140,10 +141,9 @@ namespace IEC60870_Konfigurator.CSV
                 }
                 else if (result == DialogResult.No)
                 {
-                    // "No" means replace. The existing points are removed before the file is even
-                    // opened, so if the file is unreadable or a class check fails, the connection
-                    // is left empty.
-                    tnMainNode.Nodes.Clear();
+                    // "No" means replace. The existing points are removed only after the whole
+                    // file has been imported, so a failed import leaves them in place.
+                    iOldCount = tnMainNode.Nodes.Count;
                 }
                 else if (result == DialogResult.Cancel)
                 {
@@ -172,8 +172,8 @@ namespace IEC60870_Konfigurator.CSV
                     {
                         // A 101 or 104 client connection accepts a file exported from either
                         // client connection type, because both use the same column layout. Server
-                        // or 103 files are rejected. Rows already added stay in the tree, and the
-                        // reader is not closed on this return.
+                        // or 103 files are rejected. Rows already added stay in the tree unless the
+                        // points are being replaced, and the reader is not closed on this return.
                         if ((sObjectClass == typeof(CClientConnection101).Name) || (sObjectClass == typeof(CClientConnection104).Name))
                         {
                             CObjectClient tnNew = new CObjectClient("", tnMainNode, cConfiguration, sSplit[0]);
@@ -235,6 +235,7 @@ namespace IEC60870_Konfigurator.CSV
                         }
                         else
                         {
+                            this.RestoreNodes(tnMainNode, iOldCount);
                             CGlobal.SetNewStatusMsg(CGlobal.ENUM_MSG_TYPE.ENUM_MSG_ERROR, CGlobal.cLanguageModel.GetElementText("sMsg_CSV_ImportClassError"), sObjectClass, "");
                             return;
                         }
@@ -337,15 +338,19 @@ namespace IEC60870_Konfigurator.CSV
 
                     else
                     {
+                        this.RestoreNodes(tnMainNode, iOldCount);
                         CGlobal.SetNewStatusMsg(CGlobal.ENUM_MSG_TYPE.ENUM_MSG_ERROR, CGlobal.cLanguageModel.GetElementText("sMsg_CSV_ImportClassError"), sObjectClass, "");
                         return;
                     }
                 }
                 sr.Close();
+                for (int i = 0; i < iOldCount; i++)
+                    tnMainNode.Nodes.RemoveAt(0);
+                iOldCount = -1;
                 string sNewPath = sPath.Substring(sPath.LastIndexOf("\\") + 1, sPath.Length - sPath.LastIndexOf("\\") - 1);
                 CGlobal.SetNewStatusMsg(CGlobal.ENUM_MSG_TYPE.ENUM_MSG_INFO, CGlobal.cLanguageModel.GetElementText("sMsg_CSV_ImportOk"), sNewPath, "");
             }
-            catch (Exception eException) { CGlobal.SetNewStatusMsg(CGlobal.ENUM_MSG_TYPE.ENUM_MSG_ERROR, CGlobal.cLanguageModel.GetElementText("sMsg_CSV_ImportNotOk"), eException.Message, ""); }
+            catch (Exception eException) { this.RestoreNodes(tnMainNode, iOldCount); CGlobal.SetNewStatusMsg(CGlobal.ENUM_MSG_TYPE.ENUM_MSG_ERROR, CGlobal.cLanguageModel.GetElementText("sMsg_CSV_ImportNotOk"), eException.Message, ""); }
         }
         #endregion
         #region CSV - Methods
@@ -731,6 +736,16 @@ namespace IEC60870_Konfigurator.CSV
                 sValue = sValue.Replace(",", ".");
             }
             return sValue;
+        }
+
+        /// <summary>
+        /// Entfernt beim Ersetzen die neu importierten Knoten, die vorhandenen bleiben erhalten
+        /// </summary>
+        private void RestoreNodes(TreeNode tnMainNode, int iOldCount)
+        {
+            if (iOldCount < 0) { return; }
+            while (tnMainNode.Nodes.Count > iOldCount)
+                tnMainNode.Nodes.RemoveAt(iOldCount);
         }
         #endregion Methods
     }
