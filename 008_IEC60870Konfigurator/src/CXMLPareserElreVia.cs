@@ -498,7 +498,7 @@ namespace IEC60870_Konfigurator
                             if (cProp.gtyValue.sType.ToUpper() == "IP".ToUpper())
                             {
                                 //trifft Typ IP zu ?
-                                if (Regex.IsMatch(cProp.gtyValue.sValue, @"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b") == false)
+                                if (Regex.IsMatch(cProp.gtyValue.sValue, @"^((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b") == false)
                                 {
                                     cProp.gtyValue.sValue = "0.0.0.0";
                                 }
@@ -637,8 +637,8 @@ namespace IEC60870_Konfigurator
             SetNewModuleListEntry("IEC60870_Server101", "ModemTimeBreak", "17");
             SetNewModuleListEntry("IEC60870_Server101", "UseModem", "18");
             SetNewModuleListEntry("IEC60870_Server101", "ModemCallNum1", "19");
-            SetNewModuleListEntry("IEC60870_Server101", "ModemCallNum1", "20");
-            SetNewModuleListEntry("IEC60870_Server101", "ModemCallNum1", "21");
+            SetNewModuleListEntry("IEC60870_Server101", "ModemCallNum2", "20");
+            SetNewModuleListEntry("IEC60870_Server101", "ModemCallNum3", "21");
 
             #endregion
 

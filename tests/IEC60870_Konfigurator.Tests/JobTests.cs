@@ -212,6 +212,8 @@ namespace IEC60870_Konfigurator.Tests
                 "<parameter index-in-parent=\"1\"><value>12</value></parameter></parameter-list></common-properties>" +
                 "<module-list><channel index-in-parent=\"1\"><parameter-list><parameter a=\"x\" id=\"1\"><value>xAlarm</value></parameter>" +
                 "</parameter-list></channel></module-list></module></module-list></module>" +
+                "<module type-name=\"IEC60870_Server101\"><common-properties><parameter-list><parameter index-in-parent=\"19\"><value>11</value></parameter>" +
+                "<parameter index-in-parent=\"20\"><value>22</value></parameter><parameter index-in-parent=\"21\"><value>33</value></parameter></parameter-list></common-properties></module>" +
                 "</module-list></module></CFGDLL_ProcessCommand>");
             _fMain.ImportElreVia(sPath);
             ITreeNode cServer = (ITreeNode)_fMain.tvKonfig.Nodes[0].Nodes[0];
@@ -220,6 +222,7 @@ namespace IEC60870_Konfigurator.Tests
             ITreeNode cObj = (ITreeNode)((TreeNode)cServer).Nodes[0];
             Assert.Equal("12", cObj.GetPropertyValueByName("InfoObjAdr1"));
             Assert.Equal("xAlarm", cObj.GetPropertyValueByName("SPI"));
+            Assert.Equal(new[] { "11", "22", "33" }, new[] { "ModemCallNum1", "ModemCallNum2", "ModemCallNum3" }.Select(x => ((ITreeNode)_fMain.tvKonfig.Nodes[0].Nodes[1]).GetPropertyValueByName(x)));
         }
 
         [Fact]
