@@ -334,10 +334,10 @@ namespace IEC60870_Konfigurator.Configuration
                                         {
                                             case "Text":
                                                 {
-                                                    // InnerText of the whole language node is taken, not
-                                                    // just the Text child. It therefore includes the
-                                                    // text of any sibling children, such as a Tooltip.
-                                                    item.Description = LanguageNode.InnerText;
+                                                    // InnerText of the Text child only is taken, so the
+                                                    // text of sibling children, such as a Tooltip, is
+                                                    // not included.
+                                                    item.Description = Node.InnerText;
 
                                                     // Turns the literal two-character sequences \r and
                                                     // \n from the XML into real line breaks. For
