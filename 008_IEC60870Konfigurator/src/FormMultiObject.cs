@@ -151,6 +151,7 @@ namespace IEC60870_Konfigurator
                 {
                     // Addresses run from address to address + count - 1. For example, a start of
                     // 517 with a count of 3 gives 517, 518 and 519. A count of 0 creates nothing.
+                    // Copies stop at tbxTotal.Maximum, the highest address the visible bytes hold.
                     for (uint i = 0; i < tbxCount.Value; ++i)
                     {
                         CObjectServer oS = new CObjectServer(lblObjectName.Text, _tvKonfigRef.SelectedNode.Parent, _tvKonfigRef.Nodes[0] as CConfiguration, "");
@@ -169,6 +170,10 @@ namespace IEC60870_Konfigurator
 
                         //InformationObjecte durchmachen
                         addressDummy = address + i;
+                        if (addressDummy > tbxTotal.Maximum)
+                        {
+                            break;
+                        }
 
                         //Eigenschaften und Variablen kopieren
                         if (chbxFormMultiObject_CopyProperties.Checked)
