@@ -26,7 +26,7 @@ namespace IEC60870_Konfigurator.Help
 
             this.lblFormHelp_103MeasureValue_MV1.Text = CGlobal.cLanguageModel.GetElementText(this.lblFormHelp_103MeasureValue_MV1.Name);
             this.lblFormHelp_103MeasureValue_MV2.Text = CGlobal.cLanguageModel.GetElementText(this.lblFormHelp_103MeasureValue_MV2.Name);
-            this.lblFormHelp_103MeasureValue_MV3.Text = CGlobal.cLanguageModel.GetElementText(this.lblFormHelp_103MeasureValue_MV2.Name);
+            this.lblFormHelp_103MeasureValue_MV3.Text = CGlobal.cLanguageModel.GetElementText(this.lblFormHelp_103MeasureValue_MV3.Name);
 
         }
     }
