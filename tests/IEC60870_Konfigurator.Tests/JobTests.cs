@@ -281,6 +281,8 @@ namespace IEC60870_Konfigurator.Tests
         {
             CServer104 cServer = ServerWithObjects("IObj01M_SP_NA");
             cServer.GetPropertyByName("TaskComm").gtyValue.sValue = "2";
+            // clients without connections declare their arrays without an initialiser
+            _fMain.AddStation(CGlobal.C_NODENAME_Client101);
             string sExp = Path.Combine(_sDir, "IEC60870.exp");
             Assert.True(_fMain.GenerateCode(sExp));
             string sCode = File.ReadAllText(sExp);
@@ -289,6 +291,7 @@ namespace IEC60870_Konfigurator.Tests
             Assert.Contains("IEC60870_ComTaskPRG_1_104.ExitAction();", sCode);
             Assert.Contains("TASK IEC60870Task2", sCode);
             Assert.Contains("Beginn of CFG export", sCode);
+            Assert.Contains("OF IEC870_101SlaveConnectionFB;", sCode);
         }
 
         [Fact]

@@ -104,8 +104,7 @@ namespace IEC60870_Konfigurator.IEC60870
             int nCounter = 0;
 
             // Every connection is collected in one string and written in a single call. If there
-            // are no children the array initialiser is left without entries or a terminating
-            // semicolon.
+            // are no children the array is declared without an initialiser.
             sConn = C_TAB + "aSlaveConnection" + C_TAB+C_TAB+": ARRAY[1..IEC870_MAX101_SlaveConnections] OF IEC870_101SlaveConnectionFB := " + C_TAB;
 
             string sCounterMode = null;
@@ -135,6 +134,8 @@ namespace IEC60870_Konfigurator.IEC60870
                 sConn += "))" + ((nCounter == Nodes.Count - 1) ? ";" : ",") + Environment.NewLine;
                 nCounter++;
             }
+            if (nCounter == 0)
+                sConn = C_TAB + "aSlaveConnection" + C_TAB + C_TAB + ": ARRAY[1..IEC870_MAX101_SlaveConnections] OF IEC870_101SlaveConnectionFB;";
             swCodeWriter.WriteLine(sConn);
             
             // Each connection declares its own variables after the shared array. Numbering starts
