@@ -283,6 +283,7 @@ namespace IEC60870_Konfigurator.Tests
             cServer.GetPropertyByName("TaskComm").gtyValue.sValue = "2";
             // clients without connections declare their arrays without an initialiser
             _fMain.AddStation(CGlobal.C_NODENAME_Client101);
+            _fMain.AddStation(CGlobal.C_NODENAME_Client103);
             string sExp = Path.Combine(_sDir, "IEC60870.exp");
             Assert.True(_fMain.GenerateCode(sExp));
             string sCode = File.ReadAllText(sExp);
@@ -292,6 +293,7 @@ namespace IEC60870_Konfigurator.Tests
             Assert.Contains("TASK IEC60870Task2", sCode);
             Assert.Contains("Beginn of CFG export", sCode);
             Assert.Contains("OF IEC870_101SlaveConnectionFB;", sCode);
+            Assert.Contains("OF IEC870_fbFUS103;", sCode);
         }
 
         [Fact]

@@ -94,7 +94,7 @@ namespace IEC60870_Konfigurator.IEC60870
 
             swCodeWriter.WriteLine("VAR CONSTANT");
             // The array bound follows the number of child connections; with no connections the
-            // generated bound is 0 and the array range 1..0 is empty.
+            // generated bound is 0 and the array keeps a single unused element.
             swCodeWriter.WriteLine("\tC_LAST_FUS_IX               : INT := " + Nodes.Count + ";");
             swCodeWriter.WriteLine("END_VAR");
 
@@ -103,7 +103,7 @@ namespace IEC60870_Konfigurator.IEC60870
             // Each connection adds one initializer to this array, in tree order, so aFUS[n]
             // belongs to the n-th child and matches the index passed to the declaration and
             // program code below.
-            swCodeWriter.Write("\taFUS\t\t\t\t\t\t: ARRAY[1..C_LAST_FUS_IX] OF IEC870_fbFUS103 := ");
+            swCodeWriter.Write("\taFUS\t\t\t\t\t\t: ARRAY[1.." + (Nodes.Count > 0 ? "C_LAST_FUS_IX" : "1") + "] OF IEC870_fbFUS103" + (Nodes.Count > 0 ? " := " : ";\r\n"));
             int ix = 0;
             foreach (CClientConnection103 cNode in Nodes)
             {
