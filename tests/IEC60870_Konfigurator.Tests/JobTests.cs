@@ -284,6 +284,7 @@ namespace IEC60870_Konfigurator.Tests
             // clients without connections declare their arrays without an initialiser
             _fMain.AddStation(CGlobal.C_NODENAME_Client101);
             _fMain.AddStation(CGlobal.C_NODENAME_Client103);
+            _fMain.AddStation(CGlobal.C_NODENAME_Client104);
             string sExp = Path.Combine(_sDir, "IEC60870.exp");
             Assert.True(_fMain.GenerateCode(sExp));
             string sCode = File.ReadAllText(sExp);
@@ -294,6 +295,7 @@ namespace IEC60870_Konfigurator.Tests
             Assert.Contains("Beginn of CFG export", sCode);
             Assert.Contains("OF IEC870_101SlaveConnectionFB;", sCode);
             Assert.Contains("OF IEC870_fbFUS103;", sCode);
+            Assert.Contains("OF IEC870_104SlaveConnectionFB;", sCode);
         }
 
         [Fact]

@@ -39,7 +39,7 @@ namespace IEC60870_Konfigurator.IEC60870
             swCodeWriter.WriteLine("PROGRAM " + _sElreViaName);
             swCodeWriter.WriteLine("VAR_INPUT");
          
-            swCodeWriter.WriteLine(C_TAB +"aSlaveConnection" + C_TAB+C_TAB+": ARRAY[1..IEC870_MAX104_SlaveConnections] OF IEC870_104SlaveConnectionFB := ");
+            swCodeWriter.WriteLine(C_TAB +"aSlaveConnection" + C_TAB+C_TAB+": ARRAY[1..IEC870_MAX104_SlaveConnections] OF IEC870_104SlaveConnectionFB" + (Nodes.Count > 0 ? " := " : ";"));
       
             string sCounterMode = null;
             string sSelectBeforeExe =null;
@@ -57,7 +57,7 @@ namespace IEC60870_Konfigurator.IEC60870
                 swCodeWriter.WriteLine("\t\t\t\t\t\t\t\t\t" + " tC_CS := " + cServerConn.GetPropertyValueByName("IntervalClockSync") +sCounterMode + ", byQBit := " + GetPropertyValueByName("ConnectionLostBit") +sSelectBeforeExe + (cServerConn.GetPropertyValueByName("PacketControlMsg") == "1" ? ", byCntrObjMode := 1," : ","));
                 swCodeWriter.WriteLine("\t\t\t\t\t\t\t\t\t" + " LinkFB := (tParameterT0 := " + cServerConn.GetPropertyValueByName("ParameterT0") + ", tParameterT1 := " + cServerConn.GetPropertyValueByName("ParameterT1") + ", tParameterT2 := " + cServerConn.GetPropertyValueByName("ParameterT2") + ", tParameterT3 := " + cServerConn.GetPropertyValueByName("ParameterT3") + ", ");
                 // The last node is found by reference comparison with Nodes[Count-1]. With no
-                // children, the array initialiser is left open.
+                // children, no array initialiser is written.
                 swCodeWriter.WriteLine("\t\t\t\t\t\t\t\t\t" + " wParameterK := " + cServerConn.GetPropertyValueByName("ParameterK") + ", wParameterW := " + cServerConn.GetPropertyValueByName("ParameterW") + ", wPort := " + cServerConn.GetPropertyValueByName("ClientConnectionPort104") +"))"+(cServerConn == Nodes[Nodes.Count-1] ? ";" : ","));                
             }    
 
