@@ -296,17 +296,24 @@ namespace IEC60870_Konfigurator.Tests
             Assert.Contains("OF IEC870_101SlaveConnectionFB;", sCode);
             Assert.Contains("OF IEC870_fbFUS103;", sCode);
             Assert.Contains("OF IEC870_104SlaveConnectionFB;", sCode);
+
+            // a client's address byte in the hex form that the property box accepts
+            _fMain.tvKonfig.SelectedNode = _fMain.AddStation(CGlobal.C_NODENAME_Client104);
+            _fMain.AddObject(_fMain.AddConnection(), "IObj01M_SP_NA").GetPropertyByName("InfoObjAdr1").gtyValue.sValue = "16#0A";
+            Assert.True(_fMain.GenerateCode(sExp));
         }
 
         [Fact]
         public void Job8_HtmlReport()
         {
-            ServerWithObjects("IObj09M_ME_NA");
+            CServer104 cServer = ServerWithObjects("IObj09M_ME_NA");
+            ((ITreeNode)cServer.Nodes[0]).GetPropertyByName("InfoObjAdr1").gtyValue.sValue = "16#0A";
             string sHtml = Path.Combine(_sDir, "report.html");
             _fMain.CreateHTML(sHtml);
             string sReport = File.ReadAllText(sHtml);
             Assert.Contains("IEC 60870-5-104 Server", sReport);
             Assert.Contains("<td>09M_ME_NA</td>", sReport);
+            Assert.Contains("<td>000-000-010</td>", sReport);
         }
 
         [Fact]

@@ -722,12 +722,12 @@ namespace IEC60870_Konfigurator.Configuration
             CProperty tyProp3 = cObject.Properties.Find( x => x.gtyXMLSave.sName == "InfoObjAdr3" );
 
             if ( tyProp1 != null && tyProp2 != null && tyProp3 != null )
-                return Convert.ToInt32( tyProp3.gtyValue.sValue ).ToString( "D3" ) + "-" + Convert.ToInt32(tyProp2.gtyValue.sValue).ToString( "D3" ) + "-" + Convert.ToInt32(tyProp1.gtyValue.sValue).ToString( "D3" );
+                return GetAdrValue( tyProp3.gtyValue.sValue ).ToString( "D3" ) + "-" + GetAdrValue( tyProp2.gtyValue.sValue ).ToString( "D3" ) + "-" + GetAdrValue( tyProp1.gtyValue.sValue ).ToString( "D3" );
             else if ( tyProp1 != null && tyProp2 != null )
-                return Convert.ToInt32( tyProp2.gtyValue.sValue ).ToString( "D3" ) + "-" + Convert.ToInt32( tyProp1.gtyValue.sValue ).ToString( "D3" );
+                return GetAdrValue( tyProp2.gtyValue.sValue ).ToString( "D3" ) + "-" + GetAdrValue( tyProp1.gtyValue.sValue ).ToString( "D3" );
 
             // Reached whenever Adr2 is missing, even if Adr3 is present.
-            return Convert.ToInt32( tyProp1.gtyValue.sValue ).ToString( "D3" );
+            return GetAdrValue( tyProp1.gtyValue.sValue ).ToString( "D3" );
         }
 
         /// <summary>
@@ -741,11 +741,11 @@ namespace IEC60870_Konfigurator.Configuration
             CProperty tyProp3 = iObject.Properties.Find( x => x.gtyXMLSave.sName == "InfoObjFeedbackAdr3" || x.gtyXMLSave.sName == "FeedbackSPI_InfoObjAdr3" );
 
             if ( tyProp1 != null && tyProp2 != null && tyProp3 != null )
-                return Convert.ToInt32( tyProp3.gtyValue.sValue ).ToString( "D3" ) + "-" + Convert.ToInt32( tyProp2.gtyValue.sValue ).ToString( "D3" ) + "-" + Convert.ToInt32( tyProp1.gtyValue.sValue ).ToString( "D3" );
+                return GetAdrValue( tyProp3.gtyValue.sValue ).ToString( "D3" ) + "-" + GetAdrValue( tyProp2.gtyValue.sValue ).ToString( "D3" ) + "-" + GetAdrValue( tyProp1.gtyValue.sValue ).ToString( "D3" );
             else if ( tyProp1 != null && tyProp2 != null )
-                return Convert.ToInt32( tyProp2.gtyValue.sValue ).ToString( "D3" ) + "-" + Convert.ToInt32( tyProp1.gtyValue.sValue ).ToString( "D3" );
+                return GetAdrValue( tyProp2.gtyValue.sValue ).ToString( "D3" ) + "-" + GetAdrValue( tyProp1.gtyValue.sValue ).ToString( "D3" );
 
-            return Convert.ToInt32( tyProp1.gtyValue.sValue ).ToString( "D3" ) ;
+            return GetAdrValue( tyProp1.gtyValue.sValue ).ToString( "D3" ) ;
         }
 
         /// <summary>
@@ -781,9 +781,9 @@ namespace IEC60870_Konfigurator.Configuration
             CProperty tyProp2 = cObject.Properties.Find( x => x.gtyXMLSave.sName == "InfoObjAdr2" );
             CProperty tyProp3 = cObject.Properties.Find( x => x.gtyXMLSave.sName == "InfoObjAdr3" );
 
-            b[0] = Convert.ToByte( tyProp.gtyValue.sValue );
-            b[1] = tyProp2.gxVisible ? Convert.ToByte( tyProp2.gtyValue.sValue ) : Convert.ToByte( 0 );
-            b[2] = tyProp3.gxVisible ? Convert.ToByte( tyProp3.gtyValue.sValue ) : Convert.ToByte( 0 );
+            b[0] = Convert.ToByte( GetAdrValue( tyProp.gtyValue.sValue ) );
+            b[1] = tyProp2.gxVisible ? Convert.ToByte( GetAdrValue( tyProp2.gtyValue.sValue ) ) : Convert.ToByte( 0 );
+            b[2] = tyProp3.gxVisible ? Convert.ToByte( GetAdrValue( tyProp3.gtyValue.sValue ) ) : Convert.ToByte( 0 );
 
             // BitConverter follows the byte order of the machine, which is little-endian on
             // Windows, so b[0] is the lowest byte.
@@ -805,9 +805,9 @@ namespace IEC60870_Konfigurator.Configuration
             CProperty tyProp2 = iObject.Properties.Find( x => x.gtyXMLSave.sName == "InfoObjFeedbackAdr2" || x.gtyXMLSave.sName == "FeedbackSPI_InfoObjAdr2" );
             CProperty tyProp3 = iObject.Properties.Find( x => x.gtyXMLSave.sName == "InfoObjFeedbackAdr3" || x.gtyXMLSave.sName == "FeedbackSPI_InfoObjAdr3" );
 
-            b[0] = Convert.ToByte( tyProp.gtyValue.sValue );
-            b[1] = tyProp2.gxVisible ? Convert.ToByte( tyProp2.gtyValue.sValue ) : Convert.ToByte( 0 );
-            b[2] = tyProp3.gxVisible ? Convert.ToByte( tyProp3.gtyValue.sValue ) : Convert.ToByte( 0 );
+            b[0] = Convert.ToByte( GetAdrValue( tyProp.gtyValue.sValue ) );
+            b[1] = tyProp2.gxVisible ? Convert.ToByte( GetAdrValue( tyProp2.gtyValue.sValue ) ) : Convert.ToByte( 0 );
+            b[2] = tyProp3.gxVisible ? Convert.ToByte( GetAdrValue( tyProp3.gtyValue.sValue ) ) : Convert.ToByte( 0 );
 
             nAdr = System.BitConverter.ToUInt32( b, 0 );
 
@@ -835,7 +835,7 @@ namespace IEC60870_Konfigurator.Configuration
             foreach( CProperty prop in ltyProp )
             {
                 if ( prop.gxVisible == true )
-                    sAdr += (string.IsNullOrEmpty( sAdr ) ? string.Empty : "-" ) + Convert.ToInt32( prop.gtyValue.sValue ).ToString( "D3" );
+                    sAdr += (string.IsNullOrEmpty( sAdr ) ? string.Empty : "-" ) + GetAdrValue( prop.gtyValue.sValue ).ToString( "D3" );
             }
 
             // When no part is visible, the localized not-available text is returned instead of an
@@ -844,6 +844,15 @@ namespace IEC60870_Konfigurator.Configuration
                 sAdr = CGlobal.cLanguageModel.GetElementText( "sMsg_HTMLExp_NotAvailable" );
 
             return sAdr;
+        }
+
+        /// <summary>
+        /// Value of an address part; the "16#" hex form, which the property box accepts and keeps,
+        /// is read as hex.
+        /// </summary>
+        private int GetAdrValue( string sValue )
+        {
+            return sValue.StartsWith( "16#" ) ? Convert.ToInt32( sValue.Substring( 3 ), 16 ) : Convert.ToInt32( sValue );
         }
 
 

@@ -462,17 +462,17 @@ namespace IEC60870_Konfigurator.IEC60870
             // parameters passed depends on which bytes are visible.
             if(!gtyBS1IoAdr3.gxVisible & !gtyBS1IoAdr2.gxVisible)
             {
-                sAdr = ByteToString(Convert.ToByte( gtyBS1IoAdr3.gtyValue.sValue)) + ByteToString(Convert.ToByte( gtyBS1IoAdr2.gtyValue.sValue)) +  ByteToString(Convert.ToByte( gtyBS1IoAdr1.gtyValue.sValue)); 
+                sAdr = ByteToString(Convert.ToByte(CheckHexValue(gtyBS1IoAdr3.gtyValue.sValue))) + ByteToString(Convert.ToByte(CheckHexValue(gtyBS1IoAdr2.gtyValue.sValue))) +  ByteToString(Convert.ToByte(CheckHexValue(gtyBS1IoAdr1.gtyValue.sValue))); 
                 sParam = "(byAdr1 := " + gtyBS1IoAdr1.gtyValue.sValue;
             }
             else if(!gtyBS1IoAdr3.gxVisible & gtyBS1IoAdr2.gxVisible)
             {
-                sAdr = ByteToString(Convert.ToByte( gtyBS1IoAdr3.gtyValue.sValue)) + ByteToString(Convert.ToByte( gtyBS1IoAdr2.gtyValue.sValue)) +  ByteToString(Convert.ToByte( gtyBS1IoAdr1.gtyValue.sValue)); 
+                sAdr = ByteToString(Convert.ToByte(CheckHexValue(gtyBS1IoAdr3.gtyValue.sValue))) + ByteToString(Convert.ToByte(CheckHexValue(gtyBS1IoAdr2.gtyValue.sValue))) +  ByteToString(Convert.ToByte(CheckHexValue(gtyBS1IoAdr1.gtyValue.sValue))); 
                 sParam = "(byAdr1 := " + gtyBS1IoAdr1.gtyValue.sValue + ", byAdr2 := "+ gtyBS1IoAdr2.gtyValue.sValue;
             }
             else
             {
-                sAdr = ByteToString(Convert.ToByte( gtyBS1IoAdr3.gtyValue.sValue)) + ByteToString(Convert.ToByte( gtyBS1IoAdr2.gtyValue.sValue)) +  ByteToString(Convert.ToByte( gtyBS1IoAdr1.gtyValue.sValue)); 
+                sAdr = ByteToString(Convert.ToByte(CheckHexValue(gtyBS1IoAdr3.gtyValue.sValue))) + ByteToString(Convert.ToByte(CheckHexValue(gtyBS1IoAdr2.gtyValue.sValue))) +  ByteToString(Convert.ToByte(CheckHexValue(gtyBS1IoAdr1.gtyValue.sValue))); 
                 sParam = "(byAdr1 := " + gtyBS1IoAdr1.gtyValue.sValue + ", byAdr2 := "+ gtyBS1IoAdr2.gtyValue.sValue + ", byAdr3 := "+ gtyBS1IoAdr3.gtyValue.sValue;
             }
 

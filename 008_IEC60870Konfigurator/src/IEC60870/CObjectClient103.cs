@@ -562,9 +562,8 @@ namespace IEC60870_Konfigurator.IEC60870
             Byte byTmp;
             if (cFktype != null)
             {
-                // Convert.ToByte takes decimal text from 0 to 255 only. Other text, including the
-                // "16#" form, throws here because it does not go through CheckHexValue.
-                byTmp = Convert.ToByte(cFktype.gtyValue.sValue);
+                // "16#" hex text is turned into decimal first, as in the node text.
+                byTmp = Convert.ToByte(CheckHexValue(cFktype.gtyValue.sValue));
                 sIstanzString = byTmp.ToString("X2");
             }
             else
@@ -572,7 +571,7 @@ namespace IEC60870_Konfigurator.IEC60870
                 // Without a Functiontype property, "FF" takes the function-type byte position.
                 sIstanzString = "FF";
             }
-            sIstanzString += Convert.ToByte(cInfoNum.gtyValue.sValue).ToString("X2");
+            sIstanzString += Convert.ToByte(CheckHexValue(cInfoNum.gtyValue.sValue)).ToString("X2");
 
             // Create instanz name for ElreVia
             // Generic object m(asdu245)
