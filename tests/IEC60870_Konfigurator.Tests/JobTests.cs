@@ -301,6 +301,16 @@ namespace IEC60870_Konfigurator.Tests
             _fMain.tvKonfig.SelectedNode = _fMain.AddStation(CGlobal.C_NODENAME_Client104);
             _fMain.AddObject(_fMain.AddConnection(), "IObj01M_SP_NA").GetPropertyByName("InfoObjAdr1").gtyValue.sValue = "16#0A";
             Assert.True(_fMain.GenerateCode(sExp));
+
+            // an archive taken back leaves no pointer to its block in the program
+            CTreeBase cMe = _fMain.AddObject(cServer, "IObj09M_ME_NA");
+            cMe.GetPropertyByName("InfoObjAdr1").gtyValue.sValue = "2";
+            cMe.GetPropertyByName("SignalPreprocessArchive_Choice").gtyValue.sValue = "1";
+            Assert.True(_fMain.GenerateCode(sExp));
+            Assert.Contains("pFbArchivME := ADR(fbArchivMe_", File.ReadAllText(sExp));
+            cMe.GetPropertyByName("SignalPreprocessArchive_Choice").gtyValue.sValue = "0";
+            Assert.True(_fMain.GenerateCode(sExp));
+            Assert.DoesNotContain("fbArchivMe_", File.ReadAllText(sExp));
         }
 
         [Fact]

@@ -923,20 +923,20 @@ namespace IEC60870_Konfigurator.IEC60870
                 // then used for the M-address parameters.
                 if (this.Properties.Exists(x => x.gtyXMLSave.sName == "Feedback_Choice"))
                 {                 
-                    tempType = this.GetPropertyValueByName("Feedback_Choice");
+                    tempType = this.GetPropertyValueByName("Feedback_Choice").ToUpper();
                     cProp1 = this.Properties.Find(x => x.gtyXMLSave.sName == "InfoObjFeedbackAdr1");
                     cProp2 = this.Properties.Find(x => x.gtyXMLSave.sName == "InfoObjFeedbackAdr2");
                     cProp3 = this.Properties.Find(x => x.gtyXMLSave.sName == "InfoObjFeedbackAdr3");
                 } 
                 else if(this.Properties.Exists(x => x.gtyXMLSave.sName == "FeedbackSPI_Choice"))
                 {
-                    tempType = this.GetPropertyValueByName("FeedbackSPI_Choice");
+                    tempType = this.GetPropertyValueByName("FeedbackSPI_Choice").ToUpper();
                     cProp1 = this.Properties.Find(x => x.gtyXMLSave.sName == "FeedbackSPI_InfoObjAdr1");
                     cProp2 = this.Properties.Find(x => x.gtyXMLSave.sName == "FeedbackSPI_InfoObjAdr2");
                     cProp3 = this.Properties.Find(x => x.gtyXMLSave.sName == "FeedbackSPI_InfoObjAdr3");
                 }
             
-                // Exactly "0" or "FALSE" means no feedback. Only then are the feedback times and
+                // "0" or "FALSE", in any letter case, means no feedback. Only then are the feedback times and
                 // byAdrM bytes left out.
                 if ((tempType != "0") && (tempType != "FALSE"))
                 {
@@ -1015,7 +1015,7 @@ namespace IEC60870_Konfigurator.IEC60870
                 // Datatpye DataInfoM vorhanden
                 case 46: case 59:
 
-                    tempType = GetPropertyValueByName("Feedback_Choice");
+                    tempType = GetPropertyValueByName("Feedback_Choice").ToUpper();
                     if ((tempType != "0") && (tempType != "FALSE"))
                     {
                         // With feedback the type gets the "RM" suffix and one tab fewer than the
@@ -1033,7 +1033,7 @@ namespace IEC60870_Konfigurator.IEC60870
 
                 // Datatpye DataInfoM vorhanden
                 case 45: case 58:
-                    tempType = GetPropertyValueByName("FeedbackSPI_Choice");
+                    tempType = GetPropertyValueByName("FeedbackSPI_Choice").ToUpper();
                     if ((tempType != "0") && (tempType != "FALSE"))
                     {
                         _sElreViaType = _sElreViaType + "RM";
@@ -1180,6 +1180,10 @@ namespace IEC60870_Konfigurator.IEC60870
                     // code passes it as a pointer, pFbArchivME.
                     _sElreViaPreProcessName = "ADR(" + _sElreViaPreProcessName + ")";
                 }
+                else
+                {
+                    _sElreViaPreProcessName = "";
+                }
             }
             // Vorverarbeitung für alle Zählobjekte Ganzzahl
             else if (this.Properties.Exists(x => x.gtyXMLSave.sName == "SignalPreprocessArchiveCnt_Choice"))
@@ -1211,6 +1215,10 @@ namespace IEC60870_Konfigurator.IEC60870
                     }
                     // Wrapped as "ADR(...)" for pFbArchivIT in the program code.
                     _sElreViaPreProcessName = "ADR(" + _sElreViaPreProcessName + ")";
+                }
+                else
+                {
+                    _sElreViaPreProcessName = "";
                 }
             }
 
@@ -1297,8 +1305,8 @@ namespace IEC60870_Konfigurator.IEC60870
             }
             else if (_nID == 46 | _nID == 59)
             {
-                tempType = GetPropertyValueByName("Feedback_Choice");
-                // Exactly "0" or "FALSE" means no feedback, so the call has no telegram type.
+                tempType = GetPropertyValueByName("Feedback_Choice").ToUpper();
+                // "0" or "FALSE", in any letter case, means no feedback, so the call has no telegram type.
                 // Otherwise commands use C_RM.
                 if ((tempType == "0") || (tempType == "FALSE"))
                 {
@@ -1311,7 +1319,7 @@ namespace IEC60870_Konfigurator.IEC60870
             }
             else if (_nID == 45 | _nID == 58)
             {
-                tempType = GetPropertyValueByName("FeedbackSPI_Choice");
+                tempType = GetPropertyValueByName("FeedbackSPI_Choice").ToUpper();
                 if ((tempType == "0") || (tempType == "FALSE"))
                 {
                     swCodeWriter.WriteLine("InitFB(pInfObj := ADR(" + _sElreViaIstanzName + "));");
