@@ -362,24 +362,42 @@ namespace IEC60870_Konfigurator
                     }
                     else if (cControlA.GetType() == typeof(CheckBox))
                     {
-                        if (cControlA.Name.Length == 21) //chbxPB_Property_H1_V1
+                        // "chbx" and "chbxad" prefixes differ in length, so the index after "_H"
+                        // is taken from the name.
+                        int iInsert = cControlA.Name.IndexOf("_H") + 2;
+                        if (cControlA.Name.Length == iInsert + 4) //chbxPB_Property_H1_V1
                         {
-                            cControlA.Name = cControlA.Name.Insert(17, (HorStartIndex / 10).ToString());
+                            cControlA.Name = cControlA.Name.Insert(iInsert, (HorStartIndex / 10).ToString());
                         }
                         else
                         {
-                            cControlA.Name = cControlA.Name.Insert(17, (HorStartIndex / 100).ToString());
+                            cControlA.Name = cControlA.Name.Insert(iInsert, (HorStartIndex / 100).ToString());
                         }
                     }
                     else if (cControlA.GetType() == typeof(PictureBox))
                     {
-                        if (cControlA.Name.Length == 21) //pbPB_Property_H1_V1
+                        int iInsert = cControlA.Name.IndexOf("_H") + 2;
+                        if (cControlA.Name.Length == iInsert + 4) //pbPB_Property_H1_V1
                         {
-                            cControlA.Name = cControlA.Name.Insert(17, (HorStartIndex / 10).ToString());
+                            cControlA.Name = cControlA.Name.Insert(iInsert, (HorStartIndex / 10).ToString());
                         }
                         else
                         {
-                            cControlA.Name = cControlA.Name.Insert(17, (HorStartIndex / 100).ToString());
+                            cControlA.Name = cControlA.Name.Insert(iInsert, (HorStartIndex / 100).ToString());
+                        }
+                    }
+                    else if (cControlA.GetType() == typeof(Button))
+                    {
+                        // "btnPB" and "hbtn_" prefixes differ in length, so the index after "_H"
+                        // is taken from the name.
+                        int iInsert = cControlA.Name.IndexOf("_H") + 2;
+                        if (cControlA.Name.Length == iInsert + 4) //btnPB_Property_H1_V1
+                        {
+                            cControlA.Name = cControlA.Name.Insert(iInsert, (HorStartIndex / 10).ToString());
+                        }
+                        else
+                        {
+                            cControlA.Name = cControlA.Name.Insert(iInsert, (HorStartIndex / 100).ToString());
                         }
                     }
                 }
@@ -1357,7 +1375,7 @@ namespace IEC60870_Konfigurator
                 {
                     case "IP":
 
-                        plausible = System.Text.RegularExpressions.Regex.IsMatch(tbxSender.Text, @"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
+                        plausible = System.Text.RegularExpressions.Regex.IsMatch(tbxSender.Text, @"^((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
 
                         if (!plausible)
                         {
