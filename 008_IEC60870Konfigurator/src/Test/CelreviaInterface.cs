@@ -216,6 +216,13 @@ namespace IEC60870_Konfigurator.Test
                         s_pRCMemV23Ptr =
                             CUserKernel32.MapViewOfFile(s_hRCSharedMemV23Ptr, (uint)ACCESS.FILE_MAP_ALL_ACCESS, 0, 0, 2 * SIZEOFMAXSTRUCT);
 
+                        if (s_pRCMemV23Ptr == IntPtr.Zero)
+                        {
+                            if (s_hRCSharedMemV23Ptr != IntPtr.Zero)
+                                CUserKernel32.CloseHandle(s_hRCSharedMemV23Ptr);
+                            break;
+                        }
+
                         if (htSharedMem.ContainsKey(ObjGuid))
                             htSharedMem[ObjGuid] = s_hRCSharedMemV23Ptr;
                         else
