@@ -7,6 +7,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using IEC60870_Konfigurator.Configuration;
@@ -223,7 +224,7 @@ namespace IEC60870_Konfigurator.Test
 
 					if (_LogInType == 1)
 					{
-						if (cCase.Description.IndexOf("0 Fehler") != -1)
+						if (cCase.Description != null && Regex.IsMatch(cCase.Description, @"\b0 Fehler"))
 						{
 							UpdateGUIAsync(new CGUIUpdate("ELREVIA: Kommunikationsparameter einstellen", cCase.Name, iCnt++));
 							_cElreviaInterface.ExecuteCommand(sLogFile, new[] { "query off ok", "device instance Test_" + cCase.TargetName});
@@ -269,7 +270,7 @@ namespace IEC60870_Konfigurator.Test
 						cCase.Description = "Fehler, konnte Logging der Datei '" + sLogFile + "' nicht laden.";
 					}
 
-					cCase.Result = cCase.Description.IndexOf("0 Fehler") == -1 ? ENUM_STATUS.Error : ENUM_STATUS.Done;
+					cCase.Result = cCase.Description == null || !Regex.IsMatch(cCase.Description, @"\b0 Fehler") ? ENUM_STATUS.Error : ENUM_STATUS.Done;
 
 					UpdateListOfClientDGV(cCase);
 					UpdateGUIAsync(new CGUIUpdate("Result: Test abgeschlossen", cCase.Name, iCnt++));
@@ -356,6 +357,7 @@ namespace IEC60870_Konfigurator.Test
 					List<string> sLLFiles = Directory.GetFiles(dlgFolder.SelectedPath, "*.xml").ToList();
 
 					_sTargetPath = dlgFolder.SelectedPath + "\\60870 TestResults";
+					_lListOfTestCases = new List<CTestCase>(_lListOfTestCases);
 
 					foreach (var sFile in sLLFiles)
 					{
@@ -605,7 +607,7 @@ namespace IEC60870_Konfigurator.Test
 						// ignored
 					}
 				}
-				else
+				else if (_sTargetPath != "")
 				{
 					Directory.CreateDirectory(_sTargetPath);
 				}
