@@ -198,7 +198,8 @@ namespace IEC61850Konfigurator
                 // non-numeric dynamic data set size, ends up here. The file is closed with
                 // whatever was written so far.
                 MessageBox.Show(CXMLPrgDescription.GetElementText("sMsg_AdminModeStart"), CXMLPrgDescription.GetElementText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
-                FileWriter.Close();
+                if (FileWriter != null)
+                    FileWriter.Close();
             }
         }
 
@@ -1000,7 +1001,7 @@ namespace IEC61850Konfigurator
 
                     // The first subscriber opens the IF and the rest continue it as ELSIF, so at
                     // most one data set receives a message.
-                    FileWriter.WriteLine("\t" + ((nIx == 0) ? "IF" : "ELSIF") + " ((IEC61850_GooseManagerX9.tyGOOSEMsg.wAPPID = gfbIEC61850_LogicalDevice.LLN0.fb" + cSubsc.sName + ".DstAddress.APPID) AND (IEC61850_GooseManagerX9.tyGOOSEMsg.sGoID = gfbIEC61850_LogicalDevice.LLN0.fb" + cSubsc.sName + ".GoID)) THEN");
+                    FileWriter.WriteLine("\t" + ((nIx == 0) ? "IF" : "ELSIF") + " ((IEC61850_GooseManagerX9.tyGOOSEMsg.wAPPID = gfbIEC61850_LogicalDevice.LLN0.fb" + cSubsc.sName.Replace(" ", "_") + ".DstAddress.APPID) AND (IEC61850_GooseManagerX9.tyGOOSEMsg.sGoID = gfbIEC61850_LogicalDevice.LLN0.fb" + cSubsc.sName.Replace(" ", "_") + ".GoID)) THEN");
                     FileWriter.WriteLine("\t\tgfbIEC61850_LogicalDevice.fb" + cSelSet.sName.Replace(" ", "_") + ".Subscribe(pGOOSE_Data := IEC61850_GooseManagerX9.tyGOOSEMsg.pData);");
                     nIx++;
                 }
@@ -1015,7 +1016,7 @@ namespace IEC61850Konfigurator
 
                     CdataSet cSelSet = CGlobal.glDataSet.Find(x => x.sFullName == cSubsc.sDataSet);
 
-                    FileWriter.WriteLine("\t" + ((nIx == 0) ? "IF" : "ELSIF") + " ((IEC61850_GooseManagerX8.tyGOOSEMsg.wAPPID = gfbIEC61850_LogicalDevice.LLN0.fb" + cSubsc.sName + ".DstAddress.APPID) AND (IEC61850_GooseManagerX8.tyGOOSEMsg.sGoID = gfbIEC61850_LogicalDevice.LLN0.fb" + cSubsc.sName + ".GoID)) THEN");
+                    FileWriter.WriteLine("\t" + ((nIx == 0) ? "IF" : "ELSIF") + " ((IEC61850_GooseManagerX8.tyGOOSEMsg.wAPPID = gfbIEC61850_LogicalDevice.LLN0.fb" + cSubsc.sName.Replace(" ", "_") + ".DstAddress.APPID) AND (IEC61850_GooseManagerX8.tyGOOSEMsg.sGoID = gfbIEC61850_LogicalDevice.LLN0.fb" + cSubsc.sName.Replace(" ", "_") + ".GoID)) THEN");
                     FileWriter.WriteLine("\t\tgfbIEC61850_LogicalDevice.fb" + cSelSet.sName.Replace(" ", "_") + ".Subscribe(pGOOSE_Data := IEC61850_GooseManagerX8.tyGOOSEMsg.pData);");
                     nIx++;
                 }
