@@ -827,7 +827,7 @@ namespace IEC61850Konfigurator
                 }
 
                 FileWriter.WriteLine("");
-                FileWriter.WriteLine("END_FUNCTIONBLOCK");
+                FileWriter.WriteLine("END_FUNCTION_BLOCK");
 
 
                 //############################                

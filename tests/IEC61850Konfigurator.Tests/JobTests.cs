@@ -402,6 +402,7 @@ namespace IEC61850Konfigurator.Tests
                     string sCode = fGencode();
                     Assert.Contains("GGIO1", sCode);
                     Assert.Contains("TASK IEC61850Task1", sCode);
+                    Assert.DoesNotContain("END_FUNCTIONBLOCK", sCode);
                     // a second generation in the same run writes the same lines but for the time it was generated
                     Assert.Equal(sCode.Split('\n').Where(l => !l.Contains("Generated")), fGencode().Split('\n').Where(l => !l.Contains("Generated")));
                     Assert.Equal("ok", Pipe("close"));
