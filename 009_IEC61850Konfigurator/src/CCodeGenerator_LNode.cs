@@ -81,8 +81,8 @@ namespace IEC61850Konfigurator
 
             foreach (CdataObject clsDataObj in clsLogicalNode.Nodes)
             {
-                // Data objects without children are left out of the declarations, yet later
-                // sections still emit Init and handler calls for them.
+                // Data objects without children are declared with their common-data-class type,
+                // since later sections emit Init and handler calls for them.
                 if (clsDataObj.Nodes.Count > 0)
                 {
                     // Only the first child is inspected. A data object whose first child is a
@@ -102,6 +102,10 @@ namespace IEC61850Konfigurator
                     {
                         FileWriter.WriteLine("\tfb" + clsDataObj.sFullName + GetTab(clsDataObj.sFullName) + ": IEC61850_CDC_" + clsDataObj.sCDC + GetDataObjectInitString(clsDataObj));
                     }
+                }
+                else
+                {
+                    FileWriter.WriteLine("\tfb" + clsDataObj.sFullName + GetTab(clsDataObj.sFullName) + ": IEC61850_CDC_" + clsDataObj.sCDC + GetDataObjectInitString(clsDataObj));
                 }
             }
 
@@ -296,6 +300,7 @@ namespace IEC61850Konfigurator
                 {
                     foreach (CgooseBlock clsGooseBlock in CGlobal.glGooseBlock)
                     {
+                        FileWriter.WriteLine("ELSIF (tyMMS_DataExchange.sCallDataObjectName = '" + clsGooseBlock.sName.Replace(" ", "_") + "') THEN");
                         FileWriter.WriteLine("\tfb" + clsGooseBlock.sName.Replace(" ", "_") + "._RegisterDataSet(tyMMS_DataExchange := tyMMS_DataExchange);");
                     }
                 }
