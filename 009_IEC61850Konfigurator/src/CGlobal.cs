@@ -406,7 +406,7 @@ namespace IEC61850Konfigurator
                     break;
 
                 case ENUM_VALUE_CHECK.ENUM_VC_IP:
-                    xReturn = Regex.IsMatch(sIPAddress, @"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
+                    xReturn = Regex.IsMatch(sIPAddress, @"^((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
                     break;
                 case ENUM_VALUE_CHECK.ENUM_VC_SPECIAL:
                     xReturn = tbxValue.Text == "0" || tbxValue.Text == "1";
@@ -487,7 +487,7 @@ namespace IEC61850Konfigurator
                     break;
 
                 case ENUM_VALUE_CHECK.ENUM_VC_IP:
-                    xReturn = Regex.IsMatch(sIPAddress, @"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
+                    xReturn = Regex.IsMatch(sIPAddress, @"^((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
                     break;
             }
 
