@@ -136,6 +136,7 @@ namespace IEC61850Konfigurator
             lTempPropeties = CGlobal.GetMyProperties(this.GetType().Name);
             string[] sDelEntries = InputProperty.gtyCondition.sCondition.Split(',');
             int iPropValue = System.Convert.ToInt32(InputProperty.gtyValue.sValue);
+            System.Collections.Generic.List<CiecClassProperty> lRemoved = new System.Collections.Generic.List<CiecClassProperty>();
 
             foreach (string sEntry in sDelEntries)
             {
@@ -145,6 +146,7 @@ namespace IEC61850Konfigurator
                     if (propDel != null)
                     {
                         lProperties.Remove(propDel);
+                        lRemoved.Add(propDel);
                     }
                 }
             }
@@ -156,7 +158,7 @@ namespace IEC61850Konfigurator
             {
                 if (sEntry != "")
                 {
-                    CiecClassProperty prop = lTempPropeties.Find(x => x.gtyXMLSave.sName == sEntry);
+                    CiecClassProperty prop = lRemoved.Find(x => x.gtyXMLSave.sName == sEntry) ?? lTempPropeties.Find(x => x.gtyXMLSave.sName == sEntry);
                     if (prop != null)
                     {
                        int icondition = System.Convert.ToInt32(prop.gtyCondition.sCondition);

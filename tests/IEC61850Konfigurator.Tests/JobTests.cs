@@ -150,11 +150,16 @@ namespace IEC61850Konfigurator.Tests
             CServer srv = (CServer)Project.Nodes[0];
             Project.SelectedNode = srv;
             PropertyBox pb = Find<PropertyBox>(Main, "pbFormMain_Properties");
+            TextBox tbxIP = Find<TextBox>(pb, "tbxPB_Property_H4_V2");
+            tbxIP.Text = "10.0.0.1";
+            Call(pb, "Event_TextboxLeave", tbxIP, EventArgs.Empty);
             TextBox tbx = Find<TextBox>(pb, "tbxPB_Property_H3_V2");
             tbx.Text = "3";
             Call(pb, "Event_TextboxLeave", tbx, EventArgs.Empty);
             Assert.Equal(new[] { "sAllowedIP_01", "sAllowedIP_02", "sAllowedIP_03" },
                          srv.lProperties.Select(p => p.gtyXMLSave.sName).Where(n => n.StartsWith("sAllowedIP_0")).OrderBy(n => n).ToArray());
+            // the address entered before keeps its value
+            Assert.Equal("10.0.0.1", srv.lProperties.Find(p => p.gtyXMLSave.sName == "sAllowedIP_01").gtyValue.sValue);
         }
 
         /// <summary>
