@@ -211,11 +211,16 @@ namespace IEC61850Konfigurator
             //VAR
             FileWriter.WriteLine("VAR");
             //VAR_DUT
+            int nMaxCount = 0;
             foreach (CTest_Code cTestDUT in TestList)
             {
-                // One array declaration is written per entry, and all of them share the same name.
-                // Each Count is the upper bound, so a Count of 3 declares ARRAY[1..3].
-                FileWriter.WriteLine("\tatyTestArray\t\t\t: ARRAY[1.." + cTestDUT.Count + "] OF tyTestStruct;");
+                nMaxCount = Math.Max(nMaxCount, cTestDUT.Count);
+            }
+            if (TestList.Count > 0)
+            {
+                // One array declaration covers all entries. The largest Count is the upper bound,
+                // so a largest Count of 3 declares ARRAY[1..3].
+                FileWriter.WriteLine("\tatyTestArray\t\t\t: ARRAY[1.." + nMaxCount + "] OF tyTestStruct;");
             }
             FileWriter.WriteLine("\tnState\t\t\t\t\t: INT;");
 
@@ -306,12 +311,14 @@ namespace IEC61850Konfigurator
             FileWriter.WriteLine("\t\tEND_IF");
             FileWriter.WriteLine("");
             FileWriter.WriteLine("\t2:\t(* Senden *)");
-            // dwTxData advances by the cumulative count rather than by the last send's result.
-            // After two partial sends of 10 and 20 bytes, the address has moved 10 + 30 = 40
-            // bytes, not 30.
-            FileWriter.WriteLine("      dwTxData := dwTxData + diReturnVal;");
+            // dwTxData is the array start plus the bytes sent so far. Only a positive send result
+            // is added to the count.
+            FileWriter.WriteLine("      dwTxData := ADR(atyTestArray) + diReturnVal;");
             FileWriter.WriteLine("      diLen := (diTxDataSize - diReturnVal);");
-            FileWriter.WriteLine("      diReturnVal := diReturnVal + SysSockSend(fbTCPServer.ClientAccept.diSocket, dwTxData, diLen, 0);");
+            FileWriter.WriteLine("      diLen := SysSockSend(fbTCPServer.ClientAccept.diSocket, dwTxData, diLen, 0);");
+            FileWriter.WriteLine("      IF (diLen > 0) THEN");
+            FileWriter.WriteLine("        diReturnVal := diReturnVal + diLen;");
+            FileWriter.WriteLine("      END_IF");
             FileWriter.WriteLine("      IF (diReturnVal >= diTxDataSize) THEN");
             FileWriter.WriteLine("\t        nState := nState + 1;");
             FileWriter.WriteLine("      END_IF");
@@ -387,8 +394,9 @@ namespace IEC61850Konfigurator
                 }
             }
 
-            // Every entry declares a struct with the same name, tyTestStruct.
-            foreach (CTest_Code cTestDUT in TestList)
+            // One struct, tyTestStruct, holds the members of all entries; each name is declared once.
+            List<String> ListOfMembers = new List<String>();
+            if (TestList.Count > 0)
             {
                 FileWriter.WriteLine("(* @NESTEDCOMMENTS := 'Yes' *)");
                 FileWriter.WriteLine("(* @PATH := '' *)");
@@ -396,18 +404,26 @@ namespace IEC61850Konfigurator
                 FileWriter.WriteLine("TYPE tyTestStruct :");
                 FileWriter.WriteLine("STRUCT");
 
-                foreach (CDUTEntry cDUT in cTestDUT.DUTList)
+                foreach (CTest_Code cTestDUT in TestList)
                 {
+                    foreach (CDUTEntry cDUT in cTestDUT.DUTList)
+                    {
+                        if (ListOfMembers.Contains(cDUT.Name))
+                        {
+                            continue;
+                        }
+                        ListOfMembers.Add(cDUT.Name);
 
-                    // After retyping, enumeration names no longer match, so in practice this
-                    // branch is not taken and the *_TEST alias is used instead.
-                    if(CXML61850Description.EnumList.Exists(x => (x.Name == cDUT.Type)))
-                    {
-                        FileWriter.WriteLine("\t" + cDUT.Name + "\t\t\t\t: " + "tyIEC61850_AT_ENUMERATED" + ";");
-                    }
-                    else
-                    {
-                        FileWriter.WriteLine("\t" + cDUT.Name + "\t\t\t\t: " + "tyIEC61850_AT_" + cDUT.Type + ";");
+                        // After retyping, enumeration names no longer match, so in practice this
+                        // branch is not taken and the *_TEST alias is used instead.
+                        if(CXML61850Description.EnumList.Exists(x => (x.Name == cDUT.Type)))
+                        {
+                            FileWriter.WriteLine("\t" + cDUT.Name + "\t\t\t\t: " + "tyIEC61850_AT_ENUMERATED" + ";");
+                        }
+                        else
+                        {
+                            FileWriter.WriteLine("\t" + cDUT.Name + "\t\t\t\t: " + "tyIEC61850_AT_" + cDUT.Type + ";");
+                        }
                     }
                 }
                 FileWriter.WriteLine("END_STRUCT");
