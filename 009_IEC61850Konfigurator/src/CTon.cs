@@ -30,7 +30,7 @@ namespace IEC61850Konfigurator
 			{
 				if (!this.Q)
 				{
-					this.ET = -(this.dblStartTime - (dblPT * 1000.0) - dblTicks) / 1000;
+					this.ET = -(this.dblStartTime - (dblPT * 1.0) - dblTicks);
 				}
 				// Time of day wraps at midnight, which makes ET negative. The ET < 0 test then
 				// sets Q.
