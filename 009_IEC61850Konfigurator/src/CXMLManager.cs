@@ -46,8 +46,8 @@ namespace IEC61850Konfigurator
         //hierüber wird ein Projekt-XML File erzeugt
         public XmlDocument SaveProjectFile(string sPath, TreeView TreeView)
         {
-            // With a GUID mismatch the caller gets null, unlike a failed save, which returns an
-            // empty or partly filled document.
+            // With a GUID mismatch the caller gets null, unlike a failed save, which throws the
+            // error to the caller.
             if (!_xGuidValid)
                 return null; //Abbruch
 
@@ -147,6 +147,7 @@ namespace IEC61850Konfigurator
             }
             catch (Exception)
             {
+                throw;
             }
 
             return xmlDoc;
@@ -231,7 +232,7 @@ namespace IEC61850Konfigurator
                     if (xNode.Name == "IEC61850ProjectDescription")
                     {
                         // The tree is cleared only once the root element is found. Drawing stays
-                        // off until EndUpdate after the try, which also runs when loading fails.
+                        // off until EndUpdate, which also runs when loading fails.
                         TreeView.Nodes.Clear();
                         TreeView.BeginUpdate();
 
@@ -365,6 +366,8 @@ namespace IEC61850Konfigurator
             }
             catch (Exception)
             {
+                TreeView.EndUpdate();
+                throw;
             }
 
             TreeView.EndUpdate();
