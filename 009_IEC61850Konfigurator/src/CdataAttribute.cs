@@ -986,9 +986,8 @@ namespace IEC61850Konfigurator
                     {
                         if (tNode.Attributes[0].Value == cda.sName)
                         {
-                            // This passes the current element back to the child, not the nested
-                            // tNode.
-                            cda.ReadPropertiesFromScl(MainNode);
+                            // This passes the nested tNode to the child.
+                            cda.ReadSubPropertiesFromScl(tNode);
                         }
                     }
                 }
