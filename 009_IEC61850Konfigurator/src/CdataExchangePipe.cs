@@ -36,6 +36,7 @@ namespace IEC61850Konfigurator
         private const System.Int16 INVALID_HANDLE_VALUE = -1;
         private const int PIPE_WAIT = 0x00000000;
         private const int PIPE_UNLIMITED_INSTANCES = 0xFF;
+        private const int ERROR_PIPE_CONNECTED = 535;
         /// <summary>
         /// Static, so all instances share one pipe handle.
         /// </summary>
@@ -53,7 +54,7 @@ namespace IEC61850Konfigurator
         [DllImport("kernel32.dll")]
         public static extern int GetLastError();
 
-        [DllImport("kernel32.dll")]
+        [DllImport("kernel32.dll", SetLastError = true)]
         public static extern bool ConnectNamedPipe(IntPtr hNamedPipe, IntPtr lpOverlapped);
 
         [DllImport("kernel32.dll")]
@@ -162,7 +163,7 @@ namespace IEC61850Konfigurator
                         timPipeFile.Start(true, 300);
                         // | does not short-circuit, so ConnectNamedPipe is called even when
                         // xNewData is set. With PIPE_WAIT it blocks until a client connects.
-                        if (xNewData | ConnectNamedPipe(hPipe, IntPtr.Zero)) //Blocking with Wait parameter
+                        if (xNewData | ConnectNamedPipe(hPipe, IntPtr.Zero) || Marshal.GetLastWin32Error() == ERROR_PIPE_CONNECTED) //Blocking with Wait parameter
                         {
                             nState++;
                             CGlobal.tyPipeDataExchange.xConnected = true;
