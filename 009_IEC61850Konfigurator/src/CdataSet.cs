@@ -132,6 +132,14 @@ namespace IEC61850Konfigurator
                     if (clsActNode.Text == tvDSTreeView.SelectedNode.Text)
                     {
                         gaDataSetEntries.RemoveAt(i);
+                        this.glGooseRxNameList.Clear();
+                        foreach (CdataSetEntry clsDataSetEntry in this.gaDataSetEntries)
+                        {
+                            if (clsDataSetEntry.tnSourceNodeRef != null)
+                            {
+                                CreateGooseNameList(clsDataSetEntry.tnSourceNodeRef, clsDataSetEntry.sMMSText.Replace("$$", "_"), clsDataSetEntry.sReferenceName, ref this.glGooseRxNameList);
+                            }
+                        }
                         break;
                     }
                 }            
