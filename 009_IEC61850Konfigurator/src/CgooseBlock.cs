@@ -125,9 +125,9 @@ namespace IEC61850Konfigurator
             sLine += ");";
 
 
-            // Unlike the other generator, spaces in sName are not replaced here, so the emitted
-            // instance name contains sName verbatim.
-            return C_TAB + "fb" + sName + CGlobal.GetTab("fb" + sName) + sLine;
+            // As in the other generator, spaces in sName become "_" so the instance name matches
+            // the one used by Create_InitCodeForElreVia.
+            return C_TAB + "fb" + sName.Replace(" ", "_") + CGlobal.GetTab("fb" + sName.Replace(" ", "_")) + sLine;
         }
         #endregion
 
@@ -437,7 +437,7 @@ namespace IEC61850Konfigurator
             FileWriter.WriteStartAttribute("appID"); FileWriter.WriteValue(sApplicationID);
             if(CGlobal.gsCurrentEdition == "E2")
             {
-                FileWriter.WriteStartAttribute("fixedOffs"); FileWriter.WriteValue(sApplicationID);
+                FileWriter.WriteStartAttribute("fixedOffs"); FileWriter.WriteValue(false);
             }
 
             // The Private element with vendor fields is written only when the SCL private option
