@@ -27,6 +27,9 @@ namespace IEC61850Konfigurator
 
         public ClogicalDevice(ClogicalDevice Original)
         {
+            ListDataSet = new List<CdataSet>();
+            ListGooseBlock = new List<CgooseBlock>();
+            ListReportBlock = new List<CreportBlock>();
             lProperties = CGlobal.GetMyProperties(this.GetType().Name);
             this.sName = Original.sName;
             this.sType = Original.sType;
