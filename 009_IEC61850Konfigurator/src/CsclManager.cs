@@ -1105,7 +1105,7 @@ namespace IEC61850Konfigurator
 													cProp.gtyValue.sValue = sVal.InnerText;
 												}
 												
-												if(sclAtt != null){
+												if(sclAtt != null && cProp != null){
 													IEC61850Konfigurator.CXML61850Description.CdesEnum cEnum = IEC61850Konfigurator.CXML61850Description.GetEnum(sclAtt.sType);
 													
 													if(cEnum != null)
@@ -1355,6 +1355,7 @@ namespace IEC61850Konfigurator
 			DataWriter.WriteEndAttribute();
 			
 			CreateCommunicationAP();
+			DataWriter.WriteEndElement();//SubNetwork
 			
 			DataWriter.WriteEndElement();
 		}
@@ -1384,8 +1385,7 @@ namespace IEC61850Konfigurator
 					CreateCommunicationGSE(gooseBlock, cDevice);
 				}
 				
-				DataWriter.WriteEndElement();
-				DataWriter.WriteEndElement();
+				DataWriter.WriteEndElement();//ConnectedAP
 			}
 		}
 		
