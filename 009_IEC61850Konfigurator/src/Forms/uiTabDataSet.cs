@@ -242,6 +242,11 @@ namespace IEC61850Konfigurator.Forms
                 // changed it.
                 lbxDSDataSets.Items[lbxDSDataSets.SelectedIndex] = 
                     CGlobal.glDataSet[lbxDSDataSets.SelectedIndex].sFullName;
+                if (DataSetChanged != null)
+                {
+                    DataSetChanged(CGlobal.glDataSet[lbxDSDataSets.SelectedIndex].sFullName);
+                }
+                CGlobal.ProjectChanged = true;
             }
 
             foreach (TreeNode tnTemp in tvDSDataSet.Nodes)
