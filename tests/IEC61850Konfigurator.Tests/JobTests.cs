@@ -246,6 +246,14 @@ namespace IEC61850Konfigurator.Tests
             Call(ds, "tbxDataSet_Name_Leave", null, null);
             Assert.Equal("LLN0.Meas", CGlobal.glDataSet[0].sFullName);
 
+            // a prefix on GGIO1 renames every entry taken from it
+            Project.SelectedNode = Project.Nodes[0].Nodes[0].Nodes[2];
+            PropertyBox pb = Find<PropertyBox>(Main, "pbFormMain_Properties");
+            TextBox tbxPrefix = Find<TextBox>(pb, "tbxPB_Property_H1_V2");
+            tbxPrefix.Text = "P";
+            Call(pb, "Event_TextboxLeave", tbxPrefix, EventArgs.Empty);
+            Assert.All(CGlobal.glDataSet[0].gaDataSetEntries.Cast<CdataSetEntry>(), en => Assert.Equal("PGGIO1", en.sLogicalNodeName));
+
             Find<Button>(ds, "btnDataSet_Loeschen").PerformClick();
             Assert.Empty(CGlobal.glDataSet);
         }

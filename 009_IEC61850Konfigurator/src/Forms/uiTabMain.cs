@@ -987,7 +987,6 @@ namespace IEC61850Konfigurator.Forms
                         cEntry.Text = cEntry.sReferenceName;
                         cEntry.sLNPrefix = cLogicalNode.sPraefix;
                         cEntry.sLNInstanz = cLogicalNode.nInstanz.ToString();
-                        break;
                         }
                     }// foreach (CdataSetEntry cEntry in gaDataSetEntries)
 
