@@ -371,7 +371,7 @@ namespace IEC61850Konfigurator
             switch (tmpProperty.gtyValue.sType.ToUpper())
             {
                 case "IP":
-                    bRet = System.Text.RegularExpressions.Regex.IsMatch(tbxSender.Text, @"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
+                    bRet = System.Text.RegularExpressions.Regex.IsMatch(tbxSender.Text, @"^((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
                     if (!bRet)
                         sErrorMessage = CXMLPrgDescription.GetElementText("sMsg_IPStringError");
                     break;
