@@ -263,7 +263,7 @@ namespace _61850ConfiguratorV3.Browsing.Engine
 
             if (aData[0] == 1)      //Lenght == 1
             {
-                aBytes[1] = aData[1];
+                aBytes[0] = aData[1];
             }
             else if (aData[0] == 2)
             {
@@ -287,7 +287,7 @@ namespace _61850ConfiguratorV3.Browsing.Engine
                 if (CTools.GetBit(aData[1], 7))        //Tag > 128
                     Tag = Convert.ToUInt16(Tag * 256 + Convert.ToUInt16(aData[2]));
 
-                aData.RemoveRange(0, 2);    //Remove Header + TagByte
+                aData.RemoveRange(0, CTools.GetBit(aData[1], 7) ? 2 : 1);    //Remove TagByte(s)
             }
             aData.RemoveRange(0, 1);  //Remove Header
 
@@ -444,8 +444,8 @@ namespace _61850ConfiguratorV3.Browsing.Engine
                              case ENUM_MMS_TAG.TOD:
                                 UInt32 ms = CTools.ToUInt32(aData, 4);
                                 DateTime myDate = new DateTime(1970, 1, 1);
-                                myDate = myDate.AddSeconds(ms);
-                                UInt32 days = CTools.ToUInt32(aData, 4);
+                                myDate = myDate.AddMilliseconds(ms);
+                                UInt32 days = CTools.ToUInt32(aData, 2);
                                 myCASN1Data.Value = myDate.ToString() + "." + days.ToString();
                                break;
                             case ENUM_MMS_TAG.BCD:
@@ -603,8 +603,8 @@ namespace _61850ConfiguratorV3.Browsing.Engine
                             break;
                         case ENUM_MMS_TAG.TOD:
                             UInt32 ms = CTools.ToUInt32(aData, 4);
-                            DateTime myDate = new DateTime(1970, 1, 1);
-                            myDate = myDate.AddSeconds(ms);
+                            DateTime myDate = new DateTime(1984, 1, 1);
+                            myDate = myDate.AddMilliseconds(ms);
                             UInt32 days = CTools.ToUInt32(aData, 2);
                             myDate = myDate.AddDays(days);
                             myCASN1Data.Value = myDate.ToString();
@@ -754,8 +754,8 @@ namespace _61850ConfiguratorV3.Browsing.Engine
                             break;
                         case ENUM_MMS_TAG.TOD:
                             UInt32 ms = CTools.ToUInt32(aData, 4);
-                            DateTime myDate = new DateTime(1970, 1, 1);
-                            myDate = myDate.AddSeconds(ms);
+                            DateTime myDate = new DateTime(1984, 1, 1);
+                            myDate = myDate.AddMilliseconds(ms);
                             UInt32 days = CTools.ToUInt32(aData, 2);
                             myDate = myDate.AddDays(days);
                             myCASN1Data.Value = myDate.ToString();
