@@ -237,7 +237,7 @@ namespace _61850ConfiguratorV3.Browsing.Engine
             {
                 // Decode is expected to take bytes out of lData; a state that takes nothing and is
                 // neither MsgLenNotComlete nor a consumed Received would keep this loop running.
-                while (lData.Count > 0)
+                while (lData.Count > 0 && JobList.Count > 0)
                 {
                     CISOManager.ENUM_STATE eState = _cISOManager.Decode(lData, JobList[0]);
 
