@@ -122,6 +122,8 @@ namespace _61850ConfiguratorV3.Browsing.Engine
             // A fresh TcpClient is created on every attempt because a closed or failed client
             // cannot be connected again; the one passed as state is what the callback later picks
             // up.
+            if (_tcpClient != null)
+                _tcpClient.Close();
             _tcpClient = new TcpClient();
             // Waits at most 100 ms for the connect, then returns; the outcome is handled in
             // ClientConnectCallback, which retries by calling back into this method.
@@ -207,6 +209,7 @@ namespace _61850ConfiguratorV3.Browsing.Engine
                 }
                 catch (Exception)
                 {
+                    CloseConnection(true);
                 }
             }
         }
