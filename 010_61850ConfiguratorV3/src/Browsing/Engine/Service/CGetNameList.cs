@@ -79,9 +79,9 @@ namespace _61850ConfiguratorV3.Browsing.Engine.Service
                 else
                     bObject = new byte[] { 0x80, 0x01, 0x02 };
 
-                // Continue-after is only sent for named variables; for variable lists every
-                // request starts from the beginning.
-                if (_sContinueAfter != null && ObjectClass == ENUM_ExtendetObjectClass.NAMED_VARIABLE)
+                // Continue-after is sent for named variables and variable lists alike, so a
+                // follow-up request resumes behind the last name received.
+                if (_sContinueAfter != null)
                 {
                     if (_sContinueAfter.Length > 0)
                         lData.AddRange(CASN1.Encoding_Specific(_sContinueAfter, 0x82));
