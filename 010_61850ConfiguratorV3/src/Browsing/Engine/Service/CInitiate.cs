@@ -189,8 +189,8 @@ namespace _61850ConfiguratorV3.Browsing.Engine.Service
                                     break;
                                 case 1://<bit-string>1       1    Parameter CBB
                                     lData.RemoveRange(0, 1);
-                                    ParameterCC.cei = CTools.GetBit(lData[1], 7);
-                                    ParameterCC.real = CTools.GetBit(lData[1], 6);
+                                    ParameterCC.cei = CTools.GetBit(lData[1], 5);
+                                    ParameterCC.real = CTools.GetBit(lData[1], 7);
                                     ParameterCC.str1 = CTools.GetBit(lData[0], 7);
                                     ParameterCC.str2 = CTools.GetBit(lData[0], 6);
                                     ParameterCC.vnam = CTools.GetBit(lData[0], 5);
