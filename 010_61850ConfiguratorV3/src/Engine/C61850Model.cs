@@ -280,6 +280,10 @@ namespace _61850ConfiguratorV3.Engine
 
             foreach (XmlNode tnSubNodes in tnMainNode.ChildNodes)
             {
+                if (tnSubNodes.NodeType != XmlNodeType.Element)
+                {
+                    continue;
+                }
                 // Delete all properties
                 Position = 0;
                 bSupportsLN = true;
@@ -382,7 +386,7 @@ namespace _61850ConfiguratorV3.Engine
 
                 }
 
-                if (bSupportsLN)
+                if (bSupportsLN && !_ListOfLogicalNodes.Exists(x => x.Name == cNewNode.Name && x.Edition == cNewNode.Edition))
                 {
                     // Append LN to list
                     _ListOfLogicalNodes.Add(cNewNode);
@@ -395,6 +399,8 @@ namespace _61850ConfiguratorV3.Engine
             Int32 Position = 0;
             foreach (XmlNode tnMainAttrib in tnMainNode.ChildNodes)
             {
+                if (tnMainAttrib.NodeType != XmlNodeType.Element)
+                    continue;
                 // Each CDC element numbers its attributes from 0.
                 Position = 0;
                 // Create CDC
@@ -553,6 +559,8 @@ namespace _61850ConfiguratorV3.Engine
         {
             foreach (XmlNode tnMainAttrib in tnMainNode.ChildNodes)
             {
+                if (tnMainAttrib.NodeType != XmlNodeType.Element)
+                    continue;
                 // Create new Enum
                 CPropertyModel.CEnum cNewEnum = new CPropertyModel.CEnum();
 
@@ -581,6 +589,8 @@ namespace _61850ConfiguratorV3.Engine
                 // Loop trough enums
                 foreach (XmlNode tnEnumAttrib in tnMainAttrib.ChildNodes)
                 {
+                    if (tnEnumAttrib.NodeType != XmlNodeType.Element)
+                        continue;
                     CPropertyModel.CEnumItem cNewEnumItem = new CPropertyModel.CEnumItem();
 
                     // An item is added before its attributes are read. An item with no ord keeps
@@ -635,6 +645,8 @@ namespace _61850ConfiguratorV3.Engine
         {
             foreach (XmlNode tnMainAttrib in tnMainNode.ChildNodes)
             {
+                if (tnMainAttrib.NodeType != XmlNodeType.Element)
+                    continue;
                 CAbbrevation cNewAbbrv = new CAbbrevation();
 
                 // Added before its attributes are read, so an entry without a name is still
@@ -833,12 +845,16 @@ namespace _61850ConfiguratorV3.Engine
 
         public static SortedList<string, List<CDataAttribute>> GetDataAttributesFCSort(string sCDC)
         {
-            // When sCDC is not found for the current edition, cCDC is null and the loop below
-            // throws.
+            // When sCDC is not found for the current edition, cCDC is null and an empty list is
+            // returned.
             C61850Model_CDC cCDC = _ListOfCDCs.Find(x => ((x.Edition == CGlobal.sServerEdition) && (x.Name == sCDC)));
 
             SortedList<string, List<CDataAttribute>> CLNSortedList = new SortedList<string, List<CDataAttribute>>();
             string sFC;
+            if (cCDC == null)
+            {
+                return CLNSortedList;
+            }
             foreach (CDataAttribute cDA in cCDC.DataAttributes)
             {
                 // Attributes are kept only when CheckCondition is false and ObjectSupported is
