@@ -182,11 +182,18 @@ namespace _61850ConfiguratorV3.Engine
         {
             // CCodeGenerator reports no result, so LoadValid is set to true after GenerateCode
             // returns.
-            SetStatus.Invoke (CLanguageModel.GetText ("sMsg_GenerateCode"));
-            Engine.CodeGenerator.CCodeGenerator CCodeGenerator = new Engine.CodeGenerator.CCodeGenerator();
-            CCodeGenerator.GenerateCode(sFileName);
-            this.ProjectXML = CCodeGenerator.ProjectXML;
-            this.LoadValid = true;
+            try
+            {
+                SetStatus.Invoke (CLanguageModel.GetText ("sMsg_GenerateCode"));
+                Engine.CodeGenerator.CCodeGenerator CCodeGenerator = new Engine.CodeGenerator.CCodeGenerator();
+                CCodeGenerator.GenerateCode(sFileName);
+                this.ProjectXML = CCodeGenerator.ProjectXML;
+                this.LoadValid = true;
+            }
+            catch (System.Exception)
+            {
+                this.LoadValid = false;
+            }
             this.frm_Done(this, null);
         }
 
@@ -236,6 +243,10 @@ namespace _61850ConfiguratorV3.Engine
             // dialog, because a form must be closed on its UI thread.
             if (this._frmLoad != null)
             {
+                while (!this._frmLoad.IsHandleCreated)
+                {
+                    System.Threading.Thread.Sleep (10);
+                }
                 StartFormEventHandler Call = new StartFormEventHandler (FormLoadClose);
                 this._frmLoad.Invoke (Call);
             }
