@@ -52,6 +52,7 @@ namespace _61850ConfiguratorV3.Engine
         private const short INVALID_HANDLE_VALUE = -1;
         private const int PIPE_WAIT = 0X0;
         private const int PIPE_UNLIMITED_INSTANCES = 255;
+        private const int ERROR_PIPE_CONNECTED = 535;
         
         private static IntPtr _hPipe = IntPtr.Zero;
 
@@ -69,7 +70,7 @@ namespace _61850ConfiguratorV3.Engine
         [DllImport("kernel32.dll")]
         public static extern IntPtr CreateNamedPipe(String lpName, int dwOpenMode, int dwPipeMode, int nMaxInstances, int nOutBufferSize, int nInBufferSize, int nDefaultTimeOut, IntPtr lpSecurityAttributes);
         
-        [DllImport("kernel32.dll")]
+        [DllImport("kernel32.dll", SetLastError = true)]
         public static extern bool ConnectNamedPipe(IntPtr hNamedPipe, IntPtr lpOverlapped);
 
         [DllImport("kernel32.dll")]
@@ -195,7 +196,7 @@ namespace _61850ConfiguratorV3.Engine
                     // blocking connect means the timeout is checked only between connection
                     // attempts.
                     case 1: xConTimeOut.Start(true, 300);
-                        if (_xNewData | ConnectNamedPipe(_hPipe, IntPtr.Zero))
+                        if ((_xNewData | ConnectNamedPipe(_hPipe, IntPtr.Zero)) || Marshal.GetLastWin32Error() == ERROR_PIPE_CONNECTED)
                         {
                             sm++;
                             Connected = true;
@@ -337,7 +338,7 @@ namespace _61850ConfiguratorV3.Engine
                 {
                     if (!Q)
                     {
-                        ET = -(dblStartTime - dblPT * 1000 - dblCurrTime) / 1000;
+                        ET = -(dblStartTime - dblPT * 1 - dblCurrTime);
                     }
                     Q = dblCurrTime >= dblStartTime | ET < 0;
                 }
