@@ -355,6 +355,8 @@ namespace _61850ConfiguratorV3.Engine
                 isEmpty = true;
             }
 
+            CPropertyModel.CEnum cDataSetEnum = cRpt.GetPropertyByName("ReportDataSet").Value.ReferencedEnum;
+
             if (isEmpty)
             {
                 ////When no data sets are linked, a list of the data sets is created.
@@ -368,10 +370,9 @@ namespace _61850ConfiguratorV3.Engine
                 {
                     List<Class.Basic.IBaseElement> ListOfDataSets = cProject.GetChildNodes(iDSs.ID);
 
-                    // The shared "ENUM_DataSetEntries" list is cleared and refilled in place, so
-                    // it ends up holding this node's data sets. Any other property still pointing
-                    // at the same object now sees these entries too.
-                    CPropertyModel.CEnum iEnum = CPropertyModel.GetEnum("ENUM_DataSetEntries");
+                    // A copy of the shared "ENUM_DataSetEntries" list is cleared and filled with
+                    // this node's data sets; the shared list itself stays untouched.
+                    CPropertyModel.CEnum iEnum = (CPropertyModel.CEnum)CPropertyModel.GetEnum("ENUM_DataSetEntries").Clone();
                     iEnum.Entries.Clear();
                     // IDs are positions in child order. For example, with children A and B, a
                     // stored value "1" resolves to B.
@@ -379,7 +380,7 @@ namespace _61850ConfiguratorV3.Engine
                     foreach (Class.Basic.IBaseElement iChild in ListOfDataSets)
                         iEnum.Entries.Add(new CPropertyModel.CEnumItem(nIndex++, iChild.Name));
 
-                    cRpt.GetPropertyByName("ReportDataSet").Value.ReferencedEnum = iEnum; 
+                    cDataSetEnum = iEnum;
                 }
             }
             
@@ -395,9 +396,9 @@ namespace _61850ConfiguratorV3.Engine
 
             // The cell stays blank when there is no list or the stored index has no matching
             // entry, so the row keeps eleven cells, one per header.
-            if (cRpt.GetPropertyByName("ReportDataSet").Value.ReferencedEnum != null)
-                if (cRpt.GetPropertyByName("ReportDataSet").Value.ReferencedEnum.Entries.Exists(x => x.ID.ToString() == cRpt.GetPropertyValueByName("ReportDataSet")))
-                    swStreamWriter.WriteLine("      <td>" + cRpt.GetPropertyByName("ReportDataSet").Value.ReferencedEnum.Entries.Find(x => x.ID.ToString() == cRpt.GetPropertyValueByName("ReportDataSet")).Description + "</td>");
+            if (cDataSetEnum != null)
+                if (cDataSetEnum.Entries.Exists(x => x.ID.ToString() == cRpt.GetPropertyValueByName("ReportDataSet")))
+                    swStreamWriter.WriteLine("      <td>" + cDataSetEnum.Entries.Find(x => x.ID.ToString() == cRpt.GetPropertyValueByName("ReportDataSet")).Description + "</td>");
                 else
                     swStreamWriter.WriteLine("      <td></td>");
             else
@@ -469,8 +470,8 @@ namespace _61850ConfiguratorV3.Engine
 
         private void CreateTableEntry_GOOSE(StreamWriter swStreamWriter, Class.CGoose cGcb, C61850Project cProject)
         {
-            // This follows the same rule and rebuild as in CreateTableEntry_Report. The shared
-            // "ENUM_DataSetEntries" list is overwritten here too.
+            // This follows the same rule and rebuild as in CreateTableEntry_Report, on a copy of
+            // the shared "ENUM_DataSetEntries" list too.
             bool isEmpty = false;
 
             if (cGcb.GetPropertyByName("GooseDataSet").Value.ReferencedEnum == null)
@@ -481,6 +482,8 @@ namespace _61850ConfiguratorV3.Engine
             {
                 isEmpty = true;
             }
+
+            CPropertyModel.CEnum cDataSetEnum = cGcb.GetPropertyByName("GooseDataSet").Value.ReferencedEnum;
 
             if (isEmpty)
             {
@@ -494,13 +497,13 @@ namespace _61850ConfiguratorV3.Engine
                 {
                     List<Class.Basic.IBaseElement> ListOfDataSets = cProject.GetChildNodes(iDSs.ID);
 
-                    CPropertyModel.CEnum iEnum = CPropertyModel.GetEnum("ENUM_DataSetEntries");
+                    CPropertyModel.CEnum iEnum = (CPropertyModel.CEnum)CPropertyModel.GetEnum("ENUM_DataSetEntries").Clone();
                     iEnum.Entries.Clear();
                     int nIndex = 0;
                     foreach (Class.Basic.IBaseElement iChild in ListOfDataSets)
                         iEnum.Entries.Add(new CPropertyModel.CEnumItem(nIndex++, iChild.Name));
 
-                    cGcb.GetPropertyByName("GooseDataSet").Value.ReferencedEnum = iEnum; 
+                    cDataSetEnum = iEnum;
                 }
             }
             swStreamWriter.WriteLine("  <tr>");
@@ -509,9 +512,9 @@ namespace _61850ConfiguratorV3.Engine
             swStreamWriter.WriteLine("      <td>" + cGcb.GetPropertyValueByName("GooseID") + "</td>");
             swStreamWriter.WriteLine("      <td>" + cGcb.GetPropertyValueByName("GooseConfigRevision") + "</td>");            
             
-            if (cGcb.GetPropertyByName("GooseDataSet").Value.ReferencedEnum != null)
-                if (cGcb.GetPropertyByName("GooseDataSet").Value.ReferencedEnum.Entries.Exists(x => x.ID.ToString() == cGcb.GetPropertyValueByName("GooseDataSet")))
-                    swStreamWriter.WriteLine("      <td>" + cGcb.GetPropertyByName("GooseDataSet").Value.ReferencedEnum.Entries.Find(x => x.ID.ToString() == cGcb.GetPropertyValueByName("GooseDataSet")).Description + "</td>");
+            if (cDataSetEnum != null)
+                if (cDataSetEnum.Entries.Exists(x => x.ID.ToString() == cGcb.GetPropertyValueByName("GooseDataSet")))
+                    swStreamWriter.WriteLine("      <td>" + cDataSetEnum.Entries.Find(x => x.ID.ToString() == cGcb.GetPropertyValueByName("GooseDataSet")).Description + "</td>");
                 else
                     swStreamWriter.WriteLine("      <td></td>");
             else
