@@ -225,10 +225,12 @@ namespace _61850ConfiguratorV3.Tests
                 Assert.Equal(sPath, bound.BoundReferenceName);
                 Assert.False(string.IsNullOrEmpty(stVal.GetPropertyValueByName("Server_ObjectVariable")));
 
-                Select(extRef);             // removing the input unbinds the entry
+                // removing the input unbinds the entry; the other names bound to it stay whole
+                bound.BoundReferenceName = sPath.Replace("Ind1", "Ind2") + "|" + sPath + "|" + sPath.Replace("Ind1", "Ind3");
+                Select(extRef);
                 Click("btnServer_Remove");
                 Assert.DoesNotContain(extRef, CGlobal.cServerProject);
-                Assert.Equal("", bound.BoundReferenceName);
+                Assert.Equal(sPath.Replace("Ind1", "Ind2") + "|" + sPath.Replace("Ind1", "Ind3"), bound.BoundReferenceName);
             }
             finally
             {

@@ -79,9 +79,6 @@ namespace _61850ConfiguratorV3.Engine
                 else if (iEle.GetType() == typeof(CDataAttribute))
                 {
                     strRemoveOption = (iEle as CDataAttribute).Option;
-                    // This call can already delete nodes in other array elements, even though
-                    // CanRemove is only a query.
-                    this.CheckArrayAttributeToDelete(iEle as CDataAttribute);
                 }
 
                 // A null Option means the element can never be removed.
@@ -101,12 +98,6 @@ namespace _61850ConfiguratorV3.Engine
         {
             if (iEle != null)
             {
-                // Every external reference below iEle is unbound from the subscriber entries
-                // first. This runs even when the element itself is later refused.
-                foreach (CExtRef extRef in CGlobal.cServerProject.GetElementsByTypeT<CExtRef>(typeof(CExtRef), iEle))
-                {
-                    this.NodeRemove_ExtRef(extRef);
-                }
                 // Unlike CanRemove, this list also protects the Inputs folder.
                 if (
                         (iEle.GetType() != typeof(CServer)) &&
@@ -141,6 +132,12 @@ namespace _61850ConfiguratorV3.Engine
                     // blocks deletion.
                     if ((strRemoveOption != null) && CGlobal.CanDeleteObject(strRemoveOption))
                     {
+                        // Every external reference below iEle is unbound from the subscriber
+                        // entries first.
+                        foreach (CExtRef extRef in CGlobal.cServerProject.GetElementsByTypeT<CExtRef>(typeof(CExtRef), iEle))
+                        {
+                            this.NodeRemove_ExtRef(extRef);
+                        }
                         if ((iEle is CDataAttribute) || (iEle is CDataObject) || (iEle is CLogicalNode))
                         {
                             // Data set entries that point at the element are deleted before the
@@ -197,9 +194,10 @@ namespace _61850ConfiguratorV3.Engine
                     List<string> boundNames = entry.BoundReferenceName.Split(new char[] { '|' }).ToList<string>();
                     if (boundNames.Exists(x => string.Equals(x, intAddr)))
                     {
-                        // Replace strips every occurrence of the text. A separator left at either
-                        // end is trimmed next, so "A|B|C" without C becomes "A|B|" and then "A|B".
-                        entry.BoundReferenceName = entry.BoundReferenceName.Replace(intAddr, string.Empty);
+                        // Only the exactly matching items are taken out, and the rest are joined
+                        // again with '|'. A separator left at either end is trimmed next.
+                        boundNames.RemoveAll(x => string.Equals(x, intAddr));
+                        entry.BoundReferenceName = string.Join("|", boundNames);
                         entry.BoundReferenceName = entry.BoundReferenceName.StartsWith("|") ? entry.BoundReferenceName.Remove(0, 1) : entry.BoundReferenceName;
                         entry.BoundReferenceName = entry.BoundReferenceName.EndsWith("|") ? entry.BoundReferenceName.Remove(entry.BoundReferenceName.Length - 1) : entry.BoundReferenceName;
                     }
@@ -1268,11 +1266,14 @@ namespace _61850ConfiguratorV3.Engine
             {
                 if (!string.IsNullOrEmpty(cSubsEntry.Varname) && !string.IsNullOrEmpty(propertyByName.Value.Value))
                 {
-                    // If the user answers No, the line after this block still overwrites the
-                    // variable with the subscriber's name.
+                    // If the user answers No, the subscriber entry takes the attribute's name.
                     if ((cSubsEntry.Varname != propertyByName.Value.Value) && (MessageBox.Show(CLanguageModel.GetText("sMsg_AddExtRefSubscriber_VarNotEqual"), CLanguageModel.GetText("sMsg_Info"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes))
                     {
                         propertyByName.Value.Value = cSubsEntry.Varname;
+                    }
+                    else
+                    {
+                        cSubsEntry.Varname = propertyByName.Value.Value;
                     }
                 }
                 else if (string.IsNullOrEmpty(cSubsEntry.Varname) && !string.IsNullOrEmpty(propertyByName.Value.Value))
