@@ -107,6 +107,11 @@ namespace _61850ConfiguratorV3.Tests
             CAsyncLoadSave cLoad = new CAsyncLoadSave();
             cLoad.LoadXML(App.Status, sFile, form);
             Assert.True(cLoad.LoadValid);
+            // A task this version does not know is skipped, not an aborted import.
+            var doc = new System.Xml.XmlDocument(); doc.Load(sFile);
+            ((System.Xml.XmlElement)doc.SelectSingleNode("//Task")).SetAttribute("Name", "OldTask"); doc.Save(sFile);
+            cLoad.LoadXML(App.Status, sFile, form);
+            Assert.True(cLoad.LoadValid);
             // The tabs show the loaded project, as Open does after the load.
             App.Field<uiServer>(form, "uiServer").ShowConfiguration();
             App.Field<uiClient>(form, "uiClient").ShowConfiguration();

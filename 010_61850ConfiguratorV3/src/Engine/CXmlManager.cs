@@ -476,11 +476,11 @@ namespace _61850ConfiguratorV3.Engine
                                             {
                                                 taskProp = CGlobal.ListOfTasks.Find(x => x.Name == xmlAttr.InnerText);
                                             }
-                                            else if (xmlAttr.Name == "Interval")
+                                            else if (xmlAttr.Name == "Interval" && taskProp != null)
                                             {
                                                 taskProp.Interval = xmlAttr.InnerText;
                                             }
-                                            else if (xmlAttr.Name == "Priority")
+                                            else if (xmlAttr.Name == "Priority" && taskProp != null)
                                             {
                                                 // A non-numeric priority throws here. The exception
                                                 // ends the whole import through the outer catch.
@@ -491,7 +491,7 @@ namespace _61850ConfiguratorV3.Engine
                                         // Only the upper bound is checked. A priority above the
                                         // maximum falls back to the default priority of that task
                                         // name.
-                                        if (taskProp.Priority > CGlobal.GetDefaultTaskPrio(taskProp.Name).Max)
+                                        if (taskProp != null && taskProp.Priority > CGlobal.GetDefaultTaskPrio(taskProp.Name).Max)
                                         {
                                             // priority above the maximum is invalid
                                             taskProp.Priority = CGlobal.GetDefaultTaskPrio(taskProp.Name).Priority;
@@ -1700,7 +1700,10 @@ namespace _61850ConfiguratorV3.Engine
                                             _cSortModel.SortConfigurationByFC(CGlobal.cServerProjectFCSort, CGlobal.cServerProject);
                                         }
 
-                                        CreateSubscriberList(cGoose, cDSL.Find(x => x.Name == aNames[1]));
+                                        if (iIndex != -1)
+                                        {
+                                            CreateSubscriberList(cGoose, cDSL[iIndex]);
+                                        }
                                         CGlobal.cServerProject.Remove(cGoose);
                                         cGoose.IDParent = Guid.Empty;
                                     }
@@ -1852,8 +1855,7 @@ namespace _61850ConfiguratorV3.Engine
                         DA = cIncompleteDA.Find(x => x.Name == tnNodeLevel1.InnerText);
                         if (DA == null)
                         {
-                            DA.ArrayIx = iCnt;
-                            DA.AttributeType = CGlobal.ENUM_ATTRIBUTE_TYPE.ArrayIx;
+                            return;
                         }
 
                         #region Setze GetMyPropertysTemplateName für die nachfolgenden SubAttribute
