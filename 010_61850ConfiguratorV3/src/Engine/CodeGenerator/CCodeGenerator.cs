@@ -144,9 +144,9 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator
             // The copy is needed because FileMode.Create truncates the original before it could be
             // read.
             FileInfo fiTempFile = fiFile.CopyTo(Path.GetTempFileName(), true);
-            using (StreamReader srTemp = new StreamReader(fiTempFile.OpenRead()))
+            using (StreamReader srTemp = new StreamReader(fiTempFile.OpenRead(), Encoding.Default))
             {
-                using (StreamWriter swReal = new StreamWriter(File.Open(fiFile.FullName, FileMode.Create)))
+                using (StreamWriter swReal = new StreamWriter(File.Open(fiFile.FullName, FileMode.Create), Encoding.Default))
                 {
                     swReal.Write(pData);
                     swReal.Write(srTemp.ReadToEnd());
