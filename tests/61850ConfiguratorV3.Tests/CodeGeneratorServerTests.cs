@@ -208,6 +208,8 @@ namespace _61850ConfiguratorV3.Tests
             Assert.Contains("FUNCTION_BLOCK fbIEC61850Device_LD1", sExp);
             Assert.Contains("\tCSWI1" + CGlobal.GetBlank("CSWI1", 40) + ": fbLD1_CSWI1;", sExp);
             Assert.Contains("FUNCTION_BLOCK fbLD1_CSWI1_Pos", sExp);
+            // Each function block ends with END_FUNCTION_BLOCK.
+            Assert.Equal(sExp.Split(new[] { "\nFUNCTION_BLOCK " }, StringSplitOptions.None).Length, sExp.Split(new[] { "\nEND_FUNCTION_BLOCK" }, StringSplitOptions.None).Length);
             Assert.Contains("\tstVal" + CGlobal.GetBlank("stVal", 40) + ": tyIEC61850_AT_Dbpos;", sExp);
             Assert.Contains("\tOper" + CGlobal.GetBlank("Oper", 40) + ": tyIEC61850_AT_CustomType1;", sExp);
             Assert.Contains("TYPE tyIEC61850_AT_CustomType1 :", sExp);

@@ -385,17 +385,18 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator
             // The AP title is turned into BER bytes here. Its length is written later as
             // byAPTitleLen, so both the template and the length depend on this array.
             byte[] APTitleArray = OidStringToByteArray(iServer.GetPropertyValueByName("ISOPara_APTitle"));
-            // This is a five-slot template. Each "0i" token is replaced by the hex of byte i, so
-            // byte 0 = 0x2B makes "16#00" into "16#2B". Slots beyond the array length keep their
-            // placeholder text, and bytes beyond index 4 are never written.
+            // This is a five-slot template. Slot i is set to the hex of byte i, so byte 0 = 0x2B
+            // makes "16#00" into "16#2B". Slots beyond the array length keep their placeholder
+            // text, and bytes beyond index 4 are never written.
             string sAPTitle = "16#00, 16#01, 16#02, 16#03, 16#04";
-            for (int i = 0; i < APTitleArray.Length; i++)
+            string[] aAPTitleSlots = sAPTitle.Split(new string[] { ", " }, StringSplitOptions.None);
+            for (int i = 0; i < APTitleArray.Length && i < aAPTitleSlots.Length; i++)
             {
-                // The replace works on text, so the match must not hit an earlier replacement. A
-                // hex byte such as "01" written into slot 0 would then be replaced again when i ==
-                // 1.
-                sAPTitle = sAPTitle.Replace("0" + i.ToString(), APTitleArray[i].ToString("X2"));
+                // Each slot is set on its own, so the hex text of one byte is never matched
+                // again by a later byte.
+                aAPTitleSlots[i] = "16#" + APTitleArray[i].ToString("X2");
             }
+            sAPTitle = string.Join(", ", aAPTitleSlots);
 
             // This counts every checked element under this server, reports and GOOSE included. The
             // Init action also fills request slots in the order reports, then GOOSE, then cReqList
@@ -486,7 +487,7 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator
                     else if (cReport.InstancesAlways &&
                         bReportInstanceID > 0)
                     {
-                        sFullUserName += "01";
+                        sFullUserName += bReportInstanceID.ToString("D2");
                     }
                     else if (cReport.InstanceCount > 1 &&
                         bReportInstanceID > 0)
@@ -580,7 +581,7 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator
                     string sGooseName = CGlobal.CheckELREVIAKeyWords(ilog.Name) + "_" + inod.Name + "_" + (item as CGoose).Name.Replace(" ", "_");
                     string sFullName = "sDeviceName := '" + iServer.Name + ilog.Name + "', GoCBName := '" + (item as CGoose).Name + "', sGCBRef := '" + inod.Name + "$$GO$$" + (item as CGoose).Name + "'" +
                                        ", xReadAfterWrite := " + ((item.GetPropertyValueByName("GooseReadAfterWrite") == "1") ? "TRUE" : "FALSE").ToUpper() + "," + Environment.NewLine +
-                                       CGlobal.GetBlank(string.Empty, 73) + "GoID := '" + (item as CGoose).AppID + "', DatSet := '" + (item as CGoose).DataSet + "', ConfRev := " + (item as CGoose).ConfigRevision + "," + Environment.NewLine +
+                                       CGlobal.GetBlank(string.Empty, 73) + "GoID := '" + (item as CGoose).AppID + "', DatSet := '" + ((item as CGoose).DataSet ?? string.Empty).Replace("$", "$$") + "', ConfRev := " + (item as CGoose).ConfigRevision + "," + Environment.NewLine +
                                        CGlobal.GetBlank(string.Empty, 73) + "DstAddress := (Addr := " + sMAC + ", APPID := " + sAPPID;
                     // The VLAN fields are only written when both the ID and the priority are
                     // present. If just one is present, both are left out.
@@ -670,7 +671,8 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator
 
 
             string sIPAddress = (string.IsNullOrEmpty(iServer.GetPropertyValueByName("ServerIPVariable")) ? "'" + iServer.GetPropertyValueByName("ServerIP") + "'" : iServer.GetPropertyValueByName("ServerIPVariable"));
-            sIPAddress = Regex.Replace(sIPAddress, @"0*([0-9]+)", "${1}");
+            if (string.IsNullOrEmpty(iServer.GetPropertyValueByName("ServerIPVariable")))
+                sIPAddress = Regex.Replace(sIPAddress, @"0*([0-9]+)", "${1}");
             string sEnable = (string.IsNullOrEmpty(iServer.GetPropertyValueByName("ServerEnableVariable")) ? string.Empty : iServer.GetPropertyValueByName("ServerEnableVariable"));
             string sPassword = (string.IsNullOrEmpty(iServer.GetPropertyValueByName("AuthenticationStringVariable")) ? "'" + iServer.GetPropertyValueByName("AuthenticationString") + "'" : iServer.GetPropertyValueByName("AuthenticationStringVariable"));
             string sStatusConnection = (string.IsNullOrEmpty(iServer.GetPropertyValueByName("ClientConnectionStatus")) ? string.Empty : iServer.GetPropertyValueByName("ClientConnectionStatus"));
@@ -736,10 +738,9 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator
                     CReport cReport = item as CReport;
                     IBaseElement iLogDevice = CGlobal.cClientProject.GetParentByType(cReport.ID, typeof(CLogicalDevice));
                     IBaseElement iLogNode = CGlobal.cClientProject.GetParentByType(cReport.ID, typeof(CLogicalNode));
-                    // This name keeps spaces in the report name, while the declaration replaces
-                    // them with "_". The read/write assignments only match the declared variable
-                    // when the name has no spaces. The same goes for the GOOSE name below.
-                    string sReportName = CGlobal.CheckELREVIAKeyWords(iLogDevice.Name) + "_" + iLogNode.Name + "_" + cReport.Name;
+                    // Spaces in the report name are replaced with "_", as in the declaration. The
+                    // same goes for the GOOSE name below.
+                    string sReportName = CGlobal.CheckELREVIAKeyWords(iLogDevice.Name) + "_" + iLogNode.Name + "_" + cReport.Name.Replace(" ", "_");
                     if (!string.IsNullOrEmpty(item.GetPropertyValueByName("ReportWriteVariable")))
                     {
                         swCodeWriter.WriteLine(sReportName + ".xWriteExecute := " + item.GetPropertyValueByName("ReportWriteVariable") + ";");
@@ -754,7 +755,7 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator
                     CGoose cGoose = item as CGoose;
                     IBaseElement iLogDevice = CGlobal.cClientProject.GetParentByType(cGoose.ID, typeof(CLogicalDevice));
                     IBaseElement iLogNode = CGlobal.cClientProject.GetParentByType(cGoose.ID, typeof(CLogicalNode));
-                    string sReportName = CGlobal.CheckELREVIAKeyWords(iLogDevice.Name) + "_" + iLogNode.Name + "_" + cGoose.Name;
+                    string sReportName = CGlobal.CheckELREVIAKeyWords(iLogDevice.Name) + "_" + iLogNode.Name + "_" + cGoose.Name.Replace(" ", "_");
                     if (!string.IsNullOrEmpty(item.GetPropertyValueByName("GooseWriteVariable")))
                     {
                         swCodeWriter.WriteLine(sReportName + ".xWriteExecute := " + item.GetPropertyValueByName("GooseWriteVariable") + ";");
@@ -975,22 +976,24 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator
                 IBaseElement iLogNode = CGlobal.cClientProject.GetParentByType(cReport.ID, typeof(CLogicalNode));
                 string sReportName = iLogDevice.Name + "_" + iLogNode.Name + "_" + cReport.Name.Replace(" ", "_");
                 // This assumes the report's dataset was also generated as a function block under
-                // the same LD/LN naming. Its tyStatus address is handed to the report. A null
-                // DataSet throws here, even though the declaration allows an empty one.
-                string sDataSetVar = iLogDevice.Name + "_" + iLogNode.Name + "_" + cReport.DataSet.Replace(" ", "_") + ".tyStatus";
+                // the same LD/LN naming. Its tyStatus address is handed to the report. Only the
+                // last "$" segment of the dataset reference names it, and with no DataSet 0 is
+                // handed over instead.
+                string sDataSetName = string.IsNullOrEmpty(cReport.DataSet) ? string.Empty : cReport.DataSet.Remove(0, 1 + cReport.DataSet.LastIndexOf("$"));
+                string sDataSetVar = iLogDevice.Name + "_" + iLogNode.Name + "_" + sDataSetName.Replace(" ", "_") + ".tyStatus";
                 swCodeWriter.WriteLine("(*###################################################################################################################################################*)");
                 swCodeWriter.WriteLine("funIEC61850C_InitReport(wReqIx := " + nActReq.ToString() + ", " +
                                                             "pReport := ADR(" + sReportName + "), " +
                                                             "pRequest := ADR(aRequestList["+nActReq.ToString()+"]), " +
                                                             "pConManager := ADR(fbConnectionManager), " +
-                                                            "ADR(" + sDataSetVar + "));");
+                                                            (string.IsNullOrEmpty(sDataSetName) ? "0" : "ADR(" + sDataSetVar + ")") + ");");
                 // paReportList is 1-based, which matches the report call loop in the cyclic code.
                 swCodeWriter.WriteLine("fbConnectionManager.paReportList[" + nIndexReport.ToString() + "] := ADR(" + sReportName + ");");
                 IBaseElement iLogNodReport = CGlobal.cClientProject.GetParentByType(cReport.ID, typeof(CLogicalNode));
                 // Only the last "$" segment of the dataset reference is kept and put after the
                 // logical node name. For example "LLN0$DS1" on LN LLN0 gives "LLN0$$DS1". This key
                 // must equal cReq.Path, so report entries can be linked to their dataset requests.
-                if (cReport.DataSet.Contains("$")==true)
+                if (!string.IsNullOrEmpty(cReport.DataSet) && cReport.DataSet.Contains("$")==true)
                 {
                     cRepInd.Add(new CReportIndex(sReportName,
                                                  iLogNodReport.Name + "$$" +
@@ -1217,10 +1220,10 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator
         /// </summary>
         private void Generate_FunctionBlock_ProgrammCode(IBaseElement iElement, StreamWriter swCodeWriter)
         {
-            // The function block is closed with END_PROGRAM, which is the closing keyword used for
-            // POUs in this export format.
+            // The function block is closed with END_FUNCTION_BLOCK, which matches the
+            // FUNCTION_BLOCK keyword it was opened with.
             swCodeWriter.WriteLine(";");
-            swCodeWriter.WriteLine("END_PROGRAM");
+            swCodeWriter.WriteLine("END_FUNCTION_BLOCK");
             swCodeWriter.WriteLine("");
             swCodeWriter.WriteLine("ACTION\tRead:");
             swCodeWriter.WriteLine("IF (pfbIEC61850C_Request <> 0) THEN");

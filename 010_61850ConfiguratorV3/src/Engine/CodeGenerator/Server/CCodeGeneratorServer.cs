@@ -232,7 +232,7 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator.Server
             }
             swCodeWriter.WriteLine("END_VAR");
             swCodeWriter.WriteLine(";");
-            swCodeWriter.WriteLine("END_PROGRAM");
+            swCodeWriter.WriteLine("END_FUNCTION_BLOCK");
             swCodeWriter.WriteLine("");
 
             foreach (IServerObject iBlock in ListOfBlocks)
@@ -281,7 +281,7 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator.Server
             Generate_Array(swCodeWriter, "aMeasures", ListOfMeasures.Count, "tyIEC61850_Measure");
             swCodeWriter.WriteLine("END_VAR");
             swCodeWriter.WriteLine(";");
-            swCodeWriter.WriteLine("END_PROGRAM");
+            swCodeWriter.WriteLine("END_FUNCTION_BLOCK");
             swCodeWriter.WriteLine("");
 
             swCodeWriter.WriteLine("ACTION\tInit:");
