@@ -170,9 +170,9 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator
             swCodeWriter.WriteLine(C_TAB + "xInit" + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + ": BOOL := TRUE;");
             swCodeWriter.WriteLine(C_TAB + "wIx" + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + ": WORD;");
             // One initialiser is written per GOOSE, in list order; with two GOOSEs the text reads
-            // "(wAPPID := x, sGoID := 'a'),(wAPPID := y, sGoID := 'b')". With no GOOSEs the text
-            // after ":=" is empty.
-            swCodeWriter.WriteLine(C_TAB + "afbSubscriber" + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + ": ARRAY [1..C_IEC61850C_MAX_SUBSCRIBER] OF fbIEC61850C_Subscriber := " + curString + ";");
+            // "(wAPPID := x, sGoID := 'a'),(wAPPID := y, sGoID := 'b')". With no GOOSEs no
+            // initialiser is written.
+            swCodeWriter.WriteLine(C_TAB + "afbSubscriber" + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + ": ARRAY [1..C_IEC61850C_MAX_SUBSCRIBER] OF fbIEC61850C_Subscriber" + (string.IsNullOrEmpty(curString) ? "" : " := " + curString) + ";");
             swCodeWriter.WriteLine(C_TAB + "aDataPoints" + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + C_TAB + "  " + C_TAB + C_TAB + ": ARRAY [1..C_MAX_DATAPOINTS] OF tyIEC61850C_DataPoint;" + C_TAB + C_TAB + C_TAB + C_TAB + "(* Datapoint Array *)");
 
             swCodeWriter.WriteLine("END_VAR");
@@ -300,8 +300,8 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator
                 // iIxDP carries over between GOOSEs, so for example 3 points then 2 points give
                 // start indices 1 and 4.
                 swCodeWriter.WriteLine("afbSubscriber[" + iIx.ToString() + "].paObjList := ADR(aDataPoints[" + iIxDP.ToString() + "]);");
-                // wObjNums counts every child node, but a point whose process-variable lookup
-                // fails writes no line and leaves iIxDP unchanged.
+                // wObjNums counts every child node; a point whose process-variable lookup
+                // fails is given a slot with null address and size 0.
                 swCodeWriter.WriteLine("afbSubscriber[" + iIx++.ToString() + "].wObjNums := " + Points.Count.ToString() + ";");
 
                 foreach (CSubscriberEntry Pnt in Points)
@@ -317,6 +317,8 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator
                         curString = string.Empty;
                         if (CGlobal.GetVariableString_ProcessBinIO(CGlobal.ENUM_BINARY_IO.Post, out curString, Pnt.Varname) == true)
                             swCodeWriter.WriteLine("aDataPoints[" + iIxDP++.ToString() + "] := funIEC61850C_InitDatapoint(" + Pnt.StructType + ", ADR(" + curString + "), SIZEOF(" + curString + "), " + Pnt.DataTypeMMS + ");    (* " + Pnt.ReferenceName + " *)");
+                        else
+                            swCodeWriter.WriteLine("aDataPoints[" + iIxDP++.ToString() + "] := funIEC61850C_InitDatapoint(" + Pnt.StructType + ", 0, 0, " + Pnt.DataTypeMMS + ");    (* " + Pnt.ReferenceName + " *)");
                     }
                     else
                     {
