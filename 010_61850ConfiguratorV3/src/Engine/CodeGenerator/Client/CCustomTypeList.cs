@@ -53,16 +53,16 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator.Client
                             if (CGlobal.cClientProject.HaveSubElements(subElements[0].ID))
                             {
                                 CCustomType t = GetCustomType(subElements1, subElements[0]);
-                                custType.ListOfEntries.Add(new CCustomTypeMember(elem.Name, "ARRAY [0.." + iCount.ToString() + "] OF " + t.Type, (elem as CDataAttribute).BasicType, string.Empty, (elem as CDataAttribute).FC, (elem as CDataAttribute).StructType));
+                                custType.ListOfEntries.Add(new CCustomTypeMember(CGlobal.CheckELREVIAKeyWords(elem.Name), "ARRAY [0.." + iCount.ToString() + "] OF " + t.Type, (elem as CDataAttribute).BasicType, string.Empty, (elem as CDataAttribute).FC, (elem as CDataAttribute).StructType));
                             }
                             else
                             {
-                                custType.ListOfEntries.Add(new CCustomTypeMember(elem.Name, "ARRAY [0.." + iCount.ToString() + "] OF " + GetType((subElements[0] as CDataAttribute).BasicType), (subElements[0] as CDataAttribute).BasicType, string.Empty, (subElements[0] as CDataAttribute).FC, (subElements[0] as CDataAttribute).StructType));
+                                custType.ListOfEntries.Add(new CCustomTypeMember(CGlobal.CheckELREVIAKeyWords(elem.Name), "ARRAY [0.." + iCount.ToString() + "] OF " + GetType((subElements[0] as CDataAttribute).BasicType), (subElements[0] as CDataAttribute).BasicType, string.Empty, (subElements[0] as CDataAttribute).FC, (subElements[0] as CDataAttribute).StructType));
                             }
                         }
                     }
                     else
-                        custType.ListOfEntries.Add(new CCustomTypeMember(elem.Name, GetType((elem as CDataAttribute).BasicType), (elem as CDataAttribute).BasicType, string.Empty, (elem as CDataAttribute).FC, (elem as CDataAttribute).StructType));
+                        custType.ListOfEntries.Add(new CCustomTypeMember(CGlobal.CheckELREVIAKeyWords(elem.Name), GetType((elem as CDataAttribute).BasicType), (elem as CDataAttribute).BasicType, string.Empty, (elem as CDataAttribute).FC, (elem as CDataAttribute).StructType));
                 }
                 // Lock is cleared only once all members are added. AlwaysExist skips locked types,
                 // so a type still being built is never returned as a match.
