@@ -108,7 +108,7 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator.Server
 
                     IBaseElement iDOParent = CGlobal.cServerProject.GetParentByType(cDA.ID, typeof(CDataObject));
 
-                    List<CDataAttribute> lstDA = CGlobal.cServerProject.FindAll(x => x.IDParent == iDOParent.ID && x.GetType() == typeof(CDataAttribute)).Cast<CDataAttribute>().ToList<CDataAttribute>();
+                    List<CDataAttribute> lstDA = CGlobal.cServerProject.FindAll(x => x.IDParent == cParentDA.IDParent && x.GetType() == typeof(CDataAttribute)).Cast<CDataAttribute>().ToList<CDataAttribute>();
                     lstDA.RemoveAll(x => string.IsNullOrEmpty(x.ArrayName));
                     // The array-defining attribute lists its element names separated by '|'; its
                     // ArrayMin moves the model index to the PLC index, e.g. ArrayIx 0 with
@@ -121,7 +121,7 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator.Server
                     }
 
                     // A user variable set above keeps priority over the indexed path.
-                    if (cVarName == null || string.IsNullOrEmpty(cVarName.Value.Value))
+                    if (cVarName == null || string.IsNullOrEmpty(cVarName.Value.Value) || !cVarName.IsVisible)
                     {
                         this.DataPointName = this.GetDatapointName(iParent) + "[" + iArrayIx.ToString() + "]";
                     }
@@ -424,7 +424,7 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator.Server
             {
                 CProperty cVarName = iEle.Properties.Find(x => x.Name == "Server_ObjectVariable");
 
-                if (cVarName != null && !string.IsNullOrEmpty(cVarName.Value.Value))
+                if (cVarName != null && !string.IsNullOrEmpty(cVarName.Value.Value) && cVarName.IsVisible)
                 {
                     sRet = "SIZEOF(" + cVarName.Value.Value + ")";
                 }
