@@ -194,7 +194,7 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator.Server
             if (iEle != null)
             {
                 CProperty cPro = iEle.Properties.Find(x => x.Name == "Server_ObjectVariable");
-                if (cPro != null && !string.IsNullOrEmpty(cPro.Value.Value))
+                if (cPro != null && !string.IsNullOrEmpty(cPro.Value.Value) && cPro.IsVisible)
                 {
                     data = "SIZEOF(" + cPro.Value.Value + ")";
                 }
