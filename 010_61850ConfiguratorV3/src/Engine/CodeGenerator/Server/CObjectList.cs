@@ -128,6 +128,10 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator.Server
             {
                 cObject = iParent;
             }
+            else if (iEle is CFolderDataSet)
+            {
+                cObject = iParent;
+            }
             else if (iEle is CReport)
             {
                 IBaseElement iServer = CGlobal.cServerProject.Find(x => x.GetType() == typeof(CServer));
