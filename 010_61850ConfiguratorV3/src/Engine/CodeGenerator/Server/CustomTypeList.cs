@@ -95,7 +95,7 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator.Server
                             //If yes - Generate type for it
                             pSubCustomType = GetCustomType(vChildNodes, pChildNodes[0]);
                             //Add an array type
-                            pCustomType.ListOfEntries.Add(new CCustomTypeMember(iElem.Name,
+                            pCustomType.ListOfEntries.Add(new CCustomTypeMember(CGlobal.CheckELREVIAKeyWords(iElem.Name),
                                                                                 "ARRAY ["
                                                                                 + sMinValue
                                                                                 + ".."
@@ -110,9 +110,9 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator.Server
                         }                        
                         else
                             //If not - Add an array of the element                                                                     
-                            pCustomType.ListOfEntries.Add(new CCustomTypeMember(iElem.Name,
+                            pCustomType.ListOfEntries.Add(new CCustomTypeMember(CGlobal.CheckELREVIAKeyWords(iElem.Name),
                                                                                 "ARRAY ["
-                                                                                + ((CDataAttribute)iElem).ArrayMin
+                                                                                + sMinValue
                                                                                 + ".."
                                                                                 + sValue
                                                                                 + "] OF "
@@ -130,7 +130,7 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator.Server
                     }
                 }
                 else
-                    pCustomType.ListOfEntries.Add(new CCustomTypeMember(iElem.Name,
+                    pCustomType.ListOfEntries.Add(new CCustomTypeMember(CGlobal.CheckELREVIAKeyWords(iElem.Name),
                                                                         GetType(((CDataAttribute)iElem).BasicType),
                                                                         ((CDataAttribute)iElem).BasicType,
                                                                         string.Empty,
