@@ -30,7 +30,7 @@ namespace IEC60870_Konfigurator
             if (xIN)
             {
                 if (!Q)
-                    ET = -(dblStartTime - dblPT * 1000 - dbl1) / 1000;
+                    ET = -(dblStartTime - dblPT - dbl1);
                 Q = dbl1 >= dblStartTime | ET < 0;
             }
             else
