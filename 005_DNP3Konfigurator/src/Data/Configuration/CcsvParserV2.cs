@@ -429,7 +429,7 @@ namespace DNP3Konfigurator.Data.Configuration
                 switch (cProperty.Value.Type.ToUpper())
                 {
                     case "IP":
-                        xCheck = Regex.IsMatch(sValue, @"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
+                        xCheck = Regex.IsMatch(sValue, @"^((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
                         break;
 
                     case "BYTE":
