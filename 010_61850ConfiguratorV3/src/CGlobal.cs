@@ -1806,7 +1806,7 @@ namespace _61850ConfiguratorV3
 
         public static bool IsIPAdress(string sValue)
         {
-            return (Regex.IsMatch(sValue, @"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b") || sValue == "0.0.0.0");
+            return (Regex.IsMatch(sValue, @"^((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b") || sValue == "0.0.0.0");
         }
 
         /// <summary>
