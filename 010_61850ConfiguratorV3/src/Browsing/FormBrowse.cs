@@ -352,7 +352,7 @@ namespace _61850ConfiguratorV3.Browsing
         private bool CheckIP(ComboBox cobxIP)
         {
             bool bIP_IsValid;
-            bIP_IsValid = Regex.IsMatch(cobxIP.Text, @"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
+            bIP_IsValid = Regex.IsMatch(cobxIP.Text, @"^((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b");
             if (cobxIP.Text == "*.*.*.*")
             {
                 bIP_IsValid = true;
