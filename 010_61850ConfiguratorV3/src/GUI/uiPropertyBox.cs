@@ -857,7 +857,7 @@ namespace _61850ConfiguratorV3.GUI
                         case "IP":
                             // Four dotted groups of 0 to 255 pass, and so does the wildcard
                             // "*.*.*.*".
-                            blnReturn = System.Text.RegularExpressions.Regex.IsMatch(tbxSender.Text, @"\b((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b") || (tbxSender.Text == "*.*.*.*");
+                            blnReturn = System.Text.RegularExpressions.Regex.IsMatch(tbxSender.Text, @"^((25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)\.){3}(25[0-5]|2[0-4][0-9]|[01]?[0-9][0-9]?)$\b") || (tbxSender.Text == "*.*.*.*");
                             // Text with more than three dots is refused even if the pattern
                             // matched part of it.
                             if(tbxSender.Text.ToCharArray().Count(x => (x == '.')) > 3)
