@@ -22,6 +22,7 @@ namespace IEC60870_Konfigurator
         private const short INVALID_HANDLE_VALUE = -1;
         private const int PIPE_WAIT = 0;
         private const int PIPE_UNLIMITED_INSTANCES = 255;
+        private const int ERROR_PIPE_CONNECTED = 535;
 
         private bool _xNewData = false;
 
@@ -40,7 +41,7 @@ namespace IEC60870_Konfigurator
            int nDefaultTimeOut,// timeout
            IntPtr lpSecurityAttributes);  //pointer to security attribute structure
 
-        [DllImport("kernel32.dll")]
+        [DllImport("kernel32.dll", SetLastError = true)]
         public static extern bool ConnectNamedPipe(IntPtr hNamedPipe, IntPtr lpOverlapped);
 
         [DllImport("kernel32.dll")]
@@ -130,7 +131,7 @@ namespace IEC60870_Konfigurator
                     //#########################################
                     case 1:
                         cTON.Start(true, 300);
-                        if ((_xNewData == true) ||  (ConnectNamedPipe(_hPipe, IntPtr.Zero) == true))
+                        if ((_xNewData == true) ||  (ConnectNamedPipe(_hPipe, IntPtr.Zero) == true) || (Marshal.GetLastWin32Error() == ERROR_PIPE_CONNECTED))
                         {
                             iIndex++;
                             CGlobal.tyPipeDataExchange.xConnected = true;
