@@ -360,38 +360,13 @@ namespace IEC60870_Konfigurator
                             cControlA.Name = cControlA.Name.Insert(17, (HorStartIndex / 100).ToString());
                         }
                     }
-                    else if (cControlA.GetType() == typeof(CheckBox))
+                    else if (cControlA.GetType() == typeof(CheckBox) || cControlA.GetType() == typeof(PictureBox)
+                        || cControlA.GetType() == typeof(Button))
                     {
-                        // "chbx" and "chbxad" prefixes differ in length, so the index after "_H"
-                        // is taken from the name.
+                        // Prefixes such as "chbx"/"chbxad", "pb" and "btnPB"/"hbtn_" differ in
+                        // length, so the index after "_H" is taken from the name.
                         int iInsert = cControlA.Name.IndexOf("_H") + 2;
                         if (cControlA.Name.Length == iInsert + 4) //chbxPB_Property_H1_V1
-                        {
-                            cControlA.Name = cControlA.Name.Insert(iInsert, (HorStartIndex / 10).ToString());
-                        }
-                        else
-                        {
-                            cControlA.Name = cControlA.Name.Insert(iInsert, (HorStartIndex / 100).ToString());
-                        }
-                    }
-                    else if (cControlA.GetType() == typeof(PictureBox))
-                    {
-                        int iInsert = cControlA.Name.IndexOf("_H") + 2;
-                        if (cControlA.Name.Length == iInsert + 4) //pbPB_Property_H1_V1
-                        {
-                            cControlA.Name = cControlA.Name.Insert(iInsert, (HorStartIndex / 10).ToString());
-                        }
-                        else
-                        {
-                            cControlA.Name = cControlA.Name.Insert(iInsert, (HorStartIndex / 100).ToString());
-                        }
-                    }
-                    else if (cControlA.GetType() == typeof(Button))
-                    {
-                        // "btnPB" and "hbtn_" prefixes differ in length, so the index after "_H"
-                        // is taken from the name.
-                        int iInsert = cControlA.Name.IndexOf("_H") + 2;
-                        if (cControlA.Name.Length == iInsert + 4) //btnPB_Property_H1_V1
                         {
                             cControlA.Name = cControlA.Name.Insert(iInsert, (HorStartIndex / 10).ToString());
                         }

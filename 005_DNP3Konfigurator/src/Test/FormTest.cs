@@ -455,12 +455,7 @@ namespace DNP3Konfigurator.Test
                     }
                     catch (Exception ex)
                     {
-                        cTestCase.Description = "Fehler beim Einlesen: " + ex.Message;
-                        cTestCase.Result = ENUM_STATUS.Error;
-                        iStep += (_LogInType == 1 ? 11 : 7);
-                        UpdateListOfClientDGV(cTestCase);
-                        UpdateGUIAsync(new CGUIUpdate("Result: Test abgeschlossen", cTestCase.Name, iStep++));
-
+                        FailTestCase(cTestCase, "Fehler beim Einlesen: " + ex.Message, _LogInType == 1 ? 11 : 7, ref iStep);
                         continue;
                     }
 
@@ -469,15 +464,10 @@ namespace DNP3Konfigurator.Test
 
                     if (!cPlausibilityCheck.Check())
                     {
-                        cTestCase.Description = "Fehler beim Plausibility Check";
-                        cTestCase.Result = ENUM_STATUS.Error;
                         // Skip the steps this case will not run, so a failed case still advances
                         // by exactly 9 or 13. Offline: 1 before the check, 7 here and 1 for the
                         // result.
-                        iStep += (_LogInType == 1 ? 11 : 7);
-                        UpdateListOfClientDGV(cTestCase);
-                        UpdateGUIAsync(new CGUIUpdate("Result: Test abgeschlossen", cTestCase.Name, iStep++));
-
+                        FailTestCase(cTestCase, "Fehler beim Plausibility Check", _LogInType == 1 ? 11 : 7, ref iStep);
                         continue;
                     }
 
@@ -490,12 +480,7 @@ namespace DNP3Konfigurator.Test
                     }
                     catch (Exception ex)
                     {
-                        cTestCase.Description = "Fehler beim Erstellen der Exportdatei: " + ex.Message;
-                        cTestCase.Result = ENUM_STATUS.Error;
-                        iStep += (_LogInType == 1 ? 10 : 6);
-                        UpdateListOfClientDGV(cTestCase);
-                        UpdateGUIAsync(new CGUIUpdate("Result: Test abgeschlossen", cTestCase.Name, iStep++));
-
+                        FailTestCase(cTestCase, "Fehler beim Erstellen der Exportdatei: " + ex.Message, _LogInType == 1 ? 10 : 6, ref iStep);
                         continue;
                     }
 
@@ -598,6 +583,19 @@ namespace DNP3Konfigurator.Test
                     UpdateGUIAsync(new CGUIUpdate("Result: Test abgeschlossen", cTestCase.Name, iStep++));
                 }
             }
+        }
+
+        /// <summary>
+        /// Marks a case failed, skips the iSkipped steps it will not run and counts its result
+        /// step.
+        /// </summary>
+        private void FailTestCase(CTestCase cTestCase, string sDescription, int iSkipped, ref int iStep)
+        {
+            cTestCase.Description = sDescription;
+            cTestCase.Result = ENUM_STATUS.Error;
+            iStep += iSkipped;
+            UpdateListOfClientDGV(cTestCase);
+            UpdateGUIAsync(new CGUIUpdate("Result: Test abgeschlossen", cTestCase.Name, iStep++));
         }
 
         private static bool HasNoErrors(string sLine)

@@ -852,7 +852,7 @@ namespace IEC60870_Konfigurator.Configuration
         /// </summary>
         private int GetAdrValue( string sValue )
         {
-            return sValue.StartsWith( "16#" ) ? Convert.ToInt32( sValue.Substring( 3 ), 16 ) : Convert.ToInt32( sValue );
+            return Convert.ToInt32( CObjectServer.CheckHexValue( sValue ) );
         }
 
 

@@ -849,7 +849,7 @@ namespace IEC60870_Konfigurator.IEC60870
         /// Turns an IEC hex literal "16#..." into its decimal text and leaves all other values
         /// unchanged.
         /// </summary>
-        private string CheckHexValue(string sValue)
+        internal static string CheckHexValue(string sValue)
         {
             string sRetVal;
 
