@@ -55,10 +55,13 @@ namespace _61850ConfiguratorV3.Engine.FTP
         {
             CftpJob cFtpJob = new CftpJob(eJob, 0, oArguments);
 
-            _lJobList.Enqueue(cFtpJob);
+            lock (_lJobList)
+            {
+                _lJobList.Enqueue(cFtpJob);
 
-            if (_lJobList.Count == 1)
-                FtpManager();
+                if (_lJobList.Count == 1)
+                    FtpManager();
+            }
 
             return cFtpJob.GetHashCode();
         }
@@ -96,12 +99,22 @@ namespace _61850ConfiguratorV3.Engine.FTP
 
         void Timer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            if (!(_lJobList.Count == 0))
+            bool xTimeout = false;
+            ENUM_JobType eJobType = ENUM_JobType.ENUM_None;
+            int iHashCode = 0;
+            lock (_lJobList)
             {
-                ENUM_JobType eJobType = _lJobList.Peek().JobType;
-                int iHashCode = _lJobList.Peek().GetHashCode();
+                if (!(_lJobList.Count == 0) && _lJobList.Peek().Timer == sender)
+                {
+                    eJobType = _lJobList.Peek().JobType;
+                    iHashCode = _lJobList.Peek().GetHashCode();
+                    xTimeout = true;
 
-                DeleteJob();
+                    DeleteJob();
+                }
+            }
+            if (xTimeout)
+            {
  
                 // Send Out Event
                 if (FtpResponse != null)
@@ -116,15 +129,18 @@ namespace _61850ConfiguratorV3.Engine.FTP
 
         void Event_Client_ClientConnected(System.Net.Sockets.TcpClient Client)
         {
-            if (_lJobList.Count == 0)
-                return;
+            lock (_lJobList)
+            {
+                if (_lJobList.Count == 0)
+                    return;
 
-            CftpJob FtpJob = _lJobList.Peek();
+                CftpJob FtpJob = _lJobList.Peek();
 
-            if (FtpJob.JobType == ENUM_JobType.ENUM_Upload)
-                UploadDataThread(FtpJob, null);
-            if (FtpJob.JobType == ENUM_JobType.ENUM_Download)
-                DownloadDataThread(FtpJob, null);
+                if (FtpJob.JobType == ENUM_JobType.ENUM_Upload)
+                    UploadDataThread(FtpJob, null);
+                if (FtpJob.JobType == ENUM_JobType.ENUM_Download)
+                    DownloadDataThread(FtpJob, null);
+            }
 
         }
 
@@ -132,17 +148,37 @@ namespace _61850ConfiguratorV3.Engine.FTP
         {
             Encoding ascii = Encoding.Default;
 
-            if (_lJobList.Count > 0)
+            lock (_lJobList)
             {
-                CftpJob FtpJob = _lJobList.Peek();
-                if (FtpJob != null)
+                if (_lJobList.Count > 0)
                 {
-                    if (FtpJob.JobType == ENUM_JobType.ENUM_LogIn)
-                        LogInThread(FtpJob, ascii.GetString(aData));
-                    else if (FtpJob.JobType == ENUM_JobType.ENUM_Upload)
-                        UploadDataThread(FtpJob, ascii.GetString(aData));
-                    else if (FtpJob.JobType == ENUM_JobType.ENUM_Download)
-                        DownloadDataThread(FtpJob, ascii.GetString(aData));
+                    CftpJob FtpJob = _lJobList.Peek();
+                    if (FtpJob != null)
+                    {
+                        if (FtpJob.JobType == ENUM_JobType.ENUM_LogIn)
+                            LogInThread(FtpJob, ascii.GetString(aData));
+                        else if (FtpJob.JobType == ENUM_JobType.ENUM_Upload)
+                            UploadDataThread(FtpJob, ascii.GetString(aData));
+                        else if (FtpJob.JobType == ENUM_JobType.ENUM_Download)
+                            DownloadDataThread(FtpJob, ascii.GetString(aData));
+                    }
+                }
+            }
+        }
+
+        void Event_DataClient_ReceiveNewData(byte[] aData)
+        {
+            lock (_lJobList)
+            {
+                if (_lJobList.Count > 0)
+                {
+                    CftpJob FtpJob = _lJobList.Peek();
+                    if (FtpJob != null && FtpJob.JobType == ENUM_JobType.ENUM_Download && FtpJob.Status >= 4 && FtpJob.Status < 99 && FtpJob.Arguments != null)
+                    {
+                        FtpJob.Timer.Stop();
+                        FtpJob.Timer.Start();
+                        FtpJob.Arguments[0] += Encoding.Default.GetString(aData);
+                    }
                 }
             }
         }
@@ -171,7 +207,7 @@ namespace _61850ConfiguratorV3.Engine.FTP
                 case 1: 
                     if (!(string.IsNullOrEmpty(sReceive)))
                     {
-                        if (sReceive.Substring(0, 3) == "220")
+                        if (sReceive.StartsWith("220", StringComparison.Ordinal))
                         {
                             string sData = "USER " + cJob.Arguments[1].ToString() + Environment.NewLine;
                             cJob.Status++;
@@ -187,7 +223,7 @@ namespace _61850ConfiguratorV3.Engine.FTP
                 case 2: 
                     if (!(string.IsNullOrEmpty(sReceive)))
                     {
-                        if (sReceive.Substring(0, 3) == "331")
+                        if (sReceive.StartsWith("331", StringComparison.Ordinal))
                         {
                             string sData = "PASS " + cJob.Arguments[2].ToString() + Environment.NewLine;
 
@@ -204,7 +240,7 @@ namespace _61850ConfiguratorV3.Engine.FTP
                 case 3: 
                     if (!(string.IsNullOrEmpty(sReceive)))
                     {
-                        if (sReceive.Substring(0, 3) == "230")
+                        if (sReceive.StartsWith("230", StringComparison.Ordinal))
                         {
                             cJob.Status = 100;
                         }
@@ -255,7 +291,7 @@ namespace _61850ConfiguratorV3.Engine.FTP
                 case 1: // Set PASSIVE Mode
                     if (!(string.IsNullOrEmpty(sReceive)))
                     {
-                        if (sReceive.Substring(0, 3) == "200")
+                        if (sReceive.StartsWith("200", StringComparison.Ordinal))
                         {
                             cJob.Status++;
                             _FtpClient.SendData("PASV" + Environment.NewLine);
@@ -273,7 +309,7 @@ namespace _61850ConfiguratorV3.Engine.FTP
                     if (!(string.IsNullOrEmpty(sReceive)))
                     {
                         UInt16 iPort;
-                        if (sReceive.Substring(0, 3) == "227" && TryParsePasvPort(sReceive, out iPort))
+                        if (sReceive.StartsWith("227", StringComparison.Ordinal) && TryParsePasvPort(sReceive, out iPort))
                         {
                             cJob.DataClient = new CtcpipClient();
                             cJob.DataClient.ClientConnected += new CtcpipClient.ClientConnectedEventHandler(Event_Client_ClientConnected);
@@ -299,7 +335,7 @@ namespace _61850ConfiguratorV3.Engine.FTP
                 case 4: // Send Data, Wait for Confirmation
                     if (!(string.IsNullOrEmpty(sReceive)))
                     {
-                        if (sReceive.Substring(0, 3) == "150")
+                        if (sReceive.StartsWith("150", StringComparison.Ordinal))
                         {
                             cJob.DataClient.SendData(cJob.Arguments[1].ToString());
                             cJob.DataClient.CloseConnection(false);
@@ -317,7 +353,7 @@ namespace _61850ConfiguratorV3.Engine.FTP
                         
                     if (!(string.IsNullOrEmpty(sReceive)))
                     {
-                        if (sReceive.Substring(0, 3) == "226")
+                        if (sReceive.StartsWith("226", StringComparison.Ordinal))
                         {
                             cJob.Status = 100;
                         }
@@ -367,7 +403,7 @@ namespace _61850ConfiguratorV3.Engine.FTP
                 case 1: // Set PASSIVE Mode
                     if (!(string.IsNullOrEmpty(sReceive)))
                     {
-                        if (sReceive.Substring(0, 3) == "200")
+                        if (sReceive.StartsWith("200", StringComparison.Ordinal))
                         {
                             cJob.Status++;
                             _FtpClient.SendData("PASV" + Environment.NewLine);
@@ -385,11 +421,11 @@ namespace _61850ConfiguratorV3.Engine.FTP
                     if (!(string.IsNullOrEmpty(sReceive)))
                     {
                         UInt16 iPort;
-                        if (sReceive.Substring(0, 3) == "227" && TryParsePasvPort(sReceive, out iPort))
+                        if (sReceive.StartsWith("227", StringComparison.Ordinal) && TryParsePasvPort(sReceive, out iPort))
                         {
                             cJob.DataClient = new CtcpipClient();
                             cJob.DataClient.ClientConnected += new CtcpipClient.ClientConnectedEventHandler(Event_Client_ClientConnected);
-                            cJob.DataClient.ReceiveNewData += new CtcpipClient.ReceiveNewDataEventHandler(Event_Client_ReceiveNewData);
+                            cJob.DataClient.ReceiveNewData += new CtcpipClient.ReceiveNewDataEventHandler(Event_DataClient_ReceiveNewData);
 
                             cJob.DataClient.Connect(_FtpClient.RemoteHost[0].ToString(), iPort);
  
@@ -404,6 +440,7 @@ namespace _61850ConfiguratorV3.Engine.FTP
                     break;
                 case 3: //Retrieve Channel
                     string sFileName = "RETR " + cJob.Arguments[0].ToString() + Environment.NewLine;
+                    cJob.Arguments = new object[] { "" };
 
                     cJob.Status++;
                     _FtpClient.SendData(sFileName);
@@ -414,11 +451,8 @@ namespace _61850ConfiguratorV3.Engine.FTP
                     
                     if (!(string.IsNullOrEmpty(sReceive)))
                     {
-                        if (sReceive.Substring(0, 3) == "150")
+                        if (sReceive.StartsWith("150", StringComparison.Ordinal))
                         {
-                            string sText = "";
-
-                            cJob.Arguments = new object[] { sText };
                             cJob.Status++;
 
                         }
@@ -434,14 +468,9 @@ namespace _61850ConfiguratorV3.Engine.FTP
  
                     if (!(string.IsNullOrEmpty(sReceive)))
                     {
-                        if (sReceive.Substring(0, 3) == "226")
+                        if (sReceive.StartsWith("226", StringComparison.Ordinal))
                         {
                             cJob.Status = 100;
-                        }
-                        else //Read Stream String
-                        {
-                            if (cJob.Arguments != null)
-                                cJob.Arguments[0] += sReceive;
                         }
                     }
                     else
