@@ -97,7 +97,7 @@ namespace _61850ConfiguratorV3.Engine.FTP
                     CloseConnection(true);
                 }
             }
-            else
+            else if (!_tcpClient.Connected)
             {
                 ClientIsConnected = false;
 
@@ -126,7 +126,18 @@ namespace _61850ConfiguratorV3.Engine.FTP
                             ClientConnected(_tcpClient);
                     }
                     else
+                    {
+                        try
+                        {
+                            _tcpClient.EndConnect(ar);
+                        }
+                        catch (Exception e)
+                        {
+                            // Connect attempt failed
+                        }
+                        _tcpClient.Close();
                         ConnectToClient();
+                    }
                 }
                 else
                     ConnectToClient();
