@@ -197,8 +197,9 @@ namespace _61850ConfiguratorV3.GUI
             this.btnItem_Remove.Location = p2;
 
             //ändert den anzuzeigenden Controller
+            int iSelectedTyp = this.cobxFromAddDataSet_DataSetTyp.SelectedIndex;
             this.cobxFromAddDataSet_DataSetTyp.SelectedIndex = -1;
-            this.cobxFromAddDataSet_DataSetTyp.SelectedIndex = 0;
+            this.cobxFromAddDataSet_DataSetTyp.SelectedIndex = iSelectedTyp;
         }
         #endregion
 
