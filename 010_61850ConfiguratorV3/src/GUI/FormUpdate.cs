@@ -536,10 +536,10 @@ namespace _61850ConfiguratorV3.GUI
         List<IBaseElement> ListOfServers = _cImportedProject.FindAll(delegate(IBaseElement x) { return x.IDParent == Guid.Empty; });
         foreach (IBaseElement oServer in ListOfServers)
         {
-          // The selected server is still in the project here, so it counts toward the limit of 20.
-          // With 19 servers, one root is inserted and the next is rejected together with its
-          // subtree.
-          if (CGlobal.cClientProject.Count(delegate(IBaseElement x) { return x.GetType() == typeof(CServer); }) < 20)
+          // The selected server is still in the project here but is replaced, so it does not count
+          // toward the limit of 20. With 19 other servers, one root is inserted and the next is
+          // rejected together with its subtree.
+          if (CGlobal.cClientProject.Count(delegate(IBaseElement x) { return x.GetType() == typeof(CServer) && x != SelectedServer; }) < 20)
           {
             CGlobal.cClientProject.Insert(iClientServerIndex++, oServer);
             CopyNode(oServer.ID);
