@@ -1046,7 +1046,7 @@ namespace _61850ConfiguratorV3.GUI
 
         private void TreeView_MouseUpAsync(object sender, MouseEventArgs e)
         {
-            if (e != null)
+            if (sender is TreeNode)
             {
                 (sender as TreeNode).Checked = false;
             }
