@@ -1147,6 +1147,7 @@ namespace _61850ConfiguratorV3.IEC61850
         public string Get61850Path(Guid ID, string sSeperator)
         {
             string sPath = "";
+            bool skipSeperator = false;
             // Find element with the given id
             IBaseElement iElem = this.Find(x => x.ID == ID);
 
@@ -1164,15 +1165,12 @@ namespace _61850ConfiguratorV3.IEC61850
                     {
                         // Array indexes only get a bracket form under an array parent; otherwise
                         // the plain name is kept.
-                        if (ParentIsAnArray(iElem.IDParent) && HaveSubElements(iElem.ID))
+                        if (ParentIsAnArray(iElem.IDParent))
                         {
-                            sPath = sPath + "[" + cDA.ArrayIx.ToString() + "]";
-                        }
-                        else if (ParentIsAnArray(iElem.IDParent) && !HaveSubElements(iElem.ID))
-                        {
-                            // The array name is repeated here, and the separator is still added,
-                            // so a parent "Arr" gives "Arr.Arr[3]".
-                            sPath = this.GetElementById(iElem.IDParent).Name + "[" + cDA.ArrayIx.ToString() + "]";
+                            // The index joins the parent's array name with no separator, so a
+                            // parent "Arr" gives "Arr[3]".
+                            skipSeperator = true;
+                            sPath = "[" + cDA.ArrayIx.ToString() + "]";
                         }
                     }
                 }
@@ -1206,7 +1204,7 @@ namespace _61850ConfiguratorV3.IEC61850
                             sSeperator = string.Empty; //No separator needed when the name already starts with one
                         }
                     }
-                    sPath = sParent + (string.IsNullOrEmpty(sParent) || string.IsNullOrEmpty(sPath) ? string.Empty : sSeperator) + sPath;
+                    sPath = sParent + (string.IsNullOrEmpty(sParent) || string.IsNullOrEmpty(sPath) || skipSeperator ? string.Empty : sSeperator) + sPath;
                 }
             }
 
