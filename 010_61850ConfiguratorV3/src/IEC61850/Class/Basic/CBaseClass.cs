@@ -206,8 +206,9 @@ namespace _61850ConfiguratorV3.IEC61850.Class.Basic
                 if(cProp != null)
                     cProp.PropertyChangedEvent += Event_AutoDeclareChanged;
                 // Called once directly so existing properties take the current switch value right
-                // away; cProp is not checked for null here, unlike the subscription above.
-                Event_AutoDeclareChanged(null,null,cProp);
+                // away, when the project has that switch.
+                if (cProp != null)
+                    Event_AutoDeclareChanged(null,null,cProp);
             }
         }
         private void Event_AutoDeclareChanged(object sender,EventArgs e,CProperty cRaiseProperty)
