@@ -136,7 +136,7 @@ namespace _61850ConfiguratorV3.IEC61850.Class
                     // SaveMyProperties. GI is only read when a fifth value is present, so it keeps
                     // its current value otherwise.
                     string[] sTrgOpts = sValue.Split('|');
-                    if (sTrgOpts.Length >= 3)
+                    if (sTrgOpts.Length >= 4)
                     {
                         TriggerOption.Dchg = sTrgOpts[0] == "True" ? true : false;
                         TriggerOption.Dupd = sTrgOpts[1] == "True" ? true : false;
