@@ -459,7 +459,10 @@ namespace _61850ConfiguratorV3.IEC61850.SCL.Client
             // The search is limited to the server that owns the dataset, so an FCDA entry can only
             // point into its own IED.
             IBaseElement iServer = ImportedProject.GetParentByType(cDSEntry.ID, typeof(CServer));
-            IBaseElement iDevice = ImportedProject.Find(x => x.IDParent == iServer.ID && x.Name == cDSEntry.LogicalDeviceInstance);
+            // Router and clock servers are not in the project, so their ID is taken from the
+            // owning logical device instead.
+            Guid guidServer = (iServer != null) ? iServer.ID : ImportedProject.GetParentByType(cDSEntry.ID, typeof(CLogicalDevice)).IDParent;
+            IBaseElement iDevice = ImportedProject.Find(x => x.IDParent == guidServer && x.Name == cDSEntry.LogicalDeviceInstance);
             if (iDevice != null)
             {
                 // The node is found by the same prefix + class + instance string that
@@ -535,7 +538,7 @@ namespace _61850ConfiguratorV3.IEC61850.SCL.Client
             // A dotted name walks down one level per segment. For example, "A.B" finds "A" under
             // the given parent and then "B" under "A". The first segment that is not found returns
             // null for the whole path.
-            string[] sSplit = sPath.Split('.');
+            string[] sSplit = (sPath ?? string.Empty).Split('.');
 
             if (sSplit.Length == 1)
             {
@@ -2152,10 +2155,11 @@ namespace _61850ConfiguratorV3.IEC61850.SCL.Client
                             cNewSDI.ArrayIx = xmlAttr.InnerText;
                         }
                     }
-                    // Every child of an SDI is read through Read_DAI, one level deep.
+                    // Every child element of an SDI is read through Read_DAI, one level deep.
                     foreach (System.Xml.XmlNode tnSubNode2 in tnSubNode.ChildNodes)
                     {
-                        Read_DAI(tnSubNode2, cNewSDI);
+                        if (tnSubNode2.NodeType == System.Xml.XmlNodeType.Element)
+                            Read_DAI(tnSubNode2, cNewSDI);
                     }
                 }
             }   
