@@ -145,7 +145,7 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
                 #region ======= Create SCL =========
 
                 // ---- SCL ----
-                xmlWriter.WriteStartElement("SCL");
+                xmlWriter.WriteStartElement("SCL", "http://www.iec.ch/61850/2003/SCL");
 
                 #region ---- Header ----
 
@@ -183,9 +183,9 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
                 // ------------ Insert XML Node ------------
                 xmlScript.LoadXml(output.ToString());
 
-                // The writer puts every element in no namespace. Setting xmlns on the root after
-                // loading makes the saved text declare the SCL namespace as the default for the
-                // whole file.
+                // The writer puts the root in the SCL namespace and every child element inherits
+                // it as the default. Setting xmlns on the root after loading keeps that default
+                // declaration for the whole file.
                 xmlScript.DocumentElement.SetAttribute("xmlns", "http://www.iec.ch/61850/2003/SCL");
                 xmlScript.DocumentElement.SetAttribute("xmlns:xsi", "http://www.w3.org/2001/XMLSchema-instance");
 
