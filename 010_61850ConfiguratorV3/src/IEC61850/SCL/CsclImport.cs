@@ -155,6 +155,7 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
         {
             public List<CPType> AddressList { get; set; }
             public CGSE GSE { get; set; }
+            public List<CGSE> ListOfGSE { get; set; }
             public CPhysConn PhysConn { get; set; }
             public string IedName { get; set; }
             public string ApName { get; set; }
@@ -162,6 +163,7 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
             public CConnectedAP()
             {
                 AddressList = new List<CPType>();
+                ListOfGSE = new List<CGSE>();
                 PhysConn = new CPhysConn();
             }
         }
@@ -195,6 +197,8 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
             public List<CPType> AddressList { get; set; }
             public string MinTime { get; set; }
             public string MaxTime { get; set; }
+            public string CbName { get; set; }
+            public string LdInst { get; set; }
 
             public CGSE()
             {
@@ -346,6 +350,8 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
         public bool Import(string sPath, CGlobal.ENUM_61850_TARGET eTarget)
         {
             _eTarget = eTarget;
+            _xSystemFault = false;
+            _ValidationWarnings = false;
 
             ImportedProject = new C61850Project();
             _ListOfObjectData = new List<IObjectData>();
@@ -612,7 +618,7 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
         {
             IBaseElement iRetElement = null;
             char cSeperator = '.';
-            string[] sList = sPath.Split(cSeperator);
+            string[] sList = (sPath ?? string.Empty).Split(cSeperator);
 
             if (sList.Length == 1)
                 iRetElement = ImportedProject.Find(x => (x.IDParent == guidParent) && (x.Name == sPath));
@@ -936,7 +942,7 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
                             }
                         }
                         else
-                            GetStructAttributes(guidSearchParent, cParentDO);
+                            GetStructAttributes(cDOTypeDesc.ID, cParentDO);
                     }
                 }
             }
@@ -1021,9 +1027,17 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
                                 }
                                 else if (tnAPNodes.Name.ToLower() == "GSE".ToLower())
                                 {
-                                    // Each GSE element replaces the previous one, so only the last
-                                    // GSE of a ConnectedAP is kept.
+                                    // GSE holds the last GSE element read; every GSE element is
+                                    // also kept in ListOfGSE with its control block name.
                                     cNewAP.GSE = new CGSE();
+                                    cNewAP.ListOfGSE.Add(cNewAP.GSE);
+                                    foreach (XmlAttribute tnGSEAttr in tnAPNodes.Attributes)
+                                    {
+                                        if (tnGSEAttr.Name.ToLower() == "cbName".ToLower())
+                                            cNewAP.GSE.CbName = tnGSEAttr.InnerText;
+                                        else if (tnGSEAttr.Name.ToLower() == "ldInst".ToLower())
+                                            cNewAP.GSE.LdInst = tnGSEAttr.InnerText;
+                                    }
 
                                     foreach (XmlNode tnGSENodes in tnAPNodes.ChildNodes)
                                     {
@@ -1277,11 +1291,9 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
                     cNewServer.ServerType = tnAttr.InnerText.ToLower() == "true" ? CsclImport.ENUM_SERVER_TYPE.Clock : cNewServer.ServerType;
             }
 
-            // Access points are matched to ConnectedAP entries by apName only. When several IEDs
-            // use the same access point name, Find returns the first ConnectedAP read from
-            // Communication. Without a match the server keeps no address data, and a warning is
-            // recorded.
-            CConnectedAP cConnectedAP = _ListOfConnectedAP.Find(x => x.ApName == cNewServer.AccessPointName);
+            // Access points are matched to ConnectedAP entries by apName and iedName. Without a
+            // match the server keeps no address data, and a warning is recorded.
+            CConnectedAP cConnectedAP = _ListOfConnectedAP.Find(x => (x.ApName == cNewServer.AccessPointName) && (x.IedName == cNewServer.Name));
             if (cConnectedAP == null)
                 SetNewStatusMsg(cNewServer.ID, uiStatusBox.ENUM_MSG_TYPE.ENUM_MSG_WARNING, CLanguageModel.GetText("sMsg_SCLImportError3"), cNewServer.Name);
             else
@@ -1500,12 +1512,14 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
 
             cNewGoose.Text = cLNParent.Name + "." + cNewGoose.Name;
 
-            // The communication parameters come from the access point's single GSE entry. Since
-            // every GSE element read in Communication replaces the previous one, all GOOSE blocks
-            // of a server share the last GSE addresses.
+            // The communication parameters come from the access point's GSE entry whose cbName
+            // and ldInst match this block. Without a match the last GSE entry read is used.
             CServer cServer = (CServer)ImportedProject.GetParentByType(cNewGoose.ID, typeof(CServer));
             if ((cServer != null) && (cServer.AccessPoint != null))
-                cNewGoose.ComParameter = cServer.AccessPoint.GSE;
+            {
+                CLogicalDevice cGooseDevice = ImportedProject.GetParentByType(cLNParent.ID, typeof(CLogicalDevice)) as CLogicalDevice;
+                cNewGoose.ComParameter = cServer.AccessPoint.ListOfGSE.Find(x => (x.CbName == cNewGoose.Name) && ((cGooseDevice == null) || (x.LdInst == cGooseDevice.InstanceName))) ?? cServer.AccessPoint.GSE;
+            }
             cNewGoose.SetProperty("GooseClientID", cNewGoose.AppID);
             cNewGoose.SetProperty("GooseClientConfigRevision", cNewGoose.ConfigRevision);
             cNewGoose.SetProperty("GooseClientDataSet", cNewGoose.DataSet);
@@ -1734,10 +1748,11 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
                             cNewDAData.ArrayIx = tnAttr.InnerText;
                     }
 
-                    // Every child of an SDI is read as a DAI one level deep.
+                    // Every child element of an SDI is read as a DAI one level deep.
                     foreach(XmlNode tnSubNodes in tnDS.ChildNodes)
                     {
-                         Read_DAI(tnSubNodes, cNewDAData);
+                        if (tnSubNodes.NodeType == XmlNodeType.Element)
+                            Read_DAI(tnSubNodes, cNewDAData);
                     }
                 }
             }
