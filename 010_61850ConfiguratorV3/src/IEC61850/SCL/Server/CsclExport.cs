@@ -35,7 +35,7 @@ namespace _61850ConfiguratorV3.IEC61850.SCL.Server
                 StringBuilder builder = new StringBuilder();
                 XmlWriter xmlWriter = XmlWriter.Create(builder, settings);
                 xmlWriter.WriteStartDocument();
-                xmlWriter.WriteStartElement("SCL");
+                xmlWriter.WriteStartElement("SCL", "http://www.iec.ch/61850/2003/SCL");
                 this.CreateNode_0_GeneralPrivate(xmlWriter, cProject);
                 xmlWriter.WriteStartElement("Header");
                 xmlWriter.WriteStartAttribute("id");
@@ -56,9 +56,8 @@ namespace _61850ConfiguratorV3.IEC61850.SCL.Server
                 xmlWriter.WriteEndElement();
                 xmlWriter.Flush();
                 document.LoadXml(builder.ToString());
-                // The namespace declarations are added to the parsed DOM rather than written
-                // through the XmlWriter. The writer's own output therefore carries no namespace;
-                // the attributes are added to the root before saving.
+                // The default namespace is written through the XmlWriter, so every element
+                // carries it; the namespace declarations are also set on the root before saving.
                 document.DocumentElement.SetAttribute("xmlns", "http://www.iec.ch/61850/2003/SCL");
                 document.DocumentElement.SetAttribute("xmlns:xsi", "http://www.w3.org/2001/XMLSchema-instance");
                 if (CGlobal.eServerEdition == CGlobal.ENUM_61850_STANDARD.E2)
@@ -1086,7 +1085,9 @@ namespace _61850ConfiguratorV3.IEC61850.SCL.Server
                     cGoose.GetPropertyByName("GooseDataSet").Value.ReferencedEnum = @enum;
                 }
             }
-            xmlWriter.WriteValue(cGoose.GetPropertyByName("GooseDataSet").Value.ReferencedEnum.Entries.Find(x => x.ID.ToString() == cGoose.GetPropertyValueByName("GooseDataSet")).Description);
+            CPropertyModel.CEnum dataSetEnum = cGoose.GetPropertyByName("GooseDataSet").Value.ReferencedEnum;
+            CPropertyModel.CEnumItem dataSetItem = (dataSetEnum != null) ? dataSetEnum.Entries.Find(x => x.ID.ToString() == cGoose.GetPropertyValueByName("GooseDataSet")) : null;
+            xmlWriter.WriteValue((dataSetItem != null) ? dataSetItem.Description : string.Empty);
             xmlWriter.WriteStartAttribute("confRev");
             xmlWriter.WriteValue(cGoose.GetPropertyValueByName("GooseConfigRevision"));
             xmlWriter.WriteStartAttribute("type");
@@ -1188,7 +1189,9 @@ namespace _61850ConfiguratorV3.IEC61850.SCL.Server
                     cReport.GetPropertyByName("ReportDataSet").Value.ReferencedEnum = @enum;
                 }
             }
-            xmlWriter.WriteValue(cReport.GetPropertyByName("ReportDataSet").Value.ReferencedEnum.Entries.Find(x => x.ID.ToString() == cReport.GetPropertyValueByName("ReportDataSet")).Description);
+            CPropertyModel.CEnum dataSetEnum = cReport.GetPropertyByName("ReportDataSet").Value.ReferencedEnum;
+            CPropertyModel.CEnumItem dataSetItem = (dataSetEnum != null) ? dataSetEnum.Entries.Find(x => x.ID.ToString() == cReport.GetPropertyValueByName("ReportDataSet")) : null;
+            xmlWriter.WriteValue((dataSetItem != null) ? dataSetItem.Description : string.Empty);
             xmlWriter.WriteStartAttribute("intgPd");
             xmlWriter.WriteValue(cReport.GetPropertyValueByName("ReportIntegrityPeriod"));
             xmlWriter.WriteStartAttribute("confRev");
