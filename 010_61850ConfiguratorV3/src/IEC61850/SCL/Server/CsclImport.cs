@@ -65,7 +65,7 @@ namespace _61850ConfiguratorV3.IEC61850.SCL.Server
         public bool Import(string sPath, CGlobal.ENUM_61850_TARGET eTarget, Action<string> SetStatus)
         {
             // Every Convert call later in the import that passes no explicit culture (integer
-            // values, LREAL/FLOAT64 values) parses with the number rules of this culture.
+            // values, LREAL/FLOAT64 limits) parses with the number rules of this culture.
             Thread.CurrentThread.CurrentCulture = CultureInfo.CreateSpecificCulture("de-DE");
 
             // All working lists are replaced, so nothing from an earlier import carries over into
@@ -1057,7 +1057,7 @@ namespace _61850ConfiguratorV3.IEC61850.SCL.Server
         private IBaseElement GetDSElement(Guid guidParent, string sPath, C61850Project cProject)
         {
             IBaseElement iResult = null;
-            string[] Path = sPath.Split('.');
+            string[] Path = (sPath ?? string.Empty).Split('.');
 
             if (cProject.GetElementById(guidParent) is CLogicalNode)
             {
@@ -3030,9 +3030,9 @@ namespace _61850ConfiguratorV3.IEC61850.SCL.Server
                         double xNewValueDouble = 0, xMinDouble = 0, xMaxDouble = 0;
                         try
                         {
-                            // Parsed with the thread culture set at the start of the import,
-                            // unlike REAL above.
-                            xNewValueDouble = System.Convert.ToDouble(sNewValue);
+                            // The value is parsed like REAL above; the limits are parsed with
+                            // the thread culture set at the start of the import.
+                            xNewValueDouble = System.Convert.ToDouble(sNewValue.Replace(",", "."), new CultureInfo("en"));
                             xMinDouble = System.Convert.ToDouble(cProp.Value.Min);
                             xMaxDouble = System.Convert.ToDouble(cProp.Value.Max);
                             bResult = ((xNewValueDouble >= xMinDouble) & (xNewValueDouble <= xMaxDouble));
