@@ -21,7 +21,7 @@ namespace _61850ConfiguratorV3
 		/// Set in MainForm_Shown; CDataExchange_NewState waits for it before marshaling to the UI
 		/// thread.
 		/// </summary>
-		private bool _xWindowHandleCreated = false;
+		private volatile bool _xWindowHandleCreated = false;
 
 		private ToolStripMenuItem miMenuItem4_CreateCode;
 		private ToolStripComboBox miMenuItem4_Target;
@@ -864,11 +864,11 @@ namespace _61850ConfiguratorV3
 							}
 							else
 								CDataExchange.SetState( CDataExchange.ENUM_PIPE_TX_STATE.CODE_DA );
+							// The change flags are reset only after a successful export.
+							uiServer.ProjectChanged = false;
+							uiClient.ProjectChanged = false;
 						}
 					}
-					// The change flags are reset even when the plausibility check fails.
-					uiServer.ProjectChanged = false;
-					uiClient.ProjectChanged = false;
 				}
 				this.Cursor = Cursors.Default;
 			}
@@ -916,7 +916,7 @@ namespace _61850ConfiguratorV3
 		private void CDataExchange_NewState(CDataExchange.ENUM_PIPE_RX_STATE RxPipeState)
 		{
 			// wait for window creation complete
-			while( !_xWindowHandleCreated ){};
+			while( !_xWindowHandleCreated ){ Thread.Sleep( 10 ); };
 
 			CDataExchange.NewStateEventHandler NewStateEventHandler = new CDataExchange.NewStateEventHandler(PipeHandling);
 			// Invoke blocks the calling thread until PipeHandling has run on the UI thread.
@@ -1051,8 +1051,11 @@ namespace _61850ConfiguratorV3
 			{
 				try
 				{
-					tpClient    .Dispose();
-					tpSubscriber.Dispose();
+					Invoke( (MethodInvoker) delegate
+					{
+						tpClient    .Dispose();
+						tpSubscriber.Dispose();
+					} );
 				}
 				catch (Exception)
 				{}
