@@ -329,7 +329,12 @@ namespace _61850ConfiguratorV3
                                     break;
                                 case 3: //RESULT
                                     CASN1.Decode(aData);  //Server accepted
-                                    CASN1.Decode(aData);  //Result
+                                    CASN1.CASN1Data objResult = CASN1.Decode(aData);  //Result
+                                    if (objResult.Value != "0")
+                                    {
+                                        uiStatusBox.SetNewStatusMsg(Guid.Empty, uiStatusBox.ENUM_MSG_TYPE.ENUM_MSG_ERROR, CLanguageModel.GetText("sBrowse_ISO8650_AuthFailed"), objResult.Value, "", "");
+                                        nexit = false;
+                                    }
                                     break;
                                 case 4:
                                     CASN1.Decode(aData);
