@@ -61,8 +61,10 @@ namespace _61850ConfiguratorV3.Test
                 listofDO = CGlobal.cClientProject.GetChildNodes(pDataSet.ID);
                 
                 // Keeps only children whose name ends in a digit, the numbered entries. An empty
-                // name would throw here, and an empty result makes listofDO[0] below throw.
+                // name would throw here; an empty result writes no types.
                 listofDO.RemoveAll(x => !CGlobal.IsNumeric(x.Name[x.Name.Length-1]));
+                if (listofDO.Count == 0)
+                    return;
 
                 CDUT maindut = new CDUT("tyTestStruct");
 
@@ -199,6 +201,8 @@ namespace _61850ConfiguratorV3.Test
                 // Must filter exactly as GenerateDUT does, so the array size matches the number of
                 // entries copied below.
                 listofDO.RemoveAll(x => !CGlobal.IsNumeric(x.Name[x.Name.Length - 1]));
+                if (listofDO.Count == 0)
+                    return;
 
                 swCodeWriter.WriteLine(@"(* @NESTEDCOMMENTS := 'Yes' *)");
                 swCodeWriter.WriteLine(@"(* @PATH := '\/Generated POUs' *)");
