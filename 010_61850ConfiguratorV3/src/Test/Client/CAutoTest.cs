@@ -86,7 +86,7 @@ namespace _61850ConfiguratorV3.Test.Client
 		/// <param name="rRows">Selektierte Row des DGM</param>
 		public void OpenSelectedProject(DataGridViewSelectedRowCollection rRows)
 		{
-			if (rRows != null)
+			if (rRows != null && rRows.Count > 0)
 			{
 				// Only the first selected row is used; the project is expected as <Name>.pro in
 				// the test case's target folder, as written by the save step in MainTest.
@@ -208,9 +208,9 @@ namespace _61850ConfiguratorV3.Test.Client
 					}
 
 					dlgUpdateGUI(new CGUIUpdate("ELREVIA: Projekt speichern", cTestCase.Name, iRefreshProcessBar++));
-					// ExecuteCommand2 does not wait for the log file; "log" is replaced by "pro"
-					// in the whole path, so any other "log" within the path is replaced too.
-					_cElreviaInterface.ExecuteCommand2(sLogFile, "query off ok", "file saveas \"" + sLogFile.Replace("log", "pro") + "\"");
+					// ExecuteCommand2 does not wait for the log file; only the extension of the
+					// log path is changed to ".pro".
+					_cElreviaInterface.ExecuteCommand2(sLogFile, "query off ok", "file saveas \"" + Path.ChangeExtension(sLogFile, ".pro") + "\"");
 					dlgUpdateGUI(new CGUIUpdate("ELREVIA: Projekt schließen", cTestCase.Name, iRefreshProcessBar++));
 					_cElreviaInterface.ExecuteCommand2("Command.log", "query off ok", "file close");
 
