@@ -126,7 +126,7 @@ namespace _61850ConfiguratorV3.Test.Client
                         }
                         catch (Exception) { }
                     }
-                    else
+                    else if (!string.IsNullOrEmpty(_sTargetPath))
                     {
                         Directory.CreateDirectory(_sTargetPath);
                     }
