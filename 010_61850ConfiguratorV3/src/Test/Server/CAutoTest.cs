@@ -59,7 +59,7 @@ namespace _61850ConfiguratorV3.Test.Server {
 		}
 
 		public void OpenSelectedProject(DataGridViewSelectedRowCollection rRows) {
-			if (rRows != null) {
+			if (rRows != null && rRows.Count > 0) {
 				// Only the first selected row is opened; the project file name is built from the
 				// target folder and case name with extension .pro, matching the save-as target of
 				// the test run.
@@ -73,7 +73,10 @@ namespace _61850ConfiguratorV3.Test.Server {
 		/// from that task, so the GUI side must marshal to its own thread.
 		/// </summary>
 		public void MainTask(List<CTestCase> lListOfTestCases, DelegateUpdateDGV dlgUpdateDGV, DelegateUpdateGUIAsync dlgUpdateGUI) {
-			var tMainTask = new Task(() => { MainTest(lListOfTestCases, dlgUpdateDGV, dlgUpdateGUI); });
+			var tMainTask = new Task(() => {
+				try { MainTest(lListOfTestCases, dlgUpdateDGV, dlgUpdateGUI); }
+				catch (Exception) { dlgUpdateGUI(null); }
+			});
 			tMainTask.Start();
 		}
 
