@@ -715,6 +715,7 @@ namespace _61850ConfiguratorV3
 			{
 				_frmAutoTest_Server = new Test.Server.FormTest();
 				_frmAutoTest_Server.ShowDialog();
+				_frmAutoTest_Server.Dispose();
 				_frmAutoTest_Server = null;
 			}
 			else if ( sender == miMenuItem4_ServerAddAll )

@@ -20,6 +20,7 @@ namespace _61850ConfiguratorV3.Test.Server
             InitializeComponent();
 
             _cAutoTest.StartELREVIA();
+            this.Disposed += (s, e) => _cAutoTest.Close();
 
             CreateDataGridView();
         }
@@ -38,15 +39,6 @@ namespace _61850ConfiguratorV3.Test.Server
             // The result column takes up the remaining width.
             dgvProject.Columns[3].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
 
-        }
-
-        /// <summary>
-        /// The finalizer runs on the finalizer thread at a time chosen by the garbage collector,
-        /// not when the form closes.
-        /// </summary>
-        ~FormTest()
-        {
-            _cAutoTest.Close();
         }
 
         public void ParentWndProc(ref Message msg)
@@ -140,7 +132,7 @@ namespace _61850ConfiguratorV3.Test.Server
                             //Wenn noch Files vom Umlaufvorher noch im Res.-Ordner liegen macht nix
                         }
                     }
-                    else
+                    else if (_sTargetPath != "")
                     {
                         Directory.CreateDirectory(_sTargetPath);
                     }
