@@ -71,7 +71,11 @@ namespace JalriRia {
             // This is a plain string comparison against a fresh registry lookup, not the cached
             // path. A path that differs only in case or a trailing separator does not count as the
             // default.
-            IsDefaultCatalog = (directory == FindDefaultCatalogPath());
+            try {
+                IsDefaultCatalog = (directory == FindDefaultCatalogPath());
+            } catch (DirectoryNotFoundException) {
+                IsDefaultCatalog = false;
+            }
             UpdateInfo();
         }
 
@@ -755,7 +759,7 @@ namespace JalriRia {
             if (resourceIndex == 0) {
                 return _variableNvt;
             } else {
-                return typeFile.NetworkVariableTypes[resourceIndex - 1];
+                return typeFile == null ? null : typeFile.NetworkVariableTypes[resourceIndex - 1];
             }
         }
 
@@ -764,7 +768,7 @@ namespace JalriRia {
             if (resourceIndex == 0) {
                 return _variableNvt;
             } else {
-                return typeFile.ConfigurationPropertyTypes[resourceIndex - 1];
+                return typeFile == null ? null : typeFile.ConfigurationPropertyTypes[resourceIndex - 1];
             }
         }
 
@@ -791,7 +795,8 @@ namespace JalriRia {
             if (scope == Scope) {
                 return Enumerations[index - 1];
             } else {
-                return Catalog.GetTypeFile(ProgId, scope).GetEnumeration(scope, index);
+                File typeFile = Catalog.GetTypeFile(ProgId, scope);
+                return typeFile == null ? null : typeFile.GetEnumeration(scope, index);
             }
         }
 
