@@ -168,6 +168,8 @@ namespace JalriRia
 				NvtType = referencedType.NvtType;
 				BaseType = referencedType.BaseType;
 				Children.AddRange(referencedType.Children);
+				Count = referencedType.Count;
+				Enumeration = referencedType.Enumeration;
 				ReferenceType = referencedType;
 
 				// A genuine range of 0..0 cannot be told apart from no range, so it is replaced by
@@ -296,10 +298,9 @@ namespace JalriRia
 						General.TypeTree.GetEnumDetails(handle, out enumIndex, out enumScope, out minimum, out maximum);
 						Minimum = minimum;
 						Maximum = maximum;
-						// Enumeration.Tag is read at once, so a null from GetEnumeration throws
-						// here.
+						// GetEnumeration gives null when the type file of enumScope is not open.
 						Enumeration = file.GetEnumeration(enumScope, enumIndex);
-						BaseType = "Enum " + Enumeration.Tag;
+						BaseType = Enumeration == null ? "Enum" : "Enum " + Enumeration.Tag;
 						Signed = true;
 						break;
 					}
