@@ -240,6 +240,28 @@ namespace _61850ConfiguratorV3.Tests
             }
         }
 
+        [Fact]
+        public void Update_OneOfTwentyServers_IsReplacedNotLost()
+        {
+            CGlobal.ilMainImageList = CGlobal.ilMainImageList ?? new ImageList();
+            // The client project at its limit of 20 servers; the update of the last one found a change.
+            CGlobal.cClientProject.Clear();
+            for (int i = 0; i < 20; i++)
+                CGlobal.cClientProject.Add(new CServer { Name = "IED" + i });
+            var imported = new C61850Project { new CServer { Name = "IED19" } };
+            using (var update = new FormUpdate { SelectedServer = CGlobal.cClientProject[19] })
+            {
+                typeof(FormUpdate).GetField("_cImportedProject", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(update, imported);
+                typeof(FormUpdate).GetField("_iCntObjectsAdd", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(update, 1);
+                Func<bool> fRefused = JobsServer.AnswerBox(DialogResult.OK);
+                App.Call(update, "CopyAllNewNodes");
+                Assert.False(fRefused());
+            }
+            Assert.Equal(20, CGlobal.cClientProject.OfType<CServer>().Count());
+            Assert.Same(imported[0], CGlobal.cClientProject[19]);
+            CGlobal.cClientProject.Clear();
+        }
+
         static void AddTree(C61850Project from, IBaseElement element)
         {
             CGlobal.cClientProject.Add(element);

@@ -267,6 +267,11 @@ namespace _61850ConfiguratorV3.Tests
             App.Status.EventNewStatusMessage += m => messages.Add(m.sMessage);
             App.Call(form, "MainForm_KeyDown", form, new KeyEventArgs(Keys.F11));
             Assert.Contains(CLanguageModel.GetText("sMsg_PCheck_ServerIP").Replace("###1", "127.0.0.1"), messages);
+            // OK on the failing check exports nothing and keeps the change flag, so closing still asks.
+            uiClient ui = App.Field<uiClient>(form, "uiClient");
+            ui.ProjectChanged = true;
+            App.Call(form, "Button_Click", App.Field<Button>(form, "btnMain_Ok"), EventArgs.Empty);
+            Assert.True(ui.ProjectChanged);
         }
 
         [Fact]
@@ -408,9 +413,13 @@ namespace _61850ConfiguratorV3.Tests
                 tv.SelectedNode = App.Find(tv.Nodes, tn => tn.Tag is CDataObject);
                 Assert.NotNull(tv.SelectedNode);
                 App.Call(dlg, "Button_Click", App.Field<Button>(dlg, "btnItem_Add"), EventArgs.Empty);
+                // Non-persistent chosen, then the middle splitter dragged: the choice stays.
+                App.Field<ComboBox>(dlg, "cobxFromAddDataSet_DataSetTyp").SelectedIndex = 1;
+                App.Call(dlg, "splitterMiddle_SplitterMoved", dlg, null);
                 App.Call(dlg, "Button_Click", App.Field<Button>(dlg, "btnOk"), EventArgs.Empty);
             }
             CDynDataSet cDS = CGlobal.cClientProject.OfType<CDynDataSet>().Single(x => x.Name == "DynDS1");
+            Assert.True(cDS.NonPersistent);
             Assert.Contains(CGlobal.cClientProject, x => x.IDParent == cDS.ID && x is CDataSetEntry);
         }
     }
