@@ -422,6 +422,13 @@ namespace _61850ConfiguratorV3.Tests
             Assert.Contains("\tpts" + CGlobal.GetBlank("pts", 40) + ": ARRAY[1..2] OF tyIEC61850_AT_CustomType1;", sExp);
             Assert.Contains("\tyVal" + CGlobal.GetBlank("yVal", 40) + ": tyIEC61850_AT_FLOAT32;", sExp);
             Assert.Contains("ADR(GGIO1.Crv.pts[2].yVal), SIZEOF(GGIO1.Crv.pts[2].yVal), 0);", sExp);
+
+            // The 61850 path (an input's intAddr) names the array once, with the element's index.
+            IBaseElement cHst2 = CGlobal.cServerProject.Single(x => x is CDataAttribute && x.Name == "hstVal" && ((CDataAttribute)x).ArrayIx == 2);
+            Assert.EndsWith(".Hst.hstVal[2]", CGlobal.cServerProject.Get61850Path(cHst2.ID, "."));
+            IBaseElement cPts1 = CGlobal.cServerProject.Single(x => x is CDataAttribute && x.Name == "pts" && ((CDataAttribute)x).ArrayIx == 1);
+            IBaseElement cYVal = CGlobal.cServerProject.Single(x => x.IDParent == cPts1.ID && x.Name == "yVal");
+            Assert.EndsWith(".Crv.pts[1].yVal", CGlobal.cServerProject.Get61850Path(cYVal.ID, "."));
         }
 
         [Fact]
