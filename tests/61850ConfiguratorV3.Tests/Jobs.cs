@@ -112,6 +112,18 @@ namespace _61850ConfiguratorV3.Tests
             ((System.Xml.XmlElement)doc.SelectSingleNode("//Task")).SetAttribute("Name", "OldTask"); doc.Save(sFile);
             cLoad.LoadXML(App.Status, sFile, form);
             Assert.True(cLoad.LoadValid);
+            // A report whose trigger options hold three flags still loads.
+            XmlElement report = (XmlElement)doc.SelectSingleNode("//Server//CLogicalNode").AppendChild(doc.CreateElement("CReport"));
+            report.SetAttribute("Name", "rcb");
+            XmlElement trgOps = (XmlElement)report.AppendChild(doc.CreateElement("PropertyInternal"));
+            trgOps.SetAttribute("Name", "TriggerOption");
+            trgOps.SetAttribute("Val", "True|True|True");
+            string sReportFile = App.Temp("report.xml");
+            doc.Save(sReportFile);
+            cLoad.LoadXML(App.Status, sReportFile, form);
+            Assert.True(cLoad.LoadValid);
+            Assert.Contains(CGlobal.cServerProject, x => x is CReport && x.Name == "rcb");
+            cLoad.LoadXML(App.Status, sFile, form);
             // The tabs show the loaded project, as Open does after the load.
             App.Field<uiServer>(form, "uiServer").ShowConfiguration();
             App.Field<uiClient>(form, "uiClient").ShowConfiguration();
