@@ -68,7 +68,7 @@ namespace _61850ConfiguratorV3.IEC61850.SCL.Client
                 // declaration to pick the file encoding.
                 XmlWriter xmlWriter = XmlWriter.Create(xmlSB, xmlWriterSetting);
                 xmlWriter.WriteStartDocument();
-                xmlWriter.WriteStartElement("SCL");
+                xmlWriter.WriteStartElement("SCL", "http://www.iec.ch/61850/2003/SCL");
                 if (CGlobal.eServerEdition == CGlobal.ENUM_61850_STANDARD.E2)
                 {
                     // An open attribute is closed by the next WriteStartAttribute,
@@ -101,8 +101,8 @@ namespace _61850ConfiguratorV3.IEC61850.SCL.Client
                 xmlWriter.Flush();
 
                 // The text is reloaded into a DOM so the namespace attributes can be added to the
-                // root afterwards. The elements in memory stay without a namespace, but a reader
-                // of the saved file sees all of them in the SCL namespace.
+                // root afterwards. The writer put the root in the SCL namespace, and every child
+                // element inherits it.
                 xmlDoc.LoadXml(xmlSB.ToString());
 
                 xmlDoc.DocumentElement.SetAttribute("xmlns", "http://www.iec.ch/61850/2003/SCL");
