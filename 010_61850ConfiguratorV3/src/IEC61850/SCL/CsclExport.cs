@@ -52,7 +52,7 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
                 // namespaces can be added and the result validated.
                 XmlWriter xmlWriter = XmlWriter.Create(strBuilder, xmlWriterSetting);
                 xmlWriter.WriteStartDocument();
-                xmlWriter.WriteStartElement("SCL");
+                xmlWriter.WriteStartElement("SCL", "http://www.iec.ch/61850/2003/SCL");
 
                 #region Create Header
                 xmlWriter.WriteStartElement("Header");
@@ -87,8 +87,8 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
 
                 //Create SCL
                 xmlExport.LoadXml(strBuilder.ToString());
-                // Namespace declarations are added to the root after parsing, so the saved file
-                // carries them.
+                // The writer put the root in the SCL namespace, and every child element inherits
+                // it; the namespace declarations are also set on the root after parsing.
                 xmlExport.DocumentElement.SetAttribute("xmlns", "http://www.iec.ch/61850/2003/SCL");
                 xmlExport.DocumentElement.SetAttribute("xmlns:xsi", "http://www.w3.org/2001/XMLSchema-instance");
 
@@ -956,7 +956,9 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
             xmlWriter.WriteStartAttribute("datSet");
             // The property holds the ID of an entry in the referenced enum, and that entry's
             // Description is the data set name.
-            xmlWriter.WriteValue(cReport.GetPropertyByName("ReportDataSet").Value.ReferencedEnum.Entries.Find(x => x.ID.ToString() == cReport.GetPropertyValueByName("ReportDataSet")).Description);
+            CEnum cDataSetEnum = cReport.GetPropertyByName("ReportDataSet").Value.ReferencedEnum;
+            CEnumItem cDataSetItem = (cDataSetEnum != null) ? cDataSetEnum.Entries.Find(x => x.ID.ToString() == cReport.GetPropertyValueByName("ReportDataSet")) : null;
+            xmlWriter.WriteValue((cDataSetItem != null) ? cDataSetItem.Description : string.Empty);
             xmlWriter.WriteStartAttribute("intgPd");
             xmlWriter.WriteValue(cReport.GetPropertyValueByName("ReportIntegrityPeriod"));
             xmlWriter.WriteStartAttribute("confRev");
@@ -1070,7 +1072,9 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
             xmlWriter.WriteStartAttribute("desc");
             xmlWriter.WriteValue(cGoose.GetPropertyValueByName("GooseDescription"));
             xmlWriter.WriteStartAttribute("datSet");
-            xmlWriter.WriteValue(cGoose.GetPropertyByName("GooseDataSet").Value.ReferencedEnum.Entries.Find(x => x.ID.ToString() == cGoose.GetPropertyValueByName("GooseDataSet")).Description);
+            CEnum cDataSetEnum = cGoose.GetPropertyByName("GooseDataSet").Value.ReferencedEnum;
+            CEnumItem cDataSetItem = (cDataSetEnum != null) ? cDataSetEnum.Entries.Find(x => x.ID.ToString() == cGoose.GetPropertyValueByName("GooseDataSet")) : null;
+            xmlWriter.WriteValue((cDataSetItem != null) ? cDataSetItem.Description : string.Empty);
             xmlWriter.WriteStartAttribute("confRev");
             xmlWriter.WriteValue(cGoose.GetPropertyValueByName("GooseConfigRevision"));
             xmlWriter.WriteStartAttribute("type");
