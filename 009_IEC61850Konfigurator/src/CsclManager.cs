@@ -440,9 +440,13 @@ namespace IEC61850Konfigurator
 							}
 							else if(ConnectedAPParam.Name == "GSE")
 							{
-								// All GSE elements of one access point write into the same
-								// profile, so with several of them the values of the last one
-								// remain.
+								// Each further GSE element of the access point gets a profile of
+								// its own, so every GOOSE block finds its own values by cbName.
+								if(clsComProfile.CBName != null)
+								{
+									_lServerComList.Add(clsComProfile);
+									clsComProfile = new CServerComProfile() { ServerName = clsComProfile.ServerName };
+								}
 								foreach (XmlAttribute ipAttribute in ConnectedAPParam.Attributes)
 								{
 									if(ipAttribute.Name == "ldInst")
