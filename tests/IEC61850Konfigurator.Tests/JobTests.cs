@@ -346,6 +346,18 @@ namespace IEC61850Konfigurator.Tests
             Assert.Equal("2000", gcb.sMaxTime);
             Assert.True(gcb.xEnabled);
             Assert.Equal(2, gcb.glSubsNameList.Count);
+
+            // a second block: both come back from the SCL file with their own addresses
+            Find<Button>(gs, "btnGoose_Neu").PerformClick();
+            Find<TextBox>(gs, "tbxGoose_MAC").Text = "01-0C-CD-01-00-06";
+            Find<TextBox>(gs, "tbxGoose_ApplID").Text = "5";
+            gs.ChangeGOOSEParameters();
+            string sIcd = Path.Combine(_sDir, "prj.icd");
+            SaveAs(sIcd);
+            Open(sIcd);
+            Assert.Equal(new[] { "01-0C-CD-01-00-05", "01-0C-CD-01-00-06" }, CGlobal.glGooseBlock.Select(x => x.sMAC).ToArray());
+            Assert.Equal(new[] { "4", "5" }, CGlobal.glGooseBlock.Select(x => x.sAppl_ID).ToArray());
+            Assert.Equal(new[] { true, false }, CGlobal.glGooseBlock.Select(x => x.xVLANActive).ToArray());
         }
 
         [Fact]
