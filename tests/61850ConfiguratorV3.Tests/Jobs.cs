@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
+using System.Xml.Linq;
 using _61850ConfiguratorV3.Engine;
 using _61850ConfiguratorV3.GUI;
 using _61850ConfiguratorV3.GUI.UserInterface;
@@ -156,6 +157,33 @@ namespace _61850ConfiguratorV3.Tests
             Assert.Equal(sEdition, formImport.ImportedEdition);
             CLogicalNode ggio = Assert.Single(CGlobal.cServerProject.OfType<CLogicalNode>(), x => x.Name == "GGIO");
             Assert.Contains(CGlobal.cServerProject, x => x.IDParent == ggio.ID && x.Name == "Ind1");
+            App.Field<uiServer>(form, "uiServer").ShowConfiguration();
+
+            // LLN0 with a GOOSE block that has no data set yet: the SCL file is still written, datSet left empty.
+            IBaseElement[] aBefore = CGlobal.cServerProject.ToArray();
+            IBaseElement device = CGlobal.cServerProject.GetParentByType(ggio.ID, typeof(CLogicalDevice));
+            App.AddOnServerTab(device, tn => tn.Tag is CLogicalNode && ((CLogicalNode)tn.Tag).Name == "LLN0");
+            IBaseElement lln0 = CGlobal.cServerProject.OfType<CLogicalNode>().Single(x => x.IDParent == device.ID && x.IsLLN0);
+            IBaseElement gooseFolder = CGlobal.cServerProject.First(x => x.IDParent == lln0.ID && x is CFolderGoose);
+            App.Field<uiServer>(form, "uiServer").ExpandNode(gooseFolder.ID);
+            App.AddOnServerTab(gooseFolder, tn => tn.Tag is CGoose);
+            string sIcd2 = App.Temp("goose.icd");
+            Func<bool> fBox = JobsServer.AnswerBox(DialogResult.OK);
+            new IEC61850.SCL.Server.CsclExport { uiStatusBoxMain = App.Status }.Export(CGlobal.cServerProject, sIcd2, s => { });
+            Assert.False(fBox());
+            XNamespace ns = "http://www.iec.ch/61850/2003/SCL";
+            XDocument scl = XDocument.Load(sIcd2);
+            Assert.Equal("", (string)scl.Descendants(ns + "GSEControl").Single().Attribute("datSet"));
+
+            // A data set entry without doName (the schema allows it) is left out; the import goes on.
+            scl.Descendants(ns + "LN0").Single().AddFirst(new XElement(ns + "DataSet", new XAttribute("name", "DS1"), new XElement(ns + "FCDA",
+                new XAttribute("ldInst", device.Name), new XAttribute("lnClass", "GGIO"), new XAttribute("lnInst", "1"), new XAttribute("fc", "ST"))));
+            scl.Save(sIcd2);
+            var cImport = new IEC61850.SCL.Server.CsclImport();
+            cImport.ImportServer(sIcd2, CGlobal.ENUM_61850_TARGET.Server, null, CGlobal.cServerProject.GetServer());
+            Assert.Contains(cImport.ImportedProject, x => x is CGoose);
+            Assert.DoesNotContain(cImport.ImportedProject, x => x is CDataSetEntry);
+            CGlobal.cServerProject.RemoveAll(x => !aBefore.Contains(x));
             App.Field<uiServer>(form, "uiServer").ShowConfiguration();
         }
 
