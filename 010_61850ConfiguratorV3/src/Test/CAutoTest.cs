@@ -106,7 +106,7 @@ namespace _61850ConfiguratorV3.Test
         /// </summary>
         public void OpenSelectedProject(DataGridViewSelectedRowCollection rRows)
         {
-            if (rRows!=null)
+            if (rRows!=null && rRows.Count > 0)
             {
                 string sFullPath = ((CTestCase)rRows[0].Tag).TargetFolder + "\\" + ((CTestCase)rRows[0].Tag).Name + ".pro";
                 if (File.Exists(sFullPath))
@@ -225,9 +225,8 @@ namespace _61850ConfiguratorV3.Test
                             }
 
                             dlgUpdateGUI.Invoke(new CGUIUpdate("ELREVIA: Projekt speichern", sTestCase.Name, iCnt++));
-                            // The project path is formed by replacing "log" in the log path, so
-                            // every occurrence in folder or name is replaced as well.
-                            _cElreviaInterface.ExecuteCommand2(sCommandFile, new string[] { "query off ok", "file saveas \"" + sCommandFile.Replace("log", "pro") + "\"" });
+                            // The project path is the log path with the extension ".pro".
+                            _cElreviaInterface.ExecuteCommand2(sCommandFile, new string[] { "query off ok", "file saveas \"" + Path.ChangeExtension(sCommandFile, ".pro") + "\"" });
                             dlgUpdateGUI.Invoke(new CGUIUpdate("ELREVIA: Projekt schließen", sTestCase.Name, iCnt++));
                             _cElreviaInterface.ExecuteCommand2("Command.log", new string[] { "query off ok", "file close" });
                             Thread.Sleep(10);
