@@ -633,7 +633,7 @@ namespace DNP3Konfigurator.Test
 
         private void dgvProject_CellContentDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (dgvProject.SelectedRows != null)
+            if (dgvProject.SelectedRows != null && dgvProject.SelectedRows.Count > 0)
             {
                 string sFileName = (dgvProject.SelectedRows[0].Tag as CTestCase).TargetFolder + "\\" +
                     (dgvProject.SelectedRows[0].Tag as CTestCase).Name + ".pro";
