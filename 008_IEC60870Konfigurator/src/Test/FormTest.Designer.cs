@@ -247,7 +247,7 @@ namespace IEC60870_Konfigurator.Test
 					}
 
 					UpdateGUIAsync(new CGUIUpdate("ELREVIA: Projekt speichern", cCase.Name, iCnt++));
-					_cElreviaInterface.ExecuteCommand2(sLogFile, new[] { "query off ok", "file saveas \"" + sLogFile.Replace("log", "pro") + "\"" });
+					_cElreviaInterface.ExecuteCommand2(sLogFile, new[] { "query off ok", "file saveas \"" + Path.ChangeExtension(sLogFile, ".pro") + "\"" });
 
 					UpdateGUIAsync(new CGUIUpdate("ELREVIA: Projekt schließen", cCase.Name, iCnt++));
 					_cElreviaInterface.ExecuteCommand2("Command.log", new[] { "query off ok", "file close" });
@@ -652,7 +652,7 @@ namespace IEC60870_Konfigurator.Test
 
 		private void dgvProject_CellContentDoubleClick(object sender, DataGridViewCellEventArgs e)
 		{
-			if (dgvProject.SelectedRows != null)
+			if (dgvProject.SelectedRows != null && dgvProject.SelectedRows.Count > 0)
 			{
 				string sFile = ((CTestCase)dgvProject.SelectedRows[0].Tag).TargetFolder + "\\" + ((CTestCase)dgvProject.SelectedRows[0].Tag).Name + ".pro";
 
