@@ -217,6 +217,10 @@ namespace Galtarel.Gui.ResourceData
         public NetworkVariableType GetConfigurationPropertyType(int resourceIndex, int scope)
         {
             File file = Catalog.GetTypeFile(ProgId, scope);
+            if (file == null)
+            {
+                return null;
+            }
             if (IsFiltered)
             {
                 // Index 0 refers to the variable type and never appears in the list, so it is
@@ -268,7 +272,8 @@ namespace Galtarel.Gui.ResourceData
 
             // Hands the lookup to the file for that scope; that file's Scope equals scope, so the
             // call returns at once instead of recursing again.
-            return Catalog.GetTypeFile(ProgId, scope).GetEnumeration(scope, index);
+            File file = Catalog.GetTypeFile(ProgId, scope);
+            return file == null ? null : file.GetEnumeration(scope, index);
         }
 
         /// <summary>
@@ -279,6 +284,10 @@ namespace Galtarel.Gui.ResourceData
         public NetworkVariableType GetNetworkVariableType(int resourceIndex, int scope)
         {
             File file = Catalog.GetTypeFile(ProgId, scope);
+            if (file == null)
+            {
+                return null;
+            }
             if (IsFiltered)
             {
                 if (resourceIndex == 0)
@@ -487,7 +496,7 @@ namespace Galtarel.Gui.ResourceData
             Minimum = original.Minimum;
             Name = original.Name;
             ProgrammaticName = original.ProgrammaticName;
-            TypeIndex = original.Type.Index;
+            TypeIndex = original.Type == null ? 0 : original.Type.Index;
             TypeScope = original.TypeScope;
         }
 
