@@ -20,7 +20,7 @@ namespace Galtarel.Gui.ResourceData
             Minimum = original.Minimum;
             Name = original.Name;
             ProgrammaticName = original.ProgrammaticName;
-            TypeIndex = original.Type.Index;
+            TypeIndex = original.Type == null ? 0 : original.Type.Index;
             TypeScope = original.TypeScope;
         }
 
