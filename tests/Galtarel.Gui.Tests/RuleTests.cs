@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Xml;
+using Microsoft.Win32;
 using Galtarel.Gui.ResourceData;
 using Xunit;
 
@@ -43,6 +44,8 @@ namespace Galtarel.Gui.Tests
                 catalog = new Catalog(api);
             var standard = catalog.GetTypeFile("90:00:01:00:04:00:04:01", 0);
             var request = standard.NetworkVariableTypes.Single(t => t.ProgrammaticName == "SNVT_obj_request");
+            // SCPTlocation refers to SNVT_str_asc, an array of 31 characters.
+            Assert.Equal(31, standard.ConfigurationPropertyTypes.Single(t => t.ProgrammaticName == "SCPTlocation").Size);
             var profile = catalog.GetFptFile("90:00:01:00:04:00:04:01", 0).FunctionalProfiles.Single();
 
             var filtered = catalog.Filter(new object[] { request, profile });
@@ -57,6 +60,24 @@ namespace Galtarel.Gui.Tests
             Assert.Equal(new[] { "SNVT_obj_request" }, typeFile.NetworkVariableTypes.Select(t => t.ProgrammaticName));
             Assert.Equal(2, typeFile.GetNetworkVariableType(92, 0).Children.Count);
             Assert.Equal("SFPTnodeObject", read.GetFptFile("90:00:01:00:04:00:04:01", 0).FunctionalProfiles.Single().ProgrammaticName);
+        }
+
+        [Fact]
+        public void ReadsCatalogueInItsOwnDirectoryWithoutTheDefaultOne()
+        {
+            HostConfiguration.UseStandInCatalogue();
+            const string key = "HKEY_LOCAL_MACHINE\\SOFTWARE\\LonWorks";
+            string dir = Path.Combine((string)Registry.GetValue(key, "LonWorks Path", null), "types");
+            Registry.SetValue(key, "LonWorks Path", Path.Combine(Path.GetTempPath(), "no-lonworks-" + System.Guid.NewGuid().ToString("N")));
+            try
+            {
+                using (var api = new JalriRia.Catalog(dir, true))
+                    Assert.Equal("SFPTnodeObject", new Catalog(api).GetFptFile("90:00:01:00:04:00:04:01", 0).FunctionalProfiles.Single().ProgrammaticName);
+            }
+            finally
+            {
+                HostConfiguration.UseStandInCatalogue();
+            }
         }
     }
 }
