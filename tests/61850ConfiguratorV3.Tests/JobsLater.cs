@@ -342,10 +342,14 @@ namespace _61850ConfiguratorV3.Tests
             string sIcd = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Browse", "ied1.icd");
             var cImport = new _61850ConfiguratorV3.IEC61850.SCL.Client.CsclImport();
             bool xOk = cImport.Import(sIcd, CGlobal.ENUM_61850_TARGET.Subscriber, null);
-            // The same IED with a router access point (its data sets stay out of the project) reads without error.
+            // The same IED with a router access point (its data sets stay out of the project) and a comment in an SDI reads without error.
             string sRouter = App.Temp("router.icd");
-            File.WriteAllText(sRouter, File.ReadAllText(sIcd).Replace("<AccessPoint name=\"AP1\"", "<AccessPoint name=\"AP1\" router=\"true\""));
+            File.WriteAllText(sRouter, File.ReadAllText(sIcd).Replace("<AccessPoint name=\"AP1\"", "<AccessPoint name=\"AP1\" router=\"true\"")
+                .Replace("<Val>Test</Val></DAI></DOI>", "<Val>Test</Val></DAI><SDI name=\"x\"><!-- note --></SDI></DOI>"));
             Assert.False(new _61850ConfiguratorV3.IEC61850.SCL.Client.CsclImport().Import(sRouter, CGlobal.ENUM_61850_TARGET.Subscriber, null));
+            // A data set entry without doName is reported as not found.
+            File.WriteAllText(sRouter, File.ReadAllText(sIcd).Replace("doName=\"AnIn1\" ", ""));
+            Assert.True(new _61850ConfiguratorV3.IEC61850.SCL.Client.CsclImport().Import(sRouter, CGlobal.ENUM_61850_TARGET.Subscriber, null));
             using (FormGooseImport dlg = new FormGooseImport())
             {
                 dlg.cSCLImportClass = cImport;
