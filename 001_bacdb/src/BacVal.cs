@@ -165,9 +165,9 @@ namespace bacdb
             {
                 // LOG_INTERVAL of the PLC is integer, therefore do not allow values between 1 and 99
                 // because they do not make sense
-                uint channels = 6000;
+                uint logInterval = 6000;
                 // Example: 0 and 100 pass, 50 is rejected.
-                if (UInt32.TryParse(obj.ToString(), out channels) && channels >= 1 && channels <= 99)
+                if (UInt32.TryParse(obj.ToString(), out logInterval) && logInterval >= 1 && logInterval <= 99)
                 {
                     throw new OblerioValueNotAllowedException("Log interval between 1 and 99 is not allowed.");
                 }
