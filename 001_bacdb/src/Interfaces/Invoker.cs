@@ -21,8 +21,8 @@ namespace bacdb.Interfaces {
         /// </summary>
         public bool CanExecute {
             get {
-                foreach (ICommand local1 in this._commands) {
-                    if (!local1.CanExecute) {
+                foreach (ICommand command in this._commands) {
+                    if (!command.CanExecute) {
                         return false;
                     }
                 }
@@ -50,8 +50,8 @@ namespace bacdb.Interfaces {
 
         public void ExeCommands() {
             _log_auto.Info("public void ExeCommands()");
-            foreach (ICommand local1 in this._commands) {
-                local1.Execute();
+            foreach (ICommand command in this._commands) {
+                command.Execute();
             }
         }
 
@@ -61,11 +61,11 @@ namespace bacdb.Interfaces {
         /// </summary>
         public bool ExeCommandsIf() {
             _log_auto.Info("public bool ExeCommandsIf()");
-            foreach (ICommand local1 in this._commands) {
-                if (!local1.CanExecute) {
+            foreach (ICommand command in this._commands) {
+                if (!command.CanExecute) {
                     return false;
                 }
-                local1.Execute();
+                command.Execute();
             }
             return true;
         }
