@@ -56,10 +56,10 @@ namespace bacdb.BacTasks {
                 e.Stream.Seek(0L, SeekOrigin.Begin);
                 MemoryStream dataStream = new MemoryStream();
                 int count = 0;
-                byte[] buffer2 = new byte[0x1000];
-                while ((count = e.Stream.Read(buffer2, 0, buffer2.Length)) != 0)
+                byte[] buffer = new byte[0x1000];
+                while ((count = e.Stream.Read(buffer, 0, buffer.Length)) != 0)
                 {
-                    dataStream.Write(buffer2, 0, count);
+                    dataStream.Write(buffer, 0, count);
                 }
                 dataStream.Seek(0L, SeekOrigin.Begin);
                 this.m_fileObjStream.WriteObj(dataStream, new CBasicFObjStream.DProgress(base.OnProgress));
