@@ -134,7 +134,7 @@ namespace bacdb
             // Do not allow COV, if Log Interval = 0 and no COV resubscribe is present
             if (val is CUnsignedBacVal &&
                 BacTools.GetBacProp(val) != null &&
-                (uint)BacTools.GetBacProp(val).Id == (uint)E_PROPS.PROP_LOG_INTERVAL)
+                BacTools.GetBacProp(val).Id == E_PROPS.PROP_LOG_INTERVAL)
             {
                 CBacObj obj2 = BacTools.GetBacObj(val);
                 bool bFoundRes = false;
@@ -143,7 +143,7 @@ namespace bacdb
                 // interval property.
                 foreach (CBacProp prop in obj2)
                 {
-                    if ((uint)prop.Id == (uint)E_PROPS.PROP_COV_RESUBSCRIBE_INTERVAL)
+                    if (prop.Id == E_PROPS.PROP_COV_RESUBSCRIBE_INTERVAL)
                     {
                         bFoundRes = true;
                         break;
@@ -161,7 +161,7 @@ namespace bacdb
 
             if (val is CUnsignedBacVal &&
                 BacTools.GetBacProp(val) != null &&
-                (uint)BacTools.GetBacProp(val).Id == (uint)E_PROPS.PROP_LOG_INTERVAL)
+                BacTools.GetBacProp(val).Id == E_PROPS.PROP_LOG_INTERVAL)
             {
                 // LOG_INTERVAL of the PLC is integer, therefore do not allow values between 1 and 99
                 // because they do not make sense
