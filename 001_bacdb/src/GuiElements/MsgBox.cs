@@ -632,7 +632,7 @@ namespace bacdb.GuiElements
         public static int Show(string header, string message, MsgBox.ButtonSet buttons)
         {
             _log_auto.Info("public static int Show(String header, String message, ButtonSet buttons)");
-            return MsgBox.Show(header, message, buttons, (IconSet)null, (DataSet)null);
+            return MsgBox.Show(header, message, buttons, null, null);
         }
         /// <summary>
         /// Shows the standard modal dialog window, which hides further app commands during execution.<br />
@@ -647,7 +647,7 @@ namespace bacdb.GuiElements
         public static int Show(string header, string message, MsgBox.ButtonSet buttons, MsgBox.IconSet icons)
         {
             _log_auto.Info("public static int Show(String header, String message, ButtonSet buttons, IconSet icons)");
-            return MsgBox.Show(header, message, buttons, icons, (DataSet)null);
+            return MsgBox.Show(header, message, buttons, icons, null);
         }
         /// <summary>
         /// Shows the standard modal dialog window, which hides further app commands during execution.<br />
@@ -660,7 +660,7 @@ namespace bacdb.GuiElements
             _log_auto.Info("public static int Show(String message)");
             // This uses the localized Info heading and the shared Ok set. Enter or the button
             // gives OK (1), and closing gives 0.
-            return MsgBox.Show(bacdb.Properties.MiscStrings.Info, message, MsgBox.ButtonSet.Ok, null, (DataSet)null);
+            return MsgBox.Show(bacdb.Properties.MiscStrings.Info, message, MsgBox.ButtonSet.Ok, null, null);
         }
         #endregion
         #endregion
