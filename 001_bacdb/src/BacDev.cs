@@ -498,9 +498,7 @@ namespace bacdb
             {
                 throw new OblerioMissingValueException("dev cannot be null");
             }
-            CConfigBacDev new_dev = new CConfigBacDev(dev, true);
-
-            return new_dev;
+            return new CConfigBacDev(dev, true);
         }
         internal static CConfigBacDev GenerateConfigFromConfigDev(CConfigBacDev cDev, bool bRemovePrefix)
         {
