@@ -690,8 +690,7 @@ namespace bacdb
 
             _log_auto.Info(@"public static CBacVal CreateBacVal(UInt32 Type, E_OBJS objType, E_PROPS propType)");
             // The numeric type is cast straight to BACSTAC_DATA_TYPE without range checking.
-            CBacVal newVal = CBacValFactory.CreateBacVal((BACSTAC_DATA_TYPE)Type, objType, propType);
-            return newVal;
+            return CBacValFactory.CreateBacVal((BACSTAC_DATA_TYPE)Type, objType, propType);
         }
 
         public static unsafe CBacVal CreateBacVal(E_OBJS objType, E_PROPS propType, UInt32 DataType, UInt32 nElements, UInt32 nBuffersize, Byte[] buffer)
