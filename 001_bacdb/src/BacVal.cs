@@ -101,9 +101,7 @@ namespace bacdb
 			val2.Set(obj);
 
             // Prepare the changes
-			List<CChanges> reqPool = CBacStatic.ObjLogic.checkProperty(mval, BacTools.GetBacProp(val));
-
-			return reqPool;
+			return CBacStatic.ObjLogic.checkProperty(mval, BacTools.GetBacProp(val));
 		}
 
         /// <summary>
