@@ -154,8 +154,7 @@ namespace bacdb.BacTasks
                         BacDev.MergeOverrideFile(Device, overrides, m_removePrefix);
 
                         //update device (after the merge, which sets the device from the merged one)
-                        string source1 = Device.DeviceInfo.Address + @"/etc/OVERRIDE.XML";
-                        Device.OverrideSource = source1;
+                        Device.OverrideSource = Device.DeviceInfo.Address + @"/etc/OVERRIDE.XML";
                         // Completion of the whole upload is tied to the override file, so a device
                         // without one never reaches FINISHED here.
                         LoadState = E_LOADSTATE.IDLE;
