@@ -195,10 +195,10 @@ namespace bacdb
                         // whose object is not present are skipped.
                         foreach (KeyValuePair<string, CObjIdentifierBacVal> p in fromXml.ObjNameMap)
                         {
-                            CBacObj ob = ((CBacDev)fromXml).GetObject(p.Value);
+                            CBacObj ob = fromXml.GetObject(p.Value);
                             if (ob != null)
                             {
-                                ((CBacDev)fromXml).Remove(ob);
+                                fromXml.Remove(ob);
                             }
                         }
                     }
