@@ -1268,7 +1268,7 @@ try {
 		}
 		m_instManager.AddObject(bacobj);
 
-        ModifiedObjects = true; //bug #1752 : Rename changes does not modify the device
+        ModifiedObjects = true; //Rename changes must modify the device
 
 		if (bacobj.Type == E_OBJS.DEVICE)
 		{
@@ -1374,7 +1374,7 @@ try {
 		bool res = m_bacobjs.Remove(bacobj);
 		bacobj.Parent = null;
 
-		//bug #1816 : deleting an object is not correctly reported
+		//report the deletion of the object
 		bacobj.FireEvent(CEventUpdater.E_ACTION.DELETED);
 
 		m_instManager.RemoveObject(bacobj);
@@ -1440,7 +1440,7 @@ try {
 		    res = m_bacobjs.Remove(bacobj);
 			bacobj.Parent = null;
 
-			//bug #1816 : deleting an object is not correctly reported
+			//report the deletion of the object
 			bacobj.FireEvent(CEventUpdater.E_ACTION.DELETED);
 
 			m_instManager.RemoveObject(bacobj);
@@ -2803,7 +2803,7 @@ try {
 						m_bacobjs.Remove(bacobj);
 						bacobj.Parent = null;
 
-						//bug #1816 : deleting an object is not correctly reported
+						//report the deletion of the object
 						bacobj.FireEvent(CEventUpdater.E_ACTION.DELETED);
 					}
 
