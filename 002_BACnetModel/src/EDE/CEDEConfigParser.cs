@@ -191,7 +191,7 @@ namespace BACnetModel.EDE
                      {
                          if( (obj.ObjectType == E_OBJS.ANALOG_INPUT) || (obj.ObjectType == E_OBJS.ANALOG_OUTPUT) || (obj.ObjectType == E_OBJS.ANALOG_VALUE) || (obj.ObjectType == E_OBJS.LOOP))
                          {
-                             CConfigBacProp unit = new CConfigBacProp( E_PROPS.PROP_UNITS , new CEngUnitBacVal((int)obj.UnitCode));
+                             CConfigBacProp unit = new CConfigBacProp( E_PROPS.PROP_UNITS , new CEngUnitBacVal(obj.UnitCode));
                              configObj.UpdateProperty(unit);
                          }
                      }

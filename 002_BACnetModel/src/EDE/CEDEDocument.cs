@@ -51,7 +51,7 @@ namespace BACnetModel.EDE
                 CEDEStateText ret = null;
                 if ( m_stateTexts.TryGetValue( key, out ret ) )
                 {
-                    return (CEDEStateText)ret;
+                    return ret;
                 }
                 return null;
             }
@@ -67,7 +67,7 @@ namespace BACnetModel.EDE
                 List<CEDEStateText> returnmList = new List<CEDEStateText>( m_stateTexts.Values.Count );
                 foreach ( KeyValuePair<string, CEDEStateText> kvp in m_stateTexts )
                 {
-                    returnmList.Add( (CEDEStateText)kvp.Value );
+                    returnmList.Add( kvp.Value );
                 }
                 return returnmList;
             }

@@ -54,99 +54,99 @@ namespace BACnetModel.EDE
             // line number is reported.
             if ( arraySize < 5 )
             {
-                String header = (String)null;
+                String header = null;
                 header = "CEDEObject::FillObject: Array has " + "fewer columns than mandatory columns.";
                 throw new ArgumentException( header );
             }
             try
             {
-                m_keyname = (String)separatedValues[0];
+                m_keyname = separatedValues[0];
                 // Column is set before each numeric parse, so the reported column is the one that
                 // failed. For example, a bad object type reports column 3.
                 column = 1;
-                m_devObjInst = CEDEObject.ParseUnsigned32( (String)separatedValues[1] );
+                m_devObjInst = CEDEObject.ParseUnsigned32( separatedValues[1] );
                 column = 2;
-                m_objectName = (String)separatedValues[2];
+                m_objectName = separatedValues[2];
                 column = 3;
                 // ParseUnsigned limits the object type to 0..65535; a larger value overflows, and
                 // that is not caught here.
-                m_objectType = (E_OBJS)(int)CEDEObject.ParseUnsigned( (String)separatedValues[3] );
+                m_objectType = (E_OBJS)(int)CEDEObject.ParseUnsigned( separatedValues[3] );
                 column = 4;
                 // An empty instance column leaves HasObjectInst false and ObjectInstance at 0,
                 // which CompareTo then sorts as instance 0.
-                if ( !(String.IsNullOrEmpty((String)separatedValues[4])) )
+                if ( !(String.IsNullOrEmpty(separatedValues[4])) )
                 {
-                    m_objectInst = CEDEObject.ParseUnsigned32( (String)separatedValues[4] );
-                    m_hasObjectInst = (bool)true;
+                    m_objectInst = CEDEObject.ParseUnsigned32( separatedValues[4] );
+                    m_hasObjectInst = true;
                 }
                 else
                 {
-                    m_hasObjectInst = (bool)false;
+                    m_hasObjectInst = false;
                 }
                 // Reset here so that a second FillObject call on the same object does not keep
                 // limit flags from an earlier row.
-                m_hasHighLimit = (bool)false;
-                m_hasLowLimit = (bool)false;
+                m_hasHighLimit = false;
+                m_hasLowLimit = false;
                 column = 5;
                 if ( arraySize > 5 )
                 {
-                    m_description = (String)separatedValues[5];
+                    m_description = separatedValues[5];
                     column = 6;
                 }
                 if ( arraySize > 6 )
                 {
-                    m_presentValueDefault = (String)separatedValues[6];
+                    m_presentValueDefault = separatedValues[6];
                     column = 7;
                 }
                 if ( arraySize > 7 )
                 {
-                    m_minPresentValue = (String)separatedValues[7];
+                    m_minPresentValue = separatedValues[7];
                     column = 8;
                 }
                 if ( arraySize > 8 )
                 {
-                    m_maxPresentValue = (String)separatedValues[8];
+                    m_maxPresentValue = separatedValues[8];
                     column = 9;
                 }
                 if ( arraySize > 9 )
                 {
-                    m_commandable = CEDEObject.ParseBoolean( (String)separatedValues[9] );
+                    m_commandable = CEDEObject.ParseBoolean( separatedValues[9] );
                     column = 10;
                 }
                 if ( arraySize > 10 )
                 {
-                    m_supportsCOV = CEDEObject.ParseBoolean( (String)separatedValues[10] );
+                    m_supportsCOV = CEDEObject.ParseBoolean( separatedValues[10] );
                     column = 11;
                 }
                 // An empty limit column leaves the limit at 0 with its Has flag false, so 0 cannot
                 // be told apart from absent without the flag.
-                if ( arraySize > 11 && !(String.IsNullOrEmpty((String)separatedValues[11])) )
+                if ( arraySize > 11 && !(String.IsNullOrEmpty(separatedValues[11])) )
                 {
-                    m_highLimit = CEDEObject.ParseDouble( (String)separatedValues[11] );
-                    m_hasHighLimit = (bool)true;
+                    m_highLimit = CEDEObject.ParseDouble( separatedValues[11] );
+                    m_hasHighLimit = true;
                     column = 12;
                 }
-                if ( arraySize > 12 && !(String.IsNullOrEmpty((String)separatedValues[12])) )
+                if ( arraySize > 12 && !(String.IsNullOrEmpty(separatedValues[12])) )
                 {
-                    m_lowLimit = CEDEObject.ParseDouble( (String)separatedValues[12] );
-                    m_hasLowLimit = (bool)true;
+                    m_lowLimit = CEDEObject.ParseDouble( separatedValues[12] );
+                    m_hasLowLimit = true;
                     column = 13;
                 }
                 if ( arraySize > 13 )
                 {
-                    m_stateTextReference = (String)separatedValues[13];
+                    m_stateTextReference = separatedValues[13];
                     column = 14;
                 }
                 // An empty unit column keeps the default 95 from Init with IsValidUnitCode false.
-                if ( arraySize > 14 && !(String.IsNullOrEmpty((String)separatedValues[14])) )
+                if ( arraySize > 14 && !(String.IsNullOrEmpty(separatedValues[14])) )
                 {
-                    m_UnitCode = CEDEObject.ParseUnsigned( (String)separatedValues[14] );
-                    m_IsValidUnitCode = (bool)true;
+                    m_UnitCode = CEDEObject.ParseUnsigned( separatedValues[14] );
+                    m_IsValidUnitCode = true;
                     column = 15;
                 }
                 if ( arraySize > 15 )
                 {
-                    m_vendorSpecificAddress = (String)separatedValues[15];
+                    m_vendorSpecificAddress = separatedValues[15];
                 }
             }
             catch ( System.FormatException e )
@@ -228,7 +228,7 @@ namespace BACnetModel.EDE
                 m_objectInst = value;
                 // Assigning through the property also marks the value as present, as FillObject
                 // does.
-                m_hasObjectInst = (bool)true;
+                m_hasObjectInst = true;
             }
         }
         public String Description
@@ -310,7 +310,7 @@ namespace BACnetModel.EDE
             internal set
             {
                 m_highLimit = value;
-                m_hasHighLimit = (bool)true;
+                m_hasHighLimit = true;
             }
         }
         public double LowLimit
@@ -322,7 +322,7 @@ namespace BACnetModel.EDE
             internal set
             {
                 m_lowLimit = value;
-                m_hasLowLimit = (bool)true;
+                m_hasLowLimit = true;
             }
         }
         public String StateTextReference
@@ -345,7 +345,7 @@ namespace BACnetModel.EDE
             internal set
             {
                 m_UnitCode = value;
-                m_IsValidUnitCode = (bool)true;
+                m_IsValidUnitCode = true;
             }
         }
         public bool IsValidUnitCode
@@ -425,7 +425,7 @@ namespace BACnetModel.EDE
             // throws NullReferenceException here.
             if ( obj.GetType() != typeof( CEDEObject ) )
             {
-                String header = (String)null;
+                String header = null;
                 header = "Cannot compare " + obj.GetType().ToString() + " with CEDEObject";
                 throw new ArgumentException( header );
             }
@@ -462,7 +462,7 @@ namespace BACnetModel.EDE
             {
                 return 1;
             }
-            return (int)(0);
+            return 0;
         }
         /// <summary>
         /// Only the first character counts, case-insensitively: "Y", "yes" and "y-anything" are
@@ -474,12 +474,12 @@ namespace BACnetModel.EDE
             log.Warn( "[CEdeParser.cpp] CEDEObject::ParseBoolean(System::String " );
             if ( String.IsNullOrEmpty( str ) )
             {
-                return (bool)false;
+                return false;
             }
             else
             {
-                char firstLetter = (char)str[0];
-                return (bool)(char.ToLower( firstLetter ) == 'y');
+                char firstLetter = str[0];
+                return char.ToLower( firstLetter ) == 'y';
             }
         }
         /// <summary>
@@ -511,12 +511,12 @@ namespace BACnetModel.EDE
             log.Warn( "[CEdeParser.cpp] CEDEObject::ParseUnsigned(System::String " );
             if ( String.IsNullOrEmpty( str ) )
             {
-                return (UInt16)0;
+                return 0;
             }
             else
             {
                 // Uses the current culture's number format.
-                return (UInt16)ushort.Parse( str );
+                return ushort.Parse( str );
             }
         }
         /// <summary>
@@ -527,11 +527,11 @@ namespace BACnetModel.EDE
             log.Warn( "[CEdeParser.cpp] CEDEObject::ParseUnsigned32(System::String " );
             if ( String.IsNullOrEmpty( str ) )
             {
-                return (UInt32)0;
+                return 0;
             }
             else
             {
-                return (UInt32)uint.Parse( str );
+                return uint.Parse( str );
             }
         }
         #endregion
@@ -547,13 +547,13 @@ namespace BACnetModel.EDE
             m_presentValueDefault = empty;
             m_stateTextReference = empty;
             m_vendorSpecificAddress = empty;
-            m_IsValidUnitCode = (bool)false;
+            m_IsValidUnitCode = false;
             // Default unit code used until a unit column is parsed; IsValidUnitCode tells whether
             // it came from the file.
             m_UnitCode = 95;
-            m_hasHighLimit = (bool)false;
-            m_hasLowLimit = (bool)false;
-            m_hasObjectInst = (bool)false;
+            m_hasHighLimit = false;
+            m_hasLowLimit = false;
+            m_hasObjectInst = false;
         }
         #endregion
         

@@ -163,7 +163,7 @@ namespace BACnetModel.EDE
             get { return iu; }
             // The comment character set here is used only by the LIMITED_RESOURCES peek in
             // ParseHeader. Every other comment check uses a literal '#'.
-            set { iu = (byte)value; }
+            set { iu = value; }
         }
 
         public byte Separator
@@ -171,7 +171,7 @@ namespace BACnetModel.EDE
             get { return iv; }
             // A manual setting can be overridden by the auto-detection in ParseHeader whenever the
             // first header line holds ',' or ';' outside quotes.
-            set { iv = (byte)value; }
+            set { iv = value; }
         }
 
         public System.Text.Encoding FileEncoding

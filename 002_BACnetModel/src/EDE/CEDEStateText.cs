@@ -49,7 +49,7 @@ namespace BACnetModel.EDE
             // empty, leaving no texts.
             if ( arraySize < 2 )
             {
-                String header = (String)null;
+                String header = null;
                 header = "CEDEStateText::FillStateText: A " + "minimum of 2 columns is required";
                 throw new ArgumentException( header );
             }
@@ -113,7 +113,7 @@ namespace BACnetModel.EDE
             {
                 String text;
                 List<String> texts2 = m_texts;
-                if ( texts2 != null && texts2.Count  > (int)(0) )
+                if ( texts2 != null && texts2.Count  > 0 )
                 {
                     // The first text is taken as the inactive state and the second as the active
                     // one; a missing entry yields "".
@@ -132,7 +132,7 @@ namespace BACnetModel.EDE
             {
                 String text;
                 List<String> texts2 = m_texts;
-                if ( texts2 != null && texts2.Count > (int)(1) )
+                if ( texts2 != null && texts2.Count > 1 )
                 {
                     text = m_texts[1];
                 }
@@ -156,7 +156,7 @@ namespace BACnetModel.EDE
             log.Warn( "[CEdeParser.cpp] CEDEStateText::CompareTo(System::Object " );
             if ( obj.GetType() != typeof( CEDEStateText ) )
             {
-                String header = (String)null;
+                String header = null;
                 header = "CEDEStateText::CompareTo: can only " + "compare with objects of type CEDEStateText.";
                 throw new ArgumentException( header );
             }
@@ -178,11 +178,11 @@ namespace BACnetModel.EDE
             byte notNull;
             if ( text == null )
             {
-                notNull = (byte)0;
+                notNull = 0;
             }
             else
             {
-                notNull = (byte)1;
+                notNull = 1;
             }
             byte notNullFlag = notNull;
             #pragma warning disable 168
@@ -193,7 +193,7 @@ namespace BACnetModel.EDE
             System.Diagnostics.Debug.Assert( okay );
             if ( m_texts.Count != text.m_texts.Count )
             {
-                return (bool)false;
+                return false;
             }
             UInt32 i = 0;
             if ( 0 < m_texts.Count  )
@@ -202,13 +202,13 @@ namespace BACnetModel.EDE
                 {
                     if ( m_texts[(int)(i)] != text.m_texts[(int)(i)] )
                     {
-                        return (bool)false;
+                        return false;
                     }
                     ++i;
                 }
                 while ( i < (uint)m_texts.Count );
             }
-            return (bool)true;
+            return true;
         }
         public void SetRefId( String Id )
         {

@@ -256,7 +256,7 @@ namespace BACnetModel.EDE
                         List<String> strList = stateText.Texts;
                         // The number of states always equals the count of texts, so three texts
                         // give a state text array of three and Number Of States 3.
-                        int listMax = (int)strList.Count;
+                        int listMax = strList.Count;
                         CCollectionBacVal col = new CCollectionBacVal(typeof(CStringBacVal), listMax);
                         for (int i = 0; i < listMax; i++)
                         {
@@ -281,7 +281,7 @@ namespace BACnetModel.EDE
                     obj.ObjectType == E_OBJS.ANALOG_VALUE ||
                     obj.ObjectType == E_OBJS.LOOP)
                 {
-                    CConfigBacProp unit = new CConfigBacProp(E_PROPS.PROP_UNITS, new CEngUnitBacVal((int)obj.UnitCode));
+                    CConfigBacProp unit = new CConfigBacProp(E_PROPS.PROP_UNITS, new CEngUnitBacVal(obj.UnitCode));
                     bacObj.UpdateProperty(unit);
                 }
             }
@@ -530,7 +530,7 @@ namespace BACnetModel.EDE
 
                 // Get the description property
                 if (!String.IsNullOrEmpty(obj.Description) &&
-                    ((object)(CConfigBacProp)objConfig[E_PROPS.PROP_DESCRIPTION]) != null)
+                    (CConfigBacProp)objConfig[E_PROPS.PROP_DESCRIPTION] != null)
                 {
                     objConfig[E_PROPS.PROP_DESCRIPTION].SetValueModified();
                 }
