@@ -46,7 +46,7 @@ namespace BACnetModel.ObjLogicFramework
             //Instancenumber part of the identifier is 22 Bits
             //so that the maximum value for the instance part is
             //calculated.
-            if (((CUnsignedBacVal)(((CObjIdentifierBacVal)val)[1])).Get() > (uint)0x3fffff)
+            if (((CUnsignedBacVal)(((CObjIdentifierBacVal)val)[1])).Get() > 0x3fffff)
                 return false;
             // The whole identifier is packed into a single uint here and then split again into
             // type and instance.

@@ -146,7 +146,7 @@ namespace BACnetModel.ObjLogicFramework
                 prop = parObj[E_PROPS.PROP_OUT_OF_SERVICE];
 
                 System.Diagnostics.Debug.Assert(prop != null);
-                change = new CChanges((CBacVal)newOutServiceVal, prop.Value);
+                change = new CChanges(newOutServiceVal, prop.Value);
 
                 result.Add(change);
             }
@@ -160,7 +160,7 @@ namespace BACnetModel.ObjLogicFramework
                 // flag keeps its value.
                 statFlgs = statFlg.Get() & (~((ulong)0x08));
                 if (isOoS)
-                    statFlgs |= (ulong)0x08;
+                    statFlgs |= 0x08;
 
                 newStatFlgsVal = new CStatusFlagsBacVal();
                 newStatFlgsVal.Set(statFlgs);

@@ -187,7 +187,7 @@ namespace BACnetModel.ObjLogicFramework
                 {
                     // A zero count is replaced by one; this change is kept only if the stored
                     // texts already number one.
-                    change = new CChanges(new CUnsignedBacVal((uint)1), val);
+                    change = new CChanges(new CUnsignedBacVal(1), val);
                     numStates = 1;
                 }
 
@@ -199,14 +199,14 @@ namespace BACnetModel.ObjLogicFramework
                     // added.
                     if (numStates > states.Size)
                     {
-                        delta = ((uint)numStates - (uint)states.Size);
+                        delta = (numStates - (uint)states.Size);
                         change = new CChanges(states, true, delta);
                     }
                     else if (numStates < states.Size)
                     {
                         // For example, with 2 states requested and 5 texts stored, 3 texts are to
                         // be removed.
-                        delta = (uint)states.Size - (uint)numStates;
+                        delta = (uint)states.Size - numStates;
                         change = new CChanges(states, false, delta);
                     }
                 }

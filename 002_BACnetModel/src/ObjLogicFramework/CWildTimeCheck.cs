@@ -65,7 +65,7 @@ namespace BACnetModel.ObjLogicFramework
             // The proposed replacement is built from fixed constructor arguments, and its time
             // parts are all 255.
             CTimeBacVal time = new CTimeBacVal(255, 255, 255, 255);
-            CDateBacVal date = new CDateBacVal((uint)65535, (byte)0, (byte)255, (byte)0);
+            CDateBacVal date = new CDateBacVal(65535, 0, 255, 0);
             CDateTimeBacVal dateTime = new CDateTimeBacVal(date, time);
             return dateTime;
         }

@@ -64,7 +64,7 @@ namespace BACnetModel.SymXml
 
         private static void InitMaps()
         {
-            log.Warn((Object)("[CSymXMLParser.cpp] CSymXmlParser::InitMaps(void "));
+            log.Warn("[CSymXMLParser.cpp] CSymXmlParser::InitMaps(void ");
 
 #pragma warning disable CsMaintainabilityCheck
             CSymXmlParser.symNameMap = new Dictionary<string, E_OBJS>
@@ -379,7 +379,7 @@ namespace BACnetModel.SymXml
         /// </summary>
         public CSymXmlParser([MarshalAs(UnmanagedType.U1)] bool bRemovePrefix)
         {
-            log.Warn((Object)("[CSymXMLParser.cpp] CSymXmlParser::CSymXmlParser( "));
+            log.Warn("[CSymXMLParser.cpp] CSymXmlParser::CSymXmlParser( ");
 
             m_state = E_STATES.SYM_INIT;
             m_hardwireProps = null;
@@ -388,7 +388,7 @@ namespace BACnetModel.SymXml
 
         public CSymXmlParser()
         {
-            log.Warn((Object)("[CSymXMLParser.cpp] CSymXmlParser::CSymXmlParser( "));
+            log.Warn("[CSymXMLParser.cpp] CSymXmlParser::CSymXmlParser( ");
 
             // This builds a separate, discarded instance, so the fields of this object keep their
             // default values.
@@ -404,7 +404,7 @@ namespace BACnetModel.SymXml
         /// </summary>
         public void LoadSymbolFile(Stream stream)
         {
-            log.Warn((Object)("[CSymXMLParser.cpp] CSymXmlParser::LoadSymbolFile(Stream "));
+            log.Warn("[CSymXMLParser.cpp] CSymXmlParser::LoadSymbolFile(Stream ");
 
             var settings = new XmlReaderSettings();
             // The loaded check runs before the null check, so a second call fails with the
@@ -451,7 +451,7 @@ namespace BACnetModel.SymXml
 
         public void LoadSymbolFile(string filename)
         {
-            log.Warn((Object)("[CSymXMLParser.cpp] CSymXmlParser::LoadSymbolFile(String "));
+            log.Warn("[CSymXMLParser.cpp] CSymXmlParser::LoadSymbolFile(String ");
 
             // If parsing throws, Close is never reached and the file handle stays open until the
             // stream is finalised.
@@ -466,7 +466,7 @@ namespace BACnetModel.SymXml
         /// </summary>
         public void LoadSymbolFile(XmlNode m_ElreVia)
         {
-            log.Warn((Object)("[CSymXMLParser.cpp] CSymXmlParser::LoadSymbolFile(XmlNode "));
+            log.Warn("[CSymXMLParser.cpp] CSymXmlParser::LoadSymbolFile(XmlNode ");
 
             if (m_state == E_STATES.SYM_LOADED)
             {
@@ -775,7 +775,7 @@ namespace BACnetModel.SymXml
 
         public void SetParentOfVariables(CConfigBacDev dev)
         {
-            log.Warn((Object)("[CSymXMLParser.cpp] CSymXmlParser::SetParentOfVariables(BACnetModel::CConfigBacDev "));
+            log.Warn("[CSymXMLParser.cpp] CSymXmlParser::SetParentOfVariables(BACnetModel::CConfigBacDev ");
 
             foreach (var current in m_varList)
             {
@@ -820,7 +820,7 @@ namespace BACnetModel.SymXml
         /// </summary>
         protected void ParseTypes(XmlNode typeList)
         {
-            log.Warn((Object)("[CSymXMLParser.cpp] CSymXmlParser::ParseTypes(XmlNode "));
+            log.Warn("[CSymXMLParser.cpp] CSymXmlParser::ParseTypes(XmlNode ");
 
             // Initialize huge hash-map of types instead of the
             // tree-style TYPELIST of the XML document
@@ -880,7 +880,7 @@ namespace BACnetModel.SymXml
             {
                 // A value above 65535 makes UInt16.Parse throw an OverflowException, so ids are
                 // limited to the 16-bit range even though the map key is a uint.
-                typeId = (ushort)(UInt16.Parse(xAttr.Value));
+                typeId = UInt16.Parse(xAttr.Value);
             }
 
             ////////////////////////////////////////////////////////////////
@@ -892,7 +892,7 @@ namespace BACnetModel.SymXml
                           "attribute <size>. Ignoring type.");
                 return null;
             }
-            size = (UInt32)UInt32.Parse(xAttr.Value);
+            size = UInt32.Parse(xAttr.Value);
 
             if (type.HasChildNodes)
             {
@@ -960,7 +960,7 @@ namespace BACnetModel.SymXml
                 uint dimLow, dimHigh;
                 // Bounds default to 1 when the Dimension element or one of its attributes is
                 // missing. Only values other than 1 are written to the array type.
-                dimLow = (uint)1; dimHigh = (uint)1;
+                dimLow = 1; dimHigh = 1;
                 xItem = type.FirstChild;
                 if (xItem.Name == "Dimension")
                 {
@@ -1073,7 +1073,7 @@ namespace BACnetModel.SymXml
         /// </summary>
         protected void ParseVar(XmlNode varList)
         {
-            log.Warn((Object)("[CSymXMLParser.cpp] CSymXmlParser::ParseVar(XmlNode "));
+            log.Warn("[CSymXMLParser.cpp] CSymXmlParser::ParseVar(XmlNode ");
 
             m_varList = new List<CSymVar>(varList.ChildNodes.Count);
             m_mapableVarList = new List<CSymVar>();
@@ -1094,7 +1094,7 @@ namespace BACnetModel.SymXml
         [return: MarshalAs(UnmanagedType.U1)]
         protected bool SymNameToObjType(string symName, ref E_OBJS objType)
         {
-            log.Warn((Object)("[CSymXMLParser.cpp] CSymXmlParser::SymNameToObjType(String ,E_OBJS "));
+            log.Warn("[CSymXMLParser.cpp] CSymXmlParser::SymNameToObjType(String ,E_OBJS ");
 
             if (symName == null)
             {
@@ -1140,7 +1140,7 @@ namespace BACnetModel.SymXml
         [return: MarshalAs(UnmanagedType.U1)]
         protected bool SymNameToProperty(string symName, ref E_PROPS prop)
         {
-            log.Warn((Object)("[CSymXMLParser.cpp] CSymXmlParser::SymNameToProperty(String ,E_PROPS "));
+            log.Warn("[CSymXMLParser.cpp] CSymXmlParser::SymNameToProperty(String ,E_PROPS ");
 
             if (symName == null)
             {
@@ -1161,7 +1161,7 @@ namespace BACnetModel.SymXml
         [return: MarshalAs(UnmanagedType.U1)]
         protected bool SymNameToDatatype(string symName, ref E_DATATYPES type)
         {
-            log.Warn((Object)("[CSymXMLParser.cpp] CSymXmlParser::SymNameToDatatype(System::String ,BACnetModel::E_DATATYPES "));
+            log.Warn("[CSymXMLParser.cpp] CSymXmlParser::SymNameToDatatype(System::String ,BACnetModel::E_DATATYPES ");
 
             if (symName == null)
             {
