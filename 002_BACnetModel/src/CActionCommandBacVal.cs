@@ -55,7 +55,7 @@ namespace BACnetModel
 			this.AddChildVal(new CBoolBacVal(), (uint)CActionCommandBacVal.iQuitOnFailure);
 			this.AddChildVal(new CBoolBacVal(), (uint)CActionCommandBacVal.iWriteSuccess);
 			
-			(((CObjIdentifierBacVal)this[CActionCommandBacVal.iDeviceID])[0] as CEnumeratedBacVal).Set((object)E_OBJS.DEVICE);
+			(((CObjIdentifierBacVal)this[CActionCommandBacVal.iDeviceID])[0] as CEnumeratedBacVal).Set(E_OBJS.DEVICE);
 			          
 			((CObjIdentifierBacVal)this[CActionCommandBacVal.iDeviceID]).IsOptional = true;
 			// make DeviceIdentifier invalid to make it optional
@@ -99,7 +99,7 @@ namespace BACnetModel
 						*((int*)((byte*)pContents + 12)) = 1;
 						// On a failed write the header and its payload are released together
 						// through FreePropContents; the caller gets null and owns nothing.
-						if (!this.WriteToLocation((void*)pBacActionCommand))
+						if (!this.WriteToLocation(pBacActionCommand))
 						{
 							CBacVal.FreePropContents(pContents);
 							return null;
@@ -107,12 +107,12 @@ namespace BACnetModel
 						return pContents;
 					}
 					// Only the header was allocated, so only it is deleted here.
-					Module1.delete((void*)pContents);
+					Module1.delete(pContents);
 				}
 				else if (pBacActionCommand != null)
 				{
 					// Only the payload was allocated, so only it is deleted here.
-					Module1.delete((void*)pBacActionCommand);
+					Module1.delete(pBacActionCommand);
 				}
 				return null;
 			}
@@ -274,7 +274,7 @@ namespace BACnetModel
 				xmlNode2 = xmlNode2.NextSibling;
 				if (int.Parse(((XmlAttribute)xmlNode2.Attributes.GetNamedItem("t")).Value) == (int)GetBacType(EBacStac.BAC_PROP_OID))
 				{
-					this.DeviceID.Set((object)bacVal);
+					this.DeviceID.Set(bacVal);
 
 					this.ObjectID.Set(xmlNode2);
 					xmlNode2 = xmlNode2.NextSibling;
@@ -283,7 +283,7 @@ namespace BACnetModel
 				{
 					this.DeviceID.MarkInvalid();
 					
-					this.ObjectID.Set((object)bacVal);
+					this.ObjectID.Set(bacVal);
 					
 				}
 				
@@ -293,7 +293,7 @@ namespace BACnetModel
 					throw new OblerioXMLDeserializeException("Invalid Type for propertyID:\n" + node.OuterXml);
 				}
 				
-				((CEnumeratedBacVal)PropertyID).Set((object)xmlNode2);
+				PropertyID.Set(xmlNode2);
 				xmlNode2 = xmlNode2.NextSibling;
 				
 				XmlAttribute indexAttr = (XmlAttribute)xmlNode2.Attributes.GetNamedItem("i");
@@ -387,7 +387,7 @@ namespace BACnetModel
 			if ((obj as CObjIdentifierBacVal).IsValid)
 			{
 				CObjIdentifierBacVal val = ((CObjIdentifierBacVal)act[CActionCommandBacVal.iDeviceID]);
-				((CObjIdentifierBacVal)this[CActionCommandBacVal.iDeviceID]).Set((object)val);
+				((CObjIdentifierBacVal)this[CActionCommandBacVal.iDeviceID]).Set(val);
 	
 			}
 			else
@@ -396,11 +396,11 @@ namespace BACnetModel
 			}
 			
 			CObjIdentifierBacVal val2 = ((CObjIdentifierBacVal)act[CActionCommandBacVal.iObjectID]);
-			((CObjIdentifierBacVal)this[CActionCommandBacVal.iObjectID]).Set((object)val2);
+			((CObjIdentifierBacVal)this[CActionCommandBacVal.iObjectID]).Set(val2);
 
 			
 			CPropIdentifierBacVal val3 = ((CPropIdentifierBacVal)act[CActionCommandBacVal.iPropertyID]);
-			((CPropIdentifierBacVal)this[CActionCommandBacVal.iPropertyID]).Set((CEnumeratedBacVal)val3);
+			((CPropIdentifierBacVal)this[CActionCommandBacVal.iPropertyID]).Set(val3);
 			
 			if (((CUnsignedBacVal)act[CActionCommandBacVal.iArrayIndex]).IsValid)
 			{
@@ -565,7 +565,7 @@ namespace BACnetModel
 			{
 				text = ((CObjIdentifierBacVal)this[CActionCommandBacVal.iDeviceID]).ToString() + ": ";
 			}
-			return text + ((CObjIdentifierBacVal)this[CActionCommandBacVal.iObjectID]).ToString() + " / " + ((CEnumeratedBacVal)(CPropIdentifierBacVal)this[CActionCommandBacVal.iPropertyID]).ToString();
+			return text + ((CObjIdentifierBacVal)this[CActionCommandBacVal.iObjectID]).ToString() + " / " + ((CPropIdentifierBacVal)this[CActionCommandBacVal.iPropertyID]).ToString();
 		}
 
 		/// <summary>
@@ -645,14 +645,14 @@ namespace BACnetModel
 		/// Init must run before Set so every slot exists to copy into.
 		/// </summary>
 		public CActionCommandBacVal(CActionCommandBacVal bacVal)
-			: base((BACSTAC_DATA_TYPE)CBacVal.GetBacType(EBacStac.BAC_PROP_ACTION_COMMAND), true, false)
+			: base(CBacVal.GetBacType(EBacStac.BAC_PROP_ACTION_COMMAND), true, false)
 		{
 			this.Init();
 			this.Set(bacVal);
 		}
 		
 		public CActionCommandBacVal()
-			: base((BACSTAC_DATA_TYPE)CBacVal.GetBacType(EBacStac.BAC_PROP_ACTION_COMMAND), true, false)
+			: base(CBacVal.GetBacType(EBacStac.BAC_PROP_ACTION_COMMAND), true, false)
 		{
 			log.Warn("[CBacVal2.cpp] CActionCommandBacVal::CActionCommandBacVal( ");
             this.Init();

@@ -48,18 +48,18 @@ namespace BACnetModel
 						*((int*)((byte*)pContents + 4)) = (int)pBacActionList;
 						*((int*)((byte*)pContents + 8)) = 8;
 						*((int*)((byte*)pContents + 12)) = 1;
-						if (!WriteToLocation((void*)pBacActionList))
+						if (!WriteToLocation(pBacActionList))
 						{
 							FreePropContents(pContents);
 							return null;
 						}
 						return pContents;
 					}
-					Module1.delete((void*)pContents);
+					Module1.delete(pContents);
 				}
 				else if (pBacActionList != null)
 				{
-					Module1.delete((void*)pBacActionList);
+					Module1.delete(pBacActionList);
 				}
 				return null;
 			}
@@ -379,21 +379,21 @@ namespace BACnetModel
 		/// Builds the list from native contents, so Init must create the collection first.
 		/// </summary>
 		public unsafe CActionListBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-			: base((BACSTAC_DATA_TYPE)CBacVal.GetBacType(EBacStac.BAC_PROP_ACTION_LIST), false, false)
+			: base(CBacVal.GetBacType(EBacStac.BAC_PROP_ACTION_LIST), false, false)
 		{
 			this.Init();
 			this.PropContents = contents;
 		}
 		
 		public CActionListBacVal(CActionListBacVal bacVal)
-			: base((BACSTAC_DATA_TYPE)CBacVal.GetBacType(EBacStac.BAC_PROP_ACTION_LIST), true, false)
+			: base(CBacVal.GetBacType(EBacStac.BAC_PROP_ACTION_LIST), true, false)
 		{
 			this.Init();
 			this.Set(bacVal);
 		}
 		
 		public CActionListBacVal()
-			: base((BACSTAC_DATA_TYPE)CBacVal.GetBacType(EBacStac.BAC_PROP_ACTION_LIST), true, false)
+			: base(CBacVal.GetBacType(EBacStac.BAC_PROP_ACTION_LIST), true, false)
 		{
 			this.Init();
 		}

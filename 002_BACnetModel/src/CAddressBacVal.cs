@@ -168,8 +168,8 @@ namespace BACnetModel
 		{
 			log.Warn("[CBacVal1.cpp] CAddressBacVal::Init( ");
 			base.Init();
-			this.AddChildVal((CBacVal)new CUnsignedBacVal(), 0);
-			this.AddChildVal((CBacVal)new COctetStringBacVal(), 1);
+			this.AddChildVal(new CUnsignedBacVal(), 0);
+			this.AddChildVal(new COctetStringBacVal(), 1);
 		}
 
 		public override unsafe tagBACSTAC_PROPERTY_CONTENTS* PropContents
@@ -225,11 +225,11 @@ namespace BACnetModel
                         // If netNumInd is not 1, the network number is stored as 0.
                         if (bacNetAddr->netNumInd == 1)
 						{
-							this.NetNumber.Set((UInt32)bacNetAddr->netNum);
+							this.NetNumber.Set(bacNetAddr->netNum);
 						}
 						else
 						{
-							this.NetNumber.Set((UInt32)0U);
+							this.NetNumber.Set(0U);
 						}
 						enumLen = bacNetAddr->macLength;
 						macAddr = new byte[enumLen];
@@ -456,7 +456,7 @@ namespace BACnetModel
             Array.Resize<byte>(ref macAddr, (int)macAddrLen);
 
             this.Mac.Set(macAddr);
-			this.NetNumber.Set((UInt32)netNum);
+			this.NetNumber.Set(netNum);
 			this.isValid = true;
 		}
 		/// <summary>
@@ -573,7 +573,7 @@ namespace BACnetModel
             {
                 case 3:
                     ((CUnsignedBacVal)this[0]).Set(b[1]);
-                    ((COctetStringBacVal)this[1]).Set((object)b[2]);
+                    ((COctetStringBacVal)this[1]).Set(b[2]);
                     break;
             }
 

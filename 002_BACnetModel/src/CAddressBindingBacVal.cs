@@ -84,7 +84,7 @@ namespace BACnetModel
             else
             {
                 int num;
-                if (((CAddressBacVal)this[1]).WriteToLocation((void*)((byte*)location + 8)))
+                if (((CAddressBacVal)this[1]).WriteToLocation((byte*)location + 8))
                 {
                     num = 1;
                 }
@@ -146,7 +146,7 @@ namespace BACnetModel
 
                 throw new OblerioXMLDeserializeException("Invalid type for object ID(1)\n" + node.OuterXml);
             }
-            ((CObjIdentifierBacVal)this[0]).Set((object)CBacValFactory.CreateBacVal(xmlNode));
+            ((CObjIdentifierBacVal)this[0]).Set(CBacValFactory.CreateBacVal(xmlNode));
             xmlNode = xmlNode.NextSibling;
             xmlAttribute = (XmlAttribute)xmlNode.Attributes.GetNamedItem("t");
             if (xmlAttribute == null)
@@ -163,7 +163,7 @@ namespace BACnetModel
                 throw new OblerioXMLDeserializeException("Invalid type for address(2)\n" + node.OuterXml);
             }
 
-            this.Address.Set((object)CBacValFactory.CreateBacVal(xmlNode));
+            this.Address.Set(CBacValFactory.CreateBacVal(xmlNode));
             this.isValid = true;
            
         }
@@ -175,7 +175,7 @@ namespace BACnetModel
             log.Warn("[CBacVal1.cpp] CAddressBindingBacVal::Set(BACnetModel::CAddressBindingBacVal ");
             this.isValid = false;
             CObjIdentifierBacVal pB0 = (CObjIdentifierBacVal)bind[0];
-            ((CObjIdentifierBacVal)this[0]).Set((object)pB0);
+            ((CObjIdentifierBacVal)this[0]).Set(pB0);
             CAddressBacVal pB1 = (CAddressBacVal)bind[1];
             ((CAddressBacVal)this[1]).Set(pB1);
             this.isValid = bind.isValid;
@@ -196,7 +196,7 @@ namespace BACnetModel
 			}
 			else if (valType == typeof(CObjIdentifierBacVal))
 			{
-                ((CObjIdentifierBacVal)this[0]).Set((object)((CObjIdentifierBacVal)val));
+                ((CObjIdentifierBacVal)this[0]).Set((CObjIdentifierBacVal)val);
 
 			}
 			else if (valType == typeof(CAddressBacVal))
@@ -255,7 +255,7 @@ namespace BACnetModel
             switch (c.Length)
             {
                 case 3:
-                    ((CObjIdentifierBacVal)this[0]).Set((object)c[1]);
+                    ((CObjIdentifierBacVal)this[0]).Set(c[1]);
                     ((CAddressBacVal)this[1]).Set(c[2]);
                     break;
             }
@@ -294,7 +294,7 @@ namespace BACnetModel
             CAddressBacVal pAdr = (CAddressBacVal)bacVal[1];
             ((CAddressBacVal)this[1]).Set(pAdr);
             CObjIdentifierBacVal pOid = (CObjIdentifierBacVal)bacVal[0];
-            ((CObjIdentifierBacVal)this[0]).Set((object)pOid);
+            ((CObjIdentifierBacVal)this[0]).Set(pOid);
         }
 
         /// <summary>
@@ -306,7 +306,7 @@ namespace BACnetModel
             Init();
             if (_objectId != null)
             {
-                ((CObjIdentifierBacVal)this[0]).Set((object)_objectId);
+                ((CObjIdentifierBacVal)this[0]).Set(_objectId);
             }
             if (_address != null)
             {

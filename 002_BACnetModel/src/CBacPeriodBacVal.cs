@@ -78,7 +78,7 @@ namespace BACnetModel
                 // forced to CALENDAR whenever that variant is chosen.
                 if (BMTools.IsType((new Func<CBacVal>(delegate { if (CountChilds > 0) { return this[0]; } else { return null; } }))(), typeof(CObjIdentifierBacVal)))
                 {
-                    ((CEnumeratedBacVal)(CObjTypeBacVal)(((CountChilds > 0) ? this[0] : null) as CObjIdentifierBacVal)[0]).Set((object)E_OBJS.CALENDAR);
+                    ((CObjTypeBacVal)(((CountChilds > 0) ? this[0] : null) as CObjIdentifierBacVal)[0]).Set(E_OBJS.CALENDAR);
                 }
             }
         }
@@ -96,13 +96,13 @@ namespace BACnetModel
             // non-numeric value throws before any child is replaced.
             switch (((BACSTAC_DATA_TYPE)(int.Parse((((XmlAttribute)((node.Attributes.GetNamedItem("t"))))).Value))))
             {
-                case (BACSTAC_DATA_TYPE)(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJECT_ID):
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_OBJECT_ID:
                     {
                         Value = new CObjIdentifierBacVal();
                         (((CountChilds > 0) ? this[0] : null) as CObjIdentifierBacVal).Set(node);
                         break;
                     }
-                case (BACSTAC_DATA_TYPE)(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CALENDAR_ENTRY):
+                case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CALENDAR_ENTRY:
                     {
                         Value = new CCalendarEntryBacVal();
                         ((Value as CCalendarEntryBacVal)).Set(node);
@@ -112,7 +112,7 @@ namespace BACnetModel
                     {
                         // Unknown types throw rather than keeping the previous child, so a bad XML
                         // node never leaves a half-set period.
-                        throw new SetValueException("Invalid Datatype" + ((int)((int)(((BACSTAC_DATA_TYPE)(int.Parse((((XmlAttribute)((node.Attributes.GetNamedItem("t"))))).Value)))))).ToString());
+                        throw new SetValueException("Invalid Datatype" + ((int)(((BACSTAC_DATA_TYPE)(int.Parse((((XmlAttribute)((node.Attributes.GetNamedItem("t"))))).Value))))).ToString());
                     }
             }
         }

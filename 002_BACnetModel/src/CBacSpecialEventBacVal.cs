@@ -32,7 +32,7 @@ namespace BACnetModel
             AddChildVal(new CUnsignedBacVal(), (uint)iEventPriority);
             (m_childs[0] as CBacPeriodBacVal).ChoiceValueType = CBacPeriodBacVal.E_PERIOD_VAL.CalendarEntry;
             ((m_childs[0] as CBacPeriodBacVal).Get() as CCalendarEntryBacVal).ChoiceValueType = CCalendarEntryBacVal.E_CALENDAR_ENTRY.E_DATE;
-            (m_childs[2] as CUnsignedBacVal).Set((UInt32)(1));
+            (m_childs[2] as CUnsignedBacVal).Set(1);
         }
         public override unsafe tagBACSTAC_PROPERTY_CONTENTS* PropContents
         {
@@ -53,22 +53,22 @@ namespace BACnetModel
                         // A special event is one cell; the value block owns the time-value array
                         // allocated in WriteToLocation.
                         contents->elements = 1;
-                        if (!WriteToLocation((void*)value))
+                        if (!WriteToLocation(value))
                         {
                             // FreePropContents releases the contents along with the value block it
                             // points to.
-                            FreePropContents((tagBACSTAC_PROPERTY_CONTENTS*)contents);
+                            FreePropContents(contents);
                             return null;
                         }
                         return contents;
                     }
-                    Module1.delete((void*)contents);
+                    Module1.delete(contents);
                 }
                 else
                 {
                     if (value != null)
                     {
-                        Module1.delete((void*)value);
+                        Module1.delete(value);
                     }
                 }
                 return null;
@@ -88,7 +88,7 @@ namespace BACnetModel
                     {
 
                         *((int*)(location)) = 0;
-                        if (!(this[0] as CBacPeriodBacVal).WriteToLocation((void*)((byte*)location + 4)))
+                        if (!(this[0] as CBacPeriodBacVal).WriteToLocation((byte*)location + 4))
                         {
 
                             CComm.Msg(this, "Error writing calendarEntry to Location");
@@ -100,7 +100,7 @@ namespace BACnetModel
                     {
 
                         *((int*)(location)) = 1;
-                        if (!(this[0] as CBacPeriodBacVal).WriteToLocation((void*)((byte*)location + 4)))
+                        if (!(this[0] as CBacPeriodBacVal).WriteToLocation((byte*)location + 4))
                         {
 
                             CComm.Msg(this, "Error writing calendarReference to Location");
@@ -129,7 +129,7 @@ namespace BACnetModel
                 // instead of wrapping to a small size.
                 if (uListSize <= 214748364)
                 {
-                    uSize = (UInt32)(uListSize * 20);
+                    uSize = uListSize * 20;
                 }
                 else
                 {
@@ -148,7 +148,7 @@ namespace BACnetModel
                 CBacTimeValueBacVal timeValue = (CBacTimeValueBacVal)(this[1] as CCollectionBacVal)[(int)i];
                 // Element i is written at byte offset i * 20, e.g. the third entry starts 40 bytes
                 // in.
-                if (!timeValue.WriteToLocation((void*)((byte*)specialEvent->listOfTimeValues + i * 20)))
+                if (!timeValue.WriteToLocation((byte*)specialEvent->listOfTimeValues + i * 20))
                 {
                     CComm.Msg(this, "Error writing timeValue to Location");
                     return false;
@@ -431,13 +431,13 @@ namespace BACnetModel
             Init();
             // Init builds the default children first; Set then overwrites them with copies from
             // the source.
-            Set((CBacSpecialEventBacVal)(bacVal));
+            Set(bacVal);
         }
         public CBacSpecialEventBacVal(CBacPeriodBacVal period, CUnsignedBacVal eventPriority)
             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_SPECIAL_EVENT, true, false)
         {
             log.Warn("[CBacVal1.cpp] CBacSpecialEventBacVal::CBacSpecialEventBacVal(CBacPeriodBacVal ,CUnsignedBacVal ");
-            if (null == (CBacPeriodBacVal)period)
+            if (null == period)
             {
                 throw new ArgumentException("period cannot be nullptr");
             }

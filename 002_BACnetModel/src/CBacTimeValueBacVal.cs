@@ -83,7 +83,7 @@ namespace BACnetModel
                         bval = CBacValFactory.CreateBacVal(&time_value->value);
                     else
                         bval = CBacValFactory.CreateBacVal(parObj.Type, parProp.Id, &time_value->value);
-                    ((CPrimitiveBacVal)this[1]).Set((object)bval);
+                    ((CPrimitiveBacVal)this[1]).Set(bval);
                     this.isValid = true;
                 }
             }
@@ -125,7 +125,7 @@ namespace BACnetModel
             XmlNode cNode = node.ChildNodes[0];
             //first child is time
             int iTag = int.Parse(((System.Xml.XmlAttribute)(cNode.Attributes.GetNamedItem("t"))).Value);
-            if((BACSTAC_DATA_TYPE)iTag != (BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME)
+            if((BACSTAC_DATA_TYPE)iTag != BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME)
                 throw new OblerioXMLDeserializeException("Invalid subnode for timevalue");
 
             ((CTimeBacVal)this[0]).Set(cNode);
@@ -133,7 +133,7 @@ namespace BACnetModel
             cNode = cNode.NextSibling;
             // The value's class is chosen by the factory from the second node's own t attribute.
             bval = CBacValFactory.CreateBacVal(cNode);
-            ((CPrimitiveBacVal)this[1]).Set((object)bval);
+            ((CPrimitiveBacVal)this[1]).Set(bval);
         }
 
         public virtual void Set(CBacTimeValueBacVal bval) {
@@ -143,9 +143,9 @@ namespace BACnetModel
             this.isValid = false;
             CPrimitiveBacVal val;
             CTimeBacVal T = (CTimeBacVal)bval[0];
-            ((CTimeBacVal)this[0]).Set((object)T);
+            ((CTimeBacVal)this[0]).Set(T);
             val = (CPrimitiveBacVal)bval[1];
-            ((CPrimitiveBacVal)this[1]).Set((object)val);
+            ((CPrimitiveBacVal)this[1]).Set(val);
             this.isValid = true;
         }
 
@@ -177,7 +177,7 @@ namespace BACnetModel
             CPrimitiveBacVal bval;
 
             bval = (CPrimitiveBacVal)this[1];
-            return this[0].ToString() + " / " + (((CChoiceBacVal)bval).ToString());
+            return this[0].ToString() + " / " + (bval.ToString());
     		
         }
         // Return the string representing contents of the Active Value
@@ -191,7 +191,7 @@ namespace BACnetModel
             sRet = sRet + val.ToString();
             sRet = sRet + "}{";
             bval = (CPrimitiveBacVal)this[1];
-            sRet = sRet + (((CChoiceBacVal)bval).ToString());
+            sRet = sRet + (bval.ToString());
             return (sRet + "}");
         }
         public override void ImportFromCSV(string str) {
@@ -210,7 +210,7 @@ namespace BACnetModel
                 timeBacVal = (CTimeBacVal)this[0];
                 timeBacVal.Set(sSplit[1]);
                 bval = (CPrimitiveBacVal)this[1];
-                bval.Set((object)sSplit[2]);
+                bval.Set(sSplit[2]);
             }
         }
 
@@ -267,8 +267,8 @@ namespace BACnetModel
             if(null == prval)
                 throw new System.ArgumentException("prval cannot be nullptr");
             this.Init();
-            ((CTimeBacVal)this[0]).Set((object)time);
-            ((CPrimitiveBacVal)this[1]).Set((object)prval);
+            ((CTimeBacVal)this[0]).Set(time);
+            ((CPrimitiveBacVal)this[1]).Set(prval);
         }
 
         // Default constructor with

@@ -283,7 +283,7 @@ namespace BACnetModel
             get
             {
                 // Null from the base PropContents gives IntPtr.Zero.
-                IntPtr newP = new IntPtr((void*)PropContents);
+                IntPtr newP = new IntPtr(PropContents);
                 return newP;
             }
         }
@@ -657,7 +657,7 @@ namespace BACnetModel
                 return (false);
             }
             // The property's parent is cast to CBacObj without a check.
-            obj = (CBacObj)prop.Parent;
+            obj = prop.Parent;
 
             return (true);
         }

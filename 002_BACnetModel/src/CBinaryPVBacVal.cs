@@ -16,7 +16,7 @@ namespace BACnetModel
 		public CBinaryPVBacVal(CBinaryPVBacVal prbval)
             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(CBinaryPVBacVal.E_BINARY_PV))
         {
-            base.Set((CEnumeratedBacVal)prbval);
+            base.Set(prbval);
         }
 
 		public CBinaryPVBacVal(string enumState)

@@ -276,7 +276,7 @@ namespace BACnetModel
                 bitstring = (tagBACSTAC_BIT_STRING*)Marshal.AllocHGlobal(11).ToPointer();
                 if (propCont != null && bitstring != null)
                 {
-                    WriteToLocation((void*)bitstring);
+                    WriteToLocation(bitstring);
                     ((int*)propCont)[0] = (int)bacType;
                     ((int*)propCont)[1] = (int)bitstring;
                     ((int*)propCont)[2] = 11;
@@ -353,7 +353,7 @@ namespace BACnetModel
             {
                 // The Object overload of ulong.CompareTo throws unless obj is a boxed ulong; any
                 // other argument is treated as equal.
-                return ((ulong)this.enumState).CompareTo(obj);
+                return this.enumState.CompareTo(obj);
             }
             catch (Exception)
             {

@@ -31,10 +31,10 @@ namespace BACnetModel
                 tagBACSTAC_CALENDAR_ENTRY* calendarEntryPtr = (tagBACSTAC_CALENDAR_ENTRY*)Module1.@new(20);
                 if (contents != null && calendarEntryPtr != null)
                 {
-                    if (!this.WriteToLocation((void*)calendarEntryPtr))
+                    if (!this.WriteToLocation(calendarEntryPtr))
                     {
-                        Module1.delete((void*)calendarEntryPtr);
-                        Module1.delete((void*)contents);
+                        Module1.delete(calendarEntryPtr);
+                        Module1.delete(contents);
                         return null;
                     }
                     *(int*)contents = (int)this.bacType;
@@ -90,15 +90,15 @@ namespace BACnetModel
             {
 				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE:
 					*(int*)location = 0;
-					base.Value.WriteToLocation((void*)((byte*)location + 4));
+					base.Value.WriteToLocation((byte*)location + 4);
 					break;
 				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_RANGE:
 					*(int*)location = 1;
-					base.Value.WriteToLocation((void*)((byte*)location + 4));
+					base.Value.WriteToLocation((byte*)location + 4);
 					break;
 				case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_WEEK_N_DAY:
 					*(int*)location = 2;
-					base.Value.WriteToLocation((void*)((byte*)location + 4));
+					base.Value.WriteToLocation((byte*)location + 4);
 					break;
 				default:
 					return false;
@@ -115,13 +115,13 @@ namespace BACnetModel
         public CCalendarEntryBacVal(CCalendarEntryBacVal calval)
             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CALENDAR_ENTRY, typeof(CCalendarEntryBacVal.E_CALENDAR_ENTRY))
         {
-            base.Set((object)(calval.CountChilds > 0 ? calval[0] : null));
+            base.Set(calval.CountChilds > 0 ? calval[0] : null);
         }
 
         public CCalendarEntryBacVal(CBacVal bval)
             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CALENDAR_ENTRY, typeof(CCalendarEntryBacVal.E_CALENDAR_ENTRY))
         {
-            base.Set((object)bval);
+            base.Set(bval);
         }
 
         public CCalendarEntryBacVal()

@@ -94,7 +94,7 @@ namespace BACnetModel
                 char* baW = (char*)Module1.@new((uint)((value.Length + 1) << 1));
                 if (baC != null && baW != null)
                 {
-                    this.WriteToLocation((void*)baW);
+                    this.WriteToLocation(baW);
 
                     // Passing -1 as the length makes the count include the terminating zero, so
                     // iLength covers the trailing zero byte.
@@ -102,7 +102,7 @@ namespace BACnetModel
 
                     byte *lpMultiByteStr = (byte*)Module1.@new((uint)iLength);
                     Module1.WideCharToMultiByte(65001, 0, baW, -1,
-                        (byte*)lpMultiByteStr, iLength, null, null);
+                        lpMultiByteStr, iLength, null, null);
                     Module1.delete(baW);
                     
                     baC->datatype = base.bacType;

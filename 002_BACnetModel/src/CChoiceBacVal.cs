@@ -135,7 +135,7 @@ namespace BACnetModel
                 this.ChoiceValueType = newtype;
                 if (this.Value != null)
                 {
-                    this.Value.Set((object)node);
+                    this.Value.Set(node);
                     this.isValid = true;
                 }
             }
@@ -328,7 +328,7 @@ namespace BACnetModel
 
         [System.Runtime.CompilerServices.SpecialName]
         [return: MarshalAs(UnmanagedType.U1)]
-        public bool op_Equality(CChoiceBacVal bacVal) => CompareTo((object)bacVal) == 0;
+        public bool op_Equality(CChoiceBacVal bacVal) => CompareTo(bacVal) == 0;
         public override string ToString()
         {
             if ((CountChilds > 0 ? this[0] : null) != null)

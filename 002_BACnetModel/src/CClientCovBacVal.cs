@@ -138,7 +138,7 @@ namespace BACnetModel
             else if (type.Equals(typeof(CNullBacVal)))
             {
                 ((tagBACSTAC_CLIENT_COV*)location)->click_here = (int)BACSTAC_CLIENT_COV.BACSTAC_CLIENT_COV_NULL;
-                ((tagBACSTAC_CLIENT_COV*)location)->increment = (float)0;
+                ((tagBACSTAC_CLIENT_COV*)location)->increment = 0;
                 return true;
             }
             return false;
@@ -234,7 +234,7 @@ namespace BACnetModel
         /// </summary>
         /// <param name="contents">Pointer on data</param>
         public unsafe CClientCovBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CLIENT_COV, typeof(E_CLIENT_COV))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CLIENT_COV, typeof(E_CLIENT_COV))
         {
             // A null contents pointer leaves the value invalid, because the setter checks for it.
             PropContents = contents;
@@ -245,7 +245,7 @@ namespace BACnetModel
         /// </summary>
         /// <param name="prbval">Object to copy</param>
         public CClientCovBacVal(CClientCovBacVal prbval)
-            : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CLIENT_COV, typeof(E_CLIENT_COV))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CLIENT_COV, typeof(E_CLIENT_COV))
         {
             CBacVal val;
             if (prbval.CountChilds > 0)
@@ -261,7 +261,7 @@ namespace BACnetModel
         /// </summary>
         /// <param name="bval">Object to copy</param>
         public CClientCovBacVal(CBacVal bval)
-            : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CLIENT_COV, typeof(E_CLIENT_COV))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CLIENT_COV, typeof(E_CLIENT_COV))
         {
             Set(bval);
         }
@@ -270,7 +270,7 @@ namespace BACnetModel
         /// Default constructor.
         /// </summary>
         public CClientCovBacVal()
-            : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CLIENT_COV, typeof(E_CLIENT_COV))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_CLIENT_COV, typeof(E_CLIENT_COV))
         {
         }
 

@@ -190,7 +190,7 @@ namespace BACnetModel
             }
             ResumeUpdate();
             if (IsMofdifyEventAllowed())
-                FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE, (Object)null));
+                FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE, null));
         }
 
         internal override void Set(Object obj)

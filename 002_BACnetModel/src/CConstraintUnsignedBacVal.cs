@@ -80,7 +80,7 @@ namespace BACnetModel
 
             if (IsMofdifyEventAllowed())
             {
-                FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE, (object)oldval));
+                FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE, oldval));
             }
         }
 

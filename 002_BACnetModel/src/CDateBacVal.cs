@@ -75,7 +75,7 @@ namespace BACnetModel
 						year = ptr->year;
 						month = ptr->month;
 						dayOfMonth = ptr->dayOfMonth;
-						dayOfWeek = (byte)ptr->dayOfWeek;
+						dayOfWeek = ptr->dayOfWeek;
 						isValid = true;
 					}
 				}
@@ -264,7 +264,7 @@ namespace BACnetModel
 						byte? dayOfMonth = this.DayOfMonth;
 						byte? month = this.Month;
 						uint? year = this.Year;
-						DateTime value = new DateTime((int)year.Value, (int)month.Value, (int)dayOfMonth.Value);
+						DateTime value = new DateTime((int)year.Value, month.Value, dayOfMonth.Value);
 						// .NET numbers Sunday as 0 while this type uses 7. Monday to Saturday
 						// share the numbers 1..6, so only Sunday needs its own test.
 						if (value.DayOfWeek == System.DayOfWeek.Sunday)
@@ -282,7 +282,7 @@ namespace BACnetModel
 					byte? dayOfMonth2 = this.DayOfMonth;
 					byte? month2 = this.Month;
 					uint? year2 = this.Year;
-					DateTime value2 = new DateTime((int)year2.Value, (int)month2.Value, (int)dayOfMonth2.Value);
+					DateTime value2 = new DateTime((int)year2.Value, month2.Value, dayOfMonth2.Value);
 					return value2;
 				}
 				catch (Exception)

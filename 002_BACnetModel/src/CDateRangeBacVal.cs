@@ -25,10 +25,10 @@ namespace BACnetModel
                 tagBACSTAC_DATE_RANGE* ptr2 = (tagBACSTAC_DATE_RANGE*)Module1.@new(16);
                 if (contents != null && ptr2 != null)
                 {
-                    if (!this.WriteToLocation((void*)ptr2))
+                    if (!this.WriteToLocation(ptr2))
                     {
-                        Module1.delete((void*)ptr2);
-                        Module1.delete((void*)contents);
+                        Module1.delete(ptr2);
+                        Module1.delete(contents);
                         return null;
                     }
                     *(int*)contents = (int)this.bacType;
@@ -57,7 +57,7 @@ namespace BACnetModel
             }
             // If the start date is written but the end date fails, the first 8 bytes are left
             // filled and false is returned.
-            if (((CDateBacVal)this[1]).WriteToLocation((void*)((byte*)location + 8)))
+            if (((CDateBacVal)this[1]).WriteToLocation((byte*)location + 8))
             {
                 return true;
             }
@@ -188,11 +188,11 @@ namespace BACnetModel
                 int begin = 0;
                 CDateRangeBacVal rangeVal = obj as CDateRangeBacVal;
                 CDateBacVal date1 = (CDateBacVal)rangeVal[iStartDate];
-                begin = ((CDateBacVal)this[iStartDate]).CompareTo((object)date1);
+                begin = ((CDateBacVal)this[iStartDate]).CompareTo(date1);
                 if (begin == 0)
                 {
                     CDateBacVal date2 = (CDateBacVal)rangeVal[iEndDate];
-                    return ((CDateBacVal)this[iEndDate]).CompareTo((object)date2);
+                    return ((CDateBacVal)this[iEndDate]).CompareTo(date2);
                 }
                 return begin;
             }
@@ -250,9 +250,9 @@ namespace BACnetModel
             attribute.Value = ((int)BacStacType).ToString();
             node.Attributes.Append(attribute);
             CDateBacVal dateVal1 = (CDateBacVal)this[iStartDate];
-            node.AppendChild((XmlNode)dateVal1.XMLSerialize(doc)[0]);
+            node.AppendChild(dateVal1.XMLSerialize(doc)[0]);
             CDateBacVal dateVal2 = (CDateBacVal)this[iEndDate];
-            node.AppendChild((XmlNode)dateVal2.XMLSerialize(doc)[0]);
+            node.AppendChild(dateVal2.XMLSerialize(doc)[0]);
             listnode.AppendChild(node);
             return listnode.ChildNodes;
         }
@@ -270,7 +270,7 @@ namespace BACnetModel
             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_RANGE, bacVal.isValid, false)
         {
             log.Warn("[CBacVal1.cpp] CDateRangeBacVal::CDateRangeBacVal(CDateRangeBacVal ");
-            Set((object)bacVal);
+            Set(bacVal);
         }
 
         /// <summary>
@@ -281,9 +281,9 @@ namespace BACnetModel
             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DATE_RANGE, true, false)
         {
             log.Warn("[CBacVal1.cpp] CDateRangeBacVal::CDateRangeBacVal(unsigned char _year1,unsigned char _month1,unsigned char _dayOfMonth1,unsigned char _dayOfWeek1,unsigned char _year2,unsigned char _month2,unsigned char _dayOfMonth2,unsigned char _dayOfWeek2");
-            CDateBacVal date1 = new CDateBacVal((uint)_year1, _month1, _dayOfMonth1, _dayOfWeek1);
+            CDateBacVal date1 = new CDateBacVal(_year1, _month1, _dayOfMonth1, _dayOfWeek1);
             ((CDateBacVal)this[iStartDate]).Set(date1);
-            CDateBacVal date2 = new CDateBacVal((uint)_year2, _month2, _dayOfMonth2, _dayOfWeek2);
+            CDateBacVal date2 = new CDateBacVal(_year2, _month2, _dayOfMonth2, _dayOfWeek2);
             ((CDateBacVal)this[iEndDate]).Set(date2);
         }
 

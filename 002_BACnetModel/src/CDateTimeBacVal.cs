@@ -168,7 +168,7 @@ namespace BACnetModel
                 ((CDateBacVal)this[0]).Set(otherDate);
 
                 CTimeBacVal otherTime = (CTimeBacVal)other[1];
-                ((CTimeBacVal)this[1]).Set((CTimeBacVal)otherTime);
+                ((CTimeBacVal)this[1]).Set(otherTime);
             }
             else if (val.GetType() == typeof(string))
             {
@@ -301,7 +301,7 @@ namespace BACnetModel
             ((CDateBacVal)this[0]).Set(otherDate);
 
             otherTime = (CTimeBacVal)bacVal[1];
-            ((CTimeBacVal)this[1]).Set((CTimeBacVal)otherTime);
+            ((CTimeBacVal)this[1]).Set(otherTime);
         }
 
 
@@ -311,7 +311,7 @@ namespace BACnetModel
             log.Warn("[CBacVal1.cpp] CDateTimeBacVal::CDateTimeBacVal(unsigned int _year,unsigned char _month,unsigned char _dayOfMonth,unsigned char _dayOfWeek,unsigned char _hour,unsigned char _minute,unsigned char _second,unsigned char _hundredths");
 
             ((CDateBacVal)this[0]).Set(new CDateBacVal(_year, _month, _dayOfMonth, _dayOfWeek));
-            ((CTimeBacVal)this[1]).Set((CTimeBacVal)new CTimeBacVal(_hour, _minute, _second, _hundredths));
+            ((CTimeBacVal)this[1]).Set(new CTimeBacVal(_hour, _minute, _second, _hundredths));
         }
 
         public CDateTimeBacVal(CDateBacVal _date, CTimeBacVal _time)
@@ -331,7 +331,7 @@ namespace BACnetModel
             }
 
             ((CDateBacVal)this[0]).Set(_date);
-            ((CTimeBacVal)this[1]).Set((CTimeBacVal)_time);
+            ((CTimeBacVal)this[1]).Set(_time);
         }
 
         public CDateTimeBacVal()

@@ -50,9 +50,9 @@ namespace BACnetModel
             AddChildVal(new CBoolBacVal(true), 5);         //	BOOLEAN
             AddChildVal(new CEventTransitionsBacVal(), 6);  //	BACnetEventTransitionBits
 
-            ((CBitStringBacVal)ValidDays).Set(CDaysOfWeekBacVal.ALLDAYS);
-            ((CChoiceBacVal)Recipient).Set(new CObjIdentifierBacVal(E_OBJS.DEVICE, 0));
-            ((CBitStringBacVal)Transitions).Set(CEventTransitionsBacVal.ALL_EVENT_TRANS);
+            ValidDays.Set(CDaysOfWeekBacVal.ALLDAYS);
+            Recipient.Set(new CObjIdentifierBacVal(E_OBJS.DEVICE, 0));
+            Transitions.Set(CEventTransitionsBacVal.ALL_EVENT_TRANS);
         }
         #endregion
 
@@ -73,9 +73,9 @@ namespace BACnetModel
                 {
 					if(dest != null)
 					{
-						if(!WriteToLocation((void*)dest)) 
+						if(!WriteToLocation(dest)) 
 						{
-						    CHeap.delete((void*)dest);
+						    CHeap.delete(dest);
 						    CHeap.delete(propCont);
 						    return (null);
 						}
@@ -90,10 +90,10 @@ namespace BACnetModel
 						
 						return (propCont);
 					}
-                    CHeap.delete((void*)propCont);
+                    CHeap.delete(propCont);
                 }
                 else if(dest != null)
-                    CHeap.delete((void*)dest);
+                    CHeap.delete(dest);
 
                 return (null);
             }
@@ -200,7 +200,7 @@ namespace BACnetModel
 			// not reported as valid.
 			isValid = false;
             CDaysOfWeekBacVal days = (CDaysOfWeekBacVal)dest[0];
-            ((CBitStringBacVal)ValidDays).Set(days);
+            ValidDays.Set(days);
 
             CTimeBacVal start = (CTimeBacVal)dest[1];
 			this.FromTime.Set(start);
@@ -209,7 +209,7 @@ namespace BACnetModel
             ToTime.Set(end);
 
             CRecipientBacVal recipient = (CRecipientBacVal)dest[3];
-            ((CChoiceBacVal)Recipient).Set(recipient);
+            Recipient.Set(recipient);
 
             CUnsignedBacVal ident = (CUnsignedBacVal)dest[4];
             ProcessIdentifier.Set(ident);
@@ -218,7 +218,7 @@ namespace BACnetModel
             IssueConfirmedNotifications.Set(confirmed);
 
             CEventTransitionsBacVal transitions = (CEventTransitionsBacVal)dest[6];
-            ((CBitStringBacVal)Transitions).Set(transitions);
+            Transitions.Set(transitions);
 
             isValid = true;
         }
@@ -362,7 +362,7 @@ namespace BACnetModel
         public override string ToString()
         {
             CUnsignedBacVal val = (CUnsignedBacVal)this[iProcessIdent];
-            return (((CChoiceBacVal)Recipient).ToString() + " -> " + val.ToString());
+            return (Recipient.ToString() + " -> " + val.ToString());
         }
         public override string ExportToCSV()
         {

@@ -20,20 +20,20 @@ namespace BACnetModel
 		private static int iDeviceIdent;
 		private static log4net.ILog log = log4net.LogManager.GetLogger(typeof(CDevObjPropRefBacVal));
 		//construction and initialization ------------------------------------------
-		public unsafe CDevObjPropRefBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, false, false)
+		public unsafe CDevObjPropRefBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, false, false)
 		{
 			// Init must run before the setter, because the setter writes into child slots that
 			// Init creates.
 			Init();
 			this.PropContents = contents;
 		}
-		public CDevObjPropRefBacVal(CDevObjPropRefBacVal bacVal) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, bacVal.isValid, false)
+		public CDevObjPropRefBacVal(CDevObjPropRefBacVal bacVal) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, bacVal.isValid, false)
 		{
             log.Warn("[CBacVal1.cpp] CDevObjPropRefBacVal::CDevObjPropRefBacVal(CDevObjPropRefBacVal ");
 			Init();
 			Set(bacVal);
 		}
-		public CDevObjPropRefBacVal(CObjIdentifierBacVal objectIdentifier, CPropIdentifierBacVal propertyIdentifier, CUnsignedBacVal propertyArrayIndex, CObjIdentifierBacVal deviceIdentifier) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, true, false)
+		public CDevObjPropRefBacVal(CObjIdentifierBacVal objectIdentifier, CPropIdentifierBacVal propertyIdentifier, CUnsignedBacVal propertyArrayIndex, CObjIdentifierBacVal deviceIdentifier) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, true, false)
         {
             log.Warn("[CBacVal1.cpp] CDevObjPropRefBacVal::CDevObjPropRefBacVal(CObjIdentifierBacVal ,CPropIdentifierBacVal ,CUnsignedBacVal ,CObjIdentifierBacVal ");
 			if (null == objectIdentifier)
@@ -71,7 +71,7 @@ namespace BACnetModel
 		/// This overload does no null checks, and it leaves both optional fields invalid as Init
 		/// set them.
 		/// </summary>
-		public CDevObjPropRefBacVal(CObjIdentifierBacVal _objectIdentifier, CPropIdentifierBacVal _propertyIdentifier) : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, true, false)
+		public CDevObjPropRefBacVal(CObjIdentifierBacVal _objectIdentifier, CPropIdentifierBacVal _propertyIdentifier) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, true, false)
         {
             log.Warn("[CBacVal1.cpp] CDevObjPropRefBacVal::CDevObjPropRefBacVal(CObjIdentifierBacVal ,CPropIdentifierBacVal ");
             this.Init();
@@ -79,7 +79,7 @@ namespace BACnetModel
 			this[iPropertyIdent].Set(_propertyIdentifier);
 		}
 		//empty constructor needed for XMLSerialize
-		public CDevObjPropRefBacVal() : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, true, false)
+		public CDevObjPropRefBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF, true, false)
         {
             log.Warn("[CBacVal1.cpp] CDevObjPropRefBacVal::CDevObjPropRefBacVal( ");
 			Init();
@@ -95,14 +95,14 @@ namespace BACnetModel
             // Initialize first child to an Object Identifier
             AddChildVal(new CObjIdentifierBacVal(), (uint)iObjIdent);
             AddChildVal(new CPropIdentifierBacVal(), (uint)iPropertyIdent);
-            ((CEnumeratedBacVal)((CPropIdentifierBacVal)this[1])).Set((object)E_PROPS.PROP_PRESENT_VALUE);
+            ((CPropIdentifierBacVal)this[1]).Set(E_PROPS.PROP_PRESENT_VALUE);
             AddChildVal(new CUnsignedBacVal(), (uint)iPropertyArray);
-            ((CUnsignedBacVal)((CUnsignedBacVal)this[2])).IsOptional = true;
-            ((CUnsignedBacVal)((CUnsignedBacVal)this[2])).MarkInvalid();
+            ((CUnsignedBacVal)this[2]).IsOptional = true;
+            ((CUnsignedBacVal)this[2]).MarkInvalid();
             AddChildVal(new CObjIdentifierBacVal(), (uint)iDeviceIdent);
-            ((CEnumeratedBacVal)((CObjTypeBacVal)(((CObjIdentifierBacVal)this[3]))[0])).Set((object)E_OBJS.DEVICE);
-            ((CObjIdentifierBacVal)((CObjIdentifierBacVal)this[3])).IsOptional = true;
-            ((CObjIdentifierBacVal)((CObjIdentifierBacVal)this[3])).IsValid = false;
+            ((CObjTypeBacVal)(((CObjIdentifierBacVal)this[3]))[0]).Set(E_OBJS.DEVICE);
+            ((CObjIdentifierBacVal)this[3]).IsOptional = true;
+            ((CObjIdentifierBacVal)this[3]).IsValid = false;
 
 		} 
         /// <summary>
@@ -116,9 +116,9 @@ namespace BACnetModel
                 {
                     if (pPropVal != null)
                     {
-                        if (!WriteToLocation((void*)pPropVal))
+                        if (!WriteToLocation(pPropVal))
                         {
-                            Module1.delete((void*)pPropVal);
+                            Module1.delete(pPropVal);
                             Module1.delete(propertyContents);
                             return null;
                         }
@@ -176,7 +176,7 @@ namespace BACnetModel
                         if (*(byte*)((int)item + 0x10) == 1)
                         {
                             uint TEST2 = (uint)(*(int*)((int)item + 20) << 22 | *(int*)((int)item + 24));
-                            this.DeviceIdentifier.Set((object)(new CObjIdentifierBacVal(TEST2)));
+                            this.DeviceIdentifier.Set(new CObjIdentifierBacVal(TEST2));
                         }
                     } 
                 }
@@ -328,7 +328,7 @@ namespace BACnetModel
             {
                 throw new OblerioXMLDeserializeException(String.Concat("invalid type for propertyIdentifier:\n", node.OuterXml));
             }
-            ((CEnumeratedBacVal)this[iPropertyIdent]).Set((object)_curNode);
+            ((CEnumeratedBacVal)this[iPropertyIdent]).Set(_curNode);
             _curNode = _curNode.NextSibling;
             if (_curNode != null)
             {

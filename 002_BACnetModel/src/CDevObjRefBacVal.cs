@@ -40,7 +40,7 @@ namespace BACnetModel
             // The device identifier is optional. It is preset to type DEVICE and marked invalid,
             // so a reference built without one serialises and writes as "no device".
             AddChildVal(new CObjIdentifierBacVal(), (uint)iObjectID);
-            ((CObjTypeBacVal)((CObjIdentifierBacVal)this[iDeviceID])[0]).Set((object)E_OBJS.DEVICE);
+            ((CObjTypeBacVal)((CObjIdentifierBacVal)this[iDeviceID])[0]).Set(E_OBJS.DEVICE);
             ((CObjIdentifierBacVal)this[iDeviceID]).IsOptional = true;
             ((CObjIdentifierBacVal)this[iDeviceID]).MarkInvalid();	// preset to invalid
         }//----------------------------------------------------------------------------
@@ -121,7 +121,7 @@ namespace BACnetModel
                 // The device identifier is written only when it is valid. Otherwise the bytes at
                 // offset 12 are left untouched and only the zero flag marks them absent.
                 if (!((CObjIdentifierBacVal)this[iDeviceID]).WriteToLocation
-                    ((void*)(((sbyte*)(location)) + 12)))
+                    (((sbyte*)(location)) + 12))
                 {
                     return (false);
                 }

@@ -128,7 +128,7 @@ namespace BACnetModel
 
             if (IsMofdifyEventAllowed())
             {
-                FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE, (object)value));
+                FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE, value));
             }
         }
 
@@ -145,7 +145,7 @@ namespace BACnetModel
 
             if (IsMofdifyEventAllowed())
             {
-                FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE, (object)oldval));
+                FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE, oldval));
             }
         }
 

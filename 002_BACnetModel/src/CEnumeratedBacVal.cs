@@ -240,14 +240,14 @@ namespace BACnetModel
                 // Both blocks come from the native allocator; the caller receives ownership of
                 // them.
                 tagBACSTAC_PROPERTY_CONTENTS* tmpRes = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS)));
-                uint* tmpVal = (uint*)(Module1.@new(((uint)sizeof(uint))));
+                uint* tmpVal = (uint*)(Module1.@new(sizeof(uint)));
 
                 if (tmpRes != null && tmpVal != null)
                 {
                     WriteToLocation(tmpVal);
                     tmpRes->datatype = bacType;
                     // The value is always written as a single 32-bit integer.
-                    tmpRes->length = ((uint)sizeof(uint));
+                    tmpRes->length = sizeof(uint);
                     tmpRes->elements = 1;
                     tmpRes->content = tmpVal;
                     isValid = true;

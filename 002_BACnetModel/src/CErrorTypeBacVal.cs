@@ -109,7 +109,7 @@ namespace BACnetModel
 			// After the closing braces are removed, "{a}{b}" splits into three parts, "", "a" and
 			// "b". Any other part count leaves both children unchanged.
 			string[] strArrays = str.Replace("}", "").Split(new char[] { '{' });
-			if ((int)strArrays.Length == 3)
+			if (strArrays.Length == 3)
 			{
 				((CErrorClassBacVal)(this[1])).ImportFromCSV(string.Concat(string.Concat("{", strArrays[1]), "}"));
 				((CErrorCodeBacVal)(this[0])).ImportFromCSV(string.Concat(string.Concat("{", strArrays[2]), "}"));
@@ -134,8 +134,8 @@ namespace BACnetModel
 			// The value is marked invalid while the children are copied, and valid again only
 			// after both are set.
 			base.isValid = false;
-			((CErrorCodeBacVal)(this[0])).Set((CEnumeratedBacVal)((CErrorCodeBacVal)(type[0])));
-			((CErrorClassBacVal)(this[1])).Set((CEnumeratedBacVal)((CErrorClassBacVal)(type[1])));
+			((CErrorCodeBacVal)(this[0])).Set((CErrorCodeBacVal)(type[0]));
+			((CErrorClassBacVal)(this[1])).Set((CErrorClassBacVal)(type[1]));
 			base.isValid = true;
 		}
 
@@ -176,7 +176,7 @@ namespace BACnetModel
 		{
 			CErrorTypeBacVal.log.Warn("[CBacVal2.cpp] CErrorTypeBacVal::Set(CErrorType::E_ERROR_CODE errCode");
 			base.isValid = false;
-			((CEnumeratedBacVal)(this.ErrorCode)).Set((object)errCode);
+			this.ErrorCode.Set(errCode);
 			base.isValid = true;
 		}
 

@@ -31,7 +31,7 @@ namespace BACnetModel
                     {
                         // If writing the choice fails, both blocks are freed so a null result
                         // never leaks memory.
-                        if (!WriteToLocation((void*)p_val))
+                        if (!WriteToLocation(p_val))
                         {
                             Marshal.FreeHGlobal(new IntPtr(p_val));
                             Marshal.FreeHGlobal(new IntPtr(p));
@@ -216,7 +216,7 @@ namespace BACnetModel
         {
             // This copies only the inner value of the source. If the source has no child, null is
             // passed to Set.
-            this.Set((Object)(calval.CountChilds > 0 ? calval[0] : null));
+            this.Set(calval.CountChilds > 0 ? calval[0] : null);
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace BACnetModel
             :
             base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_EVENT_PARAMETER2, typeof(E_PARAMETER_ENTRY))
         {
-            this.Set((Object)bval);
+            this.Set(bval);
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace BACnetModel
         /// </summary>
         /// <param name="contents">Pointer on data</param>
         public unsafe CFileAccessMethBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_FILE_ACCESS_METHOD))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_FILE_ACCESS_METHOD))
         {
             // The pointer goes straight to the PropContents setter, which does any reading of the
             // stack data.
@@ -41,7 +41,7 @@ namespace BACnetModel
         /// </summary>
         /// <param name="prbval">Object to copy</param>
         public CFileAccessMethBacVal(CFileAccessMethBacVal prbval)
-            : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_FILE_ACCESS_METHOD))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_FILE_ACCESS_METHOD))
         {
             // The copy goes through Set, and prbval is not checked for null here.
             Set(prbval);
@@ -52,7 +52,7 @@ namespace BACnetModel
         /// </summary>
         /// <param name="enumState">String value to initialise with</param>
         public CFileAccessMethBacVal(string enumState)
-            : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_FILE_ACCESS_METHOD))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_FILE_ACCESS_METHOD))
         {
             Set(enumState);
         }
@@ -62,7 +62,7 @@ namespace BACnetModel
         /// </summary>
         /// <param name="enumState">Integer value to initialise with</param>
         public CFileAccessMethBacVal(int enumState)
-            : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_FILE_ACCESS_METHOD))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_FILE_ACCESS_METHOD))
         {
             // The integer is the stack's enumerated value: 0 is record access and 1 is stream
             // access, whatever the declaration order in E_FILE_ACCESS_METHOD.
@@ -73,7 +73,7 @@ namespace BACnetModel
         /// Default constructor.
         /// </summary>
         public CFileAccessMethBacVal()
-            : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_FILE_ACCESS_METHOD))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_FILE_ACCESS_METHOD))
         {
         }
 

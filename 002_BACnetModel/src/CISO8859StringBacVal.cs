@@ -56,7 +56,7 @@ namespace BACnetModel
                         baC->datatype = this.BacStacType;
                         baC->elements = 1;
                         baC->content = baA;
-                        baC->length = (uint)strLen;
+                        baC->length = strLen;
                         return baC;
                     }
                     Module1.delete(baC);

@@ -36,13 +36,13 @@ namespace BACnetModel
         public CLogDatumBacVal(CLogDatumBacVal prbval)
             : base((BACSTAC_DATA_TYPE)(-1), typeof(E_LOGDATUM))
         {
-            ((CChoiceBacVal)this).Set(prbval.CountChilds > 0 ? (CBacVal)prbval[0] : null);
+            this.Set(prbval.CountChilds > 0 ? prbval[0] : null);
         }
 
         public CLogDatumBacVal(CBacVal bval)
             : base((BACSTAC_DATA_TYPE)(-1), typeof(E_LOGDATUM))
         {
-            ((CChoiceBacVal)this).Set(bval);
+            this.Set(bval);
         }
 
         public CLogDatumBacVal()
@@ -173,7 +173,7 @@ namespace BACnetModel
                 log.Warn("[CBacVal2.cpp] CLogDatumBacVal::PropContents::set(BACSTAC_PROPERTY_CONTENTS * cont");
                 isValid = false;
 
-                switch ((BACSTAC_DATA_TYPE)value->datatype)
+                switch (value->datatype)
                 {
                     // NULL and BITSTRING both produce a null value here.
                     case BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_NULL: // 0:

@@ -144,7 +144,7 @@ namespace BACnetModel
             ((CChoiceBacVal)this[iLogDatum]).Set(val);
 
             CStatusFlagsBacVal status = (CStatusFlagsBacVal)rec[iStatusFlag];
-            ((CBitStringBacVal)StatusFlags).Set(status);
+            StatusFlags.Set(status);
 
             // Validity is copied from the source rather than set to true, so an invalid source
             // gives an invalid copy.

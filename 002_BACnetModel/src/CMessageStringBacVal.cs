@@ -51,7 +51,7 @@ namespace BACnetModel
 			ptr[num] = '\0';
 			Module1.MultiByteToWideChar(CodePageUtf8, 0u, cBuffer, length, ptr, num);
 			string result = new string(ptr);
-			Module1.delete((void*)ptr);
+			Module1.delete(ptr);
 			return result;
 		}
 
@@ -153,9 +153,9 @@ namespace BACnetModel
 						throw new SetValueException("cannot set value");
 					}
 					CMessageStringBacVal cMessageStringBacVal = (CMessageStringBacVal)val;
-					Text0.Set((object)cMessageStringBacVal.Text0);
-					Text1.Set((object)cMessageStringBacVal.Text1);
-					Text2.Set((object)cMessageStringBacVal.Text2);
+					Text0.Set(cMessageStringBacVal.Text0);
+					Text1.Set(cMessageStringBacVal.Text1);
+					Text2.Set(cMessageStringBacVal.Text2);
 				}
 			}
 		}

@@ -45,7 +45,7 @@ namespace BACnetModel
 
             if (IsMofdifyEventAllowed())
             {
-                FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE, (object)null));
+                FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE, null));
             }
         }
 
@@ -83,7 +83,7 @@ namespace BACnetModel
 
                     if (IsMofdifyEventAllowed())
                     {
-                        FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE, (object)null));
+                        FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE, null));
                     }
                 }
                 else

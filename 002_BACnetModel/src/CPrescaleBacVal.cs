@@ -78,7 +78,7 @@ namespace BACnetModel {
                             Module1.delete(ret);
                             return (tagBACSTAC_PROPERTY_CONTENTS*)0;
                         }
-                        ret->datatype = (BACSTAC_DATA_TYPE)bacType;
+                        ret->datatype = bacType;
                         ret->content = val;
                         // The length of 8 is the size of the two-field prescale block allocated
                         // above.
@@ -102,8 +102,8 @@ namespace BACnetModel {
                     void* num4 = value->content;
                     if ((num4 != null) && ((int)value->datatype == 0x30)) {
                         prt = (tagBACSTAC_PRESCALE*)num4;
-                        ((CUnsignedBacVal)this[iMultiplier]).Set((uint)prt->multiplier);
-                        ((CUnsignedBacVal)this[iModuloDivide]).Set((uint)prt->moduloDivide);
+                        ((CUnsignedBacVal)this[iMultiplier]).Set(prt->multiplier);
+                        ((CUnsignedBacVal)this[iModuloDivide]).Set(prt->moduloDivide);
                         isValid = true;
                     }
                 }
@@ -125,9 +125,9 @@ namespace BACnetModel {
             if ((location != null)) {
                 CUnsignedBacVal val;
                 val = (CUnsignedBacVal)this[iMultiplier];
-                ((tagBACSTAC_PRESCALE*)location)->multiplier = (uint)val.Get();
+                ((tagBACSTAC_PRESCALE*)location)->multiplier = val.Get();
                 val = (CUnsignedBacVal)this[iModuloDivide];
-                ((tagBACSTAC_PRESCALE*)location)->moduloDivide = (uint)val.Get();
+                ((tagBACSTAC_PRESCALE*)location)->moduloDivide = val.Get();
                 return true;
 
             }

@@ -142,11 +142,11 @@ namespace BACnetModel
                             // binary value types between these two bounds.
                             if (objType >= E_OBJS.BINARY_OUTPUT && objType <= E_OBJS.BINARY_VALUE)
                             {
-                                Value = new CBinaryPVBacVal((int)*(((int*)prio) + 2));
+                                Value = new CBinaryPVBacVal(*(((int*)prio) + 2));
                             }
                             else
                             {
-                                CComm.Msg(this, "No enumeration implementation for object type " + ((E_OBJS)objType) + ". Using generic enum.");
+                                CComm.Msg(this, "No enumeration implementation for object type " + objType + ". Using generic enum.");
                                 Value = new CEnumeratedBacVal(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED);
                                 Value.Set((uint)*(((int*)prio) + 2));
                             }
@@ -186,7 +186,7 @@ namespace BACnetModel
 			else if( prioType == typeof(CEnumeratedBacVal) || prioType.IsSubclassOf(typeof(CEnumeratedBacVal)) )
 			{
                 *(int*)location = (int)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED;
-                *(int*)((byte*)location + 8) = (int)((CEnumeratedBacVal)this.Value).Get();
+                *(int*)((byte*)location + 8) = ((CEnumeratedBacVal)this.Value).Get();
 			}
 			else if( prioType == typeof(CRealBacVal) )
 			{

@@ -19,7 +19,7 @@ namespace BACnetModel
         public CPropIdentifierBacVal(CPropIdentifierBacVal prbval)
             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_PROPS))
         {
-            Set((CEnumeratedBacVal)(prbval));
+            Set(prbval);
         }
         public CPropIdentifierBacVal(String enumState)
             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_PROPS))

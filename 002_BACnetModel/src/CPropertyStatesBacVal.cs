@@ -28,7 +28,7 @@ namespace BACnetModel
                 {
                     if (p_val != null)
                     {
-                        if (!WriteToLocation((void*)p_val))
+                        if (!WriteToLocation(p_val))
                         {
                             Marshal.FreeHGlobal(new IntPtr(p_val));
                             Marshal.FreeHGlobal(new IntPtr(p));
@@ -305,7 +305,7 @@ namespace BACnetModel
         {
             // This copies only the inner value of the source, or null when the source has no
             // child.
-            this.Set((Object)(calval.CountChilds > 0 ? calval[0] : null));
+            this.Set(calval.CountChilds > 0 ? calval[0] : null);
         }
         /// <summary>
         /// Constructor to create CPropertyStatesBacVal from CBacVal
@@ -315,7 +315,7 @@ namespace BACnetModel
             :
             base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_PROPERTY_STATES, typeof(E_PROPERTY_STATES))
         {
-            this.Set((Object)bval);
+            this.Set(bval);
         }
 
         /// <summary>

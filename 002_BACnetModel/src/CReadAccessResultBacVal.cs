@@ -30,7 +30,7 @@ namespace BACnetModel
 				{
 					if (accessResult != null)
 					{
-						if (!this.WriteToLocation((void*)accessResult))
+						if (!this.WriteToLocation(accessResult))
 						{
 							Marshal.FreeHGlobal(new IntPtr(accessResult));
 							Marshal.FreeHGlobal(new IntPtr(contents));
@@ -85,7 +85,7 @@ namespace BACnetModel
 			for (uint index = 0u; index < (uint)count; index++)
 			{
 				// Item i is written at items + i*36. For example, item 2 starts at byte 72.
-				if (!((CCollectionBacVal)(this[1]))[(int)index].WriteToLocation((void*)(items + index * 36u)))
+				if (!((CCollectionBacVal)(this[1]))[(int)index].WriteToLocation(items + index * 36u))
 				{
 					// On item failure the array is freed, but offset 12 still holds its address.
 					Marshal.FreeHGlobal(new IntPtr(items));
@@ -179,12 +179,12 @@ namespace BACnetModel
 			string[] array = text.Split(new char[] { '{' });
 			// The object id and at least one item's three parts are required, so at least one
 			// result item is imported.
-			if ((int)array.Length >= 5)
+			if (array.Length >= 5)
 			{
 				((CObjIdentifierBacVal)(this[0])).ImportFromCSV(string.Concat(string.Concat("{", array[1]), "}"));
 				((CCollectionBacVal)(this[1])).ClearList();
 				int num = 2;
-				if (4 < (int)array.Length)
+				if (4 < array.Length)
 				{
 					do
 					{
@@ -196,7 +196,7 @@ namespace BACnetModel
 						((CCollectionBacVal)(this[1])).Add(readResultItemBacVal);
 						num += 3;
 					}
-					while (num + 2 < (int)array.Length);
+					while (num + 2 < array.Length);
 				}
 			}
 		}
@@ -213,7 +213,7 @@ namespace BACnetModel
 		{
 			CReadAccessResultBacVal.log.Warn("[CBacVal2.cpp] CReadAccessResultBacVal::Set(CReadAccessResultBacVal ");
 			base.isValid = false;
-			((CObjIdentifierBacVal)(this[0])).Set((object)((CObjIdentifierBacVal)(spec[0])));
+			((CObjIdentifierBacVal)(this[0])).Set((CObjIdentifierBacVal)(spec[0]));
 			((CCollectionBacVal)(this[1])).Set((CCollectionBacVal)(spec[1]));
 			base.isValid = spec.IsValid;
 		}

@@ -44,12 +44,12 @@ namespace BACnetModel
 		public CReadResultBacVal(CReadResultBacVal prbval) : base((BACSTAC_DATA_TYPE)(-1), typeof(CReadResultBacVal.E_READ_RESULT))
 		{
 			CBacVal brb=(prbval.CountChilds > 0) ? prbval[0] : null;
-			base.Set((object)brb);
+			base.Set(brb);
 		}
 
 		public CReadResultBacVal(CBacVal bval) : base((BACSTAC_DATA_TYPE)(-1), typeof(CReadResultBacVal.E_READ_RESULT))
 		{
-			base.Set((object)bval);
+			base.Set(bval);
 		}
 
 		public CReadResultBacVal() : base((BACSTAC_DATA_TYPE)(-1), typeof(CReadResultBacVal.E_READ_RESULT))

@@ -36,7 +36,7 @@ namespace BACnetModel
 				{
 					if (item != null)
 					{
-						if (!this.WriteToLocation((void*)item))
+						if (!this.WriteToLocation(item))
 						{
 							Marshal.FreeHGlobal(new IntPtr(item));
 							Marshal.FreeHGlobal(new IntPtr(contents));
@@ -88,11 +88,11 @@ namespace BACnetModel
 							CBacVal cBacVal = CBacValFactory.CreateBacVal((BACSTAC_DATA_TYPE)(*(int*)val), E_OBJS.MAX_ID, (E_PROPS)(*(int*)item));
 							System.Diagnostics.Debug.Assert(cBacVal != null);
 							cBacVal.PropContents=(val);
-							this.Result.Set((object)cBacVal);
+							this.Result.Set(cBacVal);
 						}
 						else
 						{
-							this.Result.Set((object)new CErrorTypeBacVal((CErrorType.E_ERROR_CLASS)(*(int*)(item + 28)), (CErrorType.E_ERROR_CODE)(*(int*)(item + 32))));
+							this.Result.Set(new CErrorTypeBacVal((CErrorType.E_ERROR_CLASS)(*(int*)(item + 28)), (CErrorType.E_ERROR_CODE)(*(int*)(item + 32))));
 						}
 						base.isValid = true;
 					}
@@ -191,7 +191,7 @@ namespace BACnetModel
 		{
 			CReadResultItemBacVal.log.Warn("[CBacVal2.cpp] CReadResultItemBacVal::ImportFromCSV(String ");
 			string[] strArrays = str.Replace("}", "").Split(new char[] { '{' });
-			if ((int)strArrays.Length == 3)
+			if (strArrays.Length == 3)
 			{
 				((CPropIdentifierBacVal)(this[0])).ImportFromCSV(string.Concat(string.Concat("{", strArrays[1]), "}"));
 				((CReadResultBacVal)(this[2])).ImportFromCSV(string.Concat(string.Concat("{", strArrays[2]), "}"));
@@ -216,8 +216,8 @@ namespace BACnetModel
 		{
 			CReadResultItemBacVal.log.Warn("[CBacVal2.cpp] CReadResultItemBacVal::Set(CReadResultItemBacVal ");
 			base.isValid = false;
-			((CPropIdentifierBacVal)(this[0])).Set((CEnumeratedBacVal)((CPropIdentifierBacVal)(spec[0])));
-			((CReadResultBacVal)(this[2])).Set((object)((CReadResultBacVal)(spec[2])));
+			((CPropIdentifierBacVal)(this[0])).Set((CPropIdentifierBacVal)(spec[0]));
+			((CReadResultBacVal)(this[2])).Set((CReadResultBacVal)(spec[2]));
 			((CUnsignedBacVal)(this[1])).Set((CUnsignedBacVal)(spec[1]));
 			// The index validity is copied separately, so a source without an index stays without
 			// one here.

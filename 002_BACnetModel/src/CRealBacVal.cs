@@ -191,7 +191,7 @@ namespace BACnetModel
 			string[] array = str.Replace("}", "").Split('{');
 			if (array.Length == 2)
 			{
-				Set((object)array[1]);
+				Set(array[1]);
 			}
 		}
 

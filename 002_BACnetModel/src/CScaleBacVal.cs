@@ -35,7 +35,7 @@ namespace BACnetModel
 				{
 					if (scale != null)
 					{
-						if (!this.WriteToLocation((void*)scale))
+						if (!this.WriteToLocation(scale))
 						{
 							Marshal.FreeHGlobal(new IntPtr(scale));
 							Marshal.FreeHGlobal(new IntPtr(contents));
@@ -99,7 +99,7 @@ namespace BACnetModel
 				if (this.ChoiceValueType == typeof(CRealBacVal))
 				{
 					*(int*)location = 4;
-					this.Value.WriteToLocation((void*)((byte*)location + 4));
+					this.Value.WriteToLocation((byte*)location + 4);
 				}
 				else if (this.ChoiceValueType != typeof(CSignedBacVal))
 				{
@@ -109,7 +109,7 @@ namespace BACnetModel
 				else
 				{
 					*(int*)location = 3;
-					this.Value.WriteToLocation((void*)((byte*)location + 4));
+					this.Value.WriteToLocation((byte*)location + 4);
 				}
 				result = true;
 			}
@@ -172,12 +172,12 @@ namespace BACnetModel
 		public CScaleBacVal(CScaleBacVal prbval) : base((BACSTAC_DATA_TYPE)49, typeof(CScaleBacVal.E_SCALE))
 		{
 			CBacVal brb=(prbval.CountChilds > 0) ? prbval[0] : null;
-			base.Set((object)brb);
+			base.Set(brb);
 		}
 
 		public CScaleBacVal(CBacVal bval) : base((BACSTAC_DATA_TYPE)49, typeof(CScaleBacVal.E_SCALE))
 		{
-			base.Set((object)bval);
+			base.Set(bval);
 		}
 
 		public CScaleBacVal() : base((BACSTAC_DATA_TYPE)49, typeof(CScaleBacVal.E_SCALE))
@@ -206,7 +206,7 @@ namespace BACnetModel
 			string[] array = str.Split(new char[] { '{' });
 			// A length of 2 passes this check, but array[2] is then read, so input with only one
 			// part throws an index exception.
-			if ((int)array.Length >= 2)
+			if (array.Length >= 2)
 			{
 				Type type = CBacValFactory.TypeOfBacVal((BACSTAC_DATA_TYPE)int.Parse(array[1]));
 				// The choice type is set first so that a child of that type exists before it

@@ -198,7 +198,7 @@ namespace BACnetModel
         /// </summary>
         /// <param name="contents">Pointer on data</param>
         public unsafe CServicesSupportedBacVal(System.IntPtr contents)
-            : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_SERVICES_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_SERVICES_FLAGS))
         {
             // The IntPtr is only reinterpreted as the stack structure. It must point at a
             // property-contents block, and it goes through the same PropContents setter as the
@@ -211,7 +211,7 @@ namespace BACnetModel
         /// </summary>
         /// <param name="contents">Pointer on data</param>
         public unsafe CServicesSupportedBacVal(tagBACSTAC_PROPERTY_CONTENTS* contents)
-            : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_SERVICES_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_SERVICES_FLAGS))
         {
             // contents is handed straight to the PropContents setter, which does any reading of
             // the stack data.
@@ -223,7 +223,7 @@ namespace BACnetModel
         /// </summary>
         /// <param name="prbval">Object to copy</param>
         public CServicesSupportedBacVal(CServicesSupportedBacVal prbval)
-            : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_SERVICES_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_SERVICES_FLAGS))
         {
             // Only the source's enumState is copied. A null prbval throws NullReferenceException
             // here.
@@ -235,7 +235,7 @@ namespace BACnetModel
         /// </summary>
         /// <param name="str">String value to initialise with</param>
         public CServicesSupportedBacVal(string str)
-            : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_SERVICES_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_SERVICES_FLAGS))
         {
             // Parsing and validation of the text are left to the inherited bit-string Set.
             Set(str);
@@ -246,7 +246,7 @@ namespace BACnetModel
         /// </summary>
         /// <param name="flags">Flag value to initialise with</param>
         public CServicesSupportedBacVal(E_SERVICES_FLAGS flags)
-            : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_SERVICES_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_SERVICES_FLAGS))
         {
             // Flags combine by value. For example, READ_PROPERTY | WRITE_PROPERTY is 4096 + 32768
             // = 36864, which sets bits 12 and 15.
@@ -257,7 +257,7 @@ namespace BACnetModel
         /// Default constructor.
         /// </summary>
         public CServicesSupportedBacVal()
-            : base((BACSTAC_DATA_TYPE)BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_SERVICES_FLAGS))
+            : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_SERVICES_FLAGS))
         {
         }
 

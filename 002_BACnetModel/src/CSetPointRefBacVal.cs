@@ -105,7 +105,7 @@ namespace BACnetModel {
                             Module1.delete(ret);
                             return (tagBACSTAC_PROPERTY_CONTENTS*)0;
                         }
-                        ret->datatype = (BACSTAC_DATA_TYPE)bacType;
+                        ret->datatype = bacType;
                         ret->content = val;
                         // 20 bytes, the size allocated for the set-point block. WriteToLocation
                         // fills the child starting at offset 4.
@@ -134,7 +134,7 @@ namespace BACnetModel {
                             // The object type goes in the high 10 bits and the instance in the low
                             // 22 bits. For example, type 2 with instance 5 packs to (2 << 22) | 5
                             // = 8388613.
-                            uint ObjId = (uint)((prt->objectId.type << 22) | prt->objectId.instance);
+                            uint ObjId = (prt->objectId.type << 22) | prt->objectId.instance;
                             ObjectPropertyIdentifier.ObjectIdentifier.Set(ObjId);
                             ObjectPropertyIdentifier.PropertyIdentifier.Set((int)prt->propId);
                             num5 = (int)prt->arrayIndex;
@@ -224,7 +224,7 @@ namespace BACnetModel {
             isValid = false;
             // This condition can never be true, because a count cannot be both below 1 and above
             // 5. So the child count is not checked here.
-            if ((node.ChildNodes.Count < 1) && (node.ChildNodes.Count > ((int)5))) {
+            if ((node.ChildNodes.Count < 1) && (node.ChildNodes.Count > 5)) {
                 throw new OblerioXMLDeserializeException("Invalid number of childnodes");
             }
 
@@ -266,7 +266,7 @@ namespace BACnetModel {
                 throw new OblerioXMLDeserializeException("invalid type for propertyIdentifier:\n" + node.OuterXml);
             }
 
-            ((CEnumeratedBacVal)this.ObjectPropertyIdentifier.PropertyIdentifier).Set((object)splItem);
+            this.ObjectPropertyIdentifier.PropertyIdentifier.Set(splItem);
 
             //one element is always there
             splItem = splItem.NextSibling;
@@ -345,7 +345,7 @@ namespace BACnetModel {
                 throw new System.ArgumentException("Object is not of type CObjPropReference");
             }
             CObjPropRefBacVal val = (CObjPropRefBacVal)((CSetPointRefBacVal)obj)[iObjPropIdent];
-            return ((CObjPropRefBacVal)this[iObjPropIdent]).CompareTo((object)val);
+            return ((CObjPropRefBacVal)this[iObjPropIdent]).CompareTo(val);
         }
 
         /// <summary>

@@ -111,7 +111,7 @@ namespace BACnetModel
             {
                 // The event carries the new value, not the previous one as the unsigned setters
                 // do.
-                FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE, (object)val));
+                FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE, val));
             }
         }
 

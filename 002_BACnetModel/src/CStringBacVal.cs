@@ -127,28 +127,28 @@ namespace BACnetModel
 		public CStringBacVal(CBacVal bval)
 			: base((BACSTAC_DATA_TYPE)(-1), typeof(E_STRING))
 		{
-			Set((object)bval);
+			Set(bval);
 		}
 
 		public CStringBacVal(string val, E_STRING enc)
 			: base((BACSTAC_DATA_TYPE)(-1), typeof(E_STRING))
 		{
 			ChoiceValueType = enc;
-			Set((object)val);
+			Set(val);
 		}
 
 		public CStringBacVal(string val, int enc)
 			: base((BACSTAC_DATA_TYPE)(-1), typeof(E_STRING))
 		{
 			ChoiceValueType = enc;
-			Set((object)val);
+			Set(val);
 		}
 
 		public CStringBacVal(string val)
 			: base((BACSTAC_DATA_TYPE)(-1), typeof(E_STRING))
 		{
 			ChoiceValueType = E_STRING.CharString;
-			Set((object)val);
+			Set(val);
 		}
 
 		public CStringBacVal(Type t)
@@ -185,7 +185,7 @@ namespace BACnetModel
 				Value = str.FirstChild.Copy();
 			}
 			// Validity is copied from the source even when it has no child to copy.
-			this.IsValid = ((CChoiceBacVal)str).IsValid;
+			this.IsValid = str.IsValid;
 		}
 
 		public override void Set(XmlNode node)

@@ -58,7 +58,7 @@ namespace BACnetModel
                     int baddr = Marshal.ReadInt32((IntPtr)value, 4);
                     if (baddr != 0 && Marshal.ReadInt32((IntPtr)value, 0) == (int)bacType)
                     {
-                        IntPtr pTimeNultVal = (IntPtr)(new IntPtr(baddr));
+                        IntPtr pTimeNultVal = new IntPtr(baddr);
 
                         hour = Marshal.ReadByte(pTimeNultVal);
                         minute = Marshal.ReadByte(pTimeNultVal, 1);
@@ -103,7 +103,7 @@ namespace BACnetModel
             // Assigns the value without calling IsValidHour and without firing a change event.
             set
             {
-                hour = (byte)value;
+                hour = value;
             }
         }
 
@@ -122,7 +122,7 @@ namespace BACnetModel
             }
             set
             {
-                minute = (byte)value;
+                minute = value;
             }
         }
 
@@ -140,7 +140,7 @@ namespace BACnetModel
             }
             set
             {
-                second = (byte)value;
+                second = value;
             }
         }
 
@@ -159,7 +159,7 @@ namespace BACnetModel
             }
             set
             {
-                hundredths = (byte)value;
+                hundredths = value;
             }
         }
 

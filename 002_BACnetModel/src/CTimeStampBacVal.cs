@@ -161,13 +161,13 @@ namespace BACnetModel
             if (stampval.CountChilds > 0)
                 bval = stampval[0];
             else bval = null;
-            this.Set((object)bval);
+            this.Set(bval);
         }
 
         // Constructor.
         public CTimeStampBacVal(CBacVal bval)
             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_TIME_STAMP, typeof(E_TIME_STAMP)) {
-            this.Set((object)bval);
+            this.Set(bval);
         }
 
         // Default constructor valid set to false.

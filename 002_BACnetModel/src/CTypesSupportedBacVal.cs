@@ -62,17 +62,17 @@ namespace BACnetModel
             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_TYPES_FLAGS))
         {
             // Copies only the flag state of prbval.
-            this.Set((object)prbval.enumState);
+            this.Set(prbval.enumState);
         }
         public CTypesSupportedBacVal(String str)
             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_TYPES_FLAGS))
         {
-            this.Set((object)str);
+            this.Set(str);
         }
         public CTypesSupportedBacVal(E_TYPES_FLAGS flags)
             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_TYPES_FLAGS))
         {
-            this.Set((object)flags);
+            this.Set(flags);
         }
         public CTypesSupportedBacVal() : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_BIT_STRING, typeof(E_TYPES_FLAGS))
         {}

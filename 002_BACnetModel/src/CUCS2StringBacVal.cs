@@ -62,7 +62,7 @@ namespace BACnetModel
                  uint strLen = (uint)(value.Length * 2 + 2);
 
                  tagBACSTAC_PROPERTY_CONTENTS* baC = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new((uint)sizeof(tagBACSTAC_PROPERTY_CONTENTS));
-                 ushort* baA = (ushort*)Module1.@new((uint)(strLen >> 1 << 1));
+                 ushort* baA = (ushort*)Module1.@new(strLen >> 1 << 1);
 
                  if (baC != null)
                  {
@@ -77,7 +77,7 @@ namespace BACnetModel
                          baC->datatype = BacStacType;
                          baC->elements = 1;
                          baC->content = baA;
-                         baC->length = (uint)strLen;
+                         baC->length = strLen;
                          return baC;
                      }
                      Module1.delete(baC);

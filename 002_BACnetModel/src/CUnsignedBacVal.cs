@@ -179,7 +179,7 @@ namespace BACnetModel
             isValid = val.isValid;
             if (IsMofdifyEventAllowed())
             {
-                FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE, (object)oldVal));
+                FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE, oldVal));
             }
         }
 
@@ -190,7 +190,7 @@ namespace BACnetModel
             IsValid = true;
             if (IsMofdifyEventAllowed())
             {
-                FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE, (object)oldval));
+                FireChangeEvent(new ValueChgEventArgs(ValueChgEventArgs.E_REASON.VALUE, oldval));
             }
         }
 

@@ -17,7 +17,7 @@ namespace BACnetModel
 
 		protected override void Init()
 		{
-			CObjPropRefBacVal.log.Warn((object) "[CBacVal2.cpp] CObjPropRefBacVal::Init( ");
+			CObjPropRefBacVal.log.Warn("[CBacVal2.cpp] CObjPropRefBacVal::Init( ");
 			base.Init();
 			base.AddChildVal(new CObjIdentifierBacVal(), 0);
 			base.AddChildVal(new CPropIdentifierBacVal(), 1);
@@ -30,7 +30,7 @@ namespace BACnetModel
         {
             get
             {
-                CObjPropRefBacVal.log.Warn((object)"[CBacVal2.cpp] CObjPropRefBacVal::PropContents::get(void ");
+                CObjPropRefBacVal.log.Warn("[CBacVal2.cpp] CObjPropRefBacVal::PropContents::get(void ");
                 // The getter allocates both a 16-byte contents header and a 16-byte
                 // object-property-reference block. Ownership of both passes to the caller on
                 // success. Every failure path frees whichever allocation succeeded, so nothing
@@ -41,10 +41,10 @@ namespace BACnetModel
                 {
                     if (a != null)
                     {
-                        if (!this.WriteToLocation((void*)a))
+                        if (!this.WriteToLocation(a))
                         {
-                            Module1.delete((void *)a);
-                            Module1.delete((void *)ptr);
+                            Module1.delete(a);
+                            Module1.delete(ptr);
                             return null;
                         }
                         *((int*)ptr) = (int)base.bacType;
@@ -53,18 +53,18 @@ namespace BACnetModel
                         *((int*)(((byte*)ptr) + 12)) = 1;
                         return ptr;
                     }
-                    Module1.delete((void *)ptr);
+                    Module1.delete(ptr);
                     return null;
                 }
                 if (a != null)
                 {
-                    Module1.delete((void *)a);
+                    Module1.delete(a);
                 }
                 return null;
 			}
 			internal set
 			{
-				CObjPropRefBacVal.log.Warn((object) "[CBacVal2.cpp] CObjPropRefBacVal::PropContents::set(BACSTAC_PROPERTY_CONTENTS * cont");
+				CObjPropRefBacVal.log.Warn("[CBacVal2.cpp] CObjPropRefBacVal::PropContents::set(BACSTAC_PROPERTY_CONTENTS * cont");
 				// The value stays invalid unless the contents are non-null, carry a non-zero
 				// payload pointer and have type 22. Any other input is ignored and leaves the
 				// children as they were.
@@ -106,7 +106,7 @@ namespace BACnetModel
 		/// </summary>
 		unsafe internal override bool WriteToLocation(void* location)
 		{
-			CObjPropRefBacVal.log.Warn((object) "[CBacVal2.cpp] CObjPropRefBacVal::WriteToLocation(void * location");
+			CObjPropRefBacVal.log.Warn("[CBacVal2.cpp] CObjPropRefBacVal::WriteToLocation(void * location");
 			if (location == null)
 			{
 				return false;
@@ -115,13 +115,13 @@ namespace BACnetModel
 			{
 				return false;
 			}
-			if (!this.PropertyIdentifier.WriteToLocation((void*) (((byte*) location) + 8)))
+			if (!this.PropertyIdentifier.WriteToLocation(((byte*) location) + 8))
 			{
 				return false;
 			}
 			if (this[2].IsValid)
 			{
-				if (!this.PropertyArrayIndex.WriteToLocation((void*) (((byte*) location) + 12)))
+				if (!this.PropertyArrayIndex.WriteToLocation(((byte*) location) + 12))
 				{
 					return false;
 				}
@@ -185,7 +185,7 @@ namespace BACnetModel
 
 		public void Set(XmlNode node)
 		{
-			CObjPropRefBacVal.log.Warn((object) "[CBacVal2.cpp] CObjPropRefBacVal::Set(System::Xml::XmlNode ");
+			CObjPropRefBacVal.log.Warn("[CBacVal2.cpp] CObjPropRefBacVal::Set(System::Xml::XmlNode ");
 			this.isValid = false;
 			// The node must have between one and five children. With fewer than two, the
 			// NextSibling lookup below returns null and dereferencing it throws.
@@ -210,7 +210,7 @@ namespace BACnetModel
 			{
 				throw new OblerioXMLDeserializeException("invalid type for propertyIdentifier:\n" + node.OuterXml);
 			}
-			this.PropertyIdentifier.Set((object) node2);
+			this.PropertyIdentifier.Set(node2);
 			node2 = node2.NextSibling;
 			// The third child is optional. A missing child, or one whose "t" attribute is not 2,
 			// leaves the array index invalid, but the reference itself is still valid.
@@ -236,14 +236,14 @@ namespace BACnetModel
 
 		public void Set(CObjPropRefBacVal @ref)
 		{
-			CObjPropRefBacVal.log.Warn((object) "[CBacVal2.cpp] CObjPropRefBacVal::Set(CObjPropRefBacVal ");
+			CObjPropRefBacVal.log.Warn("[CBacVal2.cpp] CObjPropRefBacVal::Set(CObjPropRefBacVal ");
 			// The value is marked invalid during the copy and then takes on the source's validity
 			// at the end.
 			this.isValid = false;
 			CObjIdentifierBacVal val = (CObjIdentifierBacVal) @ref[0];
-			((CObjIdentifierBacVal) this[0]).Set((object) val);
+			((CObjIdentifierBacVal) this[0]).Set(val);
 			CPropIdentifierBacVal val2 = (CPropIdentifierBacVal) @ref[1];
-			((CPropIdentifierBacVal) this[1]).Set((CEnumeratedBacVal) val2);
+			((CPropIdentifierBacVal) this[1]).Set(val2);
 			if (@ref[2].IsValid)
 			{
 				CUnsignedBacVal val3 = (CUnsignedBacVal) @ref[2];
@@ -260,7 +260,7 @@ namespace BACnetModel
 
 		internal override void Set(object val)
 		{
-			CObjPropRefBacVal.log.Warn((object) "[CBacVal2.cpp] CObjPropRefBacVal::Set(Object ");
+			CObjPropRefBacVal.log.Warn("[CBacVal2.cpp] CObjPropRefBacVal::Set(Object ");
 			if (val != null)
 			{
 				Type type = val.GetType();
@@ -276,7 +276,7 @@ namespace BACnetModel
 				}
 				else if (type == typeof(CPropIdentifierBacVal))
 				{
-					this.PropertyIdentifier.Set((CEnumeratedBacVal)(CPropIdentifierBacVal)val);
+					this.PropertyIdentifier.Set((CPropIdentifierBacVal)val);
 				}
 				else if (type == typeof(CUnsignedBacVal))
 				{
@@ -300,26 +300,26 @@ namespace BACnetModel
 		/// </summary>
 		public override int CompareTo(object obj)
 		{
-			CObjPropRefBacVal.log.Warn((object) "[CBacVal2.cpp] CObjPropRefBacVal::CompareTo(Object ");
+			CObjPropRefBacVal.log.Warn("[CBacVal2.cpp] CObjPropRefBacVal::CompareTo(Object ");
 			if (obj.GetType() != typeof(CObjPropRefBacVal))
 			{
 				throw new ArgumentException("Object is not of type CObjPropReference");
 			}
 			CObjPropRefBacVal val = (CObjPropRefBacVal) obj;
 			CObjIdentifierBacVal val2 = (CObjIdentifierBacVal) val[0];
-			int num = ((CObjIdentifierBacVal) this[0]).CompareTo((object) val2);
+			int num = ((CObjIdentifierBacVal) this[0]).CompareTo(val2);
 			if (num != 0)
 			{
 				return num;
 			}
 			CPropIdentifierBacVal val3 = (CPropIdentifierBacVal) val[1];
-			num = ((CPropIdentifierBacVal) this[1]).CompareTo((object) val3);
+			num = ((CPropIdentifierBacVal) this[1]).CompareTo(val3);
 			if (num != 0)
 			{
 				return num;
 			}
 			CUnsignedBacVal val4 = (CUnsignedBacVal) val[2];
-			return ((CUnsignedBacVal) this[2]).CompareTo((object) val4);
+			return ((CUnsignedBacVal) this[2]).CompareTo(val4);
 		}
 
 		public override string ToString()
@@ -352,7 +352,7 @@ namespace BACnetModel
 		/// </summary>
 		public override void ImportFromCSV(string str)
 		{
-			CObjPropRefBacVal.log.Warn((object) "[CBacVal2.cpp] CObjPropRefBacVal::ImportFromCSV(String ");
+			CObjPropRefBacVal.log.Warn("[CBacVal2.cpp] CObjPropRefBacVal::ImportFromCSV(String ");
 			char[] separator = new char[1];
 			separator[0] = '{';
 			string[] strArray = str.Replace("}", "").Split(separator);
@@ -400,7 +400,7 @@ namespace BACnetModel
         public CObjPropRefBacVal(CObjPropRefBacVal bacVal)
             : base((BACSTAC_DATA_TYPE)22, bacVal.isValid, false)
         {
-            CObjPropRefBacVal.log.Warn((object)"[CBacVal2.cpp] CObjPropRefBacVal::CObjPropRefBacVal(CObjPropRefBacVal ");
+            CObjPropRefBacVal.log.Warn("[CBacVal2.cpp] CObjPropRefBacVal::CObjPropRefBacVal(CObjPropRefBacVal ");
             this.Init();
             this.Set(bacVal);
         }
@@ -408,7 +408,7 @@ namespace BACnetModel
         public CObjPropRefBacVal(CObjIdentifierBacVal objectIdentifier, CPropIdentifierBacVal propertyIdentifier, CUnsignedBacVal propertyArrayIndex)
             : base((BACSTAC_DATA_TYPE)22, false, false)
         {
-            CObjPropRefBacVal.log.Warn((object)"[CBacVal2.cpp] CObjPropRefBacVal::CObjPropRefBacVal(CObjIdentifierBacVal ,CPropIdentifierBacVal ,CUnsignedBacVal ");
+            CObjPropRefBacVal.log.Warn("[CBacVal2.cpp] CObjPropRefBacVal::CObjPropRefBacVal(CObjIdentifierBacVal ,CPropIdentifierBacVal ,CUnsignedBacVal ");
             this.Init();
             if (null == objectIdentifier)
             {
@@ -418,8 +418,8 @@ namespace BACnetModel
             {
                 throw new ArgumentException("propertyIdentifier cannot be null");
             }
-            ((CObjIdentifierBacVal) this[0]).Set((object) objectIdentifier);
-            ((CPropIdentifierBacVal) this[1]).Set((CEnumeratedBacVal) propertyIdentifier);
+            ((CObjIdentifierBacVal) this[0]).Set(objectIdentifier);
+            ((CPropIdentifierBacVal) this[1]).Set(propertyIdentifier);
             // A null array index leaves the optional index invalid, as Init set it.
             if (propertyArrayIndex != null)
             {
@@ -430,16 +430,16 @@ namespace BACnetModel
         public CObjPropRefBacVal(CObjIdentifierBacVal objectIdentifier, CPropIdentifierBacVal propertyIdentifier)
             : base((BACSTAC_DATA_TYPE)22, false, false)
         {
-            CObjPropRefBacVal.log.Warn((object)"[CBacVal2.cpp] CObjPropRefBacVal::CObjPropRefBacVal(CObjIdentifierBacVal ,CPropIdentifierBacVal ");
+            CObjPropRefBacVal.log.Warn("[CBacVal2.cpp] CObjPropRefBacVal::CObjPropRefBacVal(CObjIdentifierBacVal ,CPropIdentifierBacVal ");
             this.Init();
-            ((CObjIdentifierBacVal) this[0]).Set((object) objectIdentifier);
-            ((CPropIdentifierBacVal) this[1]).Set((CEnumeratedBacVal) propertyIdentifier);
+            ((CObjIdentifierBacVal) this[0]).Set(objectIdentifier);
+            ((CPropIdentifierBacVal) this[1]).Set(propertyIdentifier);
         }
 
         public CObjPropRefBacVal()
             : base((BACSTAC_DATA_TYPE)22, false, false)
         {
-            CObjPropRefBacVal.log.Warn((object)"[CBacVal2.cpp] CObjPropRefBacVal::CObjPropRefBacVal( ");
+            CObjPropRefBacVal.log.Warn("[CBacVal2.cpp] CObjPropRefBacVal::CObjPropRefBacVal( ");
             this.Init();
         }
 		static CObjPropRefBacVal()
@@ -570,7 +570,7 @@ namespace BACnetModel
 
 		protected override void Init()
 		{
-			CRecipientProcessBacVal.log.Warn((object) "[CBacVal2.cpp] CRecipientProcessBacVal::Init( ");
+			CRecipientProcessBacVal.log.Warn("[CBacVal2.cpp] CRecipientProcessBacVal::Init( ");
 			base.Init();
 			base.AddChildVal(new CRecipientBacVal(), 0);
 			base.AddChildVal(new CUnsignedBacVal(), 1);
@@ -580,7 +580,7 @@ namespace BACnetModel
         {
             get
             {
-                CRecipientProcessBacVal.log.Warn((object) "[CBacVal2.cpp] CRecipientProcessBacVal::PropContents::get( ");
+                CRecipientProcessBacVal.log.Warn("[CBacVal2.cpp] CRecipientProcessBacVal::PropContents::get( ");
                 // This getter always returns null, so this type cannot produce native contents for
                 // itself.
                 return null;
@@ -594,7 +594,7 @@ namespace BACnetModel
         unsafe internal override bool WriteToLocation(void* location)
         {
             bool flag;
-            CRecipientProcessBacVal.log.Warn((object)"[CBacVal2.cpp] CRecipientProcessBacVal::WriteToLocation(void * location");
+            CRecipientProcessBacVal.log.Warn("[CBacVal2.cpp] CRecipientProcessBacVal::WriteToLocation(void * location");
             if (location == null)
             {
                 return false;
@@ -603,7 +603,7 @@ namespace BACnetModel
             {
                 return false;
             }
-            if (this.ProcessID.WriteToLocation((void*)(((byte*)location) + 0x10)))
+            if (this.ProcessID.WriteToLocation(((byte*)location) + 0x10))
             {
                 flag = true;
             }
@@ -642,11 +642,11 @@ namespace BACnetModel
 
 		public void Set(CRecipientProcessBacVal recp)
 		{
-			CRecipientProcessBacVal.log.Warn((object) "[CBacVal2.cpp] CRecipientProcessBacVal::Set(CRecipientProcessBacVal ");
+			CRecipientProcessBacVal.log.Warn("[CBacVal2.cpp] CRecipientProcessBacVal::Set(CRecipientProcessBacVal ");
 			// The value ends up valid regardless of whether the source was valid.
 			this.isValid = false;
 			CRecipientBacVal recipient = (CRecipientBacVal) recp[0];
-			((CChoiceBacVal) ((CRecipientBacVal) this[0])).Set((object) recipient);
+			((CRecipientBacVal) this[0]).Set(recipient);
 			CUnsignedBacVal processID = (CUnsignedBacVal) recp[1];
 			((CUnsignedBacVal) this[1]).Set(processID);
 			this.isValid = true;
@@ -654,7 +654,7 @@ namespace BACnetModel
 
 		internal override void Set(object val)
 		{
-			CRecipientProcessBacVal.log.Warn((object) "[CBacVal2.cpp] CRecipientProcessBacVal::Set(System::Object ");
+			CRecipientProcessBacVal.log.Warn("[CBacVal2.cpp] CRecipientProcessBacVal::Set(System::Object ");
 			Type type = val.GetType();
 			this.isValid = false;
 			if (type == typeof(CRecipientProcessBacVal))
@@ -667,7 +667,7 @@ namespace BACnetModel
 		public override string ToString()
 		{
 			CUnsignedBacVal val = (CUnsignedBacVal) this[1];
-			return (((CChoiceBacVal) ((CRecipientBacVal) this[0])).ToString() + "; Process: " + val.ToString());
+			return (((CRecipientBacVal) this[0]).ToString() + "; Process: " + val.ToString());
 		}
 
 		public override string ExportToCSV()
@@ -681,7 +681,7 @@ namespace BACnetModel
 
 		public override void ImportFromCSV(string str)
 		{
-			CRecipientProcessBacVal.log.Warn((object) "[CBacVal2.cpp] CRecipientProcessBacVal::ImportFromCSV(String ");
+			CRecipientProcessBacVal.log.Warn("[CBacVal2.cpp] CRecipientProcessBacVal::ImportFromCSV(String ");
 			char[] separator = new char[1];
 			separator[0] = '{';
 			string[] strArray = str.Replace("}", "").Split(separator);
@@ -711,7 +711,7 @@ namespace BACnetModel
         public CRecipientProcessBacVal()
             : base((BACSTAC_DATA_TYPE)(-1), true, false)
         {
-            CRecipientProcessBacVal.log.Warn((object)"[CBacVal2.cpp] CRecipientProcessBacVal::CRecipientProcessBacVal( ");
+            CRecipientProcessBacVal.log.Warn("[CBacVal2.cpp] CRecipientProcessBacVal::CRecipientProcessBacVal( ");
             this.Init();
         }
 		static CRecipientProcessBacVal()
@@ -734,7 +734,7 @@ namespace BACnetModel
 
 		protected override void Init()
 		{
-			CCovSubscriptionBacVal.log.Warn((object) "[CBacVal2.cpp] CCovSubscriptionBacVal::Init( ");
+			CCovSubscriptionBacVal.log.Warn("[CBacVal2.cpp] CCovSubscriptionBacVal::Init( ");
 			base.Init();
 			base.AddChildVal(new CRecipientProcessBacVal(), 0);
 			base.AddChildVal(new CObjPropRefBacVal(), 1);
@@ -748,7 +748,7 @@ namespace BACnetModel
         {
             get
             {
-                CCovSubscriptionBacVal.log.Warn((object)"[CBacVal2.cpp] CCovSubscriptionBacVal::PropContents::get( ");
+                CCovSubscriptionBacVal.log.Warn("[CBacVal2.cpp] CCovSubscriptionBacVal::PropContents::get( ");
                 tagBACSTAC_PROPERTY_CONTENTS* ptr = (tagBACSTAC_PROPERTY_CONTENTS*)Module1.@new(0x10);
                 // The subscription block is 52 bytes. The failure paths free whichever of the two
                 // allocations succeeded, and on success the caller owns both.
@@ -757,10 +757,10 @@ namespace BACnetModel
                 {
                     if (a != null)
                     {
-                        if (!this.WriteToLocation((void*)a))
+                        if (!this.WriteToLocation(a))
                         {
-                            Module1.delete((void *)a);
-                            Module1.delete((void *)ptr);
+                            Module1.delete(a);
+                            Module1.delete(ptr);
                             return null;
                         }
                         *((int*)ptr) = (int)base.bacType;
@@ -769,12 +769,12 @@ namespace BACnetModel
                         *((int*)(((byte*)ptr) + 12)) = 1;
                         return ptr;
                     }
-                    Module1.delete((void *)ptr);
+                    Module1.delete(ptr);
                     return null;
                 }
                 if (a != null)
                 {
-                    Module1.delete((void *)a);
+                    Module1.delete(a);
                 }
                 return null;
             }
@@ -782,32 +782,32 @@ namespace BACnetModel
 
         unsafe internal override bool WriteToLocation(void* location)
         {
-            CCovSubscriptionBacVal.log.Warn((object)"[CBacVal2.cpp] CCovSubscriptionBacVal::WriteToLocation(void * location");
+            CCovSubscriptionBacVal.log.Warn("[CBacVal2.cpp] CCovSubscriptionBacVal::WriteToLocation(void * location");
             if (location == null)
             {
                 return false;
             }
             // The recipient process goes at offset 4, the monitored property at offset 24, the
             // confirmed flag at 40, the time remaining at 44 and the increment at 48.
-            if (!this.Recipient.WriteToLocation((void*)(((byte*)location) + 4)))
+            if (!this.Recipient.WriteToLocation(((byte*)location) + 4))
             {
                 return false;
             }
-            if (!this.MonitoredProperty.WriteToLocation((void*)(((byte*)location) + 0x18)))
+            if (!this.MonitoredProperty.WriteToLocation(((byte*)location) + 0x18))
             {
                 return false;
             }
-            if (!this.IssueConfirmedNotification.WriteToLocation((void*)(((byte*)location) + 40)))
+            if (!this.IssueConfirmedNotification.WriteToLocation(((byte*)location) + 40))
             {
                 return false;
             }
-            if (!this.TimeRemaining.WriteToLocation((void*)(((byte*)location) + 0x2c)))
+            if (!this.TimeRemaining.WriteToLocation(((byte*)location) + 0x2c))
             {
                 return false;
             }
             if (this.COVIncrement.IsValid)
             {
-                if (!this.COVIncrement.WriteToLocation((void*)(((byte*)location) + 0x30)))
+                if (!this.COVIncrement.WriteToLocation(((byte*)location) + 0x30))
                 {
                     return false;
                 }
@@ -885,7 +885,7 @@ namespace BACnetModel
 
 		public void Set(CCovSubscriptionBacVal cov)
 		{
-			CCovSubscriptionBacVal.log.Warn((object) "[CBacVal2.cpp] CCovSubscriptionBacVal::Set(CCovSubscriptionBacVal ");
+			CCovSubscriptionBacVal.log.Warn("[CBacVal2.cpp] CCovSubscriptionBacVal::Set(CCovSubscriptionBacVal ");
 			this.isValid = false;
 			CRecipientProcessBacVal val = (CRecipientProcessBacVal) cov[0];
 			((CRecipientProcessBacVal) this[0]).Set(val);
@@ -904,7 +904,7 @@ namespace BACnetModel
 
 		internal override void Set(object val)
 		{
-			CCovSubscriptionBacVal.log.Warn((object) "[CBacVal2.cpp] CCovSubscriptionBacVal::Set(System::Object ");
+			CCovSubscriptionBacVal.log.Warn("[CBacVal2.cpp] CCovSubscriptionBacVal::Set(System::Object ");
 			Type type = val.GetType();
 			if (type == typeof(CCovSubscriptionBacVal))
 			{
@@ -935,7 +935,7 @@ namespace BACnetModel
 
 		public override void ImportFromCSV(string str)
 		{
-			CCovSubscriptionBacVal.log.Warn((object) "[CBacVal2.cpp] CCovSubscriptionBacVal::ImportFromCSV(String ");
+			CCovSubscriptionBacVal.log.Warn("[CBacVal2.cpp] CCovSubscriptionBacVal::ImportFromCSV(String ");
 			char[] separator = new char[1];
 			separator[0] = '{';
 			string[] strArray = str.Replace("}", "").Split(separator);
@@ -969,7 +969,7 @@ namespace BACnetModel
         public CCovSubscriptionBacVal()
             : base((BACSTAC_DATA_TYPE)0x2c, true, false)
         {
-            CCovSubscriptionBacVal.log.Warn((object)"[CBacVal2.cpp] CCovSubscriptionBacVal::CCovSubscriptionBacVal( ");
+            CCovSubscriptionBacVal.log.Warn("[CBacVal2.cpp] CCovSubscriptionBacVal::CCovSubscriptionBacVal( ");
             this.Init();
         }
 		static CCovSubscriptionBacVal()

@@ -83,13 +83,13 @@ namespace BACnetModel
         public CEnumChoiceBacVal(CEnumChoiceBacVal prbval)
             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(CEnumChoiceBacVal.E_ENUMERATIONS))
         {
-            base.Set((object)((prbval.CountChilds > 0) ? prbval[0] : null));
+            base.Set((prbval.CountChilds > 0) ? prbval[0] : null);
         }
 
         public CEnumChoiceBacVal(CBacVal bval)
             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_INVALID, typeof(CEnumChoiceBacVal.E_ENUMERATIONS))
         {
-            base.Set((object)bval);
+            base.Set(bval);
         }
 
         public CEnumChoiceBacVal()
@@ -237,13 +237,13 @@ namespace BACnetModel
         public CPrimitiveBacVal(CPrimitiveBacVal prbval)
             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_NULL, typeof(CPrimitiveBacVal.E_PRIMITIVE_VAL))
         {
-            base.Set((object)((prbval.CountChilds > 0) ? prbval[0] : null));
+            base.Set((prbval.CountChilds > 0) ? prbval[0] : null);
         }
 
         public CPrimitiveBacVal(CBacVal bval)
             : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_NULL, typeof(CPrimitiveBacVal.E_PRIMITIVE_VAL))
         {
-            base.Set((object)bval);
+            base.Set(bval);
         }
 
         public CPrimitiveBacVal()

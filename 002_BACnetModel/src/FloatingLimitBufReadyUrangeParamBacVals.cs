@@ -162,7 +162,7 @@ namespace BACnetModel{
           // Header layout: data type at offset 0, block address at 4, block size at 8, and a count
           // of 1 at 12. The address is stored as a 32-bit int, so this layout depends on 32-bit
           // pointers.
-          this.WriteToLocation((void*)location);
+          this.WriteToLocation(location);
           *(int*)propContents = (int)this.bacType;
           *(int*)((byte*)propContents + 4) = (int)location;
           *(UInt32*)((byte*)propContents + 8) = 44U;
@@ -181,14 +181,14 @@ namespace BACnetModel{
     [return: MarshalAs(UnmanagedType.U1)]
     internal override unsafe bool WriteToLocation(void* location)
     {
-      log.Warn((object) "[CBacVal3.cpp] CFloatingLimitParamBacVal::WriteToLocation(void * location");
+      log.Warn("[CBacVal3.cpp] CFloatingLimitParamBacVal::WriteToLocation(void * location");
       if (location == null)
         return false;
         ((CUnsignedBacVal) this[0]).WriteToLocation(location);
-        ((CDevObjPropRefBacVal) this[1]).WriteToLocation((void*) ((byte*) location + 4));
-        ((CRealBacVal) this[2]).WriteToLocation((void*) ((byte*) location + 32));
-        ((CRealBacVal) this[3]).WriteToLocation((void*) ((byte*) location + 36));
-        ((CRealBacVal) this[4]).WriteToLocation((void*) ((byte*) location + 40));
+        ((CDevObjPropRefBacVal) this[1]).WriteToLocation((byte*) location + 4);
+        ((CRealBacVal) this[2]).WriteToLocation((byte*) location + 32);
+        ((CRealBacVal) this[3]).WriteToLocation((byte*) location + 36);
+        ((CRealBacVal) this[4]).WriteToLocation((byte*) location + 40);
       return true;
 		}
 
@@ -287,7 +287,7 @@ namespace BACnetModel{
 		[ SpecialName ]
 		public CFloatingLimitParamBacVal op_Assign(E_OBJS val)
 		{
-			this.Set((object)val);
+			this.Set(val);
 			return this;
 		}
 
@@ -438,7 +438,7 @@ namespace BACnetModel{
         tagBACSTAC_EP_BUFR_PARAM* location = (tagBACSTAC_EP_BUFR_PARAM*) Module1.@new(8u);
         if (propContents != null && location != null)
         {
-          this.WriteToLocation((void*) location);
+          this.WriteToLocation(location);
           *(int*) propContents = (int) this.bacType;
           *(int*) ((byte*) propContents + 4) = (int) location;
           *(UInt32*) ((byte*) propContents + 8) = 8;
@@ -564,7 +564,7 @@ namespace BACnetModel{
 		[ SpecialName ]
 		public CBufReadyParamBacVal op_Assign(E_OBJS val)
 		{
-			this.Set((object)val);
+			this.Set(val);
 			return this;
 		}
 
@@ -706,7 +706,7 @@ namespace BACnetModel{
         tagBACSTAC_EP_URANGE_PARAM* location = (tagBACSTAC_EP_URANGE_PARAM*) Module1.@new(12u);
         if (propContents != null && location != null)
         {
-          this.WriteToLocation((void*) location);
+          this.WriteToLocation(location);
           *(int*) propContents = (int) this.bacType;
           *(int*) ((byte*) propContents + 4) = (int) location;
           *(UInt32*) ((byte*) propContents + 8) = 12;
@@ -838,7 +838,7 @@ namespace BACnetModel{
 		[ SpecialName ]
 		public CUrangeParamBacVal op_Assign(E_OBJS val)
 		{
-			this.Set((object)val);
+			this.Set(val);
 			return this;
 		}
 

@@ -35,10 +35,10 @@ namespace BACnetModel
                 {
                     // If WriteToLocation fails, both blocks are freed before returning null, so no
                     // partially built contents reach the caller.
-                    if (!WriteToLocation((void*)octetString))
+                    if (!WriteToLocation(octetString))
                     {
-                        Marshal.FreeHGlobal(new IntPtr((void*)contents));
-                        Marshal.FreeHGlobal(new IntPtr((void*)octetString));
+                        Marshal.FreeHGlobal(new IntPtr(contents));
+                        Marshal.FreeHGlobal(new IntPtr(octetString));
                         return null;
                     }
                     *(int*)contents = (int)bacType;
@@ -90,9 +90,9 @@ namespace BACnetModel
                 if (octetString != null)
                 {
                     Marshal.FreeHGlobal(new IntPtr(*(int*)octetString));
-                    Marshal.FreeHGlobal(new IntPtr((void*)octetString));
+                    Marshal.FreeHGlobal(new IntPtr(octetString));
                 }
-                Marshal.FreeHGlobal(new IntPtr((void*)cont));
+                Marshal.FreeHGlobal(new IntPtr(cont));
                 return true;
             }
             return false;
@@ -321,7 +321,7 @@ namespace BACnetModel
                 int num3 = 0;
                 do
                 {
-                    byte b = (byte)((int)value[num2] >> 4);
+                    byte b = (byte)(value[num2] >> 4);
                     if (b < 10)
                     {
                         array[num3] = (char)((byte)(b + 48));
@@ -330,7 +330,7 @@ namespace BACnetModel
                     {
                         array[num3] = (char)((byte)(b + 55));
                     }
-                    b = (byte)((int)value[num2] & 15);
+                    b = (byte)(value[num2] & 15);
                     if (b < 10)
                     {
                         array[num3 + 1] = (char)((byte)(b + 48));
@@ -362,7 +362,7 @@ namespace BACnetModel
 
         public CObjTypeBacVal(CObjTypeBacVal prbval) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_OBJS))
         {
-            Set((CEnumeratedBacVal)prbval);
+            Set(prbval);
         }
 
         public CObjTypeBacVal(string enumState) : base(BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_ENUMERATED, typeof(E_OBJS))
@@ -413,7 +413,7 @@ namespace BACnetModel
                 {
                     // The result of WriteToLocation is ignored here, but with ptr already checked
                     // for null it can only return true.
-                    WriteToLocation((void*)ptr);
+                    WriteToLocation(ptr);
                     contents->datatype = bacType;
                     contents->content = ptr;
                     contents->length = 8;
@@ -529,7 +529,7 @@ namespace BACnetModel
                 CObjIdentifierBacVal bacVal = (CObjIdentifierBacVal)val;
                 // Copies the children's values rather than sharing the child objects with the
                 // source.
-                Type.Set((CEnumeratedBacVal)bacVal.Type);
+                Type.Set(bacVal.Type);
                 InstanceNr.Set(bacVal.InstanceNr);
                 return;
             }
@@ -544,7 +544,7 @@ namespace BACnetModel
             // The object type fills the bits from 22 up and the instance number the low 22 bits.
             // Type 8 with instance 5 gives (8 << 22) | 5 = 0x02000005. An instance above 4194303
             // is not masked here and would spill into the type bits.
-            return (uint)(num << 22) | num2;
+            return num << 22 | num2;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
@@ -552,7 +552,7 @@ namespace BACnetModel
         {
             // The enum is boxed as E_OBJS, which matches none of the types Set(object) accepts, so
             // this call always throws SetValueException.
-            Set((object)val);
+            Set(val);
             return this;
         }
 
