@@ -61,8 +61,8 @@ namespace BACnetModel {
         public unsafe override tagBACSTAC_PROPERTY_CONTENTS* PropContents {
             get {
                 log.Warn("[CBacVal3.cpp] COutOfRangeParamBacVal::PropContents::get(void ");
-                void* contents = (void*) Module1.@new(0x10);
-                void* param = (void*) Module1.@new(0x10);
+                void* contents = Module1.@new(0x10);
+                void* param = Module1.@new(0x10);
                 // If either allocation fails, the caller gets null and nothing is written.
                 if ((contents == null) || (param == null))
                 {
@@ -338,8 +338,8 @@ namespace BACnetModel {
         public unsafe override tagBACSTAC_PROPERTY_CONTENTS* PropContents {
             get {
                 log.Warn("[CBacVal3.cpp] CChangeOfStateParamBacVal::PropContents::get(void ");
-                void* contents = (void*) Module1.@new(0x10);
-                void* param = (void*) Module1.@new(0x0c);
+                void* contents = Module1.@new(0x10);
+                void* param = Module1.@new(0x0c);
                 if ((contents == null) || (param == null))
                 {
                     return null;
@@ -392,8 +392,8 @@ namespace BACnetModel {
 
         public void Set(XmlNode node) {
             log.Warn("[CBacVal3.cpp] CChangeOfStateParamBacVal::Set(XmlNode ");
-            XmlNode typeAttr = (XmlNode) node.Attributes.GetNamedItem("t");
-            XmlNode valueAttr = (XmlNode) node.Attributes.GetNamedItem("v");
+            XmlNode typeAttr = node.Attributes.GetNamedItem("t");
+            XmlNode valueAttr = node.Attributes.GetNamedItem("v");
             // Only <n t="9" v="1"> is accepted. Anything else throws SetValueException and names
             // the offending t value.
             if ((Convert.ToInt32(((XmlAttribute) typeAttr).Value) == 9) && (Convert.ToInt32(((XmlAttribute) valueAttr).Value) == 1))
@@ -408,7 +408,7 @@ namespace BACnetModel {
                 child = child.NextSibling;
                 if (child != null)
                 {
-                    typeAttr = (XmlNode) child.Attributes.GetNamedItem("t");
+                    typeAttr = child.Attributes.GetNamedItem("t");
                     if (Convert.ToInt32(((XmlAttribute) typeAttr).Value) == 0x17)
                     {
                         do
@@ -421,7 +421,7 @@ namespace BACnetModel {
                             {
                                 break;
                             }
-                            typeAttr = (XmlNode) child.Attributes.GetNamedItem("t");
+                            typeAttr = child.Attributes.GetNamedItem("t");
                         }
                         while (Convert.ToInt32(((XmlAttribute) typeAttr).Value) == 0x17);
                     }
@@ -633,8 +633,8 @@ namespace BACnetModel {
         public unsafe override tagBACSTAC_PROPERTY_CONTENTS* PropContents {
             get {
                 log.Warn("[CBacVal3.cpp] CCommandFailureParamBacVal::PropContents::get(void ");
-                void* contents = (void*) Module1.@new(0x10);
-                void* param = (void*) Module1.@new(0x20);
+                void* contents = Module1.@new(0x10);
+                void* param = Module1.@new(0x20);
                 if ((contents == null) || (param == null))
                 {
                     return null;

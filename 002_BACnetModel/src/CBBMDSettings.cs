@@ -30,7 +30,7 @@ namespace BACnetModel
 			if (mask != null)
 				m_mask = mask;
 			else
-				m_mask = new IPAddress((long)0xFFFFFFFF);
+				m_mask = new IPAddress(0xFFFFFFFF);
 		}
 
 		/*!
@@ -51,8 +51,8 @@ namespace BACnetModel
 		 */
 		public CBBMDSettings()
 		{
-			m_address = new IPAddress((long)0);
-			m_mask = new IPAddress((long)0xFFFFFFFF);
+			m_address = new IPAddress(0);
+			m_mask = new IPAddress(0xFFFFFFFF);
 			// 47808 is 0xBAC0, the same default port Set uses for short address strings.
 			m_udpPort = 47808;
 		}
@@ -92,7 +92,7 @@ namespace BACnetModel
 			set
 			{
 				if (value == "")
-					m_mask.Address = (long)0xFFFFFFFF;
+					m_mask.Address = 0xFFFFFFFF;
 				else
 					m_mask = IPAddress.Parse(value);
 			}

@@ -1079,7 +1079,7 @@ try {
 			int equal;
 			// Only the very same instance counts as equal. Another device with the same identifier
 			// does not.
-			if (Identifier.CompareTo(other.Identifier) == 0 && GlobalDevCount == GlobalDevCount && (object)this == other)
+			if (Identifier.CompareTo(other.Identifier) == 0 && GlobalDevCount == GlobalDevCount && this == other)
 			{
 				equal = 1;
 			}
@@ -1125,7 +1125,7 @@ try {
 
 			m_instManager.ClearLists();
 			CBacObj objit;
-			foreach (CBacObj objit_loopVariable in (List<CBacObj>)this.m_bacobjs)
+			foreach (CBacObj objit_loopVariable in this.m_bacobjs)
 			{
 				objit = objit_loopVariable;
 				m_instManager.AddObject(objit);
@@ -1777,7 +1777,7 @@ try {
 				// The same half-open range rule applies: instance from nStart up to but not
 				// including nStart + nCount. Start ids are taken from the clamp as stored, not
 				// recalculated.
-				if (u2 >= nStart && u2 < (uint)(nCount + nStart))
+				if (u2 >= nStart && u2 < nCount + nStart)
 				{
 					Clamp.m_bacobjs.Add(bobit);
 					bobit.TerminalAssigned = true;
@@ -1869,7 +1869,7 @@ try {
 			if (clamp.m_nNumberAIChannel > 0)
 			{
 				CBacObj boit;
-				foreach (CBacObj boitLoopVariable in (List<CBacObj>)m_bacobjs)
+				foreach (CBacObj boitLoopVariable in m_bacobjs)
 				{
 					boit = boitLoopVariable;
 					if (boit.Type == E_OBJS.ANALOG_INPUT && !boit.TerminalAssigned)
@@ -1881,7 +1881,7 @@ try {
 			if (clamp.m_nNumberAOChannel > 0)
 			{
 				CBacObj boiao;
-				foreach (CBacObj boiaoLoopVariable in (List<CBacObj>)m_bacobjs)
+				foreach (CBacObj boiaoLoopVariable in m_bacobjs)
 				{
 					boiao = boiaoLoopVariable;
 					if (boiao.Type == E_OBJS.ANALOG_OUTPUT && !boiao.TerminalAssigned)
@@ -1893,7 +1893,7 @@ try {
 			if (clamp.m_nNumberDIChannel > 0)
 			{
 				CBacObj boidi;
-				foreach (CBacObj boidiLoopVariable in (List<CBacObj>)m_bacobjs)
+				foreach (CBacObj boidiLoopVariable in m_bacobjs)
 				{
 					boidi = boidiLoopVariable;
 					if (boidi.Type == E_OBJS.BINARY_INPUT && !boidi.TerminalAssigned)
@@ -1905,7 +1905,7 @@ try {
 			if (clamp.m_nNumberDOChannel > 0)
 			{
 				CBacObj boido;
-				foreach (CBacObj boidoLoopVariable in (List<CBacObj>)m_bacobjs)
+				foreach (CBacObj boidoLoopVariable in m_bacobjs)
 				{
 					boido = boidoLoopVariable;
 					if (boido.Type == E_OBJS.BINARY_OUTPUT && !boido.TerminalAssigned)
@@ -2164,7 +2164,7 @@ try {
 			i2 = Clamp2.m_AIStartHWID;
 			Clamp2.m_AIStartHWID = Clamp1.m_nNumberAIChannel + i2;
 			Clamp1.m_AIStartHWID = i2;
-			foreach (CBacObj bit1 in (List<CBacObj>)Clamp1.m_bacobjs)
+			foreach (CBacObj bit1 in Clamp1.m_bacobjs)
 			{
 				if (bit1.Type == E_OBJS.ANALOG_INPUT)
 				{
@@ -2177,7 +2177,7 @@ try {
 					bit1.InstNr = unsigA.Get();
 				}
 			}
-			foreach (CBacObj bit2 in (List<CBacObj>)Clamp2.m_bacobjs)
+			foreach (CBacObj bit2 in Clamp2.m_bacobjs)
 			{
 				if (bit2.Type == E_OBJS.ANALOG_INPUT)
 				{
@@ -2194,7 +2194,7 @@ try {
 			i2 = Clamp2.AOStartHW_ID;
 			Clamp2.AOStartHW_ID = Clamp1.NumberAOChannel + i2;
 			Clamp1.AOStartHW_ID = i2;
-			foreach (CBacObj bit3 in (List<CBacObj>)Clamp1.m_bacobjs)
+			foreach (CBacObj bit3 in Clamp1.m_bacobjs)
 			{
 				if (bit3.Type == E_OBJS.ANALOG_OUTPUT)
 				{
@@ -2205,7 +2205,7 @@ try {
 				}
 			}
 
-			foreach (CBacObj bit4 in (List<CBacObj>)Clamp2.m_bacobjs)
+			foreach (CBacObj bit4 in Clamp2.m_bacobjs)
 			{
 				if (bit4.Type == E_OBJS.ANALOG_OUTPUT)
 				{
@@ -2222,7 +2222,7 @@ try {
 			i2 = Clamp2.DIStartHW_ID;
 			Clamp2.DIStartHW_ID = Clamp1.NumberDIChannel + i2;
 			Clamp1.DIStartHW_ID = i2;
-			foreach (CBacObj bit5 in (List<CBacObj>)Clamp1.m_bacobjs)
+			foreach (CBacObj bit5 in Clamp1.m_bacobjs)
 			{
 				if (bit5.Type == E_OBJS.BINARY_INPUT)
 				{
@@ -2232,7 +2232,7 @@ try {
 					bit5.InstNr = bit5.InstNr;
 				}
 			}
-			foreach (CBacObj bit6 in (List<CBacObj>)Clamp2.m_bacobjs)
+			foreach (CBacObj bit6 in Clamp2.m_bacobjs)
 			{
 				if (bit6.Type == E_OBJS.BINARY_INPUT)
 				{
@@ -2249,7 +2249,7 @@ try {
 			i2 = Clamp2.DOStartHW_ID;
 			Clamp2.DOStartHW_ID = Clamp1.NumberDOChannel + i2;
 			Clamp1.DOStartHW_ID = i2;
-			foreach (CBacObj bit7 in (List<CBacObj>)Clamp1.m_bacobjs)
+			foreach (CBacObj bit7 in Clamp1.m_bacobjs)
 			{
 				if (bit7.Type == E_OBJS.BINARY_OUTPUT)
 				{
@@ -2259,7 +2259,7 @@ try {
 					bit7.InstNr = bit7.InstNr;
 				}
 			}
-			foreach (CBacObj bit8 in (List<CBacObj>)Clamp2.m_bacobjs)
+			foreach (CBacObj bit8 in Clamp2.m_bacobjs)
 			{
 				if (bit8.Type == E_OBJS.BINARY_OUTPUT)
 				{
@@ -2294,7 +2294,7 @@ try {
 			CObjIdentifierBacVal pObjId4;
 			uint nInst4;
 
-			foreach (CIO_Clamp clitLoopVariable in (List<CIO_Clamp>)this.m_IOClamps)
+			foreach (CIO_Clamp clitLoopVariable in this.m_IOClamps)
 			{
 				pClamp = clitLoopVariable;
 				// Only clamps at or after nPos shift, and each start id drops by the removed
@@ -2350,7 +2350,7 @@ try {
 							pObjId3 = bit.HardwareIdentifierRaw;
 							CUnsignedBacVal unsigA3 = (CUnsignedBacVal)(pObjId3)[1];
 							nInst3 = CObjIdentifierBacVal.UintToInst(CObjIdentifierBacVal.CreateIdentifier((E_OBJS)((CObjTypeBacVal)(pObjId3)[0]).Get(), unsigA3.Get()));
-							uint id3 = (uint)(CObjIdentifierBacVal.CreateIdentifier(bit.Type, nInst3 - nDICount));
+							uint id3 = CObjIdentifierBacVal.CreateIdentifier(bit.Type, nInst3 - nDICount);
 							bit.HardwareIdentifierRaw.Set(id3);
 							bit.InstNr = bit.InstNr;
 						}
@@ -2360,7 +2360,7 @@ try {
 							pObjId4 = bit.HardwareIdentifierRaw;
 							CUnsignedBacVal unsigA4 = (CUnsignedBacVal)(pObjId4)[1];
 							nInst4 = CObjIdentifierBacVal.UintToInst(CObjIdentifierBacVal.CreateIdentifier((E_OBJS)((CObjTypeBacVal)(pObjId4)[0]).Get(), unsigA4.Get()));
-							uint id4 = (uint)(CObjIdentifierBacVal.CreateIdentifier(bit.Type, nInst4 - nDOCount));
+							uint id4 = CObjIdentifierBacVal.CreateIdentifier(bit.Type, nInst4 - nDOCount);
 							bit.HardwareIdentifierRaw.Set(id4);
 							bit.InstNr = bit.InstNr;
 						}
@@ -2387,7 +2387,7 @@ try {
 			uint nInst1, nInst2, nInst3, nInst4, nInst5;
 			bool freeShifted = false;
 
-			foreach (CIO_Clamp clitLoopVariable in (List<CIO_Clamp>)this.m_IOClamps)
+			foreach (CIO_Clamp clitLoopVariable in this.m_IOClamps)
 			{
 				pClamp = clitLoopVariable;
 				// Clamps at or after nPos move their start ids up by the inserted channel counts,
@@ -2438,7 +2438,7 @@ try {
 							pObjId3 = bit.HardwareIdentifierRaw;
 							CUnsignedBacVal unsigA3 = (CUnsignedBacVal)(pObjId3)[1];
 							nInst3 = CObjIdentifierBacVal.UintToInst(CObjIdentifierBacVal.CreateIdentifier((E_OBJS)((CObjTypeBacVal)(pObjId3)[0]).Get(), unsigA3.Get()));
-							uint id3 = (uint)CObjIdentifierBacVal.CreateIdentifier(bit.Type, nInst3 + nDICount);
+							uint id3 = CObjIdentifierBacVal.CreateIdentifier(bit.Type, nInst3 + nDICount);
 							bit.HardwareIdentifier = id3;
 							bit.InstNr = bit.InstNr;
 						}
@@ -2457,7 +2457,7 @@ try {
 					// stay behind the clamp ranges.
 					bool shiftFree = !freeShifted;
 					freeShifted = true;
-					foreach (CBacObj bit2Loopvariable in (List<CBacObj>)this.m_bacobjs)
+					foreach (CBacObj bit2Loopvariable in this.m_bacobjs)
 					{
 						Bo = bit2Loopvariable;
 						if (shiftFree && !Bo.TerminalAssigned)
@@ -2525,7 +2525,7 @@ try {
 		CObjIdentifierBacVal pId4;
 
 		//Schleife für Aufsuchen des höchsten IP-Indizes 
-		foreach (CIO_Clamp clitLoopVariable in (List<CIO_Clamp>)this.m_IOClamps)
+		foreach (CIO_Clamp clitLoopVariable in this.m_IOClamps)
 		{
 			pClamp = clitLoopVariable;
 			// The highest used hardware id per type is start + channels - 1. Example: start 6 with
@@ -2553,7 +2553,7 @@ try {
 		}
 		
 		// Schleife für Objekte ohne Zuordnung (= ohne Terminal oder Device-Objekte)
-		foreach (CBacObj Boit in (List<CBacObj>)this.m_bacobjs)
+		foreach (CBacObj Boit in this.m_bacobjs)
 			{
 				bool obTerminalAssigned = Boit.TerminalAssigned;
 				if (!obTerminalAssigned && Boit.Type == E_OBJS.ANALOG_INPUT)
@@ -2615,7 +2615,7 @@ try {
 		{
 			c7 = c4; //vom höchsten terminal-index wird die höchste hwid holen
 		}
-		foreach (CBacObj itLoopVariable in (List<CBacObj>)this.m_bacobjs)
+		foreach (CBacObj itLoopVariable in this.m_bacobjs)
 		{
 			Bo = itLoopVariable;
 			bool boTerminalAssigned = Bo.TerminalAssigned;
@@ -2778,7 +2778,7 @@ try {
 		{
 			List<CBacObj> oldBacobjs = new List<CBacObj>();
 			CBacObj bacobjit;
-			foreach (CBacObj bacobjitLoopVariable in (List<CBacObj>)m_bacobjs)
+			foreach (CBacObj bacobjitLoopVariable in m_bacobjs)
 			{
 				bacobjit = bacobjitLoopVariable;
 				oldBacobjs.Add(bacobjit);

@@ -80,13 +80,13 @@ namespace BACnetModel
 
             this.m_propertyID = (E_PROPS) (*(int*) bacdefProp);
             this.m_type = (BACSTAC_DATA_TYPE) (*(int*)((byte*)bacdefProp + 0x4));
-            this.m_value_size = (uint)(*((byte*)bacdefProp + 0xC));
-            this.m_num_elements = (uint)(*((byte*)bacdefProp + 0xD));
+            this.m_value_size = *((byte*)bacdefProp + 0xC);
+            this.m_num_elements = *((byte*)bacdefProp + 0xD);
             this.m_flags = (E_PROPERTY_FLAGS)(*(ushort*)((byte*)bacdefProp + 0xE));
-            this.m_info = (uint)(*((byte*)bacdefProp + 0x10));
-            this.m_group_idx = (uint)(*((byte*)bacdefProp + 0x11));
-            this.m_subgroup_idx = (uint)(*((byte*)bacdefProp + 0x12));
-            this.m_alts_idx = (uint)(*((byte*)bacdefProp + 0x13));
+            this.m_info = *((byte*)bacdefProp + 0x10);
+            this.m_group_idx = *((byte*)bacdefProp + 0x11);
+            this.m_subgroup_idx = *((byte*)bacdefProp + 0x12);
+            this.m_alts_idx = *((byte*)bacdefProp + 0x13);
             this.m_objReference = obj;
 
             // uint.MaxValue means no instance number, so this stored default is the
@@ -170,7 +170,7 @@ namespace BACnetModel
 
         public override string ToString()
         {
-            var id = (E_PROPS)m_propertyID;
+            var id = m_propertyID;
             // Example output: "PROP_OBJECT_NAME: Datatype 7; Size: 4". The type is printed as its
             // integer value.
             string result = id.ToString() + ":" + " Datatype " + ((int)m_type).ToString() + "; Size: ";

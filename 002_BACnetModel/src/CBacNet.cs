@@ -114,7 +114,7 @@ namespace BACnetModel
 			{
 				// Throws KeyNotFoundException for a pool type that Init did not add or that was
 				// removed.
-				return (CBacPool)m_bacpools[pooltype];
+				return m_bacpools[pooltype];
 			}
 		}
 		
@@ -238,7 +238,7 @@ namespace BACnetModel
 			
 			CEventUpdater.log.Warn("[CBacNet.cpp] CBacNet::ImportXml(System::Xml::XmlNode ");
 			
-			pool = (CBacPool)m_bacpools[CBacPool.E_POOL.POOL_DATABASE];
+			pool = m_bacpools[CBacPool.E_POOL.POOL_DATABASE];
 			if (pool == null) {
 				throw new NullReferenceException("Pool database missing");
 			}

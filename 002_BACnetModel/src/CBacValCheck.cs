@@ -35,7 +35,7 @@ namespace BACnetModel
 			
 			// Properties with no registered check are always accepted.
 			if (m_checkTable.ContainsKey(prop.Id)) {
-				return ((IsValid) m_checkTable[prop.Id]).Invoke(prop, value);
+				return m_checkTable[prop.Id].Invoke(prop, value);
 			}
 			return E_FORMAT_ERRORS.NO_ERROR;
 		}

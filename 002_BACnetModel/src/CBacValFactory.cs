@@ -201,7 +201,7 @@ namespace BACnetModel
 				throw new OblerioXMLDeserializeException("Missing attribute 't' for value " + node.OuterXml);
 			}
 			CBacVal val = CreateBacVal((BACSTAC_DATA_TYPE)int.Parse(t.Value));
-			val.Set((object)node);
+			val.Set(node);
 			return val;
 		}
 
@@ -241,7 +241,7 @@ namespace BACnetModel
 				throw new OblerioXMLDeserializeException("Missing attribute 't' for value " + node.OuterXml);
 			}
 			CBacVal val = CreateBacVal((BACSTAC_DATA_TYPE)int.Parse(t.Value), objType, propId);
-			val.Set((object)node);
+			val.Set(node);
 			return val;
 		}
 
@@ -341,7 +341,7 @@ namespace BACnetModel
 			}
 			else if (!(val is CBitStringBacVal) && !(val is CCollectionBacVal))
 			{
-				val.Set((object)text);
+				val.Set(text);
 			}
 		}
 

@@ -920,7 +920,7 @@ namespace BACnetModel
                 xmlmap.Attributes.Append(attr);
             }
             float iov = this.m_incrementOfValue;
-            if ((double)iov != (double)CClientMap.DefaultIncrementOfValue)
+            if ((double)iov != CClientMap.DefaultIncrementOfValue)
             {
                 attr = doc.CreateAttribute("i");
                 // Written with en-US formatting so the decimal separator is a dot. The reader

@@ -331,7 +331,7 @@ namespace BACnetModel
         }
 
         public CConfigBacDev(string name, bool useInfo)
-            : base((uint)0, name, useInfo)
+            : base(0, name, useInfo)
         {
             m_objgeneration = E_OBJ_GENERATION.NATIVE;
         }
@@ -908,7 +908,7 @@ namespace BACnetModel
             E_OBJS objType = obj.Type;
             // These casts still run and can throw even though only the object type decides the
             // result.
-            CObjIdentifierBacVal objId = (CObjIdentifierBacVal)obj.Id;
+            CObjIdentifierBacVal objId = obj.Id;
             CUnsignedBacVal objInstNr = (CUnsignedBacVal)objId[1];
             if(objType == E_OBJS.DEVICE)
                 return true;
@@ -963,12 +963,12 @@ namespace BACnetModel
             if (!CanAddMapping(map2))
             {
                 CPropIdentifierBacVal localProp = (CPropIdentifierBacVal)map2.LocalPropRef[1];
-                string strMap = ((CObjIdentifierBacVal)map2.LocalPropRef[0]).ToString() + "/" + ((CEnumeratedBacVal)localProp).ToString();
+                string strMap = ((CObjIdentifierBacVal)map2.LocalPropRef[0]).ToString() + "/" + localProp.ToString();
 
                 CPropIdentifierBacVal remoteProp = (CPropIdentifierBacVal)map2.RemotePropRef[1];
                 CObjIdentifierBacVal remoteObj = (CObjIdentifierBacVal)map2.RemotePropRef[0];
                 // The remote reference is expected to hold the device identifier at index 3.
-                string strMap2 = ((CObjIdentifierBacVal)map2.RemotePropRef[3]).ToString() + "/" + remoteObj.ToString() + "/" + ((CEnumeratedBacVal)remoteProp).ToString();
+                string strMap2 = ((CObjIdentifierBacVal)map2.RemotePropRef[3]).ToString() + "/" + remoteObj.ToString() + "/" + remoteProp.ToString();
 
                 CComm.Msg(this, "Error: Local property " + strMap + " is not available. Ignoring clientmapping to " + strMap2 + ".");
                 return;

@@ -591,7 +591,7 @@ namespace BACnetModel
 		if (objInfo == null) {
 			// some user objects are not known to info, so we don't know whether the
 			// property is commandable!!!
-			Debug.Print("CConfigBacObj::IsRemoveable: Warning: No Object Info found for "+(E_OBJS) this.Type+"!");
+			Debug.Print("CConfigBacObj::IsRemoveable: Warning: No Object Info found for "+this.Type+"!");
 			// With no type info nothing is known of groups, so the property is treated as
 			// mandatory.
 			return E_REMOVEABLE.NO_MANDATORY;

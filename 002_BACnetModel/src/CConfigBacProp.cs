@@ -469,7 +469,7 @@ public class CConfigBacProp : CBacProp, IOblerioXMLConfig
 				"Missing property attribute 'id'");
 		// UInt16.Parse throws on an id that is not numeric or does not fit in 16 bits, so a
 		// malformed id does not give OblerioXMLDeserializeException.
-		propInfo = (CBacInfoProp) objInfo[
+		propInfo = objInfo[
 												(E_PROPS)UInt16.Parse(attr.Value)
 												];
 		if(propInfo == null)
@@ -512,9 +512,9 @@ public class CConfigBacProp : CBacProp, IOblerioXMLConfig
 		else if(xml.HasChildNodes == true)
 		{
 			CComm.Msg("CConfigBacProp::XMLDeserialize: Property "
-							+ ((E_PROPS)propInfo.PropertyID).ToString() 
+							+ propInfo.PropertyID.ToString() 
 				      + " in object "
-							+ ((E_OBJS)objInfo.ObjType).ToString()
+							+ objInfo.ObjType.ToString()
 							+ " is not configurable; Using default values");
 		}
 
@@ -579,7 +579,7 @@ public class CConfigBacProp : CBacProp, IOblerioXMLConfig
 								    + "Datatype "
 										+ ((E_DATATYPES)tXML).ToString()
 										+ " unexpected for property "
-										+ ((E_PROPS)prop.Id).ToString()
+										+ prop.Id.ToString()
 										+ ". Expected "
 										+ ((E_DATATYPES)propInfo.Type).ToString()
 								    + "."
@@ -826,7 +826,7 @@ public class CConfigBacProp : CBacProp, IOblerioXMLConfig
 			xmlAttr = (System.Xml.XmlAttribute)
 				xNodeList[i].Attributes.GetNamedItem("t");
 			// Replacing the types:
-	int newType = (int)CConfigBacProp.NewDatatypeToXMLType( (BACSTAC_DATA_TYPE) Int32.Parse(xmlAttr.Value) );
+	int newType = CConfigBacProp.NewDatatypeToXMLType( (BACSTAC_DATA_TYPE) Int32.Parse(xmlAttr.Value) );
 			xmlAttr.Value = newType.ToString();
 			if(xNodeList[i].ChildNodes.Count > 0)
 				ChangeNewTypesToOld(xNodeList[i]); // Recursion

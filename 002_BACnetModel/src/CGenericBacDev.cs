@@ -29,7 +29,7 @@ namespace BACnetModel {
             this.DevSpace = bdev.m_devSpace;
             CDevInfo di = bdev.m_devInfo;
             if (di != null) {
-                CDevInfo odi = (CDevInfo)di;
+                CDevInfo odi = di;
                 m_devInfo = new CDevInfo(odi);
                 // The change event fires only when the source had device info, after the copy is
                 // in place.

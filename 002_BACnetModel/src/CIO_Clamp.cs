@@ -202,12 +202,12 @@ namespace BACnetModel
     public CIO_Clamp()
     {
       log.Warn("[IO_Clamp.cpp] CIO_Clamp::CIO_Clamp(void " );
-      m_ClampPosition = (uint) 0;
+      m_ClampPosition = 0;
       m_ArticleNumber = "";
-      m_nNumberAIChannel = (uint) 0;
-      m_nNumberAOChannel = (uint) 0;
-      m_nNumberDIChannel = (uint) 0;
-      m_nNumberDOChannel = (uint) 0;
+      m_nNumberAIChannel = 0;
+      m_nNumberAOChannel = 0;
+      m_nNumberDIChannel = 0;
+      m_nNumberDOChannel = 0;
       m_bacobjs = new List<CBacObj>();
     }
 

@@ -124,7 +124,7 @@ namespace BACnetModel
 
                 if (m_propCfg.TryGetValue(id, out tmp))
                 {
-                    return (CBacInfoProp)tmp;
+                    return tmp;
                 }
                 
                 return null;
@@ -174,7 +174,7 @@ namespace BACnetModel
                 COblerioBacInfoProp prop = (COblerioBacInfoProp)this[(E_PROPS)m_std_man_props[(Int32)n]];
                 if (!prop.ExistsNever)
                 {
-                    result.Add((CBacInfoProp)prop);
+                    result.Add(prop);
                 }
             }
 
@@ -185,7 +185,7 @@ namespace BACnetModel
                 COblerioBacInfoProp prop = (COblerioBacInfoProp)this[(E_PROPS)m_std_opt_props[(Int32)n]];
                 if (prop.ExistsAlways == isAlways)
                 {
-                    result.Add((CBacInfoProp)prop);
+                    result.Add(prop);
                 }
             }
 

@@ -772,7 +772,7 @@ namespace BACnetModel
 			node.Attributes.Append(att);
 			
 			att = doc.CreateAttribute("type");
-			att.Value = ((CStructuredNode.E_NODE_TYPE) m_type).ToString();
+			att.Value = m_type.ToString();
 			node.Attributes.Append(att);
 			
 			XmlNode refNode;
@@ -901,7 +901,7 @@ namespace BACnetModel
 		public virtual IEnumerator GetEnumerator()
 		{
 			
-			return (IEnumerator) m_children.GetEnumerator();
+			return m_children.GetEnumerator();
 		}
 		
 		protected List<CStructuredNode> m_children;
