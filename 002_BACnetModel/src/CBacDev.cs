@@ -858,8 +858,7 @@ log.Warn("[CBacDev.cpp] CBacDev::FireChangeEvent(E_MODIFICATION reason");
 		public bool ModifiedObjects
         {
             get {
-				bool ret = (m_modified & E_MODIFICATION.OBJECTS) != 0;
-				return ret;
+				return (m_modified & E_MODIFICATION.OBJECTS) != 0;
             }
             internal set {
 	    		log.Warn("[CBacDev.cpp] CBacDev::ModifiedObjects::set(bool mod");

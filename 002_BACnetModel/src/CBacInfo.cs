@@ -78,8 +78,7 @@ namespace BACnetModel
         {
             log.Warn("[CBacInfo.cpp] CBacInfo::GetNumberOfGroups( ");
 
-            uint numberOfGroups = 30u;
-            return numberOfGroups;
+            return 30u;
         }
 
         /// <summary>

@@ -273,8 +273,7 @@ namespace BACnetModel
             get
             {
                 // Bit 0 is PROP_OPTIONAL.
-                bool isOptional = (byte)((ulong)((uint)m_flags & 1u)) != 0;
-                return isOptional;
+                return (byte)((ulong)((uint)m_flags & 1u)) != 0;
             }
         }
 
@@ -297,8 +296,7 @@ namespace BACnetModel
             get
             {
                 // Bit 6 (64) is PROP_IS_ARRAY.
-                bool isArray = ((uint)m_flags >> 6 & 1u) != 0;
-                return isArray;
+                return ((uint)m_flags >> 6 & 1u) != 0;
             }
         }
 
@@ -308,8 +306,7 @@ namespace BACnetModel
             get
             {
                 // Bit 5 (32) is PROP_VARIABLE_SIZED.
-                bool isVariableSized = ((uint)m_flags >> 5 & 1u) != 0;
-                return isVariableSized;
+                return ((uint)m_flags >> 5 & 1u) != 0;
             }
         }
 
@@ -322,8 +319,7 @@ namespace BACnetModel
 
                 // Both READ_ONLY and DFLT_READ_ONLY set bit 32768. For example, 49152 & 32768 =
                 // 32768 gives true, while 16384 gives false.
-                bool readOnly = (m_flags & E_PROPERTY_FLAGS.PROP_ACCESS_MASK) == E_PROPERTY_FLAGS.PROP_ACCESS_MASK;
-                return readOnly;
+                return (m_flags & E_PROPERTY_FLAGS.PROP_ACCESS_MASK) == E_PROPERTY_FLAGS.PROP_ACCESS_MASK;
             }
         }
 
@@ -335,8 +331,7 @@ namespace BACnetModel
                 log.Warn("[CBacInfo.cpp] CBacInfoProp::IsAccessModeChangeable::get( ");
 
                 // Bit 16384 is set by both DFLT_READ_WRITE and DFLT_READ_ONLY.
-                bool inputAndFeedbackModifyable = (m_flags & E_PROPERTY_FLAGS.PROP_ACCESS_MOD_MASK) == E_PROPERTY_FLAGS.PROP_ACCESS_MOD_MASK;
-                return inputAndFeedbackModifyable;
+                return (m_flags & E_PROPERTY_FLAGS.PROP_ACCESS_MOD_MASK) == E_PROPERTY_FLAGS.PROP_ACCESS_MOD_MASK;
             }
         }
 

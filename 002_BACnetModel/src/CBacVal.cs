@@ -283,8 +283,7 @@ namespace BACnetModel
             get
             {
                 // Null from the base PropContents gives IntPtr.Zero.
-                IntPtr newP = new IntPtr(PropContents);
-                return newP;
+                return new IntPtr(PropContents);
             }
         }
 

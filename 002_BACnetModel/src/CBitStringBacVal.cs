@@ -466,8 +466,7 @@ namespace BACnetModel
                     }
                     while (i < cnt);
                 }
-                String retval = new String(chr);
-                return retval;
+                return new String(chr);
             }
         }
     }

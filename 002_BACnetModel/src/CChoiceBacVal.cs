@@ -90,8 +90,7 @@ namespace BACnetModel
             if (pos < 0 || pos >= vals.Length)
                 throw new SetValueException("pos out of range!");
 
-            System.Object retVal = vals.GetValue(pos);
-            return retVal;
+            return vals.GetValue(pos);
         }
 
 

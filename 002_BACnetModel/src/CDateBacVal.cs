@@ -282,8 +282,7 @@ namespace BACnetModel
 					byte? dayOfMonth2 = this.DayOfMonth;
 					byte? month2 = this.Month;
 					uint? year2 = this.Year;
-					DateTime value2 = new DateTime((int)year2.Value, month2.Value, dayOfMonth2.Value);
-					return value2;
+					return new DateTime((int)year2.Value, month2.Value, dayOfMonth2.Value);
 				}
 				catch (Exception)
 				{

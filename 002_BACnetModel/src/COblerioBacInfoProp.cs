@@ -112,8 +112,7 @@ namespace BACnetModel
             get
             {
                 // Inverts bit 2 (DFLT_FORBIDDEN): 0x04 gives false, 0x00 or 0x01 gives true.
-                bool flag = (~((int)m_oblerioFlags >> 2) & 1) != 0;
-                return flag;
+                return (~((int)m_oblerioFlags >> 2) & 1) != 0;
             }
         }
 
@@ -122,8 +121,7 @@ namespace BACnetModel
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool flag = (((int)m_oblerioFlags >> 7) & 1) != 0;
-                return flag;
+                return (((int)m_oblerioFlags >> 7) & 1) != 0;
             }
         }
 
@@ -132,8 +130,7 @@ namespace BACnetModel
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool flag = (((int)m_oblerioFlags >> 6) & 1) != 0;
-                return flag;
+                return (((int)m_oblerioFlags >> 6) & 1) != 0;
             }
         }
 
@@ -142,8 +139,7 @@ namespace BACnetModel
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool flag = (((int)m_oblerioFlags >> 3) & 1) != 0;
-                return flag;
+                return (((int)m_oblerioFlags >> 3) & 1) != 0;
             }
         }
 
@@ -152,8 +148,7 @@ namespace BACnetModel
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool flag = (((int)m_oblerioFlags >> 6) & 1) != 0;
-                return flag;
+                return (((int)m_oblerioFlags >> 6) & 1) != 0;
             }
         }
 
@@ -162,8 +157,7 @@ namespace BACnetModel
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool flag = (((int)m_oblerioFlags >> 7) & 1) != 0;
-                return flag;
+                return (((int)m_oblerioFlags >> 7) & 1) != 0;
             }
         }
 

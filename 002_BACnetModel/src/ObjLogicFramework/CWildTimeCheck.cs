@@ -66,8 +66,7 @@ namespace BACnetModel.ObjLogicFramework
             // parts are all 255.
             CTimeBacVal time = new CTimeBacVal(255, 255, 255, 255);
             CDateBacVal date = new CDateBacVal(65535, 0, 255, 0);
-            CDateTimeBacVal dateTime = new CDateTimeBacVal(date, time);
-            return dateTime;
+            return new CDateTimeBacVal(date, time);
         }
 
         public virtual List<CChanges> RequiredChanges(CBacVal val, CBacProp prop)
