@@ -17,17 +17,17 @@ namespace BACnetModel
       // The U1 marshalling makes the flag cross to unmanaged code as a single byte instead of the
       // default four-byte Win32 BOOL.
       [return: MarshalAs(UnmanagedType.U1)]
-      get { return ia; }
+      get { return m_isDeepScanned; }
       [param: MarshalAs(UnmanagedType.U1)]
-      set { ia = value; }
+      set { m_isDeepScanned = value; }
     }
 
     public bool IsDeepScanActive
     {
       [return: MarshalAs(UnmanagedType.U1)]
-      get { return ib; }
+      get { return m_isDeepScanActive; }
       [param: MarshalAs(UnmanagedType.U1)]
-      set { ib = value; }
+      set { m_isDeepScanActive = value; }
     }
 
     public IDictionary<E_VTYPE, CVirtualFolder> CategoryData
@@ -41,16 +41,16 @@ namespace BACnetModel
 
     public object ConfigForm
     {
-      get { return ic; }
-      set { ic = value; }
+      get { return m_configForm; }
+      set { m_configForm = value; }
     }
 
-    private bool ia;
-    private bool ib;
+    private bool m_isDeepScanned;
+    private bool m_isDeepScanActive;
 
     protected Dictionary<E_VTYPE, CVirtualFolder> m_catSaver;
 
-    private object ic;
+    private object m_configForm;
 
 
 
