@@ -37,8 +37,8 @@ namespace BACnetModel.EDE
         {
             log.Warn("[CEdeParser.cpp] CEDEParser::CEDEParser( ");
             m_state = E_STATES.INITIALIZED;
-            iv = (byte)'\x003B';
-            iu = (byte)'#';
+            m_separator = (byte)'\x003B';
+            m_commentChar = (byte)'#';
             System.Text.Encoding latin1 = CEDEEncodings.Latin1Encoding;
             if (latin1 != null)
             {
@@ -160,18 +160,18 @@ namespace BACnetModel.EDE
 
         public byte CommentChar
         {
-            get { return iu; }
+            get { return m_commentChar; }
             // The comment character set here is used only by the LIMITED_RESOURCES peek in
             // ParseHeader. Every other comment check uses a literal '#'.
-            set { iu = value; }
+            set { m_commentChar = value; }
         }
 
         public byte Separator
         {
-            get { return iv; }
+            get { return m_separator; }
             // A manual setting can be overridden by the auto-detection in ParseHeader whenever the
             // first header line holds ',' or ';' outside quotes.
-            set { iv = value; }
+            set { m_separator = value; }
         }
 
         public System.Text.Encoding FileEncoding
@@ -323,7 +323,7 @@ namespace BACnetModel.EDE
                             hasSeperator = true;
                         }
                     }
-                    if ((currentChar == iv) && !quoted)
+                    if ((currentChar == m_separator) && !quoted)
                     {
                         list.Add(chain);
                         chain = "";
@@ -567,8 +567,8 @@ namespace BACnetModel.EDE
             return str;
         }
 
-        private byte iu;
-        private byte iv;
+        private byte m_commentChar;
+        private byte m_separator;
         protected CEDEDocument m_doc;
         protected Encoding iw;
         static ILog log = LogManager.GetLogger(System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType);
