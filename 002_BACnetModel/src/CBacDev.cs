@@ -1930,10 +1930,10 @@ try {
 			CBacObj obj;
 			int i;
 			int n;
-			uint xAC = 0;
-			uint xCC = 0;
-			uint xCC2 = 0;
-			uint xAC2 = 0;
+			uint aiStart = 0;
+			uint aoStart = 0;
+			uint diStart = 0;
+			uint doStart = 0;
 
 			// A new clamp's hardware start id per channel type is the sum of that type's channels
 			// on all clamps at lower positions. Example: clamps at positions 0 and 1 with 4 and 2
@@ -1942,29 +1942,29 @@ try {
 			{
 				if (c1.m_ClampPosition < clamp.m_ClampPosition)
 				{
-					uint ac;
-					ac = c1.m_nNumberAIChannel;
-					uint ac2;
-					ac2 = c1.m_nNumberAOChannel;
-					uint ac3;
-					ac3 = c1.m_nNumberDIChannel;
-					uint ac4;
-					ac4 = c1.m_nNumberDOChannel;
-					if (ac != 0)
+					uint aiChannels;
+					aiChannels = c1.m_nNumberAIChannel;
+					uint aoChannels;
+					aoChannels = c1.m_nNumberAOChannel;
+					uint diChannels;
+					diChannels = c1.m_nNumberDIChannel;
+					uint doChannels;
+					doChannels = c1.m_nNumberDOChannel;
+					if (aiChannels != 0)
 					{
-						xAC = ac + xAC;
+						aiStart = aiChannels + aiStart;
 					}
-					if (ac2 != 0)
+					if (aoChannels != 0)
 					{
-						xCC = ac2 + xCC;
+						aoStart = aoChannels + aoStart;
 					}
-					if (ac3 != 0)
+					if (diChannels != 0)
 					{
-						xCC2 = ac3 + xCC2;
+						diStart = diChannels + diStart;
 					}
-					if (ac4 != 0)
+					if (doChannels != 0)
 					{
-						xAC2 = ac4 + xAC2;
+						doStart = doChannels + doStart;
 					}
 				}
 			}
@@ -1973,7 +1973,7 @@ try {
 			if (aiCount > 0)
 			{
 				uint existing = 0;
-				clamp.m_AIStartHWID = xAC;
+				clamp.m_AIStartHWID = aiStart;
 				if (bAddFreeObjects)
 				{
 					existing = this.AddExisting_Objects(clamp, aiCount, E_OBJS.ANALOG_INPUT);
@@ -2000,7 +2000,7 @@ try {
 			if (aoCount > 0)
 			{
 				uint existing = 0;
-				clamp.AOStartHW_ID = xCC;
+				clamp.AOStartHW_ID = aoStart;
 				if (bAddFreeObjects)
 				{
 					existing = this.AddExisting_Objects(clamp, aoCount, E_OBJS.ANALOG_OUTPUT);
@@ -2023,7 +2023,7 @@ try {
 			{
 				uint diCount = clamp.NumberDIChannel;
 				uint existing = 0;
-				clamp.m_DIStartHWID = xCC2;
+				clamp.m_DIStartHWID = diStart;
 				if (bAddFreeObjects)
 				{
 					existing = this.AddExisting_Objects(clamp, diCount, E_OBJS.BINARY_INPUT);
@@ -2046,7 +2046,7 @@ try {
 			if (doCount > 0)
 			{
 				uint existing = 0;
-				clamp.m_DOStartHWID = xAC2;
+				clamp.m_DOStartHWID = doStart;
 				if (bAddFreeObjects)
 				{
 					existing = this.AddExisting_Objects(clamp, doCount, E_OBJS.BINARY_OUTPUT);
