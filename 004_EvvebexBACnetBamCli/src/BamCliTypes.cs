@@ -214,13 +214,13 @@ namespace Evvebex.BACnet.BamCli
 		public bool IsAllElements()
 		{
 			// Any negative value counts as all elements, so an invalid -2 also reports true here.
-			return (byte)((idx < 0) ? 1 : 0) != 0;
+			return idx < 0;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public bool IsElementCnt()
 		{
-			return (byte)((idx == 0) ? 1 : 0) != 0;
+			return idx == 0;
 		}
 
 		public void SetToInvalid()
@@ -371,7 +371,7 @@ namespace Evvebex.BACnet.BamCli
 		[return: MarshalAs(UnmanagedType.U1)]
 		public bool IsVoid()
 		{
-			return (byte)((prio == 0) ? 1 : 0) != 0;
+			return prio == 0;
 		}
 
 		public void SetToVoid()
@@ -832,7 +832,7 @@ namespace Evvebex.BACnet.BamCli
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				return (byte)((currSizeValid && totalSizeValid) ? 1 : 0) != 0;
+				return currSizeValid && totalSizeValid;
 			}
 		}
 
@@ -859,7 +859,7 @@ namespace Evvebex.BACnet.BamCli
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				return (byte)((type == E_TYPE.COMPLETION) ? 1 : 0) != 0;
+				return type == E_TYPE.COMPLETION;
 			}
 		}
 
