@@ -35,7 +35,6 @@ namespace Evvebex.BACnet.BamCli
                 if(Type == E_TYPE.VALUE)
                 {
                     tagBACSTAC_PROPERTY_CONTENTS* rawVal;
-                    IntPtr ptrRaw;
                     // Object type and property id pick the model type used to decode the raw
                     // contents.
                     BACnetModel.E_OBJS objType = (BACnetModel.E_OBJS) BamNative.CObjId_GetType
@@ -47,12 +46,10 @@ namespace Evvebex.BACnet.BamCli
 
                     // In release builds a null rawVal is not caught here and is passed on to the
                     // factory.
-                    byte cast = (rawVal != null) ? (byte)1 : (byte)0;
-                    System.Diagnostics.Debug.Assert(cast != 0);
+                    System.Diagnostics.Debug.Assert(rawVal != null);
             
                     // The factory reads the native contents through this pointer during the call.
-                    ptrRaw = new IntPtr(rawVal);
-                    val = BACnetModel.CBacValFactory.CreateBacVal(objType, propId, (tagBACSTAC_PROPERTY_CONTENTS*)ptrRaw);
+                    val = BACnetModel.CBacValFactory.CreateBacVal(objType, propId, rawVal);
                     bOk = true;
                 }
                 else
