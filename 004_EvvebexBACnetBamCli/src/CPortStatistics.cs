@@ -50,13 +50,9 @@ namespace Evvebex.BACnet.BamCli
     /// </summary>
     public CPortStatistics(uint portId)
     {
-      Bam.CPortStatistics* tmp;
-
       var inst = new Bam.CPortStatistics();
       // The temporary instance is used only to allocate the native statistics for the given port.
-      tmp = inst.New(portId);
-
-      statistics = tmp;
+      statistics = inst.New(portId);
     }
 
     void DisposeImpl()
