@@ -21,12 +21,10 @@ namespace Evvebex.BACnet.BamCli
 
    public unsafe VInstNum(CInstNum* a_num)
 		{
-			uint UInt;
-			UInt = NativeMethods.InstNumGetValue(a_num);
-			num = UInt;
+			num = NativeMethods.InstNumGetValue(a_num);
 			// A native value above 4194303 is not truncated; it becomes the invalid marker, e.g.
 			// 4194304 -> 4294967295.
-			if (UInt > 4194303)
+			if (num > 4194303)
 			{
 				num = uint.MaxValue;
 			}
@@ -191,16 +189,13 @@ namespace Evvebex.BACnet.BamCli
 		{
 			get
 			{
-				int num = idx;
 				// Every negative index, including the invalid -2, reads back as -1, so Raw cannot
 				// tell invalid from all elements.
-				int result = ((num >= 0) ? num : (-1));
-				return result;
+				return (idx >= 0) ? idx : (-1);
 			}
 			set
 			{
-				int num = ((value != -1) ? value : (-1));
-				idx = num;
+				idx = (value != -1) ? value : (-1);
 			}
 		}
 
@@ -388,10 +383,8 @@ namespace Evvebex.BACnet.BamCli
 		{
 			get
 			{
-				int num = prio;
 				// Void is exported as -1, never as 0.
-				int result = ((num != 0) ? num : (-1));
-				return result;
+				return (prio != 0) ? prio : (-1);
 			}
 			set
 			{
@@ -485,7 +478,6 @@ namespace Evvebex.BACnet.BamCli
 
 		public int CompareTo(object obj)
 		{
-			uint num = this.num;
 			return num.CompareTo(((VGranularity)obj).num);
 		}
 
@@ -546,7 +538,6 @@ namespace Evvebex.BACnet.BamCli
 		{
 			get
 			{
-				uint num = this.num;
 				switch (num)
 				{
 				case 0u:
@@ -580,7 +571,6 @@ namespace Evvebex.BACnet.BamCli
 
 		public int CompareTo(object obj)
 		{
-			uint num = this.num;
 			return num.CompareTo(((VNetworkNum)obj).num);
 		}
 
@@ -840,17 +830,14 @@ namespace Evvebex.BACnet.BamCli
 		{
 			get
 			{
-				uint result;
 				if (currSizeValid && totalSizeValid)
 				{
 					// Calculated in floating point to avoid overflow, e.g. 512 of 2048 gives 25. A
 					// total of 0 produces infinity or NaN before the cast to uint, so the result
 					// is not meaningful.
-					result = (uint)((double)(float)currSize / (float)totalSize * 100.0);
-					return result;
+					return (uint)((double)(float)currSize / (float)totalSize * 100.0);
 				}
-				result = 0u;
-				return result;
+				return 0u;
 			}
 		}
 
@@ -1012,28 +999,21 @@ namespace Evvebex.BACnet.BamCli
 			m_objName = null;
 			m_fileType = null;
 			m_description = null;
-			VObjectId m_objId = new VObjectId(NativeMethods.CfgObjGetObjectId(rawCfgObj));
-			this.m_objId = m_objId;
+			m_objId = new VObjectId(NativeMethods.CfgObjGetObjectId(rawCfgObj));
 			m_accessMethod = NativeMethods.CfgObjGetAccessMethod(rawCfgObj);
 			m_fileSize = NativeMethods.CfgObjGetFileSize(rawCfgObj);
 			m_recordCount = NativeMethods.CfgObjGetRecordCount(rawCfgObj);
 			if (NativeMethods.CfgObjGetObjectName(rawCfgObj) != null)
 			{
-				tagBACSTAC_PROPERTY_CONTENTS* raw = NativeMethods.CfgObjGetObjectName(rawCfgObj);
-				IntPtr raw2 = new IntPtr(raw);
-				m_objName = new CStringBacVal(raw2);
+				m_objName = new CStringBacVal(new IntPtr(NativeMethods.CfgObjGetObjectName(rawCfgObj)));
 			}
 			if (NativeMethods.CfgObjGetFileType(rawCfgObj) != null)
 			{
-				tagBACSTAC_PROPERTY_CONTENTS* raw3 = NativeMethods.CfgObjGetFileType(rawCfgObj);
-				IntPtr raw4 = new IntPtr(raw3);
-				m_fileType = new CStringBacVal(raw4);
+				m_fileType = new CStringBacVal(new IntPtr(NativeMethods.CfgObjGetFileType(rawCfgObj)));
 			}
 			if (NativeMethods.CfgObjGetDescription(rawCfgObj) != null)
 			{
-				tagBACSTAC_PROPERTY_CONTENTS* raw5 = NativeMethods.CfgObjGetDescription(rawCfgObj);
-				IntPtr raw6 = new IntPtr(raw5);
-				m_description = new CStringBacVal(raw6);
+				m_description = new CStringBacVal(new IntPtr(NativeMethods.CfgObjGetDescription(rawCfgObj)));
 			}
 		}
 
@@ -1078,8 +1058,7 @@ namespace Evvebex.BACnet.BamCli
 				{
 					if (ptr != null)
 					{
-						CClient* rawClient = m_client.m_rawClient;
-						result = NativeMethods.BackupConstruct(ptr, rawClient);
+						result = NativeMethods.BackupConstruct(ptr, m_client.m_rawClient);
 						flag2 = true;
 					}
 					else
@@ -1175,8 +1154,7 @@ namespace Evvebex.BACnet.BamCli
 				{
 					if (ptr != null)
 					{
-						CClient* rawClient = m_client.m_rawClient;
-						result = NativeMethods.RestoreConstruct(ptr, rawClient);
+						result = NativeMethods.RestoreConstruct(ptr, m_client.m_rawClient);
 						flag2 = true;
 					}
 					else
