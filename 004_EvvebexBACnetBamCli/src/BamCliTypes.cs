@@ -1047,43 +1047,43 @@ namespace Evvebex.BACnet.BamCli
 			: base(client)
 		{
 			m_rawOArchive = null;
-			bool flag = false;
+			bool bOk = false;
 			try
 			{
 				// Raw native allocation of the object's size, which is then constructed in place.
 				Evvebex.BACnet.Bam.BRCli.CBackup* ptr = (Evvebex.BACnet.Bam.BRCli.CBackup*)NativeMethods.@new(1156u);
-				bool flag2 = false;
+				bool constructed = false;
 				Evvebex.BACnet.Bam.BRCli.CBackup* result;
 				try
 				{
 					if (ptr != null)
 					{
 						result = NativeMethods.BackupConstruct(ptr, m_client.m_rawClient);
-						flag2 = true;
+						constructed = true;
 					}
 					else
 					{
 						result = null;
-						flag2 = true;
+						constructed = true;
 					}
 				}
 				finally
 				{
 					// Frees the raw memory only if BackupConstruct threw. If allocation returned
 					// null, m_rawProc becomes null and no exception is raised here.
-					if (!flag2)
+					if (!constructed)
 					{
 						NativeMethods.delete(ptr);
                     }
 				}
 				m_rawProc = (CProc*)result;
-				flag = true;
+				bOk = true;
 			}
 			finally
 			{
 				// If anything above threw, the base resources are released before the exception
 				// propagates.
-				if (!flag)
+				if (!bOk)
 				{
 					base.Dispose(true);
 				}
@@ -1143,40 +1143,40 @@ namespace Evvebex.BACnet.BamCli
 			: base(client)
 		{
 			m_rawIArchive = null;
-			bool flag = false;
+			bool bOk = false;
 			try
 			{
 				// Same size as the backup allocation; it is constructed in place as a restore.
 				Evvebex.BACnet.Bam.BRCli.CRestore* ptr = (Evvebex.BACnet.Bam.BRCli.CRestore*)NativeMethods.@new(1156u);
-				bool flag2 = false;
+				bool constructed = false;
 				Evvebex.BACnet.Bam.BRCli.CRestore* result;
 				try
 				{
 					if (ptr != null)
 					{
 						result = NativeMethods.RestoreConstruct(ptr, m_client.m_rawClient);
-						flag2 = true;
+						constructed = true;
 					}
 					else
 					{
 						result = null;
-						flag2 = true;
+						constructed = true;
 					}
 				}
 				finally
 				{
 					// Frees the raw memory only if RestoreConstruct threw.
-					if (!flag2)
+					if (!constructed)
 					{
 						NativeMethods.delete(ptr);
                     }
 				}
 				m_rawProc = (CProc*)result;
-				flag = true;
+				bOk = true;
 			}
 			finally
 			{
-				if (!flag)
+				if (!bOk)
 				{
 					base.Dispose(true);
 				}
