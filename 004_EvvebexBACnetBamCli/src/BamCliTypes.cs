@@ -97,15 +97,15 @@ namespace Evvebex.BACnet.BamCli
 		public int CompareTo(object obj)
 		{
 			uint num = this.num;
-			uint num2 = ((VInstNum)obj).num;
-			if (num != num2)
+			uint other = ((VInstNum)obj).num;
+			if (num != other)
 			{
-				int num4 = -1;
-				if (num >= num2)
+				int order = -1;
+				if (num >= other)
 				{
-					num4 = -num4;
+					order = -order;
 				}
-				return num4;
+				return order;
 			}
 			return 0;
 		}
@@ -240,15 +240,15 @@ namespace Evvebex.BACnet.BamCli
 		public int CompareTo(object obj)
 		{
 			int num = idx;
-			int num2 = ((VIndex)obj).idx;
-			if (num != num2)
+			int other = ((VIndex)obj).idx;
+			if (num != other)
 			{
-				int num4 = -1;
-				if (num >= num2)
+				int order = -1;
+				if (num >= other)
 				{
-					num4 = -num4;
+					order = -order;
 				}
-				return num4;
+				return order;
 			}
 			return 0;
 		}
@@ -408,17 +408,17 @@ namespace Evvebex.BACnet.BamCli
 		public int CompareTo(object obj)
 		{
 			int num = prio;
-			int num2 = ((VPriority)obj).prio;
-			if (num != num2)
+			int other = ((VPriority)obj).prio;
+			if (num != other)
 			{
 				// The ordering is reversed so that a numerically lower priority compares greater,
 				// e.g. 1 > 8. Void (0) compares greater than every real priority.
-				int num4 = 1;
-				if (num >= num2)
+				int order = 1;
+				if (num >= other)
 				{
-					num4 = -num4;
+					order = -order;
 				}
-				return num4;
+				return order;
 			}
 			return 0;
 		}
