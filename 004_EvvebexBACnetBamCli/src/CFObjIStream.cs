@@ -46,7 +46,7 @@ namespace Evvebex.BACnet.BamCli
                     // If allocation returned null or the constructor threw, the raw block is freed
                     // here because no field owns it yet.
                     if (rawIStream == null) // new or assignment failed
-                        BamNative.delete((void*)pRawIStream);
+                        BamNative.delete(pRawIStream);
                 }
                 bOk = true;
             }

@@ -40,7 +40,7 @@ namespace Evvebex.BACnet.BamCli
                     // Frees the raw block when allocation returned null or construction threw,
                     // because no field holds it yet.
                     if (rawOStream == null) // new or assignment failed
-                        BamNative.delete((void*)pRawOStream);
+                        BamNative.delete(pRawOStream);
                 }
                 bOk = true;
             }
