@@ -374,27 +374,27 @@ namespace Evvebex.BACnet.BamCli
             // create hubbing ref
             VIndex optIdx = new VIndex(-1);
             VUint_t objInstNr = bacObj.InstNr;
-            VInstNum instNr1;
-            instNr1.num = objInstNr;
+            VInstNum objInstNum;
+            objInstNum.num = objInstNr;
             // Instance numbers above 0x003FFFFF (2^22 - 1 = 4194303) become 0xFFFFFFFF, so all
             // out-of-range numbers share one key. For example, 0x00400000 and 0x00500000 both map
             // to 0xFFFFFFFF, while 4194303 is kept.
             if (objInstNr > (VUint_t)0x003FFFFF)
             {
-                instNr1.num = 0xffffffffU;
+                objInstNum.num = 0xffffffffU;
             }
-            VObjectId objId1;
-            objId1.type = bacObj.Type;
-            objId1.instNum = instNr1;
+            VObjectId objId;
+            objId.type = bacObj.Type;
+            objId.instNum = objInstNum;
             devInstNr = bacDev.InstNr;
-            VInstNum instNr;
-            instNr.num = devInstNr;
+            VInstNum devInstNum;
+            devInstNum.num = devInstNr;
             // The device instance number is clamped the same way.
             if (devInstNr > (VUint_t)0x003FFFFF)
             {
-                instNr.num = 0xffffffffU;
+                devInstNum.num = 0xffffffffU;
             }
-            VDevObjPropRef refx = new VDevObjPropRef(instNr, objId1, prop.Id, optIdx);
+            VDevObjPropRef refx = new VDevObjPropRef(devInstNum, objId, prop.Id, optIdx);
 
             // get hub of existing ref
             CMonHubProp hubProp = (CMonHubProp)propHubHashTbl[refx];
