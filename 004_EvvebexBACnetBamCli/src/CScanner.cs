@@ -93,8 +93,7 @@ namespace Evvebex.BACnet.BamCli
         var t = new Bam.Scan.CNet();
         // Any exception from the native allocation is rethrown as CBamCliException carrying only
         // its message.
-        var n = t.New();
-        net = n;
+        net = t.New();
       }
       catch (Exception e)
       {
