@@ -17,7 +17,7 @@ namespace DNP3Konfigurator.Data.DNP3
 			NodeName = property.Description;
 			NodeDescription = property.Description;
 
-			ImageIndex = 4;
+			ImageIndex = (int)eImageIndex.ApplLayer;
 
 			foreach(CProperty property_ in this.Properties)
 			{ 

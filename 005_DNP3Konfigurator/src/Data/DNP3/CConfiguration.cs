@@ -32,7 +32,7 @@ namespace DNP3Konfigurator.Data.DNP3
 				
 			NodeName = cDescriptionObject.Description;
 			NodeDescription = cDescriptionObject.Description;
-			ImageIndex = 0;
+			ImageIndex = (int)eImageIndex.Configuration;
 				
 			foreach(CProperty propAct in Properties)
 			{

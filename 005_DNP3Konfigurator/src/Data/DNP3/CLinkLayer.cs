@@ -18,7 +18,7 @@ namespace DNP3Konfigurator.Data.DNP3
             NodeDescription = cObjectDescription.Description;
 
             // Fixed image slot, not looked up by key like the group nodes.
-            ImageIndex = 3;
+            ImageIndex = (int)eImageIndex.LinkLayer;
 
             foreach (CProperty P in Properties)
                 {

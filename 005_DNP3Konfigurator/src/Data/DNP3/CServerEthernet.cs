@@ -28,7 +28,7 @@ namespace DNP3Konfigurator.Data.DNP3
             //define the node properties
             NodeName = cObjectDescription.Description;
             NodeDescription = cObjectDescription.Description;
-            ImageIndex = 1;
+            ImageIndex = (int)eImageIndex.ServerEthernet;
 
             
 
