@@ -132,7 +132,7 @@ namespace DNP3Konfigurator.Data.DNP3
             //###################################################################### Internal part ####################################################################
             swCodeWriter.WriteLine("VAR");
             //Objects for Secure Authentication
-            if ((string)Cglobal.DNP3Project.GetConfiguration().GetPropertyValueByName("SecAuth") == "1")
+            if (Cglobal.DNP3Project.GetConfiguration().GetPropertyValueByName("SecAuth") == "1")
             {
                 // The Gr121 array is bounded by the PLC constant C_DNP3_AUTH_STATISTIC_OBJ, not by
                 // a project count, so the per-cycle loop and the Init loop must use the same
@@ -236,7 +236,7 @@ namespace DNP3Konfigurator.Data.DNP3
                 cCnt.Generate_ProgrammCode(swCodeWriter);
             }
             //Objects for SecAuth Statistic
-            if ((string)Cglobal.DNP3Project.GetConfiguration().GetPropertyValueByName("SecAuth") == "1")
+            if (Cglobal.DNP3Project.GetConfiguration().GetPropertyValueByName("SecAuth") == "1")
             { 
                 swCodeWriter.WriteLine("(* #################### SecurityStatistic #####################*)");
                 swCodeWriter.WriteLine("FOR iIx := 0 TO C_DNP3_AUTH_STATISTIC_OBJ DO");
@@ -332,7 +332,7 @@ namespace DNP3Konfigurator.Data.DNP3
             swCodeWriter.WriteLine("//ACTION	Init:");
             // The RTC flag becomes TRUE or FALSE because bool.ToString() gives "True"/"False" and
             // ToUpper turns it into ST literals; the same idiom is used for every boolean below.
-            swCodeWriter.WriteLine("gfbDNP3_Clock.Init(tNTP := " + cConf.GetPropertyValueByName("TimeSync") + ", xRTC := " + ((string)cConf.GetPropertyValueByName("SetTimeToRTC") == "1").ToString().ToUpper() + ");");
+            swCodeWriter.WriteLine("gfbDNP3_Clock.Init(tNTP := " + cConf.GetPropertyValueByName("TimeSync") + ", xRTC := " + (cConf.GetPropertyValueByName("SetTimeToRTC") == "1").ToString().ToUpper() + ");");
             swCodeWriter.WriteLine("");
 
             int iConnNummer = 1;
@@ -381,7 +381,7 @@ namespace DNP3Konfigurator.Data.DNP3
                 {
                     iCode.Generate_ProgrammCode(swCodeWriter);
                 }
-                if ((string)Cglobal.DNP3Project.GetConfiguration().GetPropertyValueByName("SecAuth") == "1")
+                if (Cglobal.DNP3Project.GetConfiguration().GetPropertyValueByName("SecAuth") == "1")
                 {
                     // Gr122 default variation is set only with SecAuth on and only when an
                     // application layer exists.
@@ -575,7 +575,7 @@ namespace DNP3Konfigurator.Data.DNP3
             {
                 // TLS is switched on globally from client 1's protocol alone; other clients with
                 // protocol 3 do not affect gxSSLEnable.
-                if ((string)cServerEthernet.GetPropertyValueByName("Client1_NetworkProtocol") == "3")  //ssl-tls selected
+                if (cServerEthernet.GetPropertyValueByName("Client1_NetworkProtocol") == "3")  //ssl-tls selected
                 {
                     stmp = "TRUE";
                 }
@@ -588,7 +588,7 @@ namespace DNP3Konfigurator.Data.DNP3
             swCodeWriter.WriteLine("VAR_GLOBAL");
             // Autostart "1" makes the program start enabled; any other value needs gxDNP3_Enable
             // set at runtime.
-            swCodeWriter.WriteLine("\tgxDNP3_Enable\t\t\t\t            : BOOL := " + ((string)cStammdaten.GetPropertyValueByName("Autostart") == "1").ToString().ToUpper() + ";");
+            swCodeWriter.WriteLine("\tgxDNP3_Enable\t\t\t\t            : BOOL := " + (cStammdaten.GetPropertyValueByName("Autostart") == "1").ToString().ToUpper() + ";");
             swCodeWriter.WriteLine("\tgxSSLEnable \t\t\t\t            : BOOL := " + stmp + "; (* If TRUE, TCP-connection via TLS/SSL *)");
             swCodeWriter.WriteLine("	(* Automatic generated variables *)");
             List<CProperty> lListOfProperty = new List<CProperty>();
@@ -834,13 +834,13 @@ namespace DNP3Konfigurator.Data.DNP3
 
             // Protocol "2" takes the UDP link test time as link timer, any other protocol the
             // keep-alive time; the value is written as seconds (t#<n>s).
-            if ((string)lListEthernet[0].GetPropertyValueByName("Client" + iCIx.ToString() + "_NetworkProtocol") == "2")   //UDP-Mode
+            if (lListEthernet[0].GetPropertyValueByName("Client" + iCIx.ToString() + "_NetworkProtocol") == "2")   //UDP-Mode
             {
-                stmp = (string)lListEthernet[0].GetPropertyValueByName("Client" + iCIx.ToString() + "_UDPLinkTest");
+                stmp = lListEthernet[0].GetPropertyValueByName("Client" + iCIx.ToString() + "_UDPLinkTest");
             }
             else
             {
-                stmp = (string)lListEthernet[0].GetPropertyValueByName("Client" + iCIx.ToString() + "_KeepAlive");
+                stmp = lListEthernet[0].GetPropertyValueByName("Client" + iCIx.ToString() + "_KeepAlive");
             }
 
             swCodeWriter.WriteLine("gfbDNP3_IP_Main.aLinkFB[" + iConnection + "].tyLinkPara.wMaLinkAdr      := 16#" + Cglobal.GetHexString(lListEthernet[0].GetPropertyValueByName("Client" + iCIx + "_MasterAdr")) + "; (* Master-Station Link-Adresse *)");
@@ -850,7 +850,7 @@ namespace DNP3Konfigurator.Data.DNP3
             swCodeWriter.WriteLine("gfbDNP3_IP_Main.aLinkFB[" + iConnection + "].tyLinkPara.bySockTyp       := " + lListEthernet[0].GetPropertyValueByName("Client" + iCIx.ToString() + "_NetworkProtocol") + "; (* 1 = UDP, 2 = TCP, 3 = TLS/SSL *)");
             // The TLS method is written only for protocol "3" and only if the dialog frame for
             // this client holds a TLSVersion property.
-            if((string)lListEthernet[0].GetPropertyValueByName("Client" + iCIx.ToString() + "_NetworkProtocol") == "3" &&
+            if(lListEthernet[0].GetPropertyValueByName("Client" + iCIx.ToString() + "_NetworkProtocol") == "3" &&
                 lListEthernet[0].Properties.Exists(x => x.Name == "TLSVersion" && x.Position.Frame =="Client" + iCIx.ToString() + "_TLS_Dlg"))
                 swCodeWriter.WriteLine("gfbDNP3_IP_Main.aLinkFB[" + iConnection + "].tyLinkPara.eSslTlsMethod   := " + lListEthernet[0].Properties.Find(x => x.Name == "TLSVersion" && x.Position.Frame == "Client" + iCIx.ToString() + "_TLS_Dlg").Value.Value + ";");
             swCodeWriter.WriteLine("gfbDNP3_IP_Main.aLinkFB[" + iConnection + "].tyLinkPara.byBindAt        := " + lListEthernet[0].GetPropertyValueByName("Client" + iCIx.ToString() + "_NetworkPortBinding") + "; (* Optional Binden auf X1 oder X2, 0: nicht binden, 1: Binden an X1, 2: Binden an X2 *)");
