@@ -465,7 +465,7 @@ namespace DNP3Konfigurator.Data.DNP3
                 // The new instance is replaced immediately by the project configuration; only the
                 // cast result is used.
                 CConfiguration cTemp = new CConfiguration();
-                cTemp = (CConfiguration)Cglobal.DNP3Project.GetConfiguration();
+                cTemp = Cglobal.DNP3Project.GetConfiguration();
                 swCodeWriter.WriteLine("");
                 swCodeWriter.WriteLine("(* ######################################### Secure Authentication ################################################ *)");
                 swCodeWriter.WriteLine("gtySecOptions.xSecureAuth := " + (cTemp.GetPropertyValueByName("SecAuth") == "1").ToString().ToUpper() + ";");

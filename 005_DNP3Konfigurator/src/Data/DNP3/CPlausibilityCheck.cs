@@ -98,7 +98,7 @@ namespace DNP3Konfigurator.Data.DNP3
                     }
                 }
                 //PFC <> ComPort
-                if (cSerial.GetPropertyValueByName("ComPort") == "1" && (Cglobal.ENUM_TARGET_SYSTEM)loc_Target.eTarget == Cglobal.ENUM_TARGET_SYSTEM.ENUM_TARGET_87x
+                if (cSerial.GetPropertyValueByName("ComPort") == "1" && loc_Target.eTarget == Cglobal.ENUM_TARGET_SYSTEM.ENUM_TARGET_87x
                     ||
                     cSerial.GetPropertyValueByName("ComPort") == "0" && loc_Target.eTarget == Cglobal.ENUM_TARGET_SYSTEM.ENUM_TARGET_88x ||
                     cSerial.GetPropertyValueByName("ComPort") == "1" && loc_Target.eTarget == Cglobal.ENUM_TARGET_SYSTEM.ENUM_TARGET_88x ||

@@ -37,7 +37,7 @@ namespace DNP3Konfigurator.Data.DNP3
 
             // The project root is the element whose IDParent is Guid.Empty; with no root,
             // auto-declare values are left as loaded.
-            IBaseConfElement cProject = ((IEnumerable<IBaseConfElement>)Cglobal.DNP3Project).FirstOrDefault(x => x.IDParent == Guid.Empty);
+            IBaseConfElement cProject = Cglobal.DNP3Project.FirstOrDefault(x => x.IDParent == Guid.Empty);
             if (cProject != null)
             {
                 CProperty cPropAutoDeclare = cProject.GetPropertyByName("AutoDeclareAll");

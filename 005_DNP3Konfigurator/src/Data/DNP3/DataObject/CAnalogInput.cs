@@ -224,7 +224,7 @@ namespace DNP3Konfigurator.Data.DNP3.DataObject {
             string sRProcessVar = string.Empty;
             // When the offset is zero and the factor string is exactly "1", the process variable
             // is used unscaled. A factor written as "1.0" still takes the scaled branch.
-            if ((fOffset == (float) 0) && (sFactor == "1"))
+            if ((fOffset == 0) && (sFactor == "1"))
             {
                  sRProcessVar = GetPropertyValueByName("AnalogInput_ProcessVar");
             }
@@ -233,7 +233,7 @@ namespace DNP3Konfigurator.Data.DNP3.DataObject {
                 sRProcessVar =
                     GetPropertyValueByName("AnalogInput_ProcessVar") +
                     " * " + sFactor +
-                    (fOffset == (float)0 ? string.Empty : (fOffset < (float)0 ? "" : " + ") + fOffset);
+                    (fOffset == 0 ? string.Empty : (fOffset < 0 ? "" : " + ") + fOffset);
             }
             
             string sVar = GetPropertyValueByName("AnalogInput_Var");
@@ -561,7 +561,7 @@ namespace DNP3Konfigurator.Data.DNP3.DataObject {
             // Inverting here is what makes the stored factor multiply the raw value in the
             // generated code. With raw 0..27648 and process 0..100, the stored factor is about
             // 0.003617.
-            fFactor = (float)1 / fFactor;
+            fFactor = 1 / fFactor;
             // Equal process limits give a division by zero above, which yields infinity. No
             // property is changed on this path, so the previous scaling values stay in place.
             if ((Single.IsInfinity(fFactor)) || (Single.IsInfinity(fOffset)))
