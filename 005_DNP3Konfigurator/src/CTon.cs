@@ -18,11 +18,11 @@ namespace DNP3Konfigurator
             {
                 xFlanke = true;
                 //Ticks * 0.0001 --> Zeitkonvertierung von Ticks auf Millisekunden
-                dblStartTime = Convert.ToDouble(DateTime.Now.TimeOfDay.Ticks * 0.0001) + dblPT * 1;
+                dblStartTime = DateTime.Now.TimeOfDay.Ticks * 0.0001 + dblPT * 1;
             }
 
             //Ticks * 0.0001 --> Zeitkonvertierung von Ticks auf Millisekunden
-            double dblPV = Convert.ToDouble(DateTime.Now.TimeOfDay.Ticks * 0.0001);
+            double dblPV = DateTime.Now.TimeOfDay.Ticks * 0.0001;
 
 
             //Verzögerung setzen
