@@ -623,15 +623,12 @@ namespace DNP3Konfigurator
         public static bool IsNumeric(object Expression)
         {
             // Use like IsNumeric(txtVal.Text)    
-            bool isNum;
             // NumberStyles.Any with invariant culture accepts signs, thousands separators and
             // currency symbols. For example "1,000" counts as numeric even though Convert.ToInt64
             // in GetHexString2Byte would reject it.
-            isNum = Double.TryParse(Convert.ToString(Expression),
+            return Double.TryParse(Convert.ToString(Expression),
                            NumberStyles.Any, NumberFormatInfo.InvariantInfo,
                            out double retNum);
-
-            return isNum;
         }
 
         public static string ToString_Len2(int iVal)

@@ -899,9 +899,7 @@ namespace DNP3Konfigurator
 
     public static CEnum GetEnum(string sName)
     {
-      CEnum cEnum = _lEnums.Find(x => x.Name == sName);
-
-      return cEnum;
+      return _lEnums.Find(x => x.Name == sName);
     }
 
     public static int GetEnumIndex(string sName, string sEnum)
