@@ -22,17 +22,17 @@ namespace DNP3Konfigurator.Data.DNP3.DataObject
         {
             // If the property model has no description for this type, the object keeps no
             // properties, no name and no index.
-            CpropertyModel.CobjectDescription objectd = CpropertyModel.GetMyProperties(this.GetType());
-            if (objectd == null)
+            CpropertyModel.CobjectDescription objDescription = CpropertyModel.GetMyProperties(this.GetType());
+            if (objDescription == null)
             { return; }
 
-            this.Properties = objectd.Properties;
-            NodeName        = objectd.Name;
-            NodeDescription = objectd.Description;
+            this.Properties = objDescription.Properties;
+            NodeName        = objDescription.Name;
+            NodeDescription = objDescription.Description;
 
 			ImageIndex      = Cglobal.ilMainImageList.Images.IndexOfKey("GrpBI.png");
 
-            CpropertyModel.CGroup cgroup = CpropertyModel.GetGroup(objectd.Name.ToLower());
+            CpropertyModel.CGroup cgroup = CpropertyModel.GetGroup(objDescription.Name.ToLower());
             // cgroup is dereferenced here before the null check inside the loop below, so a
             // missing group entry stops the constructor at this line.
             _DevDescGrp = cgroup.DevDescGrp;
@@ -64,10 +64,10 @@ namespace DNP3Konfigurator.Data.DNP3.DataObject
 
             // The project root is the element with an empty parent ID. Its AutoDeclareAll setting
             // is copied into every property marked AutoDeclare, now and on each later change.
-            IBaseConfElement objectEnable1 = (Cglobal.DNP3Project).Where(x => x.IDParent == Guid.Empty).FirstOrDefault();
-            if (objectEnable1 != null)
+            IBaseConfElement cRootConfig = (Cglobal.DNP3Project).Where(x => x.IDParent == Guid.Empty).FirstOrDefault();
+            if (cRootConfig != null)
             {
-                CProperty cAutoDeclarAll = objectEnable1.GetPropertyByName("AutoDeclareAll");
+                CProperty cAutoDeclarAll = cRootConfig.GetPropertyByName("AutoDeclareAll");
                 if (cAutoDeclarAll != null)
                 {
                     cAutoDeclarAll.PropertyChangedEvent += Event_AutoDeclareChanged;
@@ -209,12 +209,12 @@ namespace DNP3Konfigurator.Data.DNP3.DataObject
 
 		public void UpdateIndex(int iIndex)
 		{
-            CpropertyModel.CobjectDescription objectd = CpropertyModel.GetMyProperties(this.GetType());
+            CpropertyModel.CobjectDescription objDescription = CpropertyModel.GetMyProperties(this.GetType());
 
 			this._Index = iIndex;
             // The Index property shown to the user is kept in step with the field.
-            CProperty property1 = this.Properties.Find(x => (x.Name == "Index"));
-            if (property1 != null) { property1.Value.Value = this._Index.ToString(); } 
+            CProperty cIndex = this.Properties.Find(x => (x.Name == "Index"));
+            if (cIndex != null) { cIndex.Value.Value = this._Index.ToString(); } 
 			this.SetText();
         }
     }

@@ -19,17 +19,17 @@ namespace DNP3Konfigurator.Data.DNP3.DataObject
         #region CONSTRUCTOR
         public CBinaryOutput()
         {
-            CpropertyModel.CobjectDescription objectd = CpropertyModel.GetMyProperties(this.GetType());
-            if (objectd == null)
+            CpropertyModel.CobjectDescription objDescription = CpropertyModel.GetMyProperties(this.GetType());
+            if (objDescription == null)
             { return; }
 
-            this.Properties = objectd.Properties;
-            this.NodeName   = objectd.Name;
-            this.NodeDescription = objectd.Description;
+            this.Properties = objDescription.Properties;
+            this.NodeName   = objDescription.Name;
+            this.NodeDescription = objDescription.Description;
 
 			ImageIndex      = Cglobal.ilMainImageList.Images.IndexOfKey("GrpBO.png");
 
-            CpropertyModel.CGroup cgroup = CpropertyModel.GetGroup(objectd.Name.ToLower());
+            CpropertyModel.CGroup cgroup = CpropertyModel.GetGroup(objDescription.Name.ToLower());
             _DevDescGrp = cgroup.DevDescGrp;
             Cdnp3Project oProject = Cglobal.DNP3Project;
             var oList = oProject.FindAll(x => (x.GetType() == this.GetType())).Cast<IObject>().ToList();
@@ -69,10 +69,10 @@ namespace DNP3Konfigurator.Data.DNP3.DataObject
                 }
             }
             
-            IBaseConfElement objectEnable1 = (Cglobal.DNP3Project).Where(x => x.IDParent == Guid.Empty).FirstOrDefault();
-            if (objectEnable1 != null)
+            IBaseConfElement cRootConfig = (Cglobal.DNP3Project).Where(x => x.IDParent == Guid.Empty).FirstOrDefault();
+            if (cRootConfig != null)
             {
-                CProperty cAutoDeclarAll = objectEnable1.GetPropertyByName("AutoDeclareAll");
+                CProperty cAutoDeclarAll = cRootConfig.GetPropertyByName("AutoDeclareAll");
                 if (cAutoDeclarAll != null)
                 {
                     cAutoDeclarAll.PropertyChangedEvent += Event_AutoDeclareChanged;
@@ -188,7 +188,7 @@ namespace DNP3Konfigurator.Data.DNP3.DataObject
 
 		public void UpdateIndex(int iIndex)
 		{
-            CpropertyModel.CobjectDescription objectd = CpropertyModel.GetMyProperties(this.GetType());
+            CpropertyModel.CobjectDescription objDescription = CpropertyModel.GetMyProperties(this.GetType());
 			this._Index = iIndex;
             CProperty cIndex = Properties.Find(x => (x.Name == "Index"));
             if (cIndex != null) { cIndex.Value.Value = this._Index.ToString(); }
