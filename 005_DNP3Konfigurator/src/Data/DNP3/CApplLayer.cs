@@ -8,24 +8,24 @@ namespace DNP3Konfigurator.Data.DNP3
 		public CApplLayer()
 			: base()
 		{
-			CpropertyModel.CobjectDescription property = CpropertyModel.GetMyProperties(this.GetType());
+			CpropertyModel.CobjectDescription cObjectDescription = CpropertyModel.GetMyProperties(this.GetType());
 
 			// Properties must be assigned before the loop below, which subscribes to and checks
 			// each property of this shared description.
-			Properties = property.Properties;
+			Properties = cObjectDescription.Properties;
 
-			NodeName = property.Description;
-			NodeDescription = property.Description;
+			NodeName = cObjectDescription.Description;
+			NodeDescription = cObjectDescription.Description;
 
 			ImageIndex = (int)eImageIndex.ApplLayer;
 
-			foreach(CProperty property_ in this.Properties)
+			foreach(CProperty cProp in this.Properties)
 			{ 
 				// Every property gets the change handler, so a change to any of them reaches this
 				// node.
-				property_.PropertyChangedEvent += new CProperty.SenderHandler(Event_PropertyChanged);
+				cProp.PropertyChangedEvent += new CProperty.SenderHandler(Event_PropertyChanged);
 
-				CheckPropertyForInvisible(property_);
+				CheckPropertyForInvisible(cProp);
 			}
 		}
 	}
