@@ -188,7 +188,7 @@ namespace DNP3Konfigurator
             int nSend = C_MAX_BUFFSIZE;                         // Einlesepufferaufnahme
             byte[] bufOut = new byte[C_MAX_BUFFSIZE];           // aufzunehmen Bytes vom gensoft
             byte[] bufIn = new byte[C_MAX_BUFFSIZE];            // aufzusendene bytes
-            int xStateOld = 0;                                  // Um festzustellen, daß ein neuer Status erreicht wurde
+            int nStateOld = 0;                                  // Um festzustellen, daß ein neuer Status erreicht wurde
             int nState = 0;                                     // Statusmachine für Thread
             string valStr = "";                                 // zu schreibender Text auf der Pipe
             long nTime;                                         // zur Zeitüberwachung von Timeout
@@ -201,11 +201,11 @@ namespace DNP3Konfigurator
             while (true) // 1 Zyklus ca. 100msec
             {
                 //+ zeitliche Überwachung
-                if (xStateOld != nState)
+                if (nStateOld != nState)
                 {
                     // nTime records when the state last changed, and it is reset only on a change
                     // of state.
-                    xStateOld = nState;
+                    nStateOld = nState;
                     nTime = DateTime.Now.Ticks;
                 }
 
