@@ -90,14 +90,14 @@ namespace DNP3Konfigurator.UserInterface
                 // Removals are collected first so the panel's collection is not changed while it
                 // is being enumerated. CheckForInvisible above skips the old controls because
                 // their Tag is already null.
-                var withBlock = new List<Control>();
+                var lOldControls = new List<Control>();
                 foreach (Control control in plTop.Controls)
                 {
                     if (control.Tag == null)
-                        withBlock.Add(control);
+                        lOldControls.Add(control);
                 }
 
-                foreach (Control control in withBlock)
+                foreach (Control control in lOldControls)
                     plTop.Controls.Remove(control);
             }
         }
@@ -172,78 +172,78 @@ namespace DNP3Konfigurator.UserInterface
             {
                 sName = "lblPB_" + sName;
 
-                var withBlock = new Label();
-                withBlock.Name = sName;
-                withBlock.Location = pPoint;
-                withBlock.Font = fontDefault;
-                withBlock.Height = 21;
+                var lblProperty = new Label();
+                lblProperty.Name = sName;
+                lblProperty.Location = pPoint;
+                lblProperty.Font = fontDefault;
+                lblProperty.Height = 21;
 
                 // Width spans Length grid columns plus 17 px gaps: Length 2 gives 116 * 2 + 17 =
                 // 249.
                 if (cProperty.Position.Length != 0)
-                    withBlock.Width = (116 * cProperty.Position.Length) + ((cProperty.Position.Length - 1) * 17);
+                    lblProperty.Width = (116 * cProperty.Position.Length) + ((cProperty.Position.Length - 1) * 17);
                 else
-                    withBlock.Width = cProperty.Position.LengthPixel;
+                    lblProperty.Width = cProperty.Position.LengthPixel;
 
-                withBlock.Text = cProperty.Description.Text;
-                withBlock.TextAlign = cProperty.TextAlignment;
-                withBlock.Enabled = !cProperty.Readonly;
-                withBlock.Tag = cProperty;
-                withBlock.MouseMove += new MouseEventHandler(Event_WFormMouseMove);
-                plTop.Controls.Add(withBlock);
-                cProperty.Control = withBlock;
+                lblProperty.Text = cProperty.Description.Text;
+                lblProperty.TextAlign = cProperty.TextAlignment;
+                lblProperty.Enabled = !cProperty.Readonly;
+                lblProperty.Tag = cProperty;
+                lblProperty.MouseMove += new MouseEventHandler(Event_WFormMouseMove);
+                plTop.Controls.Add(lblProperty);
+                cProperty.Control = lblProperty;
             }
             else if (cProperty.ComponentType == typeof(CheckBox))
             {
                 sName = "chbxPB_" + sName;
 
-                var withBlock = new CXCheckBox();
-                withBlock.Name = sName;
-                withBlock.Location = pPoint;
+                var chbxProperty = new CXCheckBox();
+                chbxProperty.Name = sName;
+                chbxProperty.Location = pPoint;
                 if (cProperty.Position.Length == 0 || string.IsNullOrEmpty(cProperty.Description.Text))
                 {
-                    withBlock.Size = new Size(20, 23);
+                    chbxProperty.Size = new Size(20, 23);
                 }
                 else
                 {
-                    withBlock.CheckAlign = ContentAlignment.MiddleRight;
-                    withBlock.Size = new Size((112 * cProperty.Position.Length) + ((cProperty.Position.Length - 1) * 17), 23);
-                    withBlock.Text = cProperty.Description.Text;
+                    chbxProperty.CheckAlign = ContentAlignment.MiddleRight;
+                    chbxProperty.Size = new Size((112 * cProperty.Position.Length) + ((cProperty.Position.Length - 1) * 17), 23);
+                    chbxProperty.Text = cProperty.Description.Text;
                 }
-                withBlock.TextAlign = cProperty.TextAlignment;
-                withBlock.Font = fontDefault;
-                withBlock.UseVisualStyleBackColor = true;
+                chbxProperty.TextAlign = cProperty.TextAlignment;
+                chbxProperty.Font = fontDefault;
+                chbxProperty.UseVisualStyleBackColor = true;
                 // "true" or "1" in any case checks the box. Checked is set before CheckedChanged
                 // is attached, so the initial state does not run the handler.
-                withBlock.Checked = cProperty.Value.Value.ToLower() == "true" || cProperty.Value.Value.ToLower() == "1";
-                withBlock.AutoCheck = !cProperty.Readonly;
-                withBlock.Tag = cProperty;
-                withBlock.CheckedChanged += new EventHandler(Event_CheckboxChecked);
-                withBlock.MouseMove += new MouseEventHandler(Event_WFormMouseMove);
-                plTop.Controls.Add(withBlock);
-                cProperty.Control = withBlock;
+                chbxProperty.Checked = cProperty.Value.Value.ToLower() == "true" || cProperty.Value.Value.ToLower() == "1";
+                chbxProperty.AutoCheck = !cProperty.Readonly;
+                chbxProperty.Tag = cProperty;
+                chbxProperty.CheckedChanged += new EventHandler(Event_CheckboxChecked);
+                chbxProperty.MouseMove += new MouseEventHandler(Event_WFormMouseMove);
+                plTop.Controls.Add(chbxProperty);
+                cProperty.Control = chbxProperty;
             }
             else if (cProperty.ComponentType == typeof(ComboBox))
             {
                 sName = "cobxPB_" + sName;
 
-                var withBlock = new ComboBox();
-                withBlock.Name = sName;
-                withBlock.Location = pPoint;
+                var cobxProperty = new ComboBox();
+                cobxProperty.Name = sName;
+                cobxProperty.Location = pPoint;
                 // With Length 0 this formula gives -17 and is overwritten by LengthPixel on the
                 // next line.
-                withBlock.Size = new Size((112 * cProperty.Position.Length) + ((cProperty.Position.Length - 1) * 17), 22);
+                cobxProperty.Size = new Size((112 * cProperty.Position.Length) + ((cProperty.Position.Length - 1) * 17), 22);
                 if (cProperty.Position.Length == 0)
-                    withBlock.Width = cProperty.Position.LengthPixel;
-                withBlock.DropDownStyle = ComboBoxStyle.DropDownList;
-                withBlock.Font = fontDefault;
-                withBlock.FormattingEnabled = true;
-                withBlock.Enabled = !cProperty.Readonly;
-                withBlock.Tag = cProperty;
+                    cobxProperty.Width = cProperty.Position.LengthPixel;
+                cobxProperty.DropDownStyle = ComboBoxStyle.DropDownList;
+                cobxProperty.Font = fontDefault;
+                cobxProperty.FormattingEnabled = true;
+                cobxProperty.Enabled = !cProperty.Readonly;
+                cobxProperty.Tag = cProperty;
                 // The handler is attached before the initial entry is selected below, so that
                 // selection already runs it.
-                withBlock.SelectedIndexChanged += new EventHandler(Event_ComboboxIndexChanged);
-                withBlock.MouseMove += new MouseEventHandler(Event_WFormMouseMove);
+                cobxProperty.SelectedIndexChanged += new EventHandler(Event_ComboboxIndexChanged);
+                cobxProperty.MouseMove += new MouseEventHandler(Event_WFormMouseMove);
 
                 CpropertyModel.CEnum cEnum = CpropertyModel.GetEnum(cProperty.Value.Type);
 
@@ -274,13 +274,13 @@ namespace DNP3Konfigurator.UserInterface
 
                             if (bInvisible)
                             {
-                                withBlock.Items.Add(cItem.Description);
+                                cobxProperty.Items.Add(cItem.Description);
                             }
 
                         }
                         else
                         {
-                            withBlock.Items.Add(cItem.Description);
+                            cobxProperty.Items.Add(cItem.Description);
                         }
 
                     }
@@ -299,43 +299,43 @@ namespace DNP3Konfigurator.UserInterface
 
                         if (cEnumItem != null)
                         {
-                            if (withBlock.Items.Contains(cEnumItem.Description))
+                            if (cobxProperty.Items.Contains(cEnumItem.Description))
                             {
-                                withBlock.Text = cEnumItem.Description;
+                                cobxProperty.Text = cEnumItem.Description;
                             }
                             else
                             {
                                 // This runs when the stored or first entry was filtered out above,
                                 // and it needs at least one entry to have passed that filter.
-                                withBlock.Text = withBlock.Items[0].ToString();
+                                cobxProperty.Text = cobxProperty.Items[0].ToString();
                             }
                         }
                     }
                 }
 
-                cProperty.Control = withBlock;
-                plTop.Controls.Add(withBlock);
+                cProperty.Control = cobxProperty;
+                plTop.Controls.Add(cobxProperty);
             }
             else if (cProperty.ComponentType == typeof(TextBox))
             {
                 sName = "tbxPB_" + sName;
 
-                var withBlock = new TextBox();
-                withBlock.Location = pPoint;
-                withBlock.Name = sName;
-                withBlock.Size = new Size((113 * cProperty.Position.Length) + ((cProperty.Position.Length - 1) * 17), 20);
+                var tbxProperty = new TextBox();
+                tbxProperty.Location = pPoint;
+                tbxProperty.Name = sName;
+                tbxProperty.Size = new Size((113 * cProperty.Position.Length) + ((cProperty.Position.Length - 1) * 17), 20);
                 if (cProperty.Position.Length == 0)
-                    withBlock.Width = cProperty.Position.LengthPixel;
-                withBlock.Font = fontDefault;
+                    tbxProperty.Width = cProperty.Position.LengthPixel;
+                tbxProperty.Font = fontDefault;
                 // Text is set before TextChanged is attached, so filling the box does not run the
                 // property's text handler.
-                withBlock.Text = cProperty.Value.Value;
-                withBlock.Enabled = !cProperty.Readonly;
-                withBlock.Tag = cProperty;
-                withBlock.KeyPress += new KeyPressEventHandler(Event_TextboxKeyPress);
-                withBlock.Leave += new EventHandler(Event_TextboxLeave);
-                withBlock.MouseMove += new MouseEventHandler(Event_WFormMouseMove);
-                withBlock.TextChanged += new EventHandler(Event_Textbox_TextChanged);
+                tbxProperty.Text = cProperty.Value.Value;
+                tbxProperty.Enabled = !cProperty.Readonly;
+                tbxProperty.Tag = cProperty;
+                tbxProperty.KeyPress += new KeyPressEventHandler(Event_TextboxKeyPress);
+                tbxProperty.Leave += new EventHandler(Event_TextboxLeave);
+                tbxProperty.MouseMove += new MouseEventHandler(Event_WFormMouseMove);
+                tbxProperty.TextChanged += new EventHandler(Event_Textbox_TextChanged);
 
                 Button BtnVarSelect = new Button();
                 // btnVarSelect
@@ -349,7 +349,7 @@ namespace DNP3Konfigurator.UserInterface
 
                 // Event_TextboxLeave hides Controls[0], so this button must stay the first child
                 // of the text box.
-                withBlock.Controls.Add(BtnVarSelect);
+                tbxProperty.Controls.Add(BtnVarSelect);
                 BtnVarSelect.BringToFront();
                 BtnVarSelect.Focus();
                 BtnVarSelect.Visible = false;
@@ -357,72 +357,72 @@ namespace DNP3Konfigurator.UserInterface
                 BtnVarSelect.Margin = new Padding(0);
                 BtnVarSelect.Cursor = Cursors.Arrow;
 
-                cProperty.Control = withBlock;
-                plTop.Controls.Add(withBlock);
+                cProperty.Control = tbxProperty;
+                plTop.Controls.Add(tbxProperty);
             }
             else if (cProperty.ComponentType == typeof(NumericUpDown))
             {
                 sName = "numPB_" + sName;
 
-                var withBlock = new NumericUpDown();
-                withBlock.Location = pPoint;
-                withBlock.Name = sName;
-                withBlock.Size = new Size((113 * cProperty.Position.Length) + ((cProperty.Position.Length - 1) * 17), 20);
+                var numProperty = new NumericUpDown();
+                numProperty.Location = pPoint;
+                numProperty.Name = sName;
+                numProperty.Size = new Size((113 * cProperty.Position.Length) + ((cProperty.Position.Length - 1) * 17), 20);
                 if (cProperty.Position.Length == 0)
-                    withBlock.Width = cProperty.Position.LengthPixel;
-                withBlock.Font = fontDefault;
+                    numProperty.Width = cProperty.Position.LengthPixel;
+                numProperty.Font = fontDefault;
                 // Minimum is set before Maximum. If Minimum exceeds the current Maximum,
                 // NumericUpDown raises Maximum to match, and the next line then sets the real
                 // value.
-                withBlock.Minimum = Convert.ToDecimal(cProperty.Value.Min);
-                withBlock.Maximum = Convert.ToDecimal(cProperty.Value.Max);
+                numProperty.Minimum = Convert.ToDecimal(cProperty.Value.Min);
+                numProperty.Maximum = Convert.ToDecimal(cProperty.Value.Max);
                 // Out-of-range stored values are clamped and written back, so with Min 0 and Max
                 // 10 a stored "25" becomes "10". ValueChanged is attached only afterwards, so this
                 // does not raise it. Non-numeric text throws.
-                withBlock.Value = Math.Max(withBlock.Minimum, Math.Min(withBlock.Maximum, Convert.ToDecimal(cProperty.Value.Value)));
+                numProperty.Value = Math.Max(numProperty.Minimum, Math.Min(numProperty.Maximum, Convert.ToDecimal(cProperty.Value.Value)));
 
-                cProperty.Value.Value = withBlock.Value.ToString();
-                withBlock.Enabled = !cProperty.Readonly;
-                withBlock.Tag = cProperty;
-                withBlock.ValueChanged += new EventHandler(Event_NumericUpDownValueChanged);
-                withBlock.MouseMove += new MouseEventHandler(Event_WFormMouseMove);
-                withBlock.MouseEnter += new EventHandler(Event_WFormMouseEnter);
-                cProperty.Control = withBlock;
-                plTop.Controls.Add(withBlock);
+                cProperty.Value.Value = numProperty.Value.ToString();
+                numProperty.Enabled = !cProperty.Readonly;
+                numProperty.Tag = cProperty;
+                numProperty.ValueChanged += new EventHandler(Event_NumericUpDownValueChanged);
+                numProperty.MouseMove += new MouseEventHandler(Event_WFormMouseMove);
+                numProperty.MouseEnter += new EventHandler(Event_WFormMouseEnter);
+                cProperty.Control = numProperty;
+                plTop.Controls.Add(numProperty);
             }
             else if (cProperty.ComponentType == typeof(Button) || cProperty.ComponentType == typeof(CpropertyModel.CHelpButton) || cProperty.ComponentType == typeof(CpropertyModel.CHelpButtonLabel))
             {
                 sName = "btnPB_" + sName;
-                var withBlock = new Button();
-                withBlock.Location = pPoint;
-                withBlock.Name = sName;
+                var btnProperty = new Button();
+                btnProperty.Location = pPoint;
+                btnProperty.Name = sName;
                 if (cProperty.ComponentType == typeof(CpropertyModel.CHelpButton) || cProperty.ComponentType == typeof(CpropertyModel.CHelpButtonLabel))
                 {
                     if (cProperty.ComponentType == typeof(CpropertyModel.CHelpButtonLabel))
-                        withBlock.Location = new Point(pPoint.X + 94, pPoint.Y);
-                    withBlock.Size = new Size(20, 20);
-                    withBlock.Text = "";
-                    withBlock.BackgroundImage = SystemIcons.Question.ToBitmap();
-                    withBlock.BackgroundImageLayout = ImageLayout.Zoom;
+                        btnProperty.Location = new Point(pPoint.X + 94, pPoint.Y);
+                    btnProperty.Size = new Size(20, 20);
+                    btnProperty.Text = "";
+                    btnProperty.BackgroundImage = SystemIcons.Question.ToBitmap();
+                    btnProperty.BackgroundImageLayout = ImageLayout.Zoom;
                 }
                 else
                 {
-                    withBlock.Size = new Size((113 * cProperty.Position.Length) + ((cProperty.Position.Length - 1) * 17), 20);
+                    btnProperty.Size = new Size((113 * cProperty.Position.Length) + ((cProperty.Position.Length - 1) * 17), 20);
                     if (cProperty.Position.Length == 0)
-                        withBlock.Width = cProperty.Position.LengthPixel;
-                    withBlock.Font = fontDefault;
-                    withBlock.Text = cProperty.Description.Text;
+                        btnProperty.Width = cProperty.Position.LengthPixel;
+                    btnProperty.Font = fontDefault;
+                    btnProperty.Text = cProperty.Description.Text;
                 }
 
-                withBlock.Enabled = !cProperty.Readonly;
-                withBlock.Tag = cProperty;
-                withBlock.Click += new EventHandler(Event_ButtonClick);
-                withBlock.MouseMove += new MouseEventHandler(Event_WFormMouseMove);
-                cProperty.Control = withBlock;
+                btnProperty.Enabled = !cProperty.Readonly;
+                btnProperty.Tag = cProperty;
+                btnProperty.Click += new EventHandler(Event_ButtonClick);
+                btnProperty.MouseMove += new MouseEventHandler(Event_WFormMouseMove);
+                cProperty.Control = btnProperty;
                 // The button is added before the label it overlaps (it sits 94 px in, inside a 116
                 // px label). Controls added earlier lie higher in the z-order, so the button stays
                 // on top.
-                plTop.Controls.Add(withBlock);
+                plTop.Controls.Add(btnProperty);
 
                 // sName already carries the btnPB_ prefix, so the label is named lblPB_btnPB_...
                 // and cannot clash with the button. It carries the same Tag, so hovering it shows
@@ -448,14 +448,14 @@ namespace DNP3Konfigurator.UserInterface
             {
                 sName = "lbxPB_" + sName;
 
-                var withBlock = new ListBox();
-                withBlock.Location = pPoint;
-                withBlock.Name = sName;
-                withBlock.Size = new Size((113 * cProperty.Position.Length) + ((cProperty.Position.Length - 1) * 17), 20);
-                withBlock.Font = fontDefault;
-                withBlock.Enabled = !cProperty.Readonly;
-                withBlock.Tag = cProperty;
-                withBlock.MouseMove += new MouseEventHandler(Event_WFormMouseMove);
+                var lbxProperty = new ListBox();
+                lbxProperty.Location = pPoint;
+                lbxProperty.Name = sName;
+                lbxProperty.Size = new Size((113 * cProperty.Position.Length) + ((cProperty.Position.Length - 1) * 17), 20);
+                lbxProperty.Font = fontDefault;
+                lbxProperty.Enabled = !cProperty.Readonly;
+                lbxProperty.Tag = cProperty;
+                lbxProperty.MouseMove += new MouseEventHandler(Event_WFormMouseMove);
 
                 CpropertyModel.CEnum cEnum = CpropertyModel.GetEnum(cProperty.Value.Type);
 
@@ -463,63 +463,63 @@ namespace DNP3Konfigurator.UserInterface
                 {
                     foreach (CpropertyModel.CEnumItem cItem in cEnum.Entries)
                     {
-                        withBlock.Items.Add(cItem.Description);
+                        lbxProperty.Items.Add(cItem.Description);
 
                     }
                     // A stored value that matches no entry ID leaves nothing selected.
-                    withBlock.SelectedItem = cEnum.Entries.Find(x => x.ID.ToString() == cProperty.Value.Value)?.Description;
+                    lbxProperty.SelectedItem = cEnum.Entries.Find(x => x.ID.ToString() == cProperty.Value.Value)?.Description;
                 }
 
-                cProperty.Control = withBlock;
-                plTop.Controls.Add(withBlock);
+                cProperty.Control = lbxProperty;
+                plTop.Controls.Add(lbxProperty);
             }
             else if (cProperty.ComponentType == typeof(RadioButton))
             {
                 sName = "rbtnPB_" + sName;
 
-                var withBlock = new RadioButton();
-                withBlock.Location = pPoint;
-                withBlock.Name = sName;
-                withBlock.Size = new Size((113 * cProperty.Position.Length) + ((cProperty.Position.Length - 1) * 17), 20);
-                withBlock.Font = fontDefault;
-                withBlock.Checked = cProperty.Value.Value.ToLower() == "true";
-                withBlock.Tag = cProperty;
-                withBlock.Enabled = !cProperty.Readonly;
-                withBlock.CheckedChanged += new EventHandler(Event_CheckboxChecked);
-                withBlock.MouseMove += new MouseEventHandler(Event_WFormMouseMove);
-                cProperty.Control = withBlock;
-                plTop.Controls.Add(withBlock);
+                var rbtnProperty = new RadioButton();
+                rbtnProperty.Location = pPoint;
+                rbtnProperty.Name = sName;
+                rbtnProperty.Size = new Size((113 * cProperty.Position.Length) + ((cProperty.Position.Length - 1) * 17), 20);
+                rbtnProperty.Font = fontDefault;
+                rbtnProperty.Checked = cProperty.Value.Value.ToLower() == "true";
+                rbtnProperty.Tag = cProperty;
+                rbtnProperty.Enabled = !cProperty.Readonly;
+                rbtnProperty.CheckedChanged += new EventHandler(Event_CheckboxChecked);
+                rbtnProperty.MouseMove += new MouseEventHandler(Event_WFormMouseMove);
+                cProperty.Control = rbtnProperty;
+                plTop.Controls.Add(rbtnProperty);
             }
             else if (cProperty.ComponentType == typeof(PictureBox))
             {
                 int iWidth = (113 * cProperty.Position.Length) + ((cProperty.Position.Length - 1) * 17);
                 sName = "pbxPB_" + sName;
 
-                var withBlock = new PictureBox();
-                withBlock.Location = pPoint;
-                withBlock.Name = sName;
+                var pbxProperty = new PictureBox();
+                pbxProperty.Location = pPoint;
+                pbxProperty.Name = sName;
                 if (cProperty.Position.Length == 0)
                     iWidth = cProperty.Position.LengthPixel;
                 if (string.IsNullOrEmpty(cProperty.Description.Text))
                 {
-                    withBlock.Size = new Size(iWidth, 3);
+                    pbxProperty.Size = new Size(iWidth, 3);
                 }
                 else
                 {
-                    withBlock.Size = new Size(iWidth, 20);
+                    pbxProperty.Size = new Size(iWidth, 20);
                 }
 
-                withBlock.Font = fontDefault;
-                withBlock.Enabled = !cProperty.Readonly;
-                withBlock.Tag = cProperty;
-                withBlock.MouseMove += new MouseEventHandler(Event_WFormMouseMove);
-                cProperty.Control = withBlock;
-                plTop.Controls.Add(withBlock);
+                pbxProperty.Font = fontDefault;
+                pbxProperty.Enabled = !cProperty.Readonly;
+                pbxProperty.Tag = cProperty;
+                pbxProperty.MouseMove += new MouseEventHandler(Event_WFormMouseMove);
+                cProperty.Control = pbxProperty;
+                plTop.Controls.Add(pbxProperty);
                 // Brought to front so the separator draws above any control it overlaps.
-                withBlock.BringToFront();
+                pbxProperty.BringToFront();
 
                 // The bitmap needs a positive width, so Length 0 needs a positive LengthPixel.
-                var bitmapPictureBox = new Bitmap(withBlock.Size.Width, withBlock.Size.Height);
+                var bitmapPictureBox = new Bitmap(pbxProperty.Size.Width, pbxProperty.Size.Height);
                 Graphics grPictureBox = Graphics.FromImage(bitmapPictureBox);
                 grPictureBox.Clear(SystemColors.Control);
                 var fontDescription = new Font("Tahoma", 7.25f, FontStyle.Regular);
@@ -541,7 +541,7 @@ namespace DNP3Konfigurator.UserInterface
                 {
                     grPictureBox.DrawLine(new Pen(new SolidBrush(Color.Silver)), 0, bitmapPictureBox.Height - bitmapPictureBox.Height / 3, bitmapPictureBox.Width, bitmapPictureBox.Height - bitmapPictureBox.Height / 3);
                 }
-                withBlock.Image = bitmapPictureBox;
+                pbxProperty.Image = bitmapPictureBox;
             }
             #endregion
 
