@@ -420,17 +420,17 @@ namespace DNP3Konfigurator {
         /// <param name="sProject"> Projektdaten</param>
         /// <returns>Werte vom Projekt in Sammlung</returns>
         private Queue<List<string>> GetListOfItems(string sProject) {
-            Queue<List<string>> qCvsFile = new Queue<List<string>>();
+            Queue<List<string>> qCsvFile = new Queue<List<string>>();
 
             // Removing '\r' first lets both CRLF and LF files split cleanly on '\n'.
             sProject = sProject.Replace("\r", "");
             List<string> lLine = sProject.Split('\n').ToList();
             foreach (string sLine in lLine) {
                 List<string> lItem = sLine.Split(';').ToList();
-                qCvsFile.Enqueue(lItem);
+                qCsvFile.Enqueue(lItem);
             }
 
-            return qCvsFile;
+            return qCsvFile;
         }
         #endregion
 
