@@ -226,9 +226,9 @@ namespace Galtarel.Gui
                         if (resource.ConfigurationPropertyTypes.Count > 0)
                         {
                             var configurationPropertyTypesNode = interfaceRepositoryNode.Nodes.Add("CPTs");
-                            foreach (var typeSt33Node in resource.ConfigurationPropertyTypes.OrderBy(x => x.ProgrammaticName))
+                            foreach (var configurationPropertyType in resource.ConfigurationPropertyTypes.OrderBy(x => x.ProgrammaticName))
                             {
-                                configurationPropertyTypesNode.Nodes.Add(new ResourceTreeNode(typeSt33Node, typeSt33Node.ProgrammaticName + " (" + typeSt33Node.Index + ")", true));
+                                configurationPropertyTypesNode.Nodes.Add(new ResourceTreeNode(configurationPropertyType, configurationPropertyType.ProgrammaticName + " (" + configurationPropertyType.Index + ")", true));
                             }
                         }
                     }
