@@ -20,7 +20,7 @@ namespace Galtarel.Gui
         private const string _savePathKey = @"Software\OBLERIO Software\Galtarel";
 
         private Timer timer = new Timer() { Interval = 1 };
-        private Timer timer2 = new Timer() { Interval = 500 };
+        private Timer repaintTimer = new Timer() { Interval = 500 };
 
         private object _resourceLoadLock = new object();
         private Dictionary<string, string> DefaultParameterValues = new Dictionary<string, string>();
@@ -302,12 +302,12 @@ namespace Galtarel.Gui
 
                 // This one-shot timer fires once after 500 ms, disables itself and repaints the
                 // control after construction.
-                timer2.Tick += (s, e) =>
+                repaintTimer.Tick += (s, e) =>
                     {
-                        timer2.Enabled = false;
+                        repaintTimer.Enabled = false;
                         Refresh();
                     };
-                timer2.Start();
+                repaintTimer.Start();
                 warningsTimer.Start();
 
             }
