@@ -9,7 +9,7 @@ namespace JalriRia
 	public class ConfigurationProperty
 	{
 		private int _modifyArray;
-		private string _dftt;
+		private string _defaultValue;
 
 		/// <summary>
 		/// Creates a new instance of <see cref="ConfigurationProperty"/>.
@@ -24,7 +24,7 @@ namespace JalriRia
 			string progName, minimum, maximum;
 			int error = General.FuncProf.GetFPTCP(profile.File.Handle, profile.Index, index, out snvtindex, out progName, 
 				out manOpt, out descokno, out stringscope, out commentokno, out commentscope, out typescope, 
-				out typeindex, out _modifyArray, out _dftt, out minimum, out maximum);
+				out typeindex, out _modifyArray, out _defaultValue, out minimum, out maximum);
 
 		    if (error != 0)
 		    {
