@@ -260,7 +260,7 @@ namespace Galtarel.Gui
                         {
                             if (grfx != null)
                             {
-                                ((IDisposable)grfx).Dispose();
+                                grfx.Dispose();
                             }
                         }
 
