@@ -63,7 +63,7 @@ namespace Galtarel.Gui.Configuration.Lca
                             LonInterface.Catalog, nvModel);
                         // Only standard SNVT types write their key; user types write 0, and only
                         // the low byte of the key is kept.
-                        numberVar = template.ProgrammaticName.StartsWith("SNVT") ? (int)nvModel.Key : 0x0;
+                        numberVar = template.ProgrammaticName.StartsWith("SNVT") ? nvModel.Key : 0x0;
                         
                     }
                     else
