@@ -98,14 +98,14 @@ namespace Galtarel.Gui
                     var csBlob = BlobString.Substring(i, Math.Min(BlobPerBlockLength, BlobString.Length - i));
                     // Parameter "1" appears once per block, so index-in-parent tells the blocks
                     // apart; block n goes into slot FirstBlobIndex + n.
-                    SetParameterValue(ParameterList, "1", (FirstBlobIndex + i / BlobPerBlockLength).ToString(), csBlob);
+                    SetParameterValue(ParameterList, BlobParameterId, (FirstBlobIndex + i / BlobPerBlockLength).ToString(), csBlob);
                     blobBlockIndex = i / BlobPerBlockLength;
                 }
                 // Slots after the last one written get "." so that a shorter interface leaves no
                 // leftover chunks from an earlier, longer one. An empty BlobString writes no
                 // chunk, so blobBlockIndex stays 0 and slot 0 is left as it was.
                 for (var i = blobBlockIndex + 1; i < BlobBlockCount; i++)
-                    SetParameterValue(ParameterList, "1", (FirstBlobIndex + i).ToString(), ".");
+                    SetParameterValue(ParameterList, BlobParameterId, (FirstBlobIndex + i).ToString(), ".");
             }
 
             // The declaration is added by hand because XDocument.ToString() leaves out the XML
