@@ -56,7 +56,7 @@ namespace Galtarel.Gui.Configuration.Lca
                 byte bits = (byte)(vft == 0 ? 0x00 :
                     (vft == XifFile.ValueFileType.NvVal ? 0x02 : 0x01));
                 // 0x04 is set for every property key other than 48, 49 and 52.
-                if (!(cp.Key == 48 || cp.Key == 49 || cp.Key == 52))
+                if (!(cp.Key == XifFile.SCPTmaxRcvTimeKey || cp.Key == XifFile.SCPTmaxSendTimeKey || cp.Key == XifFile.SCPTminSendTimeKey))
                     bits |= 0x04;
                 yield return bits;
                 offset += size;
