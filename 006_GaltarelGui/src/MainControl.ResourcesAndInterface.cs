@@ -110,8 +110,7 @@ namespace Galtarel.Gui
 
             // The declaration is added by hand because XDocument.ToString() leaves out the XML
             // declaration.
-            var configDocWithNamespace = "<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?>\r\n" + configurationDocument.ToString();
-            return configDocWithNamespace;
+            return "<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?>\r\n" + configurationDocument.ToString();
         }
 
         private string GetParameterValue(IEnumerable<XElement> list, string id)
