@@ -1720,15 +1720,15 @@ namespace Galtarel.Gui
 
         public string GetHungarianPrefix(NetworkVariableType nvt)
         {
-            string dession = GetNvtTypeDeclarationInternal(nvt, nvt.Parent, true);
+            string declaration = GetNvtTypeDeclarationInternal(nvt, nvt.Parent, true);
             string prefix;
-            if (HungarianPrefixesByType.TryGetValue(dession, out prefix))
+            if (HungarianPrefixesByType.TryGetValue(declaration, out prefix))
             {
                 return prefix;
             }
-            if(dession.StartsWith("ARRAY["))
+            if(declaration.StartsWith("ARRAY["))
             {
-                string itemType = dession.Substring(dession.LastIndexOf(' ') + 1);
+                string itemType = declaration.Substring(declaration.LastIndexOf(' ') + 1);
                 if(HungarianPrefixesByType.TryGetValue(itemType, out prefix))
                 {
                     return "a" + prefix;
