@@ -7,8 +7,8 @@ using NvtType = JalriRia.NvtType;
 namespace Galtarel.Gui {
 	internal static class ResourceApiHelpers {
 		/// <summary>
-		/// Yields root first, then all descendants depth-first; in the special case a structure's
-		/// children and an enumeration's descendants are skipped.
+		/// Yields root first, then all descendants depth-first; in the special case a union's
+		/// children and an array's descendants are skipped.
 		/// </summary>
 		public static IEnumerable<NetworkVariableType> GetFlatTypeList(this NetworkVariableType root, bool verySpecialCharactericsCase) {
 			yield return root;
