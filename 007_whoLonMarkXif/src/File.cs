@@ -16,7 +16,7 @@ namespace who.LonMark.Xif
 
         public string FileName { get { return Header.FileLine.FileName; } set { Header.FileLine.FileName = value; } }
 
-        private static Predicate<string> predicate = s => s.Trim().StartsWith("#");
+        private static Predicate<string> isCommentLine = s => s.Trim().StartsWith("#");
 
         public static File Load(StreamReader stream)
         {
@@ -40,8 +40,8 @@ namespace who.LonMark.Xif
             }
 
             // Remove all comments (lines that start with #)
-            int commentsBeforeIndex = lines.GetRange(0, Math.Min(index, lines.Count)).FindAll(predicate).Count;
-            lines.RemoveAll(predicate);
+            int commentsBeforeIndex = lines.GetRange(0, Math.Min(index, lines.Count)).FindAll(isCommentLine).Count;
+            lines.RemoveAll(isCommentLine);
             index -= commentsBeforeIndex;
             while (index < lines.Count)
             {
