@@ -777,9 +777,9 @@ namespace JalriRia {
         /// when there is no such file or profile.
         /// </summary>
         public FunctionalProfile GetFunctionalProfile(int key, int scope) {
-            File fileFile = Catalog.GetFptFile(ProgId, scope);
-            if (fileFile == null) return null;
-            foreach (FunctionalProfile profile in fileFile.FunctionalProfiles) {
+            File fptFile = Catalog.GetFptFile(ProgId, scope);
+            if (fptFile == null) return null;
+            foreach (FunctionalProfile profile in fptFile.FunctionalProfiles) {
                 if (profile.Key == key) {
                     return profile;
                 }
