@@ -18,7 +18,7 @@ namespace Galtarel.Gui.ResourceData
             this.Scope = original.Scope;
             
             // Values are keyed by programmatic name, so a duplicate name throws.
-            foreach (JalriRia.Enumeration.Value lmraValue in (Collection<JalriRia.Enumeration.Value>)original.Values)
+            foreach (JalriRia.Enumeration.Value lmraValue in original.Values)
                 this.Values.Add(new Value(lmraValue));
         }
 
