@@ -102,7 +102,7 @@ namespace Galtarel.Gui {
 			SetViaFile(new RemoteControlWrapper.GsWriteObject {
 				iObjectType = (int)gso.Type,
 				szPOUName = gso.Name,
-				iResult = (int)1
+				iResult = 1
 			}, gso.ToXml(true));
 		}
 
@@ -110,7 +110,7 @@ namespace Galtarel.Gui {
 			SetViaFile(new RemoteControlWrapper.GsWriteObject {
 				iObjectType = (int)gso.Type,
 				szPOUName = gso.Name,
-				iResult = (int)1
+				iResult = 1
 			}, value);
 		}
 
