@@ -45,14 +45,14 @@ namespace Galtarel.Gui.Configuration.Lca
 
                     // 0x80, 0x08, 0x04 and 0x02 are set for every entry, 0x20 for polled outputs,
                     // 0x01 for configuration properties.
-                    byte bits = (byte)(0x80);
+                    byte bits = 0x80;
                     if (nvModel != null && nvModel.Direction == Direction.Output)
                         bits |= (byte)(nvModel.Modificator == Modificator.Polled ? 0x20 : 0x0);
-                    bits |= (byte)(0x08);
-                    bits |= (byte)(0x04);
-                    bits |= (byte)(0x02);
+                    bits |= 0x08;
+                    bits |= 0x04;
+                    bits |= 0x02;
                     if (cpModel != null)
-                        bits |= (byte)0x01;
+                        bits |= 0x01;
                     bytes.Add(bits);
 
                     int numberVar = 0;
