@@ -72,25 +72,25 @@ namespace Galtarel.Gui
             }
 
             // update device class
-            var temp = this.GetDecimalNumber(6, 2, 2) + "." + this.GetDecimalNumber(8, 2, 2);
-            var a = Int32.Parse(this.GetDecimalNumber(6, 2, 2));
-            var b = Int32.Parse(this.GetDecimalNumber(8, 2, 2));
+            var deviceClassNumber = this.GetDecimalNumber(6, 2, 2) + "." + this.GetDecimalNumber(8, 2, 2);
+            var firstPart = Int32.Parse(this.GetDecimalNumber(6, 2, 2));
+            var secondPart = Int32.Parse(this.GetDecimalNumber(8, 2, 2));
             // Setting SelectedItem fires the matching SelectedIndexChanged handler, which writes
             // the same digits back through ReplacePart.
             this.deviceClassComboBox.SelectedItem = this.deviceClassComboBox.Items.Cast<DeviceClassId>()
-                .FirstOrDefault(x => x.FirstPart == a && x.SecondPart == b);
+                .FirstOrDefault(x => x.FirstPart == firstPart && x.SecondPart == secondPart);
             if (this.deviceClassComboBox.SelectedItem == null)
             {
                 // DeviceClasses holds every class while the list may be filtered by category, so a
                 // class outside the current category still shows by name.
-                var x = this.DeviceClasses.FirstOrDefault(x1 => x1.Number == temp);
-                if (x != null)
+                var deviceClass = this.DeviceClasses.FirstOrDefault(x => x.Number == deviceClassNumber);
+                if (deviceClass != null)
                 {
-                    this.deviceClassComboBox.Text = x.ToString();
+                    this.deviceClassComboBox.Text = deviceClass.ToString();
                 }
                 else
                 {
-                    this.deviceClassComboBox.Text = temp;
+                    this.deviceClassComboBox.Text = deviceClassNumber;
                 }
             }
 
@@ -122,15 +122,15 @@ namespace Galtarel.Gui
             // Separators are removed so a HexNumber such as "0:01:12" can be passed directly. A
             // short value is padded with zeros on the right.
             value = value.Replace(":", "").ToUpper().PadRight(length, '0');
-            var temp
+            var hexDigits
                 = new string(
                     this.programId
                         .ToUpper()
                         .Where(c => c >= '0' && c <= '9' || c >= 'A' && c <= 'F')
                         .ToArray()
                     ).PadRight(16, '0');
-            temp = temp.Substring(0, index) + value + temp.Substring(index + length);
-            this.programId = temp.SeparateGroups(2, ':');
+            hexDigits = hexDigits.Substring(0, index) + value + hexDigits.Substring(index + length);
+            this.programId = hexDigits.SeparateGroups(2, ':');
 
             this.programIdTextBox.Text = this.programId;
         }
@@ -147,7 +147,7 @@ namespace Galtarel.Gui
                 return null;
             }
 
-            var temp
+            var hexDigits
                 = new string(
                     this.programId
                         .ToUpper()
@@ -155,7 +155,7 @@ namespace Galtarel.Gui
                         .ToArray())
                     .PadRight(16, '0');
             Int32 result;
-            if (!Int32.TryParse(temp.Substring(index, hexLength), System.Globalization.NumberStyles.HexNumber, null, out result))
+            if (!Int32.TryParse(hexDigits.Substring(index, hexLength), System.Globalization.NumberStyles.HexNumber, null, out result))
             {
                 return null;
             }
@@ -368,8 +368,8 @@ namespace Galtarel.Gui
         {
             // PadLeft(1) turns empty text into "0". Values are capped at 255 to fit two hex
             // digits, so "300" is stored as FF.
-            var temp = new string(this.modelNumberTextBox.Text.Where(c => c >= '0' && c <= '9').ToArray()).PadLeft(1, '0');
-            Int32 modelNumber = Int32.Parse(temp);
+            var digits = new string(this.modelNumberTextBox.Text.Where(c => c >= '0' && c <= '9').ToArray()).PadLeft(1, '0');
+            Int32 modelNumber = Int32.Parse(digits);
             if (modelNumber > 255)
             {
                 modelNumber = 255;
