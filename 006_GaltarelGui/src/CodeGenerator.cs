@@ -1314,7 +1314,6 @@ namespace Galtarel.Gui
 
             if (!_convertInfos.TryGetValue(m_nvt, out cil))
             {
-                // [Bug 19050]
                 // Unfortunately this is needed for debug because arrays are spearated and correct swap is needed
                 if (!(m_nvt.IsArray && m_nvt.Children.Count > 0 && _convertInfos.TryGetValue(m_nvt.Children[0], out cil)))
                     return "ERROR GENERATING CODE!";
