@@ -1140,20 +1140,20 @@ namespace Galtarel.Gui
                     ? string.Format("/LON/Shared/Internal/{0}", drop.GetRootNamePascal()) 
                     : "/LON/Shared/Internal";
 
-                GsPouObject t2r = new GsPouObject
+                GsPouObject rawToType = new GsPouObject
                 {
                     Path = path,
                     InterfaceText = GenerateConversionHeader(drop, true, name, plainName),
                     BodyText = GenerateConversionBodyText(true, 0, drop, true, name, plainName, "")
                 };
-                GsPouObject r2t = new GsPouObject
+                GsPouObject typeToRaw = new GsPouObject
                 {
                     Path = path,
                     InterfaceText = GenerateConversionHeader(drop, false, name, plainName),
                     BodyText = GenerateConversionBodyText(true, 0, drop, false, name, plainName, "")
                 };
-                WriteTypeObject(t2r);
-                WriteTypeObject(r2t);
+                WriteTypeObject(rawToType);
+                WriteTypeObject(typeToRaw);
 
                 if(TemplateExists(string.Format("Scale.{0}.Decode.Interface", plainName)))
                 {
