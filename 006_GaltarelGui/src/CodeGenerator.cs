@@ -1129,28 +1129,28 @@ namespace Galtarel.Gui
             var nvts = Lon.GetUsedResources().OfType<NetworkVariableType>()
                 .Where(x => x.Enumeration == null || x.Parent == null).Distinct(new NvtComparer());
 
-            foreach (var drop in nvts)
+            foreach (var nvt in nvts)
             {
-                string name = drop.Parent == null
-                    ? drop.GetGeneratedName()
-                    : drop.GetGeneratedNameChain();
+                string name = nvt.Parent == null
+                    ? nvt.GetGeneratedName()
+                    : nvt.GetGeneratedNameChain();
                 string plainName = name.StartsWith("typ") ? name.Substring(3) : name;
 
-                string path = drop.Parent != null 
-                    ? string.Format("/LON/Shared/Internal/{0}", drop.GetRootNamePascal()) 
+                string path = nvt.Parent != null 
+                    ? string.Format("/LON/Shared/Internal/{0}", nvt.GetRootNamePascal()) 
                     : "/LON/Shared/Internal";
 
                 GsPouObject rawToType = new GsPouObject
                 {
                     Path = path,
-                    InterfaceText = GenerateConversionHeader(drop, true, name, plainName),
-                    BodyText = GenerateConversionBodyText(true, 0, drop, true, name, plainName, "")
+                    InterfaceText = GenerateConversionHeader(nvt, true, name, plainName),
+                    BodyText = GenerateConversionBodyText(true, 0, nvt, true, name, plainName, "")
                 };
                 GsPouObject typeToRaw = new GsPouObject
                 {
                     Path = path,
-                    InterfaceText = GenerateConversionHeader(drop, false, name, plainName),
-                    BodyText = GenerateConversionBodyText(true, 0, drop, false, name, plainName, "")
+                    InterfaceText = GenerateConversionHeader(nvt, false, name, plainName),
+                    BodyText = GenerateConversionBodyText(true, 0, nvt, false, name, plainName, "")
                 };
                 WriteTypeObject(rawToType);
                 WriteTypeObject(typeToRaw);
