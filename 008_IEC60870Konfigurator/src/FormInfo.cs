@@ -863,13 +863,13 @@ namespace IEC60870_Konfigurator
 			switch(CGlobal.GetVendor())
 			{
 				case CGlobal.ENUM_VENDOR._TALBEDEX:
-					pbVendor.BackgroundImage = (Image)IEC60870_Konfigurator.Misc.GlobalRecources._valteVia;
+					pbVendor.BackgroundImage = IEC60870_Konfigurator.Misc.GlobalRecources._valteVia;
 					break;
 				case CGlobal.ENUM_VENDOR.STW_EVDEVEX:
-					pbVendor.BackgroundImage = (Image)IEC60870_Konfigurator.Misc.GlobalRecources._valteVia;
+					pbVendor.BackgroundImage = IEC60870_Konfigurator.Misc.GlobalRecources._valteVia;
 					break;
 				case CGlobal.ENUM_VENDOR.OBLERIO:
-					pbVendor.BackgroundImage = (Image)IEC60870_Konfigurator.Misc.GlobalRecources.oblerio_logo;
+					pbVendor.BackgroundImage = IEC60870_Konfigurator.Misc.GlobalRecources.oblerio_logo;
 					break;
 				default:
 					pbVendor.BackgroundImage = null;

@@ -998,11 +998,11 @@ namespace IEC60870_Konfigurator.IEC60870
                 case 58://with time tag CP56Time2a
                     swCodeWriter.WriteLine("xExecute := " + GetPropertyValueByName("Execute") + ",");
                     // Select and Abort inputs are written only when visible for this object.
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "Select" && x.gxVisible))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "Select" && x.gxVisible))
                     {
                         swCodeWriter.WriteLine("\t\t\t\txSelect :=  " + GetPropertyValueByName("Select") + ",");
                     }
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "Abort" && x.gxVisible))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "Abort" && x.gxVisible))
                     {
                         swCodeWriter.WriteLine("\t\t\t\txAbort :=  " + GetPropertyValueByName("Abort") + ",");
                     }
@@ -1016,7 +1016,7 @@ namespace IEC60870_Konfigurator.IEC60870
 
                     // Only the time-tagged command types have this property, so the output is
                     // written only when it exists.
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "LastCP56Rx"))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "LastCP56Rx"))
                     {
                         swCodeWriter.WriteLine("\t\t\t\ttyLastRxCP56Time => " + GetPropertyValueByName("LastCP56Rx") + ",");
                     }
@@ -1027,11 +1027,11 @@ namespace IEC60870_Konfigurator.IEC60870
                 case 46://no acknowledgement of execution required/two  objects 
                 case 59://with time tag CP56Time2a
                     swCodeWriter.WriteLine("xExecute := " + GetPropertyValueByName("Execute") + ",");
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "Select" && x.gxVisible))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "Select" && x.gxVisible))
                     {
                         swCodeWriter.WriteLine("\t\t\t\txSelect :=  " + GetPropertyValueByName("Select") + ",");
                     }
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "Abort" && x.gxVisible))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "Abort" && x.gxVisible))
                     {
                         swCodeWriter.WriteLine("\t\t\t\txAbort :=  " + GetPropertyValueByName("Abort") + ",");
                     }
@@ -1042,7 +1042,7 @@ namespace IEC60870_Konfigurator.IEC60870
                     
                     swCodeWriter.WriteLine("\t\t\t\tbyLastRxCot => " + GetPropertyValueByName("LastCOTRx") + ",");
 
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "LastCP56Rx"))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "LastCP56Rx"))
                     {
                         swCodeWriter.WriteLine("\t\t\t\ttyLastRxCP56Time => " + GetPropertyValueByName("LastCP56Rx") + ",");
                     }
@@ -1051,11 +1051,11 @@ namespace IEC60870_Konfigurator.IEC60870
                 case 47: //no acknowledgement of execution required/three  objects + slave index
                 case 60://with time tag CP56Time2a
                     swCodeWriter.WriteLine("xExecute := " + GetPropertyValueByName("Execute") + ",");
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "Select" && x.gxVisible))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "Select" && x.gxVisible))
                     {
                         swCodeWriter.WriteLine("\t\t\t\txSelect :=  " + GetPropertyValueByName("Select") + ",");
                     }
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "Abort" && x.gxVisible))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "Abort" && x.gxVisible))
                     {
                         swCodeWriter.WriteLine("\t\t\t\txAbort :=  " + GetPropertyValueByName("Abort") + ",");
                     }
@@ -1066,7 +1066,7 @@ namespace IEC60870_Konfigurator.IEC60870
                     
                     swCodeWriter.WriteLine("\t\t\t\tbyLastRxCot => " + GetPropertyValueByName("LastCOTRx") + ",");
                     
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "LastCP56Rx"))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "LastCP56Rx"))
                     {
                         swCodeWriter.WriteLine("\t\t\t\ttyLastRxCP56Time => " + GetPropertyValueByName("LastCP56Rx") + ",");
                     }
@@ -1077,11 +1077,11 @@ namespace IEC60870_Konfigurator.IEC60870
                 case 48: //no acknowledgement of execution required analog values
                 case 61:
                     swCodeWriter.WriteLine("xExecute := " + GetPropertyValueByName("Execute") + ",");
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "Select" && x.gxVisible))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "Select" && x.gxVisible))
                     {
                         swCodeWriter.WriteLine("\t\t\t\txSelect :=  " + GetPropertyValueByName("Select") + ",");
                     }
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "Abort" && x.gxVisible))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "Abort" && x.gxVisible))
                     {
                         swCodeWriter.WriteLine("\t\t\t\txAbort :=  " + GetPropertyValueByName("Abort") + ",");
                     }
@@ -1092,7 +1092,7 @@ namespace IEC60870_Konfigurator.IEC60870
                     
                     swCodeWriter.WriteLine("\t\t\t\tbyLastRxCot => " + GetPropertyValueByName("LastCOTRx") + ",");
 
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "LastCP56Rx"))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "LastCP56Rx"))
                     {
                         swCodeWriter.WriteLine("\t\t\t\ttyLastRxCP56Time => " + GetPropertyValueByName("LastCP56Rx") + ",");
                     }
@@ -1103,11 +1103,11 @@ namespace IEC60870_Konfigurator.IEC60870
                 case 49: //no acknowledgement of execution required analog values
                 case 62:
                     swCodeWriter.WriteLine("xExecute := " + GetPropertyValueByName("Execute") + ",");
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "Select" && x.gxVisible))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "Select" && x.gxVisible))
                     {
                         swCodeWriter.WriteLine("\t\t\t\txSelect :=  " + GetPropertyValueByName("Select") + ",");
                     }
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "Abort" && x.gxVisible))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "Abort" && x.gxVisible))
                     {
                         swCodeWriter.WriteLine("\t\t\t\txAbort :=  " + GetPropertyValueByName("Abort") + ",");
                     }
@@ -1116,7 +1116,7 @@ namespace IEC60870_Konfigurator.IEC60870
                     swCodeWriter.WriteLine("\t\t\t\tpIEC870Slave := ADR(aSlaveConnection[" + nServerConIx.ToString() + "]),");
                     
                     swCodeWriter.WriteLine("\t\t\t\tbyLastRxCot => " + GetPropertyValueByName("LastCOTRx") + ",");
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "LastCP56Rx"))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "LastCP56Rx"))
                     {
                         swCodeWriter.WriteLine("\t\t\t\ttyLastRxCP56Time => " + GetPropertyValueByName("LastCP56Rx") + ",");
                     }
@@ -1127,11 +1127,11 @@ namespace IEC60870_Konfigurator.IEC60870
                 case 50://with acknowledgement of execution required analog values
                 case 63://with time tag CP56Time2a
                     swCodeWriter.WriteLine("xExecute := " + GetPropertyValueByName("Execute") + ",");
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "Select" && x.gxVisible))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "Select" && x.gxVisible))
                     {
                         swCodeWriter.WriteLine("\t\t\t\txSelect :=  " + GetPropertyValueByName("Select") + ",");
                     }
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "Abort" && x.gxVisible))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "Abort" && x.gxVisible))
                     {
                         swCodeWriter.WriteLine("\t\t\t\txAbort :=  " + GetPropertyValueByName("Abort") + ",");
                     }
@@ -1141,7 +1141,7 @@ namespace IEC60870_Konfigurator.IEC60870
                     
                     swCodeWriter.WriteLine("\t\t\t\tbyLastRxCot => " + GetPropertyValueByName("LastCOTRx") + ",");
                     
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "LastCP56Rx"))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "LastCP56Rx"))
                     {
                         swCodeWriter.WriteLine("\t\t\t\ttyLastRxCP56Time => " + GetPropertyValueByName("LastCP56Rx") + ",");
                     }
@@ -1159,7 +1159,7 @@ namespace IEC60870_Konfigurator.IEC60870
 
                     swCodeWriter.WriteLine("\t\t\t\tbyLastRxCot => " + GetPropertyValueByName("LastCOTRx") + ",");
 
-                    if (this.Properties.Exists(x => ((CProperty)x).gtyXMLSave.sName == "LastCP56Rx"))
+                    if (this.Properties.Exists(x => x.gtyXMLSave.sName == "LastCP56Rx"))
                     {
                         swCodeWriter.WriteLine("\t\t\t\ttyLastRxCP56Time => " + GetPropertyValueByName("LastCP56Rx") + ",");
                     }

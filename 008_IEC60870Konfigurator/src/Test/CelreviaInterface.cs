@@ -202,7 +202,7 @@ namespace IEC60870_Konfigurator.Test
                             CUserKernel32.SendMessage((IntPtr)_hwndElreViaHandle, (int)RemoteMessage,
                                                     (uint)RemoteControlMsgID.RC_CONNECT_RES, (IntPtr)GlobalDataRemoteControlVersion.RC_DATA_VERSION);
                             CUserKernel32.SendMessage((IntPtr)_hwndElreViaHandle, (int)RemoteMessage,
-                                                    (uint)RemoteControlMsgID.RC_MSG_MESSAGEWND, (IntPtr)message.HWnd);
+                                                    (uint)RemoteControlMsgID.RC_MSG_MESSAGEWND, message.HWnd);
                         }
                         break;
                     //ElreVia V2.3 ready
