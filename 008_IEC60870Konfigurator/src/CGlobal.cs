@@ -184,9 +184,7 @@ namespace IEC60870_Konfigurator
                     #endregion
             };
             
-            CTaskProp cValue = lDefaultTaskPrio.Find(x => x.Target == eCurrentTarget);
-
-            return cValue;
+            return lDefaultTaskPrio.Find(x => x.Target == eCurrentTarget);
         }
 
         /// <summary>

@@ -912,16 +912,13 @@ namespace IEC60870_Konfigurator
         /// </summary>
         private Label GetLabel(string sHor, string sVer)
         {
-            Label label;
             string sName = "lblPB_Property_H" + sHor + "_V" + sVer;
 
             Control[] ccLabel = plTop.Controls.Find(sName, false);
 
             if (ccLabel.Length > 0)
             {
-                label = (Label)ccLabel[0];
-
-                return label;
+                return (Label)ccLabel[0];
 
             }
             else
@@ -935,16 +932,13 @@ namespace IEC60870_Konfigurator
         /// </summary>
         private TextBox GetTextBox(string sHor, string sVer)
         {
-            TextBox lbl;
             string sName = "tbxPB_Property_H" + sHor + "_V" + sVer;
 
             Control[] ccLabel = this.plTop.Controls.Find(sName, false);
 
             if (ccLabel.Length > 0)
             {
-                lbl = (TextBox)ccLabel[0];
-
-                return lbl;
+                return (TextBox)ccLabel[0];
             }
             else
             {
@@ -957,15 +951,13 @@ namespace IEC60870_Konfigurator
         /// </summary>
         private CheckBox GetCheckBoxAD(string sHor, string sVer)
         {
-            CheckBox lbl;
             string sName = "chbxadPB_Property_H" + sHor + "_V" + sVer;
 
             Control[] ccLabel = this.plTop.Controls.Find(sName, false);
 
             if (ccLabel.Length > 0)
             {
-                lbl = (CheckBox)ccLabel[0];
-                return lbl;
+                return (CheckBox)ccLabel[0];
             }
             else
             {
@@ -997,15 +989,13 @@ namespace IEC60870_Konfigurator
         }
         private ComboBox GetComboBox(string sHor, string sVer)
         {
-            ComboBox lbl;
             string sName = "cobxPB_Property_H" + sHor + "_V" + sVer;
 
             Control[] ccLabel = this.plTop.Controls.Find(sName, false);
 
             if (ccLabel.Length > 0)
             {
-                lbl = (ComboBox)ccLabel[0];
-                return lbl;
+                return (ComboBox)ccLabel[0];
             }
             else
             {
@@ -1018,15 +1008,13 @@ namespace IEC60870_Konfigurator
         /// </summary>
         private Button GetButton(string sHor, string sVer)
         {
-            Button lbl;
             string sName = "btnPB_Property_H" + sHor + "_V" + sVer;
 
             Control[] ccLabel = this.plTop.Controls.Find(sName, false);
 
             if (ccLabel.Length > 0)
             {
-                lbl = (Button)ccLabel[0];
-                return lbl;
+                return (Button)ccLabel[0];
             }
             else
             {
@@ -1036,15 +1024,13 @@ namespace IEC60870_Konfigurator
 
         private Button GetHelpButton(string sHor, string sVer)
         {
-            Button lbl;
             string sName = "hbtn_Property_H" + sHor + "_V" + sVer;
 
             Control[] ccLabel = this.plTop.Controls.Find(sName, false);
 
             if (ccLabel.Length > 0)
             {
-                lbl = (Button)ccLabel[0];
-                return lbl;
+                return (Button)ccLabel[0];
             }
             else
             {
@@ -1054,15 +1040,13 @@ namespace IEC60870_Konfigurator
 
         private PictureBox GetSeparator(string sHor, string sVer)
         {
-            PictureBox pbLabel;
             string sName = "pbPB_Property_H" + sHor + "_V" + sVer;
 
             Control[] ccLabel = this.plTop.Controls.Find(sName, false);
 
             if (ccLabel.Length > 0)
             {
-                pbLabel = (PictureBox)ccLabel[0];
-                return pbLabel;
+                return (PictureBox)ccLabel[0];
             }
             else
             {

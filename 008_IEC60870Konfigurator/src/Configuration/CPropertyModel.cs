@@ -280,9 +280,7 @@ namespace IEC60870_Konfigurator.Configuration
                             // Save Property from template
                             if (!_slPropertyTempateList.ContainsKey(Class))
                             {
-                                List<CProperty> _x = new List<CProperty>();
-
-                                _slPropertyTempateList.Add(Class, _x);
+                                _slPropertyTempateList.Add(Class, new List<CProperty>());
                             }
                             List<CProperty> _lPropertyTemplateList = _slPropertyTempateList[Class];
                             var PropertyTemplate = _lPropertyTemplateList.Find(x => x.gsName == sPropertyName);
@@ -292,8 +290,7 @@ namespace IEC60870_Konfigurator.Configuration
                             {
                                 foreach (var item in _slPropertyTempateList)
                                 {
-                                    var _y = item.Value;
-                                    PropertyTemplate = _y.Find(x => x.gsName == sPropertyName);
+                                    PropertyTemplate = item.Value.Find(x => x.gsName == sPropertyName);
                                     if (PropertyTemplate != null)
                                         break;
                                 }
@@ -707,9 +704,7 @@ namespace IEC60870_Konfigurator.Configuration
         /// </summary>
         public CEnum GetEnums(string sName)
         {
-            CEnum _Enum = _lEnums.Find(x => x.Name == sName);
-
-            return _Enum;
+            return _lEnums.Find(x => x.Name == sName);
         }
 
         /// <summary>
