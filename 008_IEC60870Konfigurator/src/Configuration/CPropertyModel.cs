@@ -180,7 +180,7 @@ namespace IEC60870_Konfigurator.Configuration
             {
                 Name = "";
                 Class = "";
-                List<CProperty> n1 = new List<CProperty>();
+                List<CProperty> lPropertyTemplateList = new List<CProperty>();
                 foreach (XmlAttribute t1 in SubNode.Attributes)
                 {
                     if (t1.Name == "Name")
@@ -193,15 +193,15 @@ namespace IEC60870_Konfigurator.Configuration
                 // templates from several elements.
                 if (Class != "" && _slPropertyTempateList.ContainsKey(Class))
                 {
-                    n1 = _slPropertyTempateList[Class];
+                    lPropertyTemplateList = _slPropertyTempateList[Class];
                 }
 
-                CProperty m1 = GetProperty(SubNode);
-                m1.gsName = Name;
-                n1.Add(m1);
+                CProperty cPropertyTemplate = GetProperty(SubNode);
+                cPropertyTemplate.gsName = Name;
+                lPropertyTemplateList.Add(cPropertyTemplate);
 
                 if (Class != "" && !_slPropertyTempateList.ContainsKey(Class))
-                    _slPropertyTempateList.Add(Class, n1);
+                    _slPropertyTempateList.Add(Class, lPropertyTemplateList);
             }
         }
 
