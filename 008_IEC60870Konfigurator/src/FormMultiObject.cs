@@ -74,17 +74,17 @@ namespace IEC60870_Konfigurator
                         tbxCount.Maximum = C_MAX_INFOOBJ_COUNT;
                     }
 
-                    byte[] dummy = new byte[4];
+                    byte[] aAddressBytes = new byte[4];
                     try
                     {
                         // Hidden bytes are forced to 0 so a leftover value in a hidden box cannot
                         // raise the total.
-                        dummy[0] = Convert.ToByte(Convert.ToUInt32(tbxAdr1.Value));
-                        dummy[1] = propAdr2.gxVisible ? Convert.ToByte(Convert.ToUInt32(tbxAdr2.Value)) : Convert.ToByte(0);
-                        dummy[2] = propAdr3.gxVisible ? Convert.ToByte(Convert.ToUInt32(tbxAdr3.Value)) : Convert.ToByte(0);
+                        aAddressBytes[0] = Convert.ToByte(Convert.ToUInt32(tbxAdr1.Value));
+                        aAddressBytes[1] = propAdr2.gxVisible ? Convert.ToByte(Convert.ToUInt32(tbxAdr2.Value)) : Convert.ToByte(0);
+                        aAddressBytes[2] = propAdr3.gxVisible ? Convert.ToByte(Convert.ToUInt32(tbxAdr3.Value)) : Convert.ToByte(0);
                         // Byte 0 is the low byte on a little-endian machine, so Adr1 = 5 and Adr2
                         // = 2 give 2 * 256 + 5 = 517. Byte 3 always stays 0.
-                        tbxTotal.Value = BitConverter.ToUInt32(dummy, 0);
+                        tbxTotal.Value = BitConverter.ToUInt32(aAddressBytes, 0);
                         // The proposed start is one past the selected object. If that exceeds
                         // tbxTotal.Maximum (for example 255 + 1 with one address byte),
                         // NumericUpDown throws and the catch keeps the selected object's own
@@ -129,16 +129,16 @@ namespace IEC60870_Konfigurator
         private void Button_Click(object sender, EventArgs e)
         {
             //Anfangsadresse ausrechnen
-            uint addressDummy = 0;
+            uint objectAddress = 0;
             uint address = 0;
-            byte[] dummy = new byte[4];
+            byte[] aAddressBytes = new byte[4];
             // If a conversion fails, address stays 0 and numbering starts at 0.
             try
             {
-                dummy[0] = Convert.ToByte(Convert.ToUInt32(tbxAdr1.Value));
-                dummy[1] = tbxAdr2.Visible ? Convert.ToByte(Convert.ToUInt32(tbxAdr2.Value)) : Convert.ToByte(0);
-                dummy[2] = tbxAdr3.Visible ? Convert.ToByte(Convert.ToUInt32(tbxAdr3.Value)) : Convert.ToByte(0);
-                address = BitConverter.ToUInt32(dummy, 0);
+                aAddressBytes[0] = Convert.ToByte(Convert.ToUInt32(tbxAdr1.Value));
+                aAddressBytes[1] = tbxAdr2.Visible ? Convert.ToByte(Convert.ToUInt32(tbxAdr2.Value)) : Convert.ToByte(0);
+                aAddressBytes[2] = tbxAdr3.Visible ? Convert.ToByte(Convert.ToUInt32(tbxAdr3.Value)) : Convert.ToByte(0);
+                address = BitConverter.ToUInt32(aAddressBytes, 0);
             }
             catch (Exception)
             {
@@ -169,8 +169,8 @@ namespace IEC60870_Konfigurator
                         }
 
                         //InformationObjecte durchmachen
-                        addressDummy = address + i;
-                        if (addressDummy > tbxTotal.Maximum)
+                        objectAddress = address + i;
+                        if (objectAddress > tbxTotal.Maximum)
                         {
                             break;
                         }
@@ -188,10 +188,10 @@ namespace IEC60870_Konfigurator
                                     (cProp.gsWForm.ToLower() == "Textbox".ToLower() && !cProp.gtyValue.xVarname))
                                 {
                                     // The match is by grid position (sHor, sVer), not by XML name.
-                                    CProperty dummyProp = newObject.Properties.Find(x => x.gtyPosition.sHor == cProp.gtyPosition.sHor &&
+                                    CProperty newProp = newObject.Properties.Find(x => x.gtyPosition.sHor == cProp.gtyPosition.sHor &&
                                                                                          x.gtyPosition.sVer == cProp.gtyPosition.sVer);
-                                    dummyProp.gtyValue.sValue = cProp.gtyValue.sValue;
-                                    newObject.CheckPropertyForInvisible(dummyProp);
+                                    newProp.gtyValue.sValue = cProp.gtyValue.sValue;
+                                    newObject.CheckPropertyForInvisible(newProp);
                                 }
                             }
                         }
@@ -201,11 +201,11 @@ namespace IEC60870_Konfigurator
                             {
                                 if (cProp.gtyValue.xVarname && cProp.gtyValue.sValue != "")
                                 {
-                                    CProperty dummyProp = newObject.Properties.Find(x => x.gtyXMLSave.sName == cProp.gtyXMLSave.sName);
+                                    CProperty newProp = newObject.Properties.Find(x => x.gtyXMLSave.sName == cProp.gtyXMLSave.sName);
                                     // The decimal address is appended so every copy gets a
                                     // distinct name. For example, "Pump" at address 518 becomes
                                     // "Pump_518". Empty names are left out by the check above.
-                                    dummyProp.gtyValue.sValue = cProp.gtyValue.sValue + "_" + addressDummy.ToString();
+                                    newProp.gtyValue.sValue = cProp.gtyValue.sValue + "_" + objectAddress.ToString();
                                 }
                             }
                         }
@@ -216,9 +216,9 @@ namespace IEC60870_Konfigurator
                         // This is written after both copy steps, so a copied address value can
                         // never survive. All three bytes are always written, whatever their
                         // visibility. For example, 517 gives 5, 2 and 0.
-                        addrProp1.gtyValue.sValue = ((addressDummy & 0x000000FF) >> 0).ToString();
-                        addrProp2.gtyValue.sValue = ((addressDummy & 0x0000FF00) >> 8).ToString();
-                        addrProp3.gtyValue.sValue = ((addressDummy & 0x00FF0000) >> 16).ToString();
+                        addrProp1.gtyValue.sValue = ((objectAddress & 0x000000FF) >> 0).ToString();
+                        addrProp2.gtyValue.sValue = ((objectAddress & 0x0000FF00) >> 8).ToString();
+                        addrProp3.gtyValue.sValue = ((objectAddress & 0x00FF0000) >> 16).ToString();
 
                         //Feedback-Objekte hinzufügen
                         ITreeNode node = _tvKonfigRef.SelectedNode as ITreeNode;
@@ -238,15 +238,15 @@ namespace IEC60870_Konfigurator
                             if (propAddr1 != null)
                             {
                                 // The feedback address is the new object's own address.
-                                propAddr1.gtyValue.sValue = ((addressDummy & 0x000000FF) >> 0).ToString();
+                                propAddr1.gtyValue.sValue = ((objectAddress & 0x000000FF) >> 0).ToString();
                             }
                             if (propAddr2 != null)
                             {
-                                propAddr2.gtyValue.sValue = ((addressDummy & 0x0000FF00) >> 8).ToString();
+                                propAddr2.gtyValue.sValue = ((objectAddress & 0x0000FF00) >> 8).ToString();
                             }
                             if (propAddr3 != null)
                             {
-                                propAddr3.gtyValue.sValue = ((addressDummy & 0x00FF0000) >> 16).ToString();
+                                propAddr3.gtyValue.sValue = ((objectAddress & 0x00FF0000) >> 16).ToString();
                             }
                             CProperty propChoice = oS.Properties.Find(x => x.gtyXMLSave.sName == "Feedback_Choice" ||
                                                                          x.gtyXMLSave.sName == "FeedbackSPI_Choice");
@@ -284,25 +284,25 @@ namespace IEC60870_Konfigurator
             // because NumericUpDown raises ValueChanged only when the value actually changes.
             if (sender == tbxTotal)
             {
-                uint dummy = Convert.ToUInt32(tbxTotal.Value);
+                uint address = Convert.ToUInt32(tbxTotal.Value);
                 // tbxTotal.Maximum is at most 16777215, so bits above 23 are never set. For
                 // example, 517 gives 5, 2 and 0.
-                tbxAdr1.Value = (dummy & 0x000000FF) >> 0;
-                tbxAdr2.Value = (dummy & 0x0000FF00) >> 8;
-                tbxAdr3.Value = (dummy & 0x00FF0000) >> 16;
+                tbxAdr1.Value = (address & 0x000000FF) >> 0;
+                tbxAdr2.Value = (address & 0x0000FF00) >> 8;
+                tbxAdr3.Value = (address & 0x00FF0000) >> 16;
             }
             else
             {
-                byte[] dummy = new byte[4];
+                byte[] aAddressBytes = new byte[4];
                 try
                 {
-                    dummy[0] = Convert.ToByte(Convert.ToUInt32(tbxAdr1.Value));
-                    dummy[1] = Convert.ToByte(Convert.ToUInt32(tbxAdr2.Value));
+                    aAddressBytes[0] = Convert.ToByte(Convert.ToUInt32(tbxAdr1.Value));
+                    aAddressBytes[1] = Convert.ToByte(Convert.ToUInt32(tbxAdr2.Value));
                     // Unlike Init and Button_Click, hidden bytes are taken as they are here. A
                     // total above tbxTotal.Maximum throws in the setter, and the catch leaves
                     // tbxTotal unchanged.
-                    dummy[2] = Convert.ToByte(Convert.ToUInt32(tbxAdr3.Value));
-                    tbxTotal.Value = BitConverter.ToUInt32(dummy, 0);
+                    aAddressBytes[2] = Convert.ToByte(Convert.ToUInt32(tbxAdr3.Value));
+                    tbxTotal.Value = BitConverter.ToUInt32(aAddressBytes, 0);
                 }
                 catch (Exception)
                 {
