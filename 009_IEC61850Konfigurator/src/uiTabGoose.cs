@@ -880,7 +880,7 @@ namespace IEC61850Konfigurator
 			private void btnGoose_Neu_Click(object sender, EventArgs e)
 			{
 				// At most 20 blocks can exist; beyond that only the message is shown.
-				if (CGlobal.glGooseBlock.Count < 20)
+				if (CGlobal.glGooseBlock.Count < CGlobal.C_MAX_GOOSE)
 				{
 					// Saves edits of the currently shown block before the new block is added and
 					// selected.
@@ -923,7 +923,7 @@ namespace IEC61850Konfigurator
 				else
 				{
 					// The limit of 20 is inserted into the message in place of "###1".
-					MessageBox.Show(CXMLPrgDescription.GetElementText("sMsg_MaxGoose").Replace("###1", 20.ToString()), CXMLPrgDescription.GetElementText("sMsg_Caution"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageBox.Show(CXMLPrgDescription.GetElementText("sMsg_MaxGoose").Replace("###1", CGlobal.C_MAX_GOOSE.ToString()), CXMLPrgDescription.GetElementText("sMsg_Caution"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 			}
 
