@@ -23,7 +23,7 @@ namespace IEC61850Konfigurator
 				this.xFlanke = true;
 				// Ticks * 0.0001 converts 100-ns ticks to milliseconds since midnight. For
 				// example, 10,000 ticks is 1 ms.
-				this.dblStartTime = Convert.ToDouble((double)(DateTime.Now.TimeOfDay.Ticks) * 0.0001) + (dblPT * 1.0);
+				this.dblStartTime = Convert.ToDouble(DateTime.Now.TimeOfDay.Ticks * 0.0001) + (dblPT * 1.0);
 			}
 			var dblTicks = Convert.ToDouble(DateTime.Now.TimeOfDay.Ticks * 0.0001);
 			if (xIN)
