@@ -545,30 +545,22 @@ namespace IEC61850Konfigurator
 
         public static CdesCommonDataClass GetCDC(string sName)
         {
-            CdesCommonDataClass cCDC = null;
-            cCDC = CommonDataClassList.Find(x => (x.Name == sName && x.Edition == CGlobal.gsCurrentEdition));
-            return cCDC;
+            return CommonDataClassList.Find(x => (x.Name == sName && x.Edition == CGlobal.gsCurrentEdition));
         }
         public static CdesCommonDataClass GetCDCStruct(string sName)
         {
-            CdesCommonDataClass cCDC = null;
-            cCDC = CDCStructList.Find(x => (x.Name == sName && x.Edition == CGlobal.gsCurrentEdition));
-            return cCDC;
+            return CDCStructList.Find(x => (x.Name == sName && x.Edition == CGlobal.gsCurrentEdition));
         }
 
         public static CdesFunctionalConstraint GetFCDescription(string sName)
         {
-            CdesFunctionalConstraint cFC = null;
-            cFC = FCList.Find(x => (x.FC == sName && x.Edition == CGlobal.gsCurrentEdition));
-            return cFC;
+            return FCList.Find(x => (x.FC == sName && x.Edition == CGlobal.gsCurrentEdition));
         }
 
         public static CdesEnum GetEnum(string sName)
         {
-            CdesEnum cEnum = null;
             // Enums are not kept per edition, so the first enum of that name wins.
-            cEnum = EnumList.Find(x => (x.Name == sName));
-            return cEnum;
+            return EnumList.Find(x => (x.Name == sName));
         }
      
         static private void ReadNewXMLFile(XmlNode tnMainNode)
