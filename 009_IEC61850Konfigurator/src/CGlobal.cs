@@ -696,8 +696,7 @@ namespace IEC61850Konfigurator
             // Uses the invariant culture and NumberStyles.Any, so "1.5" is numeric while "1,5"
             // parses with the comma taken as a group separator. Null converts to an empty string
             // and is not numeric.
-            bool isNum = Double.TryParse(Convert.ToString(Expression), System.Globalization.NumberStyles.Any, System.Globalization.NumberFormatInfo.InvariantInfo, out retNum);
-            return isNum;
+            return Double.TryParse(Convert.ToString(Expression), System.Globalization.NumberStyles.Any, System.Globalization.NumberFormatInfo.InvariantInfo, out retNum);
         }
 
         /// <summary>
