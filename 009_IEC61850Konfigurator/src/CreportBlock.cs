@@ -586,8 +586,7 @@ namespace IEC61850Konfigurator
 		{
 			var nValue=1;
 			nValue=nValue<<nBit;
-			var xTemp=Convert.ToBoolean(nField&nValue);
-			return xTemp;
+			return Convert.ToBoolean(nField&nValue);
 		}
 	}
 }
