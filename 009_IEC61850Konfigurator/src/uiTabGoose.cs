@@ -906,14 +906,14 @@ namespace IEC61850Konfigurator
 					}
 
 					{
-						var withBlock = new CgooseBlock();
-						withBlock.sName = sName;
-						CGlobal.glGooseBlock.Add(withBlock);
-						lbxGoose_List.Items.Add(withBlock.sName);
+						var clsNewGooseBlock = new CgooseBlock();
+						clsNewGooseBlock.sName = sName;
+						CGlobal.glGooseBlock.Add(clsNewGooseBlock);
+						lbxGoose_List.Items.Add(clsNewGooseBlock.sName);
 						// This fires SelectedIndexChanged, which saves the previous block and
 						// loads the new one.
 						lbxGoose_List.SelectedIndex = lbxGoose_List.Items.Count - 1;
-						GetGooseParameter(withBlock);
+						GetGooseParameter(clsNewGooseBlock);
 						_iLastGooseListIx = lbxGoose_List.SelectedIndex;
 						lbxGoose_DataSetEntries.Items.Clear();
 						CGlobal.ProjectChanged = true;
@@ -1224,12 +1224,12 @@ namespace IEC61850Konfigurator
 				if (CGlobal.glGooseBlock.Count > 0 && CGlobal.CheckNewTextboxValue(tbxGoose_Name, CGlobal.ENUM_VALUE_CHECK.ENUM_VC_STRING, 32))
 				{
 					// ist der Datensatzname schon vergeben?
-					foreach (var withBlock in CGlobal.glGooseBlock)
+					foreach (var clsGooseBlock in CGlobal.glGooseBlock)
 					{
 						// Also matches the selected block's own unchanged name. In that case, and
 						// for any duplicate, the text box is reset to the stored name and the
 						// method returns without marking the project changed.
-						if (withBlock.sName == tbxGoose_Name.Text)
+						if (clsGooseBlock.sName == tbxGoose_Name.Text)
 						{
 							if (!(lbxGoose_List.SelectedIndex == -1) & CGlobal.glGooseBlock.Count > 0)
 							{
@@ -1241,11 +1241,11 @@ namespace IEC61850Konfigurator
 
 					if (!(lbxGoose_List.SelectedIndex == -1) & CGlobal.glGooseBlock.Count > 0)
 					{
-						var withBlock1 = CGlobal.glGooseBlock[lbxGoose_List.SelectedIndex];
+						var clsSelectedGooseBlock = CGlobal.glGooseBlock[lbxGoose_List.SelectedIndex];
 						// in Block eintragen
-						withBlock1.sName = tbxGoose_Name.Text;
+						clsSelectedGooseBlock.sName = tbxGoose_Name.Text;
 						// in ListBox eintragen
-						lbxGoose_List.Items[lbxGoose_List.SelectedIndex] = withBlock1.sName;
+						lbxGoose_List.Items[lbxGoose_List.SelectedIndex] = clsSelectedGooseBlock.sName;
 					}
 				}
 
