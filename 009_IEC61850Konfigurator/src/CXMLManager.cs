@@ -169,11 +169,11 @@ namespace IEC61850Konfigurator
             TreeNode oNodeO = null;
             TreeNode oNodeA = null;
 
-            CServer fooNodeS = new CServer();
-            ClogicalDevice fooNodeD = new ClogicalDevice();
-            ClogicalNode fooNodeN = new ClogicalNode();
-            CdataObject fooNodeO = new CdataObject();
-            CdataAttribute fooNodeA = new CdataAttribute();
+            CServer newNodeS = new CServer();
+            ClogicalDevice newNodeD = new ClogicalDevice();
+            ClogicalNode newNodeN = new ClogicalNode();
+            CdataObject newNodeO = new CdataObject();
+            CdataAttribute newNodeA = new CdataAttribute();
 
             try
             {
@@ -256,9 +256,9 @@ namespace IEC61850Konfigurator
 
                                 case "Server":
                                     //die Baumstruktur an sich (hierarchisch)
-                                    fooNodeS = new CServer();
-                                    fooNodeS.LoadDataFromXML(xNode1);
-                                    TreeView.Nodes.Add(fooNodeS);
+                                    newNodeS = new CServer();
+                                    newNodeS.LoadDataFromXML(xNode1);
+                                    TreeView.Nodes.Add(newNodeS);
                                     // Logical devices are always attached to the first root node,
                                     // even when the file holds more than one Server.
                                     oNodeS = TreeView.Nodes[0];
@@ -267,35 +267,35 @@ namespace IEC61850Konfigurator
                                     {
                                         if (xNode2.Name == "LogicalDevice")
                                         {
-                                            fooNodeD = new ClogicalDevice();
-                                            fooNodeD.LoadDataFromXML(xNode2);
-                                            oNodeS.Nodes.Add(fooNodeD);
+                                            newNodeD = new ClogicalDevice();
+                                            newNodeD.LoadDataFromXML(xNode2);
+                                            oNodeS.Nodes.Add(newNodeD);
                                             oNodeD = oNodeS.LastNode;
 
                                             foreach (XmlNode xNode3 in xNode2.ChildNodes)
                                             {
                                                 if (xNode3.Name == "LogicalNode")
                                                 {
-                                                    fooNodeN = new ClogicalNode();
-                                                    fooNodeN.LoadDataFromXML(xNode3);
-                                                    oNodeD.Nodes.Add(fooNodeN);
+                                                    newNodeN = new ClogicalNode();
+                                                    newNodeN.LoadDataFromXML(xNode3);
+                                                    oNodeD.Nodes.Add(newNodeN);
                                                     oNodeN = oNodeD.LastNode;
 
                                                     foreach (XmlNode xNode4 in xNode3.ChildNodes)
                                                     {
                                                         if (xNode4.Name == "DataObject")
                                                         {
-                                                            fooNodeO = new CdataObject();
-                                                            fooNodeO.LoadDataFromXML(xNode4);
+                                                            newNodeO = new CdataObject();
+                                                            newNodeO.LoadDataFromXML(xNode4);
                                                             //Edition Check: die alten Enum-Datenobjekte werden umgewandelt
-                                                            if (((fooNodeO.sCDC == "ENS" | fooNodeO.sCDC == "ENG") | fooNodeO.sCDC == "ENC"))
+                                                            if (((newNodeO.sCDC == "ENS" | newNodeO.sCDC == "ENG") | newNodeO.sCDC == "ENC"))
                                                             {
-                                                                oNodeN.Nodes.Add(Edition2_Convert(fooNodeO, xNode4));
+                                                                oNodeN.Nodes.Add(Edition2_Convert(newNodeO, xNode4));
                                                                 oNodeO = oNodeN.LastNode;
                                                             }
                                                             else
                                                             {
-                                                                oNodeN.Nodes.Add(fooNodeO);
+                                                                oNodeN.Nodes.Add(newNodeO);
                                                                 oNodeO = oNodeN.LastNode;
 
                                                                 // Only two levels of DataObject under a LogicalNode
@@ -304,24 +304,24 @@ namespace IEC61850Konfigurator
                                                                 {
                                                                     if (xNode5.Name == "DataAttributes")
                                                                     {
-                                                                        fooNodeA = new CdataAttribute();
-                                                                        fooNodeA.LoadDataFromXML(xNode5);
-                                                                        oNodeO.Nodes.Add(fooNodeA);
+                                                                        newNodeA = new CdataAttribute();
+                                                                        newNodeA.LoadDataFromXML(xNode5);
+                                                                        oNodeO.Nodes.Add(newNodeA);
                                                                     }
                                                                     else if (xNode5.Name == "DataObject")
                                                                     {
-                                                                        fooNodeO = new CdataObject();
-                                                                        fooNodeO.LoadDataFromXML(xNode5);
-                                                                        oNodeO.Nodes.Add(fooNodeO);
+                                                                        newNodeO = new CdataObject();
+                                                                        newNodeO.LoadDataFromXML(xNode5);
+                                                                        oNodeO.Nodes.Add(newNodeO);
                                                                         oNodeA = oNodeO.LastNode;
 
                                                                         foreach (XmlNode xNode6 in xNode5.ChildNodes)
                                                                         {
                                                                             if (xNode6.Name == "DataAttributes")
                                                                             {
-                                                                                fooNodeA = new CdataAttribute();
-                                                                                fooNodeA.LoadDataFromXML(xNode6);
-                                                                                oNodeA.Nodes.Add(fooNodeA);
+                                                                                newNodeA = new CdataAttribute();
+                                                                                newNodeA.LoadDataFromXML(xNode6);
+                                                                                oNodeA.Nodes.Add(newNodeA);
                                                                             }
                                                                         }
                                                                     }
