@@ -673,8 +673,8 @@ namespace IEC61850Konfigurator.Forms
                 {
                 // OrderBy is a stable sort, so data objects with equal nSortIx keep the order in
                 // which CheckDOInstanzen numbered them.
-                var klq = arrDOs.OrderBy(CdataObject => CdataObject.nSortIx);
-                foreach (CdataObject cDO in klq)
+                var sortedDOs = arrDOs.OrderBy(CdataObject => CdataObject.nSortIx);
+                foreach (CdataObject cDO in sortedDOs)
                     {
                     gtnCurrentAuswahlNodeR.Nodes.Add(cDO);
                     }
