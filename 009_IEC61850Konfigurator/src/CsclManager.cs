@@ -2321,14 +2321,14 @@ namespace IEC61850Konfigurator
 		{
 			if(glUsedStructList.Count != 0)
 			{
-				foreach(IEC61850Konfigurator.CXML61850Description.CdesCommonDataClass Attib in glUsedStructList)
+				foreach(IEC61850Konfigurator.CXML61850Description.CdesCommonDataClass cStruct in glUsedStructList)
 				{
 					DataWriter.WriteStartElement("DAType");
 					DataWriter.WriteStartAttribute("id");
-					DataWriter.WriteValue(Attib.Name);
+					DataWriter.WriteValue(cStruct.Name);
 					
 					//"BDA" von attibutes
-					foreach(IEC61850Konfigurator.CXML61850Description.CdesDataAttribute DAtt in Attib.Attributes)
+					foreach(IEC61850Konfigurator.CXML61850Description.CdesDataAttribute DAtt in cStruct.Attributes)
 					{
 						DataWriter.WriteStartElement("BDA");
 						DataWriter.WriteStartAttribute("name");
