@@ -68,9 +68,9 @@ namespace IEC61850Konfigurator
                 {
                     if (CheckConditionDO(cDO.Option))
                     {
-                        CdataObject MyTvrcovDO = new CdataObject();
-                        MyTvrcovDO.SetNewDataObject(this.sName, cDO, true, false);
-                        Nodes.Add(MyTvrcovDO);
+                        CdataObject clsNewDataObject = new CdataObject();
+                        clsNewDataObject.SetNewDataObject(this.sName, cDO, true, false);
+                        Nodes.Add(clsNewDataObject);
                     }
                 }
             }
