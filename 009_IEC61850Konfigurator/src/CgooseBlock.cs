@@ -422,16 +422,16 @@ namespace IEC61850Konfigurator
             FileWriter.WriteStartAttribute("name"); FileWriter.WriteValue(sName);
             FileWriter.WriteStartAttribute("desc"); FileWriter.WriteValue(sDescription);
             FileWriter.WriteStartAttribute("datSet");
-            string sx = "";
+            string sDataSetName = "";
             // Writing back drops everything up to and including the first ".", so "LLN0.DS1" is
             // saved as "DS1"; a name without a dot is written unchanged because IndexOf returns -1
             // and Substring(0) keeps the whole string.
             if (sDataSet.Length > 0)
             {
                 int pos = sDataSet.IndexOf(".");
-                sx = sDataSet.Substring(pos + 1);
+                sDataSetName = sDataSet.Substring(pos + 1);
             }
-            FileWriter.WriteValue(sx);
+            FileWriter.WriteValue(sDataSetName);
             FileWriter.WriteStartAttribute("confRev"); FileWriter.WriteValue(sConfigRev);
             FileWriter.WriteStartAttribute("type"); FileWriter.WriteValue(sType);
             FileWriter.WriteStartAttribute("appID"); FileWriter.WriteValue(sApplicationID);
