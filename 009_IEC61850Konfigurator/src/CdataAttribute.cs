@@ -623,16 +623,16 @@ namespace IEC61850Konfigurator
                 {
                     if (lProperties != null)
                     {
-                        foreach (CiecClassProperty myVar in lProperties)
+                        foreach (CiecClassProperty cProperty in lProperties)
                         {
                             // Only properties typed VARNAME are listed, separated by commas.
-                            if (myVar.gtyValue.sType == "VARNAME")
+                            if (cProperty.gtyValue.sType == "VARNAME")
                             {
                                 if (sFinal.Length > 0)
                                 {
                                     sFinal += ",";
                                 }
-                                sFinal += myVar.gtyValue.sValue;
+                                sFinal += cProperty.gtyValue.sValue;
                             }
 
                         }
@@ -845,11 +845,11 @@ namespace IEC61850Konfigurator
                     default:
                         if (lProperties != null)
                         {
-                            foreach (CiecClassProperty myClass in lProperties)
+                            foreach (CiecClassProperty cProperty in lProperties)
                             {
-                                if (tNode.Name == myClass.gtyXMLSave.sName)
+                                if (tNode.Name == cProperty.gtyXMLSave.sName)
                                 {
-                                    myClass.gtyValue.sValue = tNode.InnerText;
+                                    cProperty.gtyValue.sValue = tNode.InnerText;
                                     break;
                                 }
                             }
