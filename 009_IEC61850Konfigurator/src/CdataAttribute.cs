@@ -675,43 +675,43 @@ namespace IEC61850Konfigurator
         /// </summary>
         public Object CloneMe()
         {
-            CdataAttribute a = new CdataAttribute();
-            a = (CdataAttribute)this.Clone();
+            CdataAttribute cClone = new CdataAttribute();
+            cClone = (CdataAttribute)this.Clone();
 
-            a.sName = this.sName;
-            a.sFC = this.sFC;
-            a.sType = this.sType;
-            a.sAltType = this.sAltType;
-            a.aTypeAttributes = this.aTypeAttributes;
-            a.sOption = this.sOption;
-            a.sTrgOpt = this.sTrgOpt;
-            a.xHasDefaultTrgOpt = this.xHasDefaultTrgOpt;
-            a.nValueAccess = this.nValueAccess;
-            a.sAccess = this.sAccess;
+            cClone.sName = this.sName;
+            cClone.sFC = this.sFC;
+            cClone.sType = this.sType;
+            cClone.sAltType = this.sAltType;
+            cClone.aTypeAttributes = this.aTypeAttributes;
+            cClone.sOption = this.sOption;
+            cClone.sTrgOpt = this.sTrgOpt;
+            cClone.xHasDefaultTrgOpt = this.xHasDefaultTrgOpt;
+            cClone.nValueAccess = this.nValueAccess;
+            cClone.sAccess = this.sAccess;
             if (lProperties != null)
             {
                 // This writes into the list of the clone. lProperties is not copied when null, so
                 // a source without properties leaves the clone with whatever Clone produced.
-                a.lProperties.Clear();
+                cClone.lProperties.Clear();
                 foreach (CiecClassProperty cp in lProperties)
                 {
-                    a.lProperties.Add(cp);
+                    cClone.lProperties.Add(cp);
                 }
             }
-            a.Nodes.Clear();
+            cClone.Nodes.Clear();
             foreach (TreeNode tn in this.Nodes)
             {
                 if (tn.GetType().Name == "CdataAttribute")
                 {
-                    CdataAttribute b;
-                    b = (CdataAttribute)tn;
-                    CdataAttribute c;
-                    c = (CdataAttribute)b.CloneMe();
-                    a.Nodes.Add(c);
+                    CdataAttribute cChild;
+                    cChild = (CdataAttribute)tn;
+                    CdataAttribute cChildClone;
+                    cChildClone = (CdataAttribute)cChild.CloneMe();
+                    cClone.Nodes.Add(cChildClone);
                 }
             }
 
-            return a;
+            return cClone;
         }
         public void SaveDataToXML(XmlWriter DeviceDataWriter)
         {
