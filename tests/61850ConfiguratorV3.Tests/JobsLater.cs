@@ -12,7 +12,7 @@ using Xunit;
 
 namespace _61850ConfiguratorV3.Tests
 {
-    /// <summary>Jobs 9 back to 5 of the program (issue 7).</summary>
+    /// <summary>Start without a licence, the IDE's pipe commands, the client and subscriber tabs and the tools of the program.</summary>
     [Collection("CGlobal")]
     public class JobsLater
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace _61850ConfiguratorV3.Tests
 {
-    /// <summary>Server tab jobs (issue 7 job 4) and New (job 1).</summary>
+    /// <summary>Server tab jobs and New.</summary>
     [Collection("CGlobal")]
     public class JobsServer
     {
