@@ -58,9 +58,9 @@ namespace _61850ConfiguratorV3.Engine
                     var DSEntriesInDataset = ListOfDataSetEntries.FindAll(x => x.IDParent == DataSet.ID && x.GetType() == typeof(CDataSetEntry)).Cast<CDataSetEntry>().ToList();
                     // A hard cap of 70 entries applies before the server's own limit is
                     // considered.
-                    if (DSEntriesInDataset.Count >= 70)
+                    if (DSEntriesInDataset.Count >= CGlobal.C_CLIENT_MAX_DynDS_ENTRIES)
                     {
-                        MessageBox.Show(CLanguageModel.GetText("sMsg_Check_Client_MaxDSEntries").Replace("###1", 70.ToString()), CLanguageModel.GetText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(CLanguageModel.GetText("sMsg_Check_Client_MaxDSEntries").Replace("###1", CGlobal.C_CLIENT_MAX_DynDS_ENTRIES.ToString()), CLanguageModel.GetText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                     else if (DSEntriesInDataset.Count>=cServer.DynDSMaxDSEntry && cServer.DynDSMaxDSEntry>0)
                     {

@@ -363,7 +363,7 @@ namespace _61850ConfiguratorV3.Engine
         {
             List<IBaseElement> list = CGlobal.cServerProject.FindAll(x => x.IDParent == iParent.ID);
             CLogicalDevice cNewLD = null;
-            if (list.Count < 20)
+            if (list.Count < CGlobal.C_SERVER_MAX_DEVICES)
             {
                 cNewLD = (oTarget as CLogicalDevice).Clone() as CLogicalDevice;
                 // The first device keeps the template name. Later ones get the first free
@@ -394,7 +394,7 @@ namespace _61850ConfiguratorV3.Engine
             }
             else
             {
-                MessageBox.Show(CLanguageModel.GetText("sMsg_Check_Server_MaxDevices").Replace("###1", 20.ToString()), CLanguageModel.GetText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(CLanguageModel.GetText("sMsg_Check_Server_MaxDevices").Replace("###1", CGlobal.C_SERVER_MAX_DEVICES.ToString()), CLanguageModel.GetText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             return cNewLD;
         }
@@ -622,7 +622,7 @@ namespace _61850ConfiguratorV3.Engine
             CDataSet cNewDS = (oTarget as CDataSet).Clone() as CDataSet;
             List<IBaseElement> testlist = CGlobal.cServerProject.FindAll(x => x.IDParent == iParent.ID);
             // The limit of 20 counts every child of the folder.
-            if (testlist.Count < 20)
+            if (testlist.Count < CGlobal.C_SERVER_MAX_DATASETS)
             {
                 int iIx = 1;
                 while (testlist.Exists(x => x.Name == cNewDS.Name + iIx.ToString("D2")))
@@ -638,7 +638,7 @@ namespace _61850ConfiguratorV3.Engine
             }
             else
             {
-                MessageBox.Show(CLanguageModel.GetText("sMsg_Check_Server_MaxDatasets").Replace("###1", 20.ToString()), CLanguageModel.GetText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(CLanguageModel.GetText("sMsg_Check_Server_MaxDatasets").Replace("###1", CGlobal.C_SERVER_MAX_DATASETS.ToString()), CLanguageModel.GetText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             return element;
         }
@@ -654,7 +654,7 @@ namespace _61850ConfiguratorV3.Engine
                 {
                     List<CDataSetEntry> list = CGlobal.cServerProject.FindAll(x => x.IDParent == iParent.ID && x.GetType() == typeof(CDataSetEntry)).Cast<CDataSetEntry>().ToList<CDataSetEntry>();
                     // A data set holds at most 50 entries.
-                    if (list.Count < 50)
+                    if (list.Count < CGlobal.C_SERVER_MAX_DS_ENTRIES)
                     {
                         // The same object is never added twice. A duplicate returns null without
                         // any message.
@@ -669,7 +669,7 @@ namespace _61850ConfiguratorV3.Engine
                     }
                     else
                     {
-                        MessageBox.Show(CLanguageModel.GetText("sMsg_Check_Server_MaxDSEntries").Replace("###1", 50.ToString()), CLanguageModel.GetText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                        MessageBox.Show(CLanguageModel.GetText("sMsg_Check_Server_MaxDSEntries").Replace("###1", CGlobal.C_SERVER_MAX_DS_ENTRIES.ToString()), CLanguageModel.GetText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     }
                 }
             }
@@ -712,7 +712,7 @@ namespace _61850ConfiguratorV3.Engine
                 IBaseElement iLNParent = CGlobal.cServerProject.GetParentByType(iParent.ID, typeof(CLogicalNode));
                 CGoose cNewGCB = (oTarget as CGoose).Clone() as CGoose;
                 List<IBaseElement> list = CGlobal.cServerProject.FindAll(x => x.IDParent == iParent.ID);
-                if (list.Count < 20)
+                if (list.Count < CGlobal.C_SERVER_MAX_GCB)
                 {
                     int iIx = 1;
                     while (list.Exists(x => x.Name == cNewGCB.Name + iIx.ToString("D2")))
@@ -730,7 +730,7 @@ namespace _61850ConfiguratorV3.Engine
                 }
                 else
                 {
-                    MessageBox.Show(CLanguageModel.GetText("sMsg_Check_Server_MaxGCB").Replace("###1", 20.ToString()), CLanguageModel.GetText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(CLanguageModel.GetText("sMsg_Check_Server_MaxGCB").Replace("###1", CGlobal.C_SERVER_MAX_GCB.ToString()), CLanguageModel.GetText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
             }
             else
@@ -746,7 +746,7 @@ namespace _61850ConfiguratorV3.Engine
             CReport cNewRCB = (oTarget as CReport).Clone() as CReport;
             // Unlike the other blocks, reports are counted by type within iParent's subtree.
             List<CReport> list = CGlobal.cServerProject.GetElementsByTypeT<CReport>(typeof(CReport), iParent);
-            if (list.Count < 20)
+            if (list.Count < CGlobal.C_SERVER_MAX_RCB)
             {
                 int iIx = 1;
                 while (list.Exists(x => x.Name == cNewRCB.Name + iIx.ToString("D2")))
@@ -771,7 +771,7 @@ namespace _61850ConfiguratorV3.Engine
             }
             else
             {
-                MessageBox.Show(CLanguageModel.GetText("sMsg_Check_Server_MaxRCB").Replace("###1", 20.ToString()), CLanguageModel.GetText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(CLanguageModel.GetText("sMsg_Check_Server_MaxRCB").Replace("###1", CGlobal.C_SERVER_MAX_RCB.ToString()), CLanguageModel.GetText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             return element;
         }

@@ -257,7 +257,7 @@ namespace _61850ConfiguratorV3.GUI
 						}
 					}
 
-					if (cServers.Count < 20)
+					if (cServers.Count < CGlobal.C_MAX_SERVER_CNT)
 					{
 
 						CAsyncLoadSave cLoadSave = new CAsyncLoadSave();
@@ -279,7 +279,7 @@ namespace _61850ConfiguratorV3.GUI
 					}
 					else
 					{
-						MessageBox.Show(CLanguageModel.GetText("sMsg_Check_MaxConnection").Replace("###1", 20.ToString()), CLanguageModel.GetText("sMsg_Error"),
+						MessageBox.Show(CLanguageModel.GetText("sMsg_Check_MaxConnection").Replace("###1", CGlobal.C_MAX_SERVER_CNT.ToString()), CLanguageModel.GetText("sMsg_Error"),
 								MessageBoxButtons.OK, MessageBoxIcon.Error);
 						// Returning here skips setting DialogResult, so the dialog stays open for
 						// the user to uncheck servers.

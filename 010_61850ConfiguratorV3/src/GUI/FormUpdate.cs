@@ -539,14 +539,14 @@ namespace _61850ConfiguratorV3.GUI
           // The selected server is still in the project here but is replaced, so it does not count
           // toward the limit of 20. With 19 other servers, one root is inserted and the next is
           // rejected together with its subtree.
-          if (CGlobal.cClientProject.Count(delegate(IBaseElement x) { return x.GetType() == typeof(CServer) && x != SelectedServer; }) < 20)
+          if (CGlobal.cClientProject.Count(delegate(IBaseElement x) { return x.GetType() == typeof(CServer) && x != SelectedServer; }) < CGlobal.C_MAX_SERVER_CNT)
           {
             CGlobal.cClientProject.Insert(iClientServerIndex++, oServer);
             CopyNode(oServer.ID);
           }
           else
           {
-            MessageBox.Show(CLanguageModel.GetText("sMsg_Check_MaxConnection").Replace("###1", 20.ToString()), CLanguageModel.GetText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            MessageBox.Show(CLanguageModel.GetText("sMsg_Check_MaxConnection").Replace("###1", CGlobal.C_MAX_SERVER_CNT.ToString()), CLanguageModel.GetText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
           }
         }
         // Must run before the old server is deleted: dynamic data sets are moved out from under

@@ -174,7 +174,7 @@ namespace _61850ConfiguratorV3.GUI
                     {
                         // At most 20 servers may be in the client project, counted by exact
                         // CServer type. The same number is shown in the error message.
-                        if (CGlobal.cClientProject.Count(x => x.GetType() == typeof(_61850ConfiguratorV3.IEC61850.Class.CServer)) < 20)
+                        if (CGlobal.cClientProject.Count(x => x.GetType() == typeof(_61850ConfiguratorV3.IEC61850.Class.CServer)) < CGlobal.C_MAX_SERVER_CNT)
                         {
                             // The server goes in before its descendants, and CopyNode adds each
                             // element before its own children. Elements not reachable from the
@@ -187,7 +187,7 @@ namespace _61850ConfiguratorV3.GUI
                         }
                         else
                         {
-                            MessageBox.Show(CLanguageModel.GetText("sMsg_Check_MaxConnection").Replace("###1", 20.ToString()), CLanguageModel.GetText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(CLanguageModel.GetText("sMsg_Check_MaxConnection").Replace("###1", CGlobal.C_MAX_SERVER_CNT.ToString()), CLanguageModel.GetText("sMsg_Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                         }
                     }
                     // Aktualisieren
