@@ -1109,7 +1109,7 @@ namespace _61850ConfiguratorV3
 						_frmLoad.Close();
 					}
 				};
-				Invoke( (EventHandler)Action_Success );
+				Invoke( Action_Success );
 			}
 			else
 			{
@@ -1121,7 +1121,7 @@ namespace _61850ConfiguratorV3
 						_frmLoad.Close();
 					}
 				};
-				Invoke( (EventHandler)Action_Error );
+				Invoke( Action_Error );
 			}
 		}
 		

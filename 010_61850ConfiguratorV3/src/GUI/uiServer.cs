@@ -643,7 +643,7 @@ namespace _61850ConfiguratorV3.GUI
                     tnParentNode.Nodes.Add(tnNode);
                     CGlobal.SetToolTipText_Server(tnNode);
 
-                    AddSubAttribute(((CDataAttribute)iCNode), cParent, tnNode);
+                    AddSubAttribute(iCNode, cParent, tnNode);
                 }
             }
         }

@@ -407,7 +407,7 @@ namespace _61850ConfiguratorV3.Browsing.Engine
                                     if (i+1 < (myCASN1Data.Length - 1))
                                         myCASN1Data.Value = myCASN1Data.Value + "_";
                                 }
-                                myCASN1Data.Value = myCASN1Data.Value.Remove(myCASN1Data.Value.Length - byFillbit, (int)byFillbit);
+                                myCASN1Data.Value = myCASN1Data.Value.Remove(myCASN1Data.Value.Length - byFillbit, byFillbit);
                                 myCASN1Data.Value = myCASN1Data.Value + CTools.GetString('x', byFillbit);
                                 aData.RemoveRange(0, (int)myCASN1Data.Length- 1);
                                 break;
@@ -567,7 +567,7 @@ namespace _61850ConfiguratorV3.Browsing.Engine
                                 if (i + 1 < (myCASN1Data.Length - 1))
                                     myCASN1Data.Value = myCASN1Data.Value + "_";
                             }
-                            myCASN1Data.Value = myCASN1Data.Value.Remove(myCASN1Data.Value.Length - byFillbit, (int)byFillbit);
+                            myCASN1Data.Value = myCASN1Data.Value.Remove(myCASN1Data.Value.Length - byFillbit, byFillbit);
                             myCASN1Data.Value = myCASN1Data.Value + CTools.GetString('x', byFillbit);
                             aData.RemoveRange(0, (int)myCASN1Data.Length - 1);
                             break;
@@ -718,7 +718,7 @@ namespace _61850ConfiguratorV3.Browsing.Engine
                                 if (i + 1 < (myCASN1Data.Length - 1))
                                     myCASN1Data.Value = myCASN1Data.Value + "_";
                             }
-                            myCASN1Data.Value = myCASN1Data.Value.Remove(myCASN1Data.Value.Length - byFillbit, (int)byFillbit);
+                            myCASN1Data.Value = myCASN1Data.Value.Remove(myCASN1Data.Value.Length - byFillbit, byFillbit);
                             myCASN1Data.Value = myCASN1Data.Value + CTools.GetString('x', byFillbit);
                             aData.RemoveRange(0, (int)myCASN1Data.Length -1 );   //Last Fill bit = bitstring
                             break;
