@@ -145,8 +145,7 @@ namespace _61850ConfiguratorV3.Browsing.Engine
             int nMaske = 1;
             // Bit positions count from 0 at the least significant bit, e.g. GetBit(5, 2) is true.
             nMaske = nMaske << nBit;
-            bool nAnd = Convert.ToBoolean(nField & nMaske);
-            return nAnd;
+            return Convert.ToBoolean(nField & nMaske);
         }
 
         public static string GetString(char cChar, int iCount)
