@@ -292,13 +292,13 @@ namespace _61850ConfiguratorV3.GUI
         {
             // Top-level elements, with IDParent empty, are the goose blocks. Names must be unique
             // among these only.
-            var bar = CGlobal.cSubscriberProject.FindAll(x => x.IDParent == Guid.Empty);
+            var ListOfGooseBlocks = CGlobal.cSubscriberProject.FindAll(x => x.IDParent == Guid.Empty);
 
             foreach (IBaseElement iNewEle in ListOfNodes)
             {
                 // Rename only when another element (different ID) already has this name. An
                 // element never clashes with itself.
-                if (bar.Exists(x => x.Name == iNewEle.Name && x.ID != iNewEle.ID))
+                if (ListOfGooseBlocks.Exists(x => x.Name == iNewEle.Name && x.ID != iNewEle.ID))
                 {
                     // The counter starts at 00 with a two-digit suffix: a second "Goose" becomes
                     // "Goose00", then "Goose01" if that is taken. Beyond 99 the suffix has three
@@ -306,7 +306,7 @@ namespace _61850ConfiguratorV3.GUI
                     int iIx = 0;
                     while (true)
                     {
-                        if (!bar.Exists(x => x.Name == iNewEle.Name + iIx.ToString("D2") && x.ID != iNewEle.ID))
+                        if (!ListOfGooseBlocks.Exists(x => x.Name == iNewEle.Name + iIx.ToString("D2") && x.ID != iNewEle.ID))
                         {
                             // The new name is built from the original name. The Name property
                             // changes only once the free candidate is found.
