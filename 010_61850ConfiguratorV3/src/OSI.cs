@@ -854,18 +854,18 @@ namespace _61850ConfiguratorV3
                                 objState = (ENUM_STATE)oState;
                             else if (oState.GetType() == typeof(CCOPT))
                             {
-                                CCOPT objCPOTSPAU = oState as CCOPT;
-                                CCOPT objCurCSPAU = iCurrentService as CCOPT;
-                                objCurCSPAU.byClass = objCPOTSPAU.byClass;
-                                objCurCSPAU.uiAddOption = objCPOTSPAU.uiAddOption;
-                                objCurCSPAU.uiCheck = objCPOTSPAU.uiCheck;
-                                objCurCSPAU.uiDestReference = objCPOTSPAU.uiDestReference;
-                                objCurCSPAU.uiDestTSAP = objCPOTSPAU.uiDestTSAP;
-                                objCurCSPAU.uiSec = objCPOTSPAU.uiSec;
-                                objCurCSPAU.uiSrcReference = objCPOTSPAU.uiSrcReference;
-                                objCurCSPAU.uiSrcTSAP = objCPOTSPAU.uiSrcTSAP;
-                                objCurCSPAU.uiTPDUSize = objCPOTSPAU.uiTPDUSize;
-                                objCurCSPAU.uiVersion = objCPOTSPAU.uiVersion;
+                                CCOPT objReceivedCCOPT = oState as CCOPT;
+                                CCOPT objCurrentCCOPT = iCurrentService as CCOPT;
+                                objCurrentCCOPT.byClass = objReceivedCCOPT.byClass;
+                                objCurrentCCOPT.uiAddOption = objReceivedCCOPT.uiAddOption;
+                                objCurrentCCOPT.uiCheck = objReceivedCCOPT.uiCheck;
+                                objCurrentCCOPT.uiDestReference = objReceivedCCOPT.uiDestReference;
+                                objCurrentCCOPT.uiDestTSAP = objReceivedCCOPT.uiDestTSAP;
+                                objCurrentCCOPT.uiSec = objReceivedCCOPT.uiSec;
+                                objCurrentCCOPT.uiSrcReference = objReceivedCCOPT.uiSrcReference;
+                                objCurrentCCOPT.uiSrcTSAP = objReceivedCCOPT.uiSrcTSAP;
+                                objCurrentCCOPT.uiTPDUSize = objReceivedCCOPT.uiTPDUSize;
+                                objCurrentCCOPT.uiVersion = objReceivedCCOPT.uiVersion;
                                 // The current service gets the remaining data only after its
                                 // connection fields are updated from the confirm.
                                 iCurrentService.Response(lData);
