@@ -342,10 +342,8 @@ namespace _61850ConfiguratorV3
         /// </summary>
         public static bool IsNumeric(object Expression)
         {
-            bool isNum;
             double retNum;
-            isNum = Double.TryParse(Convert.ToString(Expression), System.Globalization.NumberStyles.Any, System.Globalization.NumberFormatInfo.InvariantInfo, out retNum);
-            return isNum;
+            return Double.TryParse(Convert.ToString(Expression), System.Globalization.NumberStyles.Any, System.Globalization.NumberFormatInfo.InvariantInfo, out retNum);
         }
 
         /// <summary>
