@@ -13,7 +13,7 @@ namespace DNP3Konfigurator.Test
 		/// </summary>
 		[DllImport("User32.dll", CharSet=System.Runtime.InteropServices.CharSet.Auto)]
 		[System.Security.SuppressUnmanagedCodeSecurity]
-		public static extern uint RegisterWindowMessage([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPTStr)] string hWnd);
+		public static extern uint RegisterWindowMessage([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPTStr)] string lpString);
 
 		[DllImport("Kernel32.dll", CharSet=System.Runtime.InteropServices.CharSet.Auto)]
 		[System.Security.SuppressUnmanagedCodeSecurity]

@@ -13,7 +13,7 @@ namespace IEC60870_Konfigurator.Test
         [SuppressUnmanagedCodeSecurity]
         public static extern UInt32 RegisterWindowMessage(
             [MarshalAs(UnmanagedType.LPTStr)]
-             string hWnd);
+             string lpString);
 
         /// <summary>
         /// Returns IntPtr.Zero if no mapping of that name exists or access is refused.
