@@ -149,6 +149,7 @@ namespace BACnetModel
         {
             String res = "{";
             res += value.ToString();
+            res += "}{" + m_minimum.ToString() + "}{" + m_maximum.ToString();
 
             return res + "}";
         }
@@ -158,12 +159,12 @@ namespace BACnetModel
             log.Warn("[CBacVal1.cpp] CConstraintUnsignedBacVal::ImportFromCSV(String ");
             String[] strs = (str.Replace("}", "")).Split('{');
 
-            // Four parts are needed, for example "{5}{0}{10}" splits into ["", "5", "0", "10"].
-            // Only the value is read, the bounds are skipped, and no event fires. ExportToCSV's
-            // own "{5}" yields two parts and is ignored on re-import.
+            // Four parts are needed, as ExportToCSV writes them: "{5}{0}{10}" splits into ["", "5",
+            // "0", "10"]. The value and the bounds are read, and no event fires.
             if (strs.Length == 4)
             {
                 value = uint.Parse(strs[1]);
+                SetConstraints(uint.Parse(strs[2]), uint.Parse(strs[3]));
             }
         }
 

@@ -89,6 +89,17 @@ namespace BACnetModel.Tests
         }
 
         [Fact]
+        public void ConstrainedUnsignedKeepsValueAndRangeThroughCsv()
+        {
+            CConstraintUnsignedBacVal val = new CConstraintUnsignedBacVal(0, 10);
+            val.Set(5u);
+            CConstraintUnsignedBacVal back = new CConstraintUnsignedBacVal();
+            back.ImportFromCSV(val.ExportToCSV());
+            Assert.Equal(5u, back.Get());
+            Assert.True(back.CheckValue(10));
+        }
+
+        [Fact]
         public void MacNumberBeyondSixOctetsIsRejectedWithoutHanging()
         {
             Task<Exception> parse = Task.Run(() => Record.Exception(() => new CAddressBacVal("0:72057594037927936")));
