@@ -171,6 +171,33 @@ namespace BACnetModel{
         }
         return null;
       }
+
+      // Ignored unless the header is non-null, the block address is non-zero and the stored type
+      // matches this value's type. The setpoint reference at offset 4 is read by its own setter.
+      internal set
+      {
+        log.Warn("[CBacVal3.cpp] CFloatingLimitParamBacVal::PropContents::set(BACSTAC_PROPERTY_CONTENTS * cont");
+        if (value != null)
+        {
+          byte* param = (byte*) value->content;
+          if (param != null && *(int*) value == (int) this.bacType)
+          {
+            tagBACSTAC_PROPERTY_CONTENTS setPointContents = new tagBACSTAC_PROPERTY_CONTENTS();
+            setPointContents.datatype = BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF;
+            setPointContents.content = param + 4;
+            setPointContents.length = 28;
+            setPointContents.elements = 1;
+            // Not valid while the five fields are being replaced.
+            this.isValid = false;
+            ((CUnsignedBacVal) this[0]).Set((UInt32)(*(int*)param));
+            ((CDevObjPropRefBacVal) this[1]).PropContents = &setPointContents;
+            ((CRealBacVal) this[2]).Set((double)(*(float*)(param + 32)));
+            ((CRealBacVal) this[3]).Set((double)(*(float*)(param + 36)));
+            ((CRealBacVal) this[4]).Set((double)(*(float*)(param + 40)));
+            this.isValid = true;
+          }
+        }
+      }
     }
 
     /// <summary>

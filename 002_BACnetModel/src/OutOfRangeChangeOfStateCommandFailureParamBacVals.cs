@@ -646,6 +646,27 @@ namespace BACnetModel {
                 *((int*) ((byte*) contents + 12)) = 1;
                 return((tagBACSTAC_PROPERTY_CONTENTS*) contents);
             }
+            // Read only when the block is present and its stored type matches; the feedback
+            // reference at offset 4 is read by its own setter.
+            internal set {
+                log.Warn("[CBacVal3.cpp] CCommandFailureParamBacVal::PropContents::set(BACSTAC_PROPERTY_CONTENTS * cont");
+                if (value != null)
+                {
+                    byte* param = (byte*) value->content;
+                    if ((param != null) && (*((int*) value) == (int) this.bacType))
+                    {
+                        tagBACSTAC_PROPERTY_CONTENTS feedback = new tagBACSTAC_PROPERTY_CONTENTS();
+                        feedback.datatype = BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF;
+                        feedback.content = param + 4;
+                        feedback.length = 28;
+                        feedback.elements = 1;
+                        this.isValid = false;
+                        ((CUnsignedBacVal) this[0]).Set((uint) *((int*) param));
+                        ((CDevObjPropRefBacVal) this[1]).PropContents = &feedback;
+                        this.isValid = true;
+                    }
+                }
+            }
         }        
 
         [return: MarshalAs(UnmanagedType.U1)]
