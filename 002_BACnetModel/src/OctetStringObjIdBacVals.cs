@@ -62,11 +62,11 @@ namespace BACnetModel
                 else
                 {
                     tagBACSTAC_OCTET_STRING* octetString = (tagBACSTAC_OCTET_STRING*)*(int*)((byte*)value + 4);
-                    // The byte count is read from offset 8 of the contents block, and the data
-                    // pointer from the first field of the octet-string struct. The bytes are
-                    // copied into a managed array, so the unmanaged buffer can be freed
-                    // afterwards.
-                    byte[] octets = new byte[*(int*)((byte*)value + 8)];
+                    // The data pointer and the byte count are read from the octet-string struct,
+                    // at offsets 0 and 4; offset 8 of the contents block holds only the struct's
+                    // size. The bytes are copied into a managed array, so the unmanaged buffer
+                    // can be freed afterwards.
+                    byte[] octets = new byte[*(int*)((byte*)octetString + 4)];
                     byte* data = (byte*)*(int*)octetString;
                     for (int i = 0; i < octets.Length; i++)
                     {
