@@ -117,6 +117,21 @@ namespace BACnetModel
                 }
                 return null;
             }
+            internal set
+            {
+                log.Warn("[CBacValStrings.cpp] " +
+                    "CCharStringBacVal::PropContents::set" +
+                    "(BACSTAC_PROPERTY_CONTENTS * cont"
+                    );
+                // The value stays invalid unless a non-null block with a non-zero data address is
+                // read; the UTF-8 text is decoded up to its terminating zero.
+                this.isValid = false;
+                if (value != null && value->content != null)
+                {
+                    this.value = ConvertUTF8StringToAnsi(value);
+                    this.isValid = true;
+                }
+            }
         }
         //==============================================================
         [return: MarshalAs(UnmanagedType.U1)]

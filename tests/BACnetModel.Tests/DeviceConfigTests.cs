@@ -100,6 +100,16 @@ namespace BACnetModel.Tests
         }
 
         [Fact]
+        public unsafe void CharStringBuiltFromNativeContentsHoldsItsText()
+        {
+            tagBACSTAC_PROPERTY_CONTENTS* contents = new CCharStringBacVal("Pump ä1").PropContents;
+            CCharStringBacVal back = new CCharStringBacVal(contents);
+            CCharStringBacVal.FreePropContents(contents);
+            Assert.True(back.IsValid);
+            Assert.Equal("Pump ä1", back.Get());
+        }
+
+        [Fact]
         public void MacNumberBeyondSixOctetsIsRejectedWithoutHanging()
         {
             Task<Exception> parse = Task.Run(() => Record.Exception(() => new CAddressBacVal("0:72057594037927936")));
