@@ -244,6 +244,7 @@ namespace DNP3Konfigurator.Tests
                 Assert.Contains("PROGRAM prgDNP3_Main", sCode);
                 Assert.Contains("aGr001                          : ARRAY[0..0] OF fbDNP3_Gr001", sCode);
                 Assert.Contains("fbCom := (COMPORT := 2, BAUDRATE := BAUD_9600", sCode);
+                Assert.Contains("gafbDNP3_AppLink[1]();", sCode);
                 Assert.Contains("</DNP3ProjectDescription>", sCode);
                 Assert.Contains("uDA_MaxBinI_Index\t\t\t:= 7,", sCode);   // the binary input's eight points, not the double bit input
                 Assert.EndsWith("END_FUNCTION", sCode.TrimEnd());

@@ -111,6 +111,20 @@ namespace DNP3Konfigurator.Tests
         }
 
         [Fact]
+        public void CodeGenerator_SerialLinkWithSecureAuthentication_CallsTheAppLinkWithSerialLink()
+        {
+            UiThread.Run(f =>
+            {
+                string sExp = Path.Combine(TestDir.Create(), "sa.exp");
+                f.AddServer(typeof(CServerSerial));
+                f.AddObject(Elem<CGrpCounter>());
+                Elem<CConfiguration>().SetPropertyValueByName("SecAuth", "1");
+                new CCodeGenerator().GenerateCode(sExp);
+                Assert.Contains("gafbDNP3_AppLink[1](xSerialLink := TRUE);", File.ReadAllText(sExp));
+            });
+        }
+
+        [Fact]
         public void Level2Conform_HidesTheFloatVariationsOfTheGroups()
         {
             UiThread.Run(f =>

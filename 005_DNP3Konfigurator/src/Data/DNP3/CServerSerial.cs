@@ -153,12 +153,12 @@ namespace DNP3Konfigurator.Data.DNP3
         {
             String sAdditionalParams = String.Empty;
             // With secure authentication on, the app link is told it runs over a serial link;
-            // otherwise tyAppPara is written with no value after ":=".
+            // otherwise it is called without parameters, as for an Ethernet link.
             if (Cglobal.DNP3Project.GetConfiguration().GetPropertyValueByName("SecAuth") == "1")
             {
-                sAdditionalParams = ", xSerialLink := TRUE";
+                sAdditionalParams = "xSerialLink := TRUE";
             }
-            swCodeWriter.WriteLine("gafbDNP3_AppLink["+Index.ToString()+"]" + "(tyAppPara := "+sAdditionalParams+");");
+            swCodeWriter.WriteLine("gafbDNP3_AppLink["+Index.ToString()+"]" + "("+sAdditionalParams+");");
             // The link block and the app link share Index, so both calls refer to the same slot.
             swCodeWriter.WriteLine("fbDNP3_sSerLink_" + Index.ToString() + "(fbAppLink := gafbDNP3_AppLink[" + Index.ToString() + "] , xLinkOk => "+GetPropertyValueByName("SerialLinkOk")+");");
             swCodeWriter.WriteLine(String.Empty);
