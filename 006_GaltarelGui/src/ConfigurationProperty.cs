@@ -261,9 +261,18 @@ namespace Galtarel.Gui
         /// </summary>
         [XmlArray("DefaultValue")]
         [XmlArrayItem(typeof(DefaultValueLine))]
-        List<DefaultValueLine> LegacyDefaultValue
+        public List<DefaultValueLine> LegacyDefaultValue
         {
             get { return this._legacyDefaultValue; }
+        }
+
+        /// <summary>
+        /// Written only while lines read from an older file still wait to be moved into
+        /// DefaultValues, so a save before that keeps them; otherwise no DefaultValue node is written.
+        /// </summary>
+        public bool ShouldSerializeLegacyDefaultValue()
+        {
+            return _legacyDefaultValue.Count > 0;
         }
 
         public int ByteSize { get; set; }

@@ -205,6 +205,28 @@ namespace Galtarel.Gui.Tests
         }
 
         [Fact]
+        public void ReadsDefaultValuesOfOlderSavedFile()
+        {
+            var tree = Get<TreeView>("interfaceTreeView");
+            tree.SelectedNode = tree.Nodes.Cast<TreeNode>().First(n => n.Text.StartsWith("Virtual"));
+            var resources = Get<TreeView>("resourceTreeView");
+            resources.SelectedNode = All(resources.Nodes).First(n => n.Text.StartsWith("SCPTmaxSendTime"));
+            var cpt = (ResourceData.NetworkVariableType)Prop(resources.SelectedNode, "ResourceObject");
+            Get<Button>("moveRightButton").PerformClick();
+            ((ConfigurationProperty)Prop(tree.SelectedNode, "Object")).DefaultValues[0].Lines.Single().Value = 42L;
+            string xml = Interface.ToXml();
+            Assert.DoesNotContain("<DefaultValue>", xml);
+            Assert.DoesNotContain("<DefaultValue />", xml);
+            // Older files kept the lines in DefaultValue nodes instead of DefaultValues containers.
+            xml = System.Text.RegularExpressions.Regex.Replace(xml, "<DefaultValues>.*?(<DefaultValueLine .*?/>).*?</DefaultValues>", "<DefaultValue>$1</DefaultValue>", System.Text.RegularExpressions.RegexOptions.Singleline);
+            Call("GenerateInterface", xml, false);
+            Assert.Contains("<DefaultValueLine ValueString=\"42\"", Interface.ToXml());
+            var cp = Interface.LonMarkObjects.Single(o => o.Name.StartsWith("Virtual")).ConfigurationProperties.Single();
+            cp.UpdateDefaultValueLines(cpt, null, Interface.GetCpElementCount(cp));
+            Assert.Equal(42L, cp.DefaultValues.Single().Lines.Single().Value);
+        }
+
+        [Fact]
         public void GeneratesXifAndPlcCode()
         {
             string dir = Path.Combine(Path.GetTempPath(), "galtarel-gen-" + Guid.NewGuid().ToString("N"));
