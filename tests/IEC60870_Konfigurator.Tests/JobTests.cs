@@ -193,6 +193,13 @@ namespace IEC60870_Konfigurator.Tests
             Assert.Equal("2500", cLoaded.GetPropertyValueByName("Port104"));
             Assert.Equal(2, ((TreeNode)cLoaded).Nodes.Count);
 
+            // a file of another identifier is refused and the open project stays
+            string sOther = Path.Combine(_sDir, "other.xml");
+            File.WriteAllText(sOther, File.ReadAllText(sXml).Replace("BCAB5D0D-5CE5-406E-8736-146506C81871", "00000000-0000-0000-0000-000000000000"));
+            _fMain.OpenProject(sOther);
+            Assert.Same(cLoaded, _fMain.tvKonfig.Nodes[0].Nodes[0]);
+            Assert.Equal(CGlobal.ENUM_MSG_TYPE.ENUM_MSG_ERROR, CGlobal.qlMessageList.Last().eType);
+
             string sExp = Path.Combine(_sDir, "project.exp");
             Assert.True(_fMain.GenerateCode(sExp));
             _fMain.NewProject();

@@ -147,10 +147,6 @@ namespace IEC60870_Konfigurator.Configuration
                 {
                     if (tnSourceNode.Name.ToLower() == "root" || tnSourceNode.Name.ToLower() == "IEC60870ProjectDescription".ToLower())
                     {
-                        // The existing tree is cleared before the identifier is checked, so a file
-                        // with a wrong identifier still leaves the tree empty.
-                        tcNodes.Clear();
-
                         foreach (XmlAttribute xAttribut in tnSourceNode.Attributes)
                         {
                             if (xAttribut.Name.ToLower() == "version".ToLower())
@@ -186,6 +182,10 @@ namespace IEC60870_Konfigurator.Configuration
                         }
                         else
                         {
+                            // The existing tree is cleared only once the identifier is accepted,
+                            // so a refused file leaves the open project as it was.
+                            tcNodes.Clear();
+
                             foreach (XmlNode nSubNode in tnSourceNode.ChildNodes)
                             {
                                 //Setzen der Hauptknoten, zuerst ein CConfiguration-Node, da oft besondere Werte drinnen sind.
