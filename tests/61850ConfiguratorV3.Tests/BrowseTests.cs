@@ -116,6 +116,38 @@ namespace _61850ConfiguratorV3.Tests
         }
     
         [Fact]
+        public void TypeDescription_PackedStructure()
+        {
+            var messages = new List<string>();
+            CGlobal.ilMainImageList = CGlobal.ilMainImageList ?? new ImageList();
+            if (CPropertyModel._lSupportedLanguages.Count == 0)
+            {
+                CPropertyModel.ReadPropertyModel();
+                C61850Model.Read61850Model();
+            }
+            using (var form = new FormBrowse())
+            {
+                var status = Field<uiStatusBox>(form, "uiStatusBox");
+                status.EventNewStatusMessage += m => messages.Add(m.eType + " " + m.sMessage);
+                var project = new C61850Project();
+                var server = new CServer { Name = "IED1" };
+                server.GetMyProperties(CGlobal.ENUM_61850_TARGET.Client);
+                server.SetProperty("ServerELREVIAName", "IED1");
+                project.AddElement(Guid.Empty, server);
+                var device = new CLogicalDevice { Name = "LD0" };
+                project.AddElement(server, device);
+                var ind = new CDataObject { Name = "Ind" };
+                project.AddElement(device, ind);
+                var stVal = new CDataAttribute { Name = "stVal" };
+                project.AddElement(ind, stVal);
+                // Ind: a structure with packed FALSE before its components { stVal boolean }
+                var job = new _61850ConfiguratorV3.Browsing.Engine.Service.CGetVariableAccessAttributes { DeviceName = "LD0", ItemToGet = ind, Project = project, uiStatusBox = status };
+                job.Response(new List<byte> { 0x80, 1, 0, 0xA2, 0x14, 0xA2, 0x12, 0x80, 1, 0, 0xA1, 0x0D, 0x30, 0x0B, 0x80, 5, (byte)'s', (byte)'t', (byte)'V', (byte)'a', (byte)'l', 0xA1, 2, 0x83, 0 });
+                Assert.Equal("BOOLEAN", stVal.BasicType);
+            }
+        }
+
+        [Fact]
         public void Browse_NothingAnswers_EndsInTimeoutMessage()
         {
             var messages = new List<string>();

@@ -442,6 +442,9 @@ namespace _61850ConfiguratorV3.Browsing.Engine.Service
                     case 0: // packed
                         Convert.ToBoolean(lData[0]);
                         lData.RemoveRange(0, (int)cTLElem.Length);
+                        // the components follow packed
+                        cTLElem = CASN1.GetLenAndTag(lData);
+                        u16Loop = lData.Count;
                         break;
                     case 1: // components
                         Decode_Components(lData, sPath, xError);
