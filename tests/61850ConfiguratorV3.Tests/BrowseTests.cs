@@ -116,7 +116,7 @@ namespace _61850ConfiguratorV3.Tests
         }
     
         [Fact]
-        public void TypeDescription_PackedStructure()
+        public void TypeDescription_PackedStructureAndArrayOfAnObject()
         {
             var messages = new List<string>();
             CGlobal.ilMainImageList = CGlobal.ilMainImageList ?? new ImageList();
@@ -140,10 +140,17 @@ namespace _61850ConfiguratorV3.Tests
                 project.AddElement(device, ind);
                 var stVal = new CDataAttribute { Name = "stVal" };
                 project.AddElement(ind, stVal);
+                var arr = new CDataObject { Name = "Arr" };
+                project.AddElement(device, arr);
                 // Ind: a structure with packed FALSE before its components { stVal boolean }
                 var job = new _61850ConfiguratorV3.Browsing.Engine.Service.CGetVariableAccessAttributes { DeviceName = "LD0", ItemToGet = ind, Project = project, uiStatusBox = status };
                 job.Response(new List<byte> { 0x80, 1, 0, 0xA2, 0x14, 0xA2, 0x12, 0x80, 1, 0, 0xA1, 0x0D, 0x30, 0x0B, 0x80, 5, (byte)'s', (byte)'t', (byte)'V', (byte)'a', (byte)'l', 0xA1, 2, 0x83, 0 });
                 Assert.Equal("BOOLEAN", stVal.BasicType);
+                // Arr, a data object, described as an array of booleans: an error, the browse goes on
+                job = new _61850ConfiguratorV3.Browsing.Engine.Service.CGetVariableAccessAttributes { DeviceName = "LD0", ItemToGet = arr, Project = project, uiStatusBox = status };
+                job.Response(new List<byte> { 0x80, 1, 0, 0xA2, 0x09, 0xA1, 0x07, 0x81, 1, 2, 0xA2, 2, 0x83, 0 });
+                Assert.Equal(_61850ConfiguratorV3.Browsing.Engine.Service.CServiceBase.ENUM_STATUS.RECEIVED, job.Status);
+                Assert.Contains(messages, m => m.StartsWith("ENUM_MSG_ERROR"));
             }
         }
 

@@ -179,7 +179,8 @@ namespace _61850ConfiguratorV3.Browsing.Engine.Service
             {
                 _ListOfSortedAttr.Add(new CSortObject(sPath, iElement.IDParent, iElement, iElement.Parent));
 
-                if (cTLElem.Tag >= 3)
+                // an array, like a basic type, needs a data attribute
+                if (cTLElem.Tag >= 3 || cTLElem.Tag == 1)
                 {
                     uiStatusBox.SetNewStatusMsg(Guid.Empty, uiStatusBox.ENUM_MSG_TYPE.ENUM_MSG_ERROR, CLanguageModel.GetText("sBrowse_GetVariableAccessAttributesAttrError"), sPath, "", "");
                     lData.Clear();
