@@ -142,6 +142,26 @@ namespace _61850ConfiguratorV3.Tests
         }
     
         [Fact]
+        public void ServerTab_AddAttributeWithoutOption()
+        {
+            // A custom catalogue may leave out an attribute's option.
+            CLogicalNode ggio = App.ServerWithGGIO();
+            CDataObject anIn = (CDataObject)CGlobal.cServerProject.First(x => x.IDParent == ggio.ID && x.Name == "AnIn1");
+            CDataAttribute db = C61850Model.GetDataAttributes("MV").First(x => x.Name == "db");
+            string sOption = db.Option;
+            db.Option = null;
+            try
+            {
+                IBaseElement added = App.Field<CServer_ViewModel>(Ui, "_cViewModel").NodeAdd(db, anIn);
+                Assert.Contains(added, CGlobal.cServerProject);
+            }
+            finally
+            {
+                db.Option = sOption;
+            }
+        }
+
+        [Fact]
         public void ServerTab_DataSetEntries_MoveUpAndDown()
         {
             CDataSet ds = DataSetWith("Ind1", "AnIn1", "IntIn1");

@@ -557,7 +557,7 @@ namespace _61850ConfiguratorV3.Engine
                     }
                     // A GC_2 attribute pulls in the other CDC attributes with the same option and
                     // FC as siblings. Null is returned because the whole parent is refreshed.
-                    if (cNewDA.Option.Contains("GC_2") && C61850Model.GetDataAttributes(parentByType) != null)
+                    if (cNewDA.Option != null && cNewDA.Option.Contains("GC_2") && C61850Model.GetDataAttributes(parentByType) != null)
                     {
                         foreach (CDataAttribute x in parentByType.CDCRef.DataAttributes)
                         {
