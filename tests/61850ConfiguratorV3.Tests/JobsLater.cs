@@ -142,6 +142,8 @@ namespace _61850ConfiguratorV3.Tests
                 // The client program of the server, called from the client task, and the project itself.
                 Assert.Contains("PROGRAM prgIEC61850C_IED1", sText);
                 Assert.Contains("aAPTitle := 16#29, 16#01, 16#87, 16#67, 16#01, byAPTitleLen := 5,", sText);
+                // Neither an enable nor a status variable: no empty binding in the call.
+                Assert.Matches(@"fbConnectionManager\(sIPAddress := [^,]+, paRequestList := ADR\(aRequestList\), wRequestListCnt := C_MAX_REQUESTLIST\);", sText);
                 Assert.Equal(sText.Split(new[] { "\nFUNCTION_BLOCK " }, StringSplitOptions.None).Length, sText.Split(new[] { "\nEND_FUNCTION_BLOCK" }, StringSplitOptions.None).Length);
                 Assert.Matches(@"TASK IEC61850ClientTask[^\n]*\r?\n(.*\r?\n)*?prgIEC61850C_IED1\(\)", sText);
                 Assert.Contains("<IEC61850CProjectDescription", sText);

@@ -685,11 +685,11 @@ namespace _61850ConfiguratorV3.Engine.CodeGenerator
             swCodeWriter.WriteLine("FOR wIx := 0 TO C_MAX_REQUESTLIST DO");
             swCodeWriter.WriteLine("\taRequestList[wIx]();");
             swCodeWriter.WriteLine("END_FOR");
-            // If no enable variable is set, sEnable is empty and this writes "xEnabled := ," into
-            // the call.
+            // Without an enable variable xEnabled keeps its initial value, and without a status
+            // variable xConnected is not bound: both are left out of the call.
             swCodeWriter.WriteLine("fbConnectionManager(" +
-                                                 "sIPAddress := " + sIPAddress + ", xEnabled := " + sEnable + ", " +
-                                                 "paRequestList := ADR(aRequestList), xConnected => " + sStatusConnection + ", wRequestListCnt := C_MAX_REQUESTLIST);");
+                                                 "sIPAddress := " + sIPAddress + (string.IsNullOrEmpty(sEnable) ? string.Empty : ", xEnabled := " + sEnable) + ", " +
+                                                 "paRequestList := ADR(aRequestList)" + (string.IsNullOrEmpty(sStatusConnection) ? string.Empty : ", xConnected => " + sStatusConnection) + ", wRequestListCnt := C_MAX_REQUESTLIST);");
             swCodeWriter.WriteLine("fbConnectionManager.tyISOAuthentication.sPassword := " + sPassword + ";");
             swCodeWriter.WriteLine("fbConnectionManager.tyISOAuthentication.xAuthentication := xAuthentication;");
             swCodeWriter.WriteLine("fbConnectionManager.xConnected;\t(* Connected to a IEC61850 server \t*)");
