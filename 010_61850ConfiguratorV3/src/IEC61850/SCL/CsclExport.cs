@@ -560,13 +560,9 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
                 {
                     xmlWriter.WriteStartElement("DOI");
                     xmlWriter.WriteStartAttribute("name");
-                    xmlWriter.WriteValue(dataObject.Name);
-                    // Instance 0 means no ix attribute.
-                    if (dataObject.Instance > 0)
-                    {
-                        xmlWriter.WriteStartAttribute("ix");
-                        xmlWriter.WriteValue(dataObject.Instance);
-                    }
+                    // The name with its instance, as the LNodeType declares the DO; instance 0
+                    // leaves the name unchanged.
+                    xmlWriter.WriteValue(dataObject.Name + (dataObject.Instance > 0 ? dataObject.Instance.ToString() : string.Empty));
 
                     List<IBaseElement> ChildNodes = cProject.GetChildNodes(dataObject.ID);
                     foreach (IBaseElement node in ChildNodes)
@@ -647,7 +643,7 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
                     xmlWriter.WriteStartElement("DO");
                     xmlWriter.WriteStartAttribute("name");
                     // In the template the instance is appended to the name, e.g. "Ind" with
-                    // Instance 3 gives "Ind3", whereas the DOI carries it as ix.
+                    // Instance 3 gives "Ind3", as in the DOI.
                     xmlWriter.WriteValue(cDataObject.Name + (cDataObject.Instance > 0 ? cDataObject.Instance.ToString() : string.Empty));
                     xmlWriter.WriteStartAttribute("type");
                     xmlWriter.WriteValue(cDataObject.Type);
