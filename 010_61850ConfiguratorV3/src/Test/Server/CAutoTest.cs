@@ -73,6 +73,8 @@ namespace _61850ConfiguratorV3.Test.Server {
 		/// from that task, so the GUI side must marshal to its own thread.
 		/// </summary>
 		public void MainTask(List<CTestCase> lListOfTestCases, DelegateUpdateDGV dlgUpdateDGV, DelegateUpdateGUIAsync dlgUpdateGUI) {
+			// Each run gets its own cancel source: one stopped before stays cancelled.
+			_taskCancel = new CancellationTokenSource();
 			var tMainTask = new Task(() => {
 				try { MainTest(lListOfTestCases, dlgUpdateDGV, dlgUpdateGUI); }
 				catch (Exception) { dlgUpdateGUI(null); }
@@ -197,6 +199,13 @@ namespace _61850ConfiguratorV3.Test.Server {
 			}
 			// A null update signals the GUI that the whole run is over.
 			dlgUpdateGUI(null);
+		}
+
+		/// <summary>
+		/// Stops the run after the case in progress; the run then reports its end.
+		/// </summary>
+		public void Stop() {
+			_taskCancel.Cancel();
 		}
 
 		/// <summary>

@@ -160,6 +160,9 @@ namespace _61850ConfiguratorV3.Test.Server
                 }
                 else
                 {
+                    // The run ends after its current case; Start waits for that end.
+                    _cAutoTest.Stop();
+                    tsbStart.Enabled = false;
                     tsbStart.Text = "  Start  ";
                     tsbStart.BackColor = Color.LightGreen;
                     tsProgress.Value = 0;
@@ -308,6 +311,7 @@ namespace _61850ConfiguratorV3.Test.Server
             }
             else
             {
+                tsbStart.Enabled = true;
                 tsbStart.Text = "  Start  ";
                 tsbStart.BackColor = Color.LightGreen;
                 tsProgress.Value = 0;
