@@ -182,6 +182,19 @@ namespace BACnetModel
                 }
             } }
         /// <summary>
+        /// Reads the 28-byte reference struct at location, as embedded in a larger native block,
+        /// through the contents setter.
+        /// </summary>
+        internal unsafe void SetFromLocation(void* location)
+        {
+            tagBACSTAC_PROPERTY_CONTENTS contents = new tagBACSTAC_PROPERTY_CONTENTS();
+            contents.datatype = BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF;
+            contents.content = location;
+            contents.length = 28;
+            contents.elements = 1;
+            PropContents = &contents;
+        }
+        /// <summary>
         /// The bool is marshalled as one byte for the native caller.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]

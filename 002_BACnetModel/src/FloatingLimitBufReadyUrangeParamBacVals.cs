@@ -182,15 +182,10 @@ namespace BACnetModel{
           byte* param = (byte*) value->content;
           if (param != null && *(int*) value == (int) this.bacType)
           {
-            tagBACSTAC_PROPERTY_CONTENTS setPointContents = new tagBACSTAC_PROPERTY_CONTENTS();
-            setPointContents.datatype = BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF;
-            setPointContents.content = param + 4;
-            setPointContents.length = 28;
-            setPointContents.elements = 1;
             // Not valid while the five fields are being replaced.
             this.isValid = false;
             ((CUnsignedBacVal) this[0]).Set((UInt32)(*(int*)param));
-            ((CDevObjPropRefBacVal) this[1]).PropContents = &setPointContents;
+            ((CDevObjPropRefBacVal) this[1]).SetFromLocation(param + 4);
             ((CRealBacVal) this[2]).Set((double)(*(float*)(param + 32)));
             ((CRealBacVal) this[3]).Set((double)(*(float*)(param + 36)));
             ((CRealBacVal) this[4]).Set((double)(*(float*)(param + 40)));

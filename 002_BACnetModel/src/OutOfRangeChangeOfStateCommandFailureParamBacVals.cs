@@ -655,14 +655,9 @@ namespace BACnetModel {
                     byte* param = (byte*) value->content;
                     if ((param != null) && (*((int*) value) == (int) this.bacType))
                     {
-                        tagBACSTAC_PROPERTY_CONTENTS feedback = new tagBACSTAC_PROPERTY_CONTENTS();
-                        feedback.datatype = BACSTAC_DATA_TYPE.BACSTAC_DATA_TYPE_DEV_OBJ_PROP_REF;
-                        feedback.content = param + 4;
-                        feedback.length = 28;
-                        feedback.elements = 1;
                         this.isValid = false;
                         ((CUnsignedBacVal) this[0]).Set((uint) *((int*) param));
-                        ((CDevObjPropRefBacVal) this[1]).PropContents = &feedback;
+                        ((CDevObjPropRefBacVal) this[1]).SetFromLocation(param + 4);
                         this.isValid = true;
                     }
                 }
