@@ -155,6 +155,16 @@ namespace _61850ConfiguratorV3.Tests
         }
 
         [Fact]
+        public void ObjectIdentifier_DecodesToDottedArcs()
+        {
+            // The MMS abstract syntax 1.0.9506.2.1, and 2.999.3 whose first byte pair holds 80 + 999
+            var oid = _61850ConfiguratorV3.Browsing.Engine.CASN1.Decode(new List<byte> { 0x06, 0x05, 0x28, 0xCA, 0x22, 0x02, 0x01 });
+            Assert.Equal("1.0.9506.2.1", oid.Value);
+            oid = _61850ConfiguratorV3.Browsing.Engine.CASN1.DecodeISO(new List<byte> { 0x06, 0x03, 0x88, 0x37, 0x03 });
+            Assert.Equal("2.999.3", oid.Value);
+        }
+
+        [Fact]
         public void Browse_NothingAnswers_EndsInTimeoutMessage()
         {
             var messages = new List<string>();

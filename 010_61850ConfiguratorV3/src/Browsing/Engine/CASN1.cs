@@ -308,6 +308,29 @@ namespace _61850ConfiguratorV3.Browsing.Engine
             return eClass;
         }
 
+        /// <summary>
+        /// Object identifier contents as a dotted string. The first number holds the first two arcs
+        /// (40 * X + Y, X at most 2); each number is base 128 with the high bit set on all but its
+        /// last byte. For example 28 CA 22 02 01 gives "1.0.9506.2.1".
+        /// </summary>
+        private static string GetObjectId(List<byte> aData, UInt32 uiLength)
+        {
+            string sValue = "";
+            UInt32 uiArc = 0;
+            for (int i = 0; i < uiLength; i++)
+            {
+                uiArc = (uiArc << 7) | (UInt32)(aData[i] & 0x7f);
+                if (CTools.GetBit(aData[i], 7))
+                    continue;
+                if (sValue.Length == 0)
+                    sValue = Math.Min(uiArc / 40, 2) + "." + (uiArc - 40 * Math.Min(uiArc / 40, 2));
+                else
+                    sValue = sValue + "." + uiArc;
+                uiArc = 0;
+            }
+            return sValue;
+        }
+
         public class CASN1Data
         {
             public CASN1Data()
@@ -357,12 +380,8 @@ namespace _61850ConfiguratorV3.Browsing.Engine
                             myCASN1Data.Value = CTools.ToInt32(aData, myCASN1Data.Length).ToString();
                             break;
                         case ENUM_UNIVERSAL_TAG.OBJECT_ID:
-                            for (int i =0; i  < myCASN1Data.Length; i ++)
-                            {
-                                myCASN1Data.Value = myCASN1Data.Value + "." + aData[i].ToString();
-                            }
+                            myCASN1Data.Value = GetObjectId(aData, myCASN1Data.Length);
                             aData.RemoveRange(0, (int)myCASN1Data.Length);
-                            myCASN1Data.Value = myCASN1Data.Value.Remove(0, 1);
                             break;
                         case ENUM_UNIVERSAL_TAG.VISIBLE_STRING:
                             myCASN1Data.Value = Encoding.Default.GetString(aData.ToArray(),0, (int)myCASN1Data.Length);
@@ -518,12 +537,8 @@ namespace _61850ConfiguratorV3.Browsing.Engine
                             myCASN1Data.Value = CTools.ToInt32(aData, myCASN1Data.Length).ToString();
                             break;
                         case ENUM_UNIVERSAL_TAG.OBJECT_ID:
-                            for (int i = 0; i < myCASN1Data.Length; i++)
-                            {
-                                myCASN1Data.Value = myCASN1Data.Value + "." + aData[i].ToString();
-                            }
+                            myCASN1Data.Value = GetObjectId(aData, myCASN1Data.Length);
                             aData.RemoveRange(0, (int)myCASN1Data.Length);
-                            myCASN1Data.Value = myCASN1Data.Value.Remove(0, 1);
                             break;
                         case ENUM_UNIVERSAL_TAG.VISIBLE_STRING:
                             myCASN1Data.Value = Encoding.Default.GetString(aData.ToArray(), 0, (int)myCASN1Data.Length);
@@ -676,12 +691,8 @@ namespace _61850ConfiguratorV3.Browsing.Engine
                             myCASN1Data.Value = CTools.ToInt32(aData, myCASN1Data.Length).ToString();
                             break;
                         case ENUM_UNIVERSAL_TAG.OBJECT_ID:
-                            for (int i = 0; i < myCASN1Data.Length; i++)
-                            {
-                                myCASN1Data.Value = myCASN1Data.Value + "." + aData[i].ToString();
-                            }
+                            myCASN1Data.Value = GetObjectId(aData, myCASN1Data.Length);
                             aData.RemoveRange(0, (int)myCASN1Data.Length);
-                            myCASN1Data.Value = myCASN1Data.Value.Remove(0, 1);
                             break;
                         case ENUM_UNIVERSAL_TAG.VISIBLE_STRING:
                             myCASN1Data.Value = Encoding.Default.GetString(aData.ToArray(), 0, (int)myCASN1Data.Length);
@@ -824,12 +835,8 @@ namespace _61850ConfiguratorV3.Browsing.Engine
                             myCASN1Data.Value = CTools.ToInt32(aData, myCASN1Data.Length).ToString();
                             break;
                         case ENUM_UNIVERSAL_TAG.OBJECT_ID:
-                            for (int i = 0; i < myCASN1Data.Length; i++)
-                            {
-                                myCASN1Data.Value = myCASN1Data.Value + "." + aData[i].ToString();
-                            }
+                            myCASN1Data.Value = GetObjectId(aData, myCASN1Data.Length);
                             aData.RemoveRange(0, (int)myCASN1Data.Length);
-                            myCASN1Data.Value = myCASN1Data.Value.Remove(0, 1);
                             break;
                         case ENUM_UNIVERSAL_TAG.VISIBLE_STRING:
                             myCASN1Data.Value = Encoding.Default.GetString(aData.ToArray(), 0, (int)myCASN1Data.Length);
