@@ -268,14 +268,15 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
 
             xmlWriter.WriteEndElement();
 
-            // Both branches express the times in milliseconds: "ms" for this standard, otherwise
-            // "s" with multiplier "m". The value is written unchanged, e.g. 10 means ten
-            // milliseconds either way.
+            // Both branches express the times in milliseconds: unit "s" with multiplier "m", as
+            // the schema asks. The value is written unchanged, e.g. 10 means ten milliseconds.
             if (CGlobal.sServerStandard == "IEC61850-7-4 E2")
             {
                 xmlWriter.WriteStartElement("MinTime");
                 xmlWriter.WriteStartAttribute("unit");
-                xmlWriter.WriteValue("ms");
+                xmlWriter.WriteValue("s");
+                xmlWriter.WriteStartAttribute("multiplier");
+                xmlWriter.WriteValue("m");
                 // Closed explicitly so the time value becomes element text.
                 xmlWriter.WriteEndAttribute();
                 xmlWriter.WriteString(cGoose.GetPropertyValueByName("GooseMinTime"));
@@ -283,7 +284,9 @@ namespace _61850ConfiguratorV3.IEC61850.SCL
 
                 xmlWriter.WriteStartElement("MaxTime");
                 xmlWriter.WriteStartAttribute("unit");
-                xmlWriter.WriteValue("ms");
+                xmlWriter.WriteValue("s");
+                xmlWriter.WriteStartAttribute("multiplier");
+                xmlWriter.WriteValue("m");
                 xmlWriter.WriteEndAttribute();
                 xmlWriter.WriteString(cGoose.GetPropertyValueByName("GooseMaxTime"));
                 xmlWriter.WriteEndElement();
