@@ -328,9 +328,9 @@ namespace BACnetModel
                 do
                 {
                     String str2 = m_childs[i].ExportToCSV();
-                    // Empty child exports are skipped without a separator, so positions can shift
-                    // against ImportFromCSV.
-                    if (s.Length > 0 && str2.Length > 0)
+                    // Every child after the first is preceded by a separator, even an empty
+                    // export, so ImportFromCSV finds each child's field at its index.
+                    if (i > 0)
                     {
                         s += "|";
                     }

@@ -100,6 +100,19 @@ namespace BACnetModel.Tests
         }
 
         [Fact]
+        public void CollectionWithAnEmptyChildExportKeepsItsFieldsThroughCsv()
+        {
+            CCollectionBacVal list = new CCollectionBacVal((Type)null);
+            list.Add(new CNullBacVal());
+            list.Add(new CUnsignedBacVal(7));
+            CCollectionBacVal back = new CCollectionBacVal((Type)null);
+            back.Add(new CNullBacVal());
+            back.Add(new CUnsignedBacVal(0));
+            back.ImportFromCSV(list.ExportToCSV());
+            Assert.Equal(7u, ((CUnsignedBacVal)back[1]).Get());
+        }
+
+        [Fact]
         public unsafe void CharStringBuiltFromNativeContentsHoldsItsText()
         {
             tagBACSTAC_PROPERTY_CONTENTS* contents = new CCharStringBacVal("Pump ä1").PropContents;
