@@ -358,9 +358,9 @@ namespace BACnetModel
 			string[] strArray = str.Replace("}", "").Split(separator);
 			if (strArray.Length == 4)
 			{
-				((CObjIdentifierBacVal) this[0]).ImportFromCSV(strArray[1]);
-				((CPropIdentifierBacVal) this[1]).ImportFromCSV(strArray[2]);
-				((CUnsignedBacVal) this[2]).ImportFromCSV(strArray[3]);
+				((CObjIdentifierBacVal) this[0]).ImportFromCSV("{" + strArray[1] + "}");
+				((CPropIdentifierBacVal) this[1]).ImportFromCSV("{" + strArray[2] + "}");
+				((CUnsignedBacVal) this[2]).ImportFromCSV("{" + strArray[3] + "}");
 			}
 		}
 
@@ -685,12 +685,12 @@ namespace BACnetModel
 			char[] separator = new char[1];
 			separator[0] = '{';
 			string[] strArray = str.Replace("}", "").Split(separator);
-			// Two brace-wrapped child fields produce three split parts, the first of which is
-			// empty.
-			if (strArray.Length == 3)
+			// After the empty first part the recipient takes every part but the last (its type and
+			// two or three value parts), and the process ID takes the last one.
+			if (strArray.Length >= 4)
 			{
-				((CRecipientBacVal) this[0]).ImportFromCSV(strArray[1]);
-				((CUnsignedBacVal) this[1]).ImportFromCSV(strArray[2]);
+				((CRecipientBacVal) this[0]).ImportFromCSV("{" + string.Join("}{", strArray, 1, strArray.Length - 2) + "}");
+				((CUnsignedBacVal) this[1]).ImportFromCSV("{" + strArray[strArray.Length - 1] + "}");
 			}
 		}
 
@@ -939,16 +939,17 @@ namespace BACnetModel
 			char[] separator = new char[1];
 			separator[0] = '{';
 			string[] strArray = str.Replace("}", "").Split(separator);
-			// Five brace-wrapped fields produce six parts. Each part is re-wrapped in braces
-			// because the child importers expect that form. A nested child that itself contains
-			// braces would split into more parts and fail this count.
-			if (strArray.Length == 6)
+			// The last six parts are the monitored property (three), the flag, the time and the
+			// increment; the recipient process takes the n parts before them (three or four).
+			// Each child gets its parts re-wrapped in braces, the form its importer expects.
+			int n = strArray.Length - 7;
+			if (n >= 3)
 			{
-				((CRecipientProcessBacVal) this[0]).ImportFromCSV("{" + strArray[1] + "}");
-				((CObjPropRefBacVal) this[1]).ImportFromCSV("{" + strArray[2] + "}");
-				((CBoolBacVal) this[2]).ImportFromCSV("{" + strArray[3] + "}");
-				((CUnsignedBacVal) this[3]).ImportFromCSV("{" + strArray[4] + "}");
-				((CRealBacVal) this[4]).ImportFromCSV("{" + strArray[5] + "}");
+				((CRecipientProcessBacVal) this[0]).ImportFromCSV("{" + string.Join("}{", strArray, 1, n) + "}");
+				((CObjPropRefBacVal) this[1]).ImportFromCSV("{" + string.Join("}{", strArray, n + 1, 3) + "}");
+				((CBoolBacVal) this[2]).ImportFromCSV("{" + strArray[n + 4] + "}");
+				((CUnsignedBacVal) this[3]).ImportFromCSV("{" + strArray[n + 5] + "}");
+				((CRealBacVal) this[4]).ImportFromCSV("{" + strArray[n + 6] + "}");
 			}
 		}
 

@@ -113,6 +113,20 @@ namespace BACnetModel.Tests
         }
 
         [Fact]
+        public void CovSubscriptionKeepsItsFieldsThroughCsv()
+        {
+            CCovSubscriptionBacVal cov = new CCovSubscriptionBacVal();
+            cov.Recipient.Recipient = new CRecipientBacVal(new CObjIdentifierBacVal(E_OBJS.DEVICE, 12));
+            cov.Recipient.ProcessID = new CUnsignedBacVal(3);
+            cov.MonitoredProperty = new CObjPropRefBacVal(new CObjIdentifierBacVal(E_OBJS.ANALOG_VALUE, 4), new CPropIdentifierBacVal((int)E_PROPS.PROP_PRESENT_VALUE));
+            cov.IssueConfirmedNotification = new CBoolBacVal(true);
+            cov.TimeRemaining = new CUnsignedBacVal(60);
+            CCovSubscriptionBacVal back = new CCovSubscriptionBacVal();
+            back.ImportFromCSV(cov.ExportToCSV());
+            Assert.Equal(cov.ExportToCSV(), back.ExportToCSV());
+        }
+
+        [Fact]
         public unsafe void CharStringBuiltFromNativeContentsHoldsItsText()
         {
             tagBACSTAC_PROPERTY_CONTENTS* contents = new CCharStringBacVal("Pump ä1").PropContents;
