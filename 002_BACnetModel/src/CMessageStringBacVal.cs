@@ -139,7 +139,8 @@ namespace BACnetModel
 				throw new NullReferenceException();
 			}
 			Type type = val.GetType();
-			// A string argument falls through with no effect.
+			// One string does not say which of the three texts it is for, so it is refused like
+			// any other type; the texts are set one by one through Text0, Text1 and Text2.
 			if (type != typeof(string))
 			{
 				if (type == typeof(XmlElement))
@@ -157,6 +158,10 @@ namespace BACnetModel
 					Text1.Set(cMessageStringBacVal.Text1);
 					Text2.Set(cMessageStringBacVal.Text2);
 				}
+			}
+			else
+			{
+				throw new SetValueException("cannot set value");
 			}
 		}
 

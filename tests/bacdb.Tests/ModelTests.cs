@@ -77,6 +77,8 @@ namespace bacdb.Tests
             CBacVal name = log.PropertyById(E_PROPS.PROP_OBJECT_NAME).Value;
             BacVal.SetValue(name, new string('n', 100));
             Assert.Throws<OblerioValueNotAllowedException>(() => BacVal.SetValue(name, new string('n', 101)));
+            // a message text has three texts, one string does not say which
+            Assert.Throws<SetValueException>(() => BacVal.SetValue(new CMessageStringBacVal(), "Alarm"));
         }
 
         [Fact]
