@@ -61,22 +61,26 @@ namespace IEC61850Konfigurator
                 //DUT
                 //CODE
                 String sName = "gfbIEC61850_LogicalDevice." + cLogicalNode.sPraefix + cLogicalNode.sName + cLogicalNode.nInstanz.ToString() + ".fb" + cDataObject.sFullName + ".";
+                // The array index is the instance number, so a member is named after its node and
+                // data object too: Ind1 and IntIn1 of GGIO1 fill GGIO1_Ind_stVal and
+                // GGIO1_IntIn_stVal of element 1.
+                String sMember = cLogicalNode.sPraefix + cLogicalNode.sName + cLogicalNode.nInstanz.ToString() + "_" + cDataObject.sName + "_";
                 foreach (CdataAttribute CDataAttribute in cDataObject.Nodes)
                 {
                     // A member is added once per name and type pair. A repeated attribute still
                     // produces code but no second struct member.
-                    if (!this.DUTList.Exists(x => (x.Name == CDataAttribute.sName)&&(x.Type == CDataAttribute.sType)))
+                    if (!this.DUTList.Exists(x => (x.Name == sMember + CDataAttribute.sName)&&(x.Type == CDataAttribute.sType)))
                     {
-                        this.DUTList.Add(new CDUTEntry(CDataAttribute.sName, CDataAttribute.sType));
+                        this.DUTList.Add(new CDUTEntry(sMember + CDataAttribute.sName, CDataAttribute.sType));
                     } 
                     if(CDataAttribute.sType != "Timestamp")
                     {
-                        this.ListOfCode.Add("atyTestArray[" + cDataObject.nInstanz.ToString() + "]." + CDataAttribute.sName + " := " + sName + CDataAttribute.sName + " := " + GetRandomVal(CDataAttribute.sType) + ";");
+                        this.ListOfCode.Add("atyTestArray[" + cDataObject.nInstanz.ToString() + "]." + sMember + CDataAttribute.sName + " := " + sName + CDataAttribute.sName + " := " + GetRandomVal(CDataAttribute.sType) + ";");
                     }
                     else
                     {
-                        this.ListOfCode.Add("atyTestArray[" + cDataObject.nInstanz.ToString() + "]." + CDataAttribute.sName + ".dtDT := " + sName + CDataAttribute.sName + ".dtDT := " + GetRandomVal("DT") + ";");
-                        this.ListOfCode.Add("atyTestArray[" + cDataObject.nInstanz.ToString() + "]." + CDataAttribute.sName + ".dwQuality := " + sName + CDataAttribute.sName + ".dwQuality := " + GetRandomVal("INT32U") + ";");
+                        this.ListOfCode.Add("atyTestArray[" + cDataObject.nInstanz.ToString() + "]." + sMember + CDataAttribute.sName + ".dtDT := " + sName + CDataAttribute.sName + ".dtDT := " + GetRandomVal("DT") + ";");
+                        this.ListOfCode.Add("atyTestArray[" + cDataObject.nInstanz.ToString() + "]." + sMember + CDataAttribute.sName + ".dwQuality := " + sName + CDataAttribute.sName + ".dwQuality := " + GetRandomVal("INT32U") + ";");
                     }
                 }
             }

@@ -453,12 +453,20 @@ namespace IEC61850Konfigurator.Tests
                     fDebug.Show();
                     _fCurrent = fDebug;
                     Call(fDebug, "MenuItem1_Neu_Click", null, EventArgs.Empty);
-                    Add(Add(Project.Nodes[0], "LogicalDevice"), "GGIO");
+                    TreeNode tnLD = Add(Project.Nodes[0], "LogicalDevice");
+                    foreach (TreeNode tnGGIO in new[] { Add(tnLD, "GGIO"), Add(tnLD, "GGIO") })
+                        foreach (string sDO in new[] { "Ind", "Ind", "IntIn", "IntIn" })
+                            Add(tnGGIO, sDO);
                     MenuStrip ms = (MenuStrip)Field(fDebug, "MainMenu");
                     ToolStripMenuItem miDebug = ms.Items.Cast<ToolStripItem>().OfType<ToolStripMenuItem>().Single(m => m.Text == "DEBUG");
                     CGlobal.tyPipeDataExchange.sReadFilePath = _sDir;
                     miDebug.DropDownItems[0].PerformClick();
-                    Assert.Contains("PROGRAM IEC61850_PerformanceTest", File.ReadAllText(Path.Combine(_sDir, "IEC61850.exp")));
+                    string[] asCode = File.ReadAllLines(Path.Combine(_sDir, "IEC61850.exp"));
+                    Assert.Contains("PROGRAM IEC61850_PerformanceTest", asCode);
+                    // Ind1 and IntIn1 of GGIO1 and GGIO2 all have stVal, q and t: each keeps its own array member
+                    string[] asTargets = asCode.Where(l => l.StartsWith("atyTestArray[")).Select(l => l.Substring(0, l.IndexOf(" :="))).ToArray();
+                    Assert.Equal(32, asTargets.Distinct().Count());
+                    Assert.Contains(asCode, l => l.Contains("stVal") && l.EndsWith(": tyIEC61850_AT_INT32;"));
                     CGlobal.gxProjectWasChanged = false;
                 }
             }
