@@ -34,8 +34,8 @@ namespace IEC61850Konfigurator
         {
             public Boolean Used { get; set; }
             /// <summary>
-            /// Overwritten by every AddItem call, so it holds the instance number of the last data
-            /// object added, not a total. It sets the upper bound of the declared array.
+            /// The highest instance number of the data objects added, not a total. It sets the upper
+            /// bound of the declared array.
             /// </summary>
             public int Count { get; set; }
 
@@ -56,7 +56,7 @@ namespace IEC61850Konfigurator
             public void AddItem(ClogicalDevice cLogicalDevice, ClogicalNode cLogicalNode, CdataObject cDataObject)
             {
                 this.Used = true;
-                this.Count = cDataObject.nInstanz;
+                this.Count = Math.Max(this.Count, cDataObject.nInstanz);
 
                 //DUT
                 //CODE

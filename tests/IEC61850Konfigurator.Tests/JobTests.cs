@@ -455,7 +455,7 @@ namespace IEC61850Konfigurator.Tests
                     Call(fDebug, "MenuItem1_Neu_Click", null, EventArgs.Empty);
                     TreeNode tnLD = Add(Project.Nodes[0], "LogicalDevice");
                     foreach (TreeNode tnGGIO in new[] { Add(tnLD, "GGIO"), Add(tnLD, "GGIO") })
-                        foreach (string sDO in new[] { "Ind", "Ind", "IntIn", "IntIn" })
+                        foreach (string sDO in new[] { "Ind", "Ind", "Ind", "IntIn", "IntIn" })
                             Add(tnGGIO, sDO);
                     MenuStrip ms = (MenuStrip)Field(fDebug, "MainMenu");
                     ToolStripMenuItem miDebug = ms.Items.Cast<ToolStripItem>().OfType<ToolStripMenuItem>().Single(m => m.Text == "DEBUG");
@@ -465,7 +465,9 @@ namespace IEC61850Konfigurator.Tests
                     Assert.Contains("PROGRAM IEC61850_PerformanceTest", asCode);
                     // Ind1 and IntIn1 of GGIO1 and GGIO2 all have stVal, q and t: each keeps its own array member
                     string[] asTargets = asCode.Where(l => l.StartsWith("atyTestArray[")).Select(l => l.Substring(0, l.IndexOf(" :="))).ToArray();
-                    Assert.Equal(32, asTargets.Distinct().Count());
+                    Assert.Equal(40, asTargets.Distinct().Count());
+                    // Ind3 is the highest instance, though IntIn2 comes last
+                    Assert.Contains("\tatyTestArray\t\t\t: ARRAY[1..3] OF tyTestStruct;", asCode);
                     Assert.Contains(asCode, l => l.Contains("stVal") && l.EndsWith(": tyIEC61850_AT_INT32;"));
                     CGlobal.gxProjectWasChanged = false;
                 }
